@@ -1,0 +1,9 @@
+namespace Ellalin.Metrology.Analysis.Interop.Calculation
+{
+	public class DiffractionAnalysis
+	{
+		public DiffractionAnalysis()
+		{
+		}
+	}
+}

@@ -1,0 +1,6 @@
+namespace Ellalin.Metrology.Analysis.Interop.Interpolation
+{
+	public class MatrixTranslater
+	{
+	}
+}

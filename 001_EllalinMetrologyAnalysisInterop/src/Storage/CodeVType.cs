@@ -1,0 +1,9 @@
+namespace Ellalin.Metrology.Analysis.Interop.Storage
+{
+    public enum CodeVType
+    {
+        Wavefront,
+        Surface,
+        Filter,
+    }
+}

@@ -1,0 +1,55 @@
+#define CODE_ANALYSIS
+using System;
+using System.Runtime.InteropServices;
+using System.Runtime.ExceptionServices;
+using System.Diagnostics.CodeAnalysis;
+
+namespace Ellalin.Metrology.Analysis.Interop.UnitConverters
+{
+    /// <summary>
+    /// UnitConverter for Count (dimensionless) unit.
+    /// </summary>
+    [Serializable]
+    [SuppressMessage("Microsoft.Usage", "CA2229:ImplementSerializationConstructors")]
+    public class CountsConverter : UnitConverter
+    {
+
+        /// <summary>
+        /// Destructor
+        /// </summary>
+        ~CountsConverter()
+        {
+            Dispose(false);
+        }
+
+        unsafe private Ellalin.Metrology.Analysis.Core.UnitConverters.CountsConverter* conv;
+
+        #region Dispose
+
+#if CODE_ANALYSIS
+        [HandleProcessCorruptedStateExceptions]
+#endif
+        /// <summary>
+        /// Frees resources
+        /// </summary>
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool a_disposing)
+        {
+            if (a_disposing)
+            {
+                try
+                {
+                }
+                finally
+                {
+                    base.Dispose(true);
+                }
+            }
+            else
+            {
+                base.Dispose(false);
+            }
+        }
+        #endregion Dispose
+    }
+
+}

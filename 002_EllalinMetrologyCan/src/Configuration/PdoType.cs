@@ -1,0 +1,9 @@
+namespace Ellalin.Metrology.Can.Configuration
+{
+    public enum PdoType
+    {
+        None = 0,
+        Transmission,
+        Receive,
+    }
+}

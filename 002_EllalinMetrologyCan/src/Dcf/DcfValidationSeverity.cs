@@ -1,0 +1,8 @@
+namespace Ellalin.Metrology.Can.Dcf
+{
+    public enum DcfValidationSeverity
+    {
+        Error,
+        Warning,
+    }
+}

@@ -1,0 +1,7 @@
+namespace Ellalin.Metrology.Can.Dcf
+{
+    public interface IDeviceConfigurationSupplier
+    {
+        Configuration.DeviceConfiguration GetDeviceConfiguration();
+    }
+}

@@ -1,0 +1,8 @@
+namespace Ellalin.Metrology.Can.EllalinCan.Bridge
+{
+    public enum TriggerOutput
+    {
+        Lvds,
+        RS422
+    }
+}

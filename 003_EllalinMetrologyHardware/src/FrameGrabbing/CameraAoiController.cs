@@ -1,0 +1,6 @@
+namespace Ellalin.Metrology.Hardware.FrameGrabbing
+{
+    internal class CameraAoiController : ICameraAoi
+    {
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.Configuration;
+
+using Ellalin.Metrology.Common;
+using Ellalin.Metrology.Common.MathCommon;
+using Ellalin.Metrology.Hardware.MotionControl;
+using Ellalin.Metrology.Hardware.MotionControl.Motors;
+using Ellalin.Metrology.Hardware.MotionControl.PiezoelectricMotors;
+using Ellalin.Metrology.Hardware.MotionControl.StepperMotors;
+using Ellalin.Metrology.Can;
+
+using Ellalin.Metrology.Hardware.Configuration;
+using Ellalin.Metrology.Hardware.Configuration.Goniometer;
+using Ellalin.Metrology.Hardware.ImageMagnification.Configuration;
+
+using MagnificationSystemConfigurationElement = Ellalin.Metrology.Hardware.ImageMagnification.Configuration.MagnificationSystemConfigurationElement;
+using CylinderSimulator = Ellalin.Can.Protocols.Common.DeviceSimulators.CylinderSimulator;
+using Ellalin.Metrology.Hardware.Utility;
+
+using Ellalin.Metrology.Profiler;
+
+using Ellalin.Metrology.Hardware.ImageMagnification;
+#pragma warning disable
+
+namespace Ellalin.Metrology.Hardware.ImageMagnification
+{
+    public class ZoomPositionChangedEventArgs : EventArgs 
+    {
+        ZoomPosition position;
+
+        public ZoomPositionChangedEventArgs(ZoomPosition position)
+        {
+            this.position = position;
+        }
+
+        public ZoomPosition Position
+        {
+            get { return position; }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Ellalin.Metrology.Hardware.ImageMagnification
+{
+    public enum ZoomPositionType
+    {
+        Zoom,
+        Prl
+    }
+}

@@ -1,0 +1,8 @@
+namespace Ellalin.Metrology.Hardware.PressureSensor
+{
+    public enum DS401PressureSensorInputType
+    {
+        Analog = 0,
+        Digital
+    }
+}

@@ -1,0 +1,10 @@
+namespace Ellalin.Metrology.Hardware.Ramping
+{
+    public class CanVnPowfocPmiRamp : CanVnPowfocRamp
+    {
+        public CanVnPowfocPmiRamp()
+            : base()
+        {
+        }
+    }
+}

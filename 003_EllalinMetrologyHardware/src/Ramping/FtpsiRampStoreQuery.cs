@@ -1,0 +1,9 @@
+namespace Ellalin.Metrology.Hardware.Ramping
+{
+    public class FtpsiRampStoreQuery
+    {
+        public FtpsiRampStoreQuery()
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Ellalin.Metrology.Hardware.Ramping
+{
+    public interface IFtpsiRampDevice
+    {
+        void SetFtpsiRamp(FtpsiRampSpecification rampSpecification);
+    }
+}

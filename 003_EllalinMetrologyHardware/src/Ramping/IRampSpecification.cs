@@ -1,0 +1,7 @@
+namespace Ellalin.Metrology.Hardware.Ramping
+{
+    public interface IRampSpecification
+    {
+        RampType RampType { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Ellalin.Metrology.Hardware.Ramping
+{
+    public interface IRampStoreQuery
+    {
+        bool DoesQueryMatchRamp(IRamp ramp);
+    }
+}

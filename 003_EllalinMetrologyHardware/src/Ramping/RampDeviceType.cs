@@ -1,0 +1,11 @@
+namespace Ellalin.Metrology.Hardware.Ramping
+{
+    public enum RampDeviceType
+    {
+        Custom = 0,
+        Powfoc,
+        Pzt,
+        Axis,
+        PiDigital
+    }
+}

@@ -1,0 +1,8 @@
+namespace Ellalin.Metrology.Hardware.Ramping
+{
+    public enum RampDirection
+    {
+        Downward = 0,
+        Upward = 1,
+    }
+}

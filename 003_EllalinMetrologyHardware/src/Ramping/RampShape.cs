@@ -1,0 +1,8 @@
+namespace Ellalin.Metrology.Hardware.Ramping
+{
+    public enum RampShape
+    {
+        Linear = 0,
+        Quadratic
+    }
+}

@@ -1,0 +1,8 @@
+namespace Ellalin.Metrology.Hardware.Ramping
+{
+    public enum RampSlopePolarity
+    {
+        Positive = 0,
+        Negative
+    }
+}

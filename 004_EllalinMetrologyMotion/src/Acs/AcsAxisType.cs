@@ -1,0 +1,11 @@
+using Ellalin.Metrology.Common;
+
+namespace Ellalin.Metrology.Motion.Acs
+{
+    public enum AcsAxisType
+    {
+        Motion = 0,
+        [DisplayName("Lift Pin")]
+        LiftPin
+    }
+}
