@@ -1,0 +1,10 @@
+using Xunit;
+
+namespace Ellalin.Metrology.Tests.Common
+{
+    public class SmokeTests
+    {
+        [Fact]
+        public void Placeholder() { Assert.True(true); }
+    }
+}
