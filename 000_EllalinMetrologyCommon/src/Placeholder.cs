@@ -1,3 +1,0 @@
-namespace Ellalin.Metrology.Common
-{
-}
