@@ -619,7 +619,7 @@ namespace Ellalin.Metrology.Can.Configuration {
     /// <returns>
     /// true if the parsing operation was successful.
     /// </returns>
-    public static bool TryParseInt32(string value, out Int32 result, Int32 defaultValue) {
+    public static bool TryParseInt32(string value, out Int32 result, Int32 defaultValue = 0) {
       result = defaultValue;
       bool success = false;
       try {
@@ -685,7 +685,7 @@ namespace Ellalin.Metrology.Can.Configuration {
     /// true if the parsing operation was successful.
     /// </returns>
     [CLSCompliant(false)]
-    public static bool TryParseUInt32(string value, out UInt32 result, UInt32 defaultValue) {
+    public static bool TryParseUInt32(string value, out UInt32 result, UInt32 defaultValue = 0) {
       result = defaultValue;
       bool success = false;
       try {

@@ -70,7 +70,7 @@ namespace Ellalin.Metrology.Can.Configuration
             pdoEnabled = ((cobId & PdoCobIdValidBit) == PdoCobIdValidBit ? false : true);
             rtrAllowed = ((cobId & RtrCobIdValidBit) == RtrCobIdValidBit ? false : true);
 
-            VarObject transmissionTypeEntry = pdoCommunicationRecord.SubElements.GetVarObjectByDictionaryIndex(pdoCommunicationRecord.Index, 2);
+            VarObject transmissionTypeEntry = pdoCommunicationRecord.SubElements.GetVarObjectByDictionaryIndex(pdoCommunicationRecord.Index, (byte)2);
             if (transmissionTypeEntry != null)
             {//PDO defined.
                 uint outtype;
@@ -81,7 +81,7 @@ namespace Ellalin.Metrology.Can.Configuration
                 }
             }
 
-            VarObject inhibitTimeEntry = pdoCommunicationRecord.SubElements.GetVarObjectByDictionaryIndex(pdoCommunicationRecord.Index, 5);
+            VarObject inhibitTimeEntry = pdoCommunicationRecord.SubElements.GetVarObjectByDictionaryIndex(pdoCommunicationRecord.Index, (byte)5);
             if (inhibitTimeEntry != null)
             {// Not available for all PDOs.
                 uint outtype;

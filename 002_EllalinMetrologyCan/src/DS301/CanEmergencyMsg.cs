@@ -18,6 +18,29 @@ namespace Ellalin.Metrology.Can.DS301
         /// </summary>
         public const int ManErrFieldSize = 5;
 
+        // Emergency error codes (CiA 301/401 and manufacturer specific) the error trackers look for.
+        public const uint ErrorCode12TripUnder = 0x3201;
+        public const uint ErrorCode12TripOver = 0x3202;
+        public const uint ErrorCode12ExtVUndervoltage = 0x3203;
+        public const uint ErrorCode12ExtSrcCurrent = 0x2311;
+        public const uint ErrorCode12ExtSinkCurrent = 0x2312;
+        public const uint ErrorCode12IntCurrent = 0x2313;
+        public const uint ErrorCode12IntVCCurrent = 0x2314;
+        public const uint ErrorCode12ExtVCCurrent = 0x2315;
+        public const uint ErrorCode12ExtNetEmergStop = 0x5020;
+        public const uint ErrorCode12ExtNodeEmergStop = 0xFF01;
+        public const uint ErrorCode12VOutputCurrentHigh = 0x2310;
+        public const uint ErrorCode12VShortToGround = 0x2320;
+        public const uint ErrorCode12VLoadDump = 0x2330;
+        public const uint ErrorCode12VInputVoltageHigh = 0x3110;
+        public const uint ErrorCode12VInputVoltageLow = 0x3120;
+        public const uint ErrorCode12VInternalVoltageHigh = 0x3210;
+        public const uint ErrorCode12VInternalVoltageLow = 0x3220;
+        public const uint ErrorCode12VOutputVoltageHigh = 0x3310;
+        public const uint ErrorCode12VOutputVoltageLow = 0x3320;
+        public const uint ErrorCodeZoomTripOver = 0x2381;
+        public const uint ErrorCodeZoomStall = 0xFF81;
+
         private byte errorRegister;     // Holds error register from: /DS-301/communication/Error Register/0x1001/0x00
         private UInt16 errorCode;             // Holds error code from: /DS-301/communication/Pre-defined Error Field/0x1003-0x00
         private byte[] manufacturerErrorField;  // Holds more specific manufacturer error information

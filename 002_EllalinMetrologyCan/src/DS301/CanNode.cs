@@ -15,6 +15,7 @@ namespace Ellalin.Metrology.Can.DS301
     using System.Text;
     using System.Collections;
     using Ellalin.Metrology.Instrument.Interfaces;
+    using Ellalin.Metrology.Instrument.Interfaces.Component;
     using Ellalin.Metrology.Common.Logging;
     using Ellalin.Metrology.Can.Configuration;
     using Ellalin.Metrology.Can.ErrorTracking;

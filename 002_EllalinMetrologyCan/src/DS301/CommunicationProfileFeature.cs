@@ -7,6 +7,8 @@ namespace Ellalin.Metrology.Can.DS301
     /// </summary>
     public enum CommunicationProfileFeature
     {
+        None,
+
         // standard DS 301 CiA features
         DeviceType,
         ErrorRegister,

@@ -19,5 +19,6 @@ namespace Ellalin.Metrology.Can.DS301
 		CommunicationError = 0x10,
 		DeviceProfile = 0x20,
 		Manufacturer = 0x80,
+		AllErrors = Generic | Current | Voltage | Temperature | CommunicationError | DeviceProfile | Manufacturer,
 	}
 }

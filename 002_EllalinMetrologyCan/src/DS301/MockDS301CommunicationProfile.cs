@@ -71,7 +71,7 @@ namespace Ellalin.Metrology.Can.DS301
 
         private void SetCommunicationObjects()
         {
-            identityObjectRecord = this.Dictionary.GetRecordObject(RegisterAddresses.Identity);
+            identityObjectRecord = this.Dictionary.GetRecordObject(PredefinedObjectIndex.Identity);
             if (identityObjectRecord == null)
             {
                 string message = string.Format("Object dictionary for node (0x{0}) does not contain identity record.", NodeId.ToString("X"));
@@ -88,7 +88,7 @@ namespace Ellalin.Metrology.Can.DS301
                 uint revisionNumber = 0;
                 uint serialNumber = 0;
 
-                Sdo sdo = new Sdo(NodeId, RegisterAddresses.Identity, 1, 4);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.Identity, 1, 4);
 
                 // Read vendor id.
                 ds301Device.SdoRead(sdo);
@@ -164,21 +164,21 @@ namespace Ellalin.Metrology.Can.DS301
             }
             else if (feature == CommunicationProfileFeature.PredefinedErrorField)
             {
-                if (this.Dictionary[RegisterAddresses.EmergencyErrorCode] is ArrayObject)
+                if (this.Dictionary[PredefinedObjectIndex.PredefinedErrorField] is ArrayObject)
                 {
                     supported = true;
                 }
             }
             else if (feature == CommunicationProfileFeature.StoreParameters)
             {
-                if (this.Dictionary[RegisterAddresses.SaveParametersCommand] is ArrayObject)
+                if (this.Dictionary[PredefinedObjectIndex.StoreParameters] is ArrayObject)
                 {
                     supported = true;
                 }
             }
             else if (feature == CommunicationProfileFeature.RestoreDefaultParameters)
             {
-                if (this.Dictionary[RegisterAddresses.RestoreDefaultParametersCommand] is ArrayObject)
+                if (this.Dictionary[PredefinedObjectIndex.RestoreDefaultParameters] is ArrayObject)
                 {
                     supported = true;
                 }
@@ -194,46 +194,46 @@ namespace Ellalin.Metrology.Can.DS301
                 switch (feature)
                 {
                     case CommunicationProfileFeature.ManufacturerStatusRegister: //MSR
-                        address = RegisterAddresses.MfrSpecificStatusField;
+                        address = PredefinedObjectIndex.ManufacturerStatusRegister;
                         break;
                     case CommunicationProfileFeature.CobIdSync:
-                        address = RegisterAddresses.CobIdSync;
+                        address = PredefinedObjectIndex.CobIdSync;
                         break;
                     case CommunicationProfileFeature.CommunicationCyclePeriod:
-                        address = RegisterAddresses.CommunicationCyclePeriod;
+                        address = PredefinedObjectIndex.CommunicationCyclePeriod;
                         break;
                     case CommunicationProfileFeature.SynchronousWindowLength:
-                        address = RegisterAddresses.SynchronousWindowLength;
+                        address = PredefinedObjectIndex.SynchronousWindowLength;
                         break;
                     case CommunicationProfileFeature.ManufacturerDeviceName:
-                        address = RegisterAddresses.ManufacturerDeviceName;
+                        address = PredefinedObjectIndex.ManufacturerDeviceName;
                         break;
                     case CommunicationProfileFeature.ManufacturerHardwareVersion:
-                        address = RegisterAddresses.ManufacturerHardwareVersion;
+                        address = PredefinedObjectIndex.ManufacturerHardwareVersion;
                         break;
                     case CommunicationProfileFeature.ManufacturerSoftwareVersion:
-                        address = RegisterAddresses.ManufacturerSoftwareVersion;
+                        address = PredefinedObjectIndex.ManufacturerSoftwareVersion;
                         break;
                     case CommunicationProfileFeature.GuardTime:
-                        address = RegisterAddresses.GuardTime;
+                        address = PredefinedObjectIndex.GuardTime;
                         break;
                     case CommunicationProfileFeature.LifetimeFactor:
-                        address = RegisterAddresses.LifeTimeFactor;
+                        address = PredefinedObjectIndex.LifetimeFactor;
                         break;
                     case CommunicationProfileFeature.CobIdTime:
-                        address = RegisterAddresses.CobIdTimeStampObject;
+                        address = PredefinedObjectIndex.CobIdTimestamp;
                         break;
                     case CommunicationProfileFeature.HighResolutionTimestamp:
-                        address = RegisterAddresses.HighResolutionTimeStamp;
+                        address = PredefinedObjectIndex.HighResolutionTimestamp;
                         break;
                     case CommunicationProfileFeature.CodIdEmergency:
-                        address = RegisterAddresses.CobIdEmergencyObject;
+                        address = PredefinedObjectIndex.CobIdEmergency;
                         break;
                     case CommunicationProfileFeature.InhibitTimeEmergency:
-                        address = RegisterAddresses.InhibitTimeEmergency;
+                        address = PredefinedObjectIndex.InhibitTimeEmergency;
                         break;
                     case CommunicationProfileFeature.ProducerHeartbeatTime:
-                        address = RegisterAddresses.ProducerHeartbeatTime;
+                        address = PredefinedObjectIndex.ProducerHeartbeatTime;
                         break;
                 }
 
@@ -260,7 +260,7 @@ namespace Ellalin.Metrology.Can.DS301
         {
             get
             {
-                VarObject deviceTypeEntry = this.Dictionary[RegisterAddresses.DeviceType, 0];
+                VarObject deviceTypeEntry = this.Dictionary[PredefinedObjectIndex.DeviceType, 0];
                 return new DeviceType(DictionaryEntryConverter.ParseUInt32(deviceTypeEntry.ParameterValue));
             }
         }

@@ -12,6 +12,7 @@ namespace Ellalin.Metrology.Can.DS401
 	[Flags]
 	public enum AnalogInputFeatures
 	{
+		None = 0,
 		InteruptTriggerSelection = 0x000001,
 		
 		InterruptSource = 0x000002,

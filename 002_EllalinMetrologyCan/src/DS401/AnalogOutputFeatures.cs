@@ -12,6 +12,7 @@ namespace Ellalin.Metrology.Can.DS401
 	[Flags]
 	public enum AnalogOutputFeatures
 	{
+		None = 0,
 		OffsetFloat = 0x001,
 		ScalingFloat = 0x002,
 		ErrorMode = 0x004,

@@ -275,7 +275,7 @@ namespace Ellalin.Metrology.Can.DS401
             InitializeTransmitPdoProcessing();
 
             this.MakeDeviceStateCurrent();
-            SetHardwareDeviceState(Instrument.Interfaces.HardwareDeviceState.Initialized); 
+            SetHardwareDeviceState(Instrument.Interfaces.Component.HardwareDeviceState.Initialized); 
         }
 
         /// <summary>
@@ -291,7 +291,7 @@ namespace Ellalin.Metrology.Can.DS401
                 DictionaryObject dictionaryObject = profileObjects[DigitalInputGlobalInterruptProfileIndex];
                 CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[(int)dictionaryObject.Index];
                 byte enableValue = (byte)(enableGlobalInterrupt ? 1 : 0);
-                SetDeviceDictionaryValue<byte>(communicationVarObject, enableValue);
+                SetDeviceDictionaryValue(communicationVarObject, enableValue);
             }
             else
             {
@@ -478,7 +478,7 @@ namespace Ellalin.Metrology.Can.DS401
             }
             VarObject varObject = arrayObject.SubElements[channel];
             CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
-            SetDeviceDictionaryValue<byte>(communicationVarObject, value);
+            SetDeviceDictionaryValue(communicationVarObject, value);
         }
 
         ///<summary>
@@ -539,7 +539,7 @@ namespace Ellalin.Metrology.Can.DS401
             }
             VarObject varObject = arrayObject.SubElements[channel];
             CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
-            SetDeviceDictionaryValue<UInt16>(communicationVarObject, value);
+            SetDeviceDictionaryValue(communicationVarObject, value);
         }
 
         ///<summary>
@@ -600,7 +600,7 @@ namespace Ellalin.Metrology.Can.DS401
             }
             VarObject varObject = arrayObject.SubElements[channel];
             CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
-            SetDeviceDictionaryValue<UInt32>(communicationVarObject, value);
+            SetDeviceDictionaryValue(communicationVarObject, value);
         }
 
         ///<summary>
@@ -1628,7 +1628,7 @@ namespace Ellalin.Metrology.Can.DS401
             InnerTransmitPdoDataProcessors.Clear();
 
             PdoDataProcessor pdoDataProcessor;
-            foreach (var pdoMap in Dictionary.TransmitPdoMaps)
+            foreach (PdoMap pdoMap in Dictionary.TransmitPdoMaps)
             {
                 pdoDataProcessor = null;
                 if (pdoMap.IsEnabled)

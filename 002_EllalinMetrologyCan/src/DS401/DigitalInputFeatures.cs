@@ -13,6 +13,7 @@ namespace Ellalin.Metrology.Can.DS401
 	[Flags]
 	public enum DigitalInputFeatures : int
 	{
+		None = 0,
 		PolarityInput = 0x01,
 		FilterConstant = 0x02,
 		GlobalInterrupt = 0x04,

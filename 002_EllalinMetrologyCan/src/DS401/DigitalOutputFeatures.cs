@@ -9,6 +9,8 @@ namespace Ellalin.Metrology.Can.DS401
 	[Flags]
 	public enum DigitalOutputFeatures
 	{
+		None = 0,
+
 		// obj. 6208, sub. 5: 0=pos. logic, 1=neg. logic,
 		Polarity = 0x01,
 

@@ -10,6 +10,7 @@ using Ellalin.Metrology.Common;
 using Ellalin.Metrology.Common.Factory;
 using Ellalin.Metrology.Common.Logging;
 using Ellalin.Metrology.Instrument.Interfaces;
+using Ellalin.Metrology.Instrument.Interfaces.Component;
 
 namespace Ellalin.Metrology.Can.DS402
 {

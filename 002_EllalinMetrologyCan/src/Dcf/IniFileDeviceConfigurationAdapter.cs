@@ -74,7 +74,7 @@ namespace Ellalin.Metrology.Can.Dcf
             else
             {
                 // if the client doesn't handle the exception, throw an exception
-                if ( e.Severity == ValidationSeverity.Error )
+                if ( e.Severity == DcfValidationSeverity.Error )
                 {
                     throw e.Exception;
                 }

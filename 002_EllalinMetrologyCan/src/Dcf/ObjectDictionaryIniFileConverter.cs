@@ -111,7 +111,7 @@ namespace Ellalin.Metrology.Can.Dcf
 			UInt32 objectType = (UInt32)var.ObjectType;           
 			iniSec.AddKey("ObjectType", DictionaryEntryConverter.ToString(objectType));
 			iniSec.AddKey("DataType", DictionaryEntryConverter.ToString(var.DataType));
-			if (var.AccessType != DictionaryEntryAccessType.None && var.AccessType != DictionaryEntryAccessType.Unknown)
+			if (var.AccessType != DictionaryEntryAccessType.Undefined && var.AccessType != DictionaryEntryAccessType.Unknown)
 				iniSec.AddKey("AccessType", DescriptionAttributeAccessor.GetDescription(var.AccessType));
             if (var.DefaultValue.Length != 0)
                 iniSec.AddKey("DefaultValue", var.DefaultValue);
@@ -202,7 +202,7 @@ namespace Ellalin.Metrology.Can.Dcf
             UInt32 objectType = (UInt32)domain.ObjectType;
 			iniSec.AddKey("ObjectType", DictionaryEntryConverter.ToString(objectType));
 			iniSec.AddKey("DataType", DictionaryEntryConverter.ToString(domain.Type));
-			if (domain.AccessType != DictionaryEntryAccessType.None && domain.AccessType != DictionaryEntryAccessType.Unknown)
+			if (domain.AccessType != DictionaryEntryAccessType.Undefined && domain.AccessType != DictionaryEntryAccessType.Unknown)
 				iniSec.AddKey("AccessType", DescriptionAttributeAccessor.GetDescription(domain.AccessType));
 			if (domain.DefaultValue.Length != 0)
 				iniSec.AddKey("DefaultValue", domain.DefaultValue);

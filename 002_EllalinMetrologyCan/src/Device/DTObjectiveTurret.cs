@@ -7,6 +7,7 @@ using Ellalin.Metrology.Common.Logging;
 using Ellalin.Metrology.Devices;
 using Ellalin.Metrology.ErrorHandling;
 using Ellalin.Metrology.Instrument.Interfaces;
+using Ellalin.Metrology.Instrument.Interfaces.Component;
 using System.Collections.Generic;
 using System.Threading;
 using System.Diagnostics.CodeAnalysis;

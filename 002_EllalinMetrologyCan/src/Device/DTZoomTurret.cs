@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
 using Ellalin.Metrology.Instrument.Interfaces;
+using Ellalin.Metrology.Instrument.Interfaces.Component;
 using Ellalin.Metrology.Common;
 using Ellalin.Metrology.Common.Logging;
 using Ellalin.Metrology.Common.Factory;
@@ -196,7 +197,7 @@ namespace Ellalin.Metrology.Can.Device
             byte[] bytes;
 
             VarObject varObject = Dictionary.VarObjects.GetVarObjectByIndex(CanIndexZoomTubePositionTable);
-            if (varObject.DataType == (byte)CiA301.DataType.OctetString)
+            if (varObject.DataType == (byte)DictionaryEntryDataType.OctetString)
             {
                 bytes = GetDeviceDictionaryOctetString(CanIndexZoomTubePositionTable);
             }
@@ -430,7 +431,7 @@ namespace Ellalin.Metrology.Can.Device
             {
                 if (transmitPdoMap.IsEnabled)
                 {
-                    RegisterPdoWithDataProcessorFramework(new Pdo(transmitPdoMap.CobId, PdoType.Transmission));
+                    RegisterPdoWithDataProcessorFramework(new Pdo(transmitPdoMap.CobId, 0));
                 }
             }
         }

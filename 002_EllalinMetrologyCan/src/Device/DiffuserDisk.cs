@@ -7,6 +7,7 @@ namespace Ellalin.Metrology.Can.Device
     using Metrology.Can.Configuration;
     using Metrology.Can.Device.DualMotor;
     using Metrology.Instrument.Interfaces;
+    using Metrology.Instrument.Interfaces.Component;
     using Metrology.Can.DS301;
 
     /// <summary>

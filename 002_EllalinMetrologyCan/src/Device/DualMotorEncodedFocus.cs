@@ -8,6 +8,7 @@ namespace Ellalin.Metrology.Can.Device
 
     using Device.DualMotor;
     using Ellalin.Metrology.Instrument.Interfaces;
+    using Ellalin.Metrology.Instrument.Interfaces.Component;
 
 
     [ActivationFactory("DualMotorEncodedFocus", false)]

@@ -4,6 +4,7 @@ namespace Ellalin.Metrology.Can.Device
     using Metrology.Common.Logging;
     using Metrology.Can.Configuration;
     using Metrology.Instrument.Interfaces;
+    using Metrology.Instrument.Interfaces.Component;
     using Metrology.Can.DS301;
 
     /// <summary>

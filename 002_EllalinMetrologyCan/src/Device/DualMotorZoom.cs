@@ -10,6 +10,7 @@ using Ellalin.Metrology.Can.EllalinCan.Interop;
 using Ellalin.Metrology.ErrorHandling;
 using Ellalin.Metrology.Instrument.Interfaces.Mapping;
 using Ellalin.Metrology.Instrument.Interfaces;
+using Ellalin.Metrology.Instrument.Interfaces.Component;
 
 namespace Ellalin.Metrology.Can.Device
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Ellalin.Metrology.Can.DS301;
 using Ellalin.Metrology.Instrument.Interfaces;
+using Ellalin.Metrology.Instrument.Interfaces.Component;
 using Ellalin.Metrology.Common.Logging;
 using Ellalin.Metrology.Can.DS401;
 using Ellalin.Metrology.Common;

@@ -118,7 +118,7 @@ namespace Ellalin.Metrology.Can.Device
                 base.InitializeImplementation();
 
                 this.MakeDeviceStateCurrent();
-                this.SetHardwareDeviceState(Ellalin.Metrology.Instrument.Interfaces.HardwareDeviceState.Up);
+                this.SetHardwareDeviceState(Ellalin.Metrology.Instrument.Interfaces.Component.HardwareDeviceState.Up);
 
                 ICanNodeErrorHandler canNodeErrorHandler = this.ErrorHandler as ICanNodeErrorHandler;
                 var errHandler = canNodeErrorHandler as CanJoystickErrorHandler;
@@ -141,17 +141,17 @@ namespace Ellalin.Metrology.Can.Device
                         var errors = EllalinErrors.ErrorManager.GetActiveErrors();
                         foreach (var error in errors)
                         {
-                            if (error.Code == (EllalinErrors.ErrorCode)CanErrorCode.CanJoystickCrash)
+                            if (error.Code == (EllalinErrors.ErrorCode)CanErrorCode.CanJoystickObjectiveCrash)
                             {
                                 crashError = error;
                             }
 
-                            if (error.Code == (EllalinErrors.ErrorCode)CanErrorCode.CanJoystickEStop)
+                            if (error.Code == (EllalinErrors.ErrorCode)CanErrorCode.CanJoystickEmergencyStop)
                             {
                                 eStopError = error;
                             }
 
-                            if (error.Code == (EllalinErrors.ErrorCode)CanErrorCode.CanJoystickLatchedEStop)
+                            if (error.Code == (EllalinErrors.ErrorCode)CanErrorCode.CanJoystickLatchedEmergencyStop)
                             {
                                 latchedEStopError = error;
                             }
@@ -259,7 +259,7 @@ namespace Ellalin.Metrology.Can.Device
 
                     if (!waitForLatchedEstop)
                     {
-                        this.SetHardwareDeviceState(Ellalin.Metrology.Instrument.Interfaces.HardwareDeviceState.Disabled);
+                        this.SetHardwareDeviceState(Ellalin.Metrology.Instrument.Interfaces.Component.HardwareDeviceState.Disabled);
                     }
                 }
             }
@@ -560,7 +560,7 @@ namespace Ellalin.Metrology.Can.Device
             }
         }
 
-        public Ellalin.Metrology.Instrument.Interfaces.HardwareDeviceCollection HardwareDevices { get; set; }
+        public Ellalin.Metrology.Instrument.Interfaces.Component.HardwareDeviceCollection HardwareDevices { get; set; }
 
         public bool IgnoreAxisJoystickEnables { get; set; }
 
@@ -1157,7 +1157,7 @@ namespace Ellalin.Metrology.Can.Device
             this.InnerTransmitPdoDataProcessors.Clear();
             this.cobIdsToRegister.Clear();
 
-            foreach (var pdoMap in this.Dictionary.TransmitPdoMaps)
+            foreach (PdoMap pdoMap in this.Dictionary.TransmitPdoMaps)
             {
                 if (!pdoMap.IsEnabled)
                 {
@@ -1969,7 +1969,7 @@ namespace Ellalin.Metrology.Can.Device
 
                 // find the devices whose receive PDOs use those COBID values.
                 var hwItems =
-                    from device in this.outer.HardwareDevices.Cast<Ellalin.Metrology.Instrument.Interfaces.IHardwareDevice>()
+                    from device in this.outer.HardwareDevices.Cast<Ellalin.Metrology.Instrument.Interfaces.Component.IHardwareDevice>()
                     let ds301 = device as IDS301Device
                     where ds301 != null
                     from map in ds301.Dictionary.ReceivePdoMaps
@@ -2174,7 +2174,7 @@ namespace Ellalin.Metrology.Can.Device
                 var ddl = this.outer.Dictionary.CommunicationVarObjects;
 
                 this.cvoManufacturerStatusRegister = ddl.GetCommunicationObjectByIndex(0x1002, 0);
-                foreach (var cvo in ddl)
+                foreach (CommunicationVarObject cvo in ddl)
                 {
                     if (string.Compare(cvo.Name, Joystick.WriteJoystickEnableRegister, true) == 0)
                     {

@@ -368,7 +368,7 @@ namespace Ellalin.Metrology.Can.Device
             base.InitializeImplementation();
             InitializeTransmitPdoProcessing();
             MakeDeviceStateCurrent();
-            SetHardwareDeviceState(Metrology.Instrument.Interfaces.HardwareDeviceState.Off);
+            SetHardwareDeviceState(Metrology.Instrument.Interfaces.Component.HardwareDeviceState.Off);
         }
 
         /// <summary>

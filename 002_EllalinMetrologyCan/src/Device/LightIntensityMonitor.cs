@@ -8,6 +8,7 @@ namespace Ellalin.Metrology.Can.Device
     using Ellalin.Metrology.Can.DS301;
     using Ellalin.Metrology.Can.Configuration;
     using Ellalin.Metrology.Instrument.Interfaces;
+    using Ellalin.Metrology.Instrument.Interfaces.Component;
     
     /// <summary>
     /// Summary description for LightIntensityMonitor.

@@ -7,6 +7,7 @@ using Ellalin.Metrology.Common;
 using Ellalin.Metrology.Common.Factory;
 using Ellalin.Metrology.Common.Logging;
 using Ellalin.Metrology.Instrument.Interfaces;
+using Ellalin.Metrology.Instrument.Interfaces.Component;
 
 namespace Ellalin.Metrology.Can.Device
 {
@@ -138,7 +139,7 @@ namespace Ellalin.Metrology.Can.Device
         {
             base.InitializeTransmitPdoProcessing();
 
-            foreach (var map in this.Dictionary.TransmitPdoMaps)
+            foreach (PdoMap map in this.Dictionary.TransmitPdoMaps)
             {
                 PdoDataProcessor targetLightLevelProcessor = null;
                 if (map.IsEnabled)
@@ -243,7 +244,7 @@ namespace Ellalin.Metrology.Can.Device
             {
                 OnHomeStart(EventArgs.Empty);
             }
-            else if (e.StatusWord.HomeStatus != MotorHomeStatus.NotStarted)
+            else if (e.StatusWord.HomeStatus != MotorHomeStatus.NotHomed)
             {
                 OnHomeComplete(EventArgs.Empty);
             }

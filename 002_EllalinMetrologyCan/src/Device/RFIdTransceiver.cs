@@ -6,6 +6,7 @@ namespace Ellalin.Metrology.Can.Device
     using Ellalin.Metrology.Can.Configuration;
     using Ellalin.Metrology.Can.DS301;
     using Ellalin.Metrology.Instrument.Interfaces;
+    using Ellalin.Metrology.Instrument.Interfaces.Component;
     using Ellalin.Metrology.Common;
     using Ellalin.Metrology.Common.Logging;
 

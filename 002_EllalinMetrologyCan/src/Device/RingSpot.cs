@@ -7,6 +7,7 @@ using Ellalin.Metrology.Can.DS301;
 using Ellalin.Metrology.Common;
 using Ellalin.Metrology.Common.Logging;
 using Ellalin.Metrology.Instrument.Interfaces;
+using Ellalin.Metrology.Instrument.Interfaces.Component;
 
 namespace Ellalin.Metrology.Can.Device
 {

@@ -6,6 +6,7 @@ using Ellalin.Metrology.Can.DS301;
 using Ellalin.Metrology.Common.Factory;
 using Ellalin.Metrology.Common.Logging;
 using Ellalin.Metrology.Instrument.Interfaces;
+using Ellalin.Metrology.Instrument.Interfaces.Component;
 
 namespace Ellalin.Metrology.Can.Device
 {

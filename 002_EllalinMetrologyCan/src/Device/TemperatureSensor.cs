@@ -3,6 +3,7 @@ using Ellalin.Metrology.Can.DS301;
 using Ellalin.Metrology.Common;
 using Ellalin.Metrology.Common.Factory;
 using Ellalin.Metrology.Instrument.Interfaces;
+using Ellalin.Metrology.Instrument.Interfaces.Component;
 using Ellalin.Metrology.Can.Configuration;
 using Ellalin.Metrology.Common.Logging;
 using Ellalin.Metrology.Can.DS401;
@@ -199,7 +200,7 @@ namespace Ellalin.Metrology.Can.Device
         {
             InnerTransmitPdoDataProcessors.Clear();
 
-            foreach (var pdoMap in Dictionary.TransmitPdoMaps)
+            foreach (PdoMap pdoMap in Dictionary.TransmitPdoMaps)
             {
                 PdoDataProcessor processor = null;
                 if (pdoMap.IsEnabled)
@@ -231,7 +232,7 @@ namespace Ellalin.Metrology.Can.Device
         /// </summary>
         private void RegisterTrasmitPdos()
         {
-            foreach (var activeTransmitPdo in Dictionary.TransmitPdoMaps)
+            foreach (PdoMap activeTransmitPdo in Dictionary.TransmitPdoMaps)
             {
                 if (activeTransmitPdo.IsEnabled)
                 {

@@ -32,7 +32,7 @@ namespace Ellalin.Metrology.Can.Device
             base.InitializeImplementation();
             InitializeTransmitPdoProcessing();
             MakeDeviceStateCurrent();
-            SetHardwareDeviceState(Ellalin.Metrology.Instrument.Interfaces.HardwareDeviceState.Up);
+            SetHardwareDeviceState(Ellalin.Metrology.Instrument.Interfaces.Component.HardwareDeviceState.Up);
         }
 
         private void InitializeTransmitPdoProcessing()

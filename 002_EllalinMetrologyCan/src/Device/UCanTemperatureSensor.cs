@@ -11,6 +11,7 @@ namespace Ellalin.Metrology.Can.Device
     using Ellalin.Metrology.Common.Logging;
     using Ellalin.Metrology.Can.Configuration;
     using Ellalin.Metrology.Instrument.Interfaces;
+    using Ellalin.Metrology.Instrument.Interfaces.Component;
 
     /// <summary>
     /// Summary description for CanTemperatureSensor.

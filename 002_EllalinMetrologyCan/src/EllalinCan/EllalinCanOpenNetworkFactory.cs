@@ -122,7 +122,7 @@ namespace Ellalin.Metrology.Can.EllalinCan
                 log.InfoFormat("Building CAN node {0}, 0x{1}, {2}.", nodeType, ds301Dev.NodeId.ToString("X"), ds301Dev.Configuration.FileName);
             }
 
-            if (nodeType == "Custom")
+            if (nodeSection.GetValue("CanNodeType", "Custom") == "Custom")
                 node = canNodeFactory.MakeType(nodeType, ds301Dev);
             else
                 node = canNodeFactory.Make(nodeType, ds301Dev);

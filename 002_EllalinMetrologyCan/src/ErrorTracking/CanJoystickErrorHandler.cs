@@ -395,7 +395,7 @@ namespace Ellalin.Metrology.Can.ErrorTracking
 			if (errors[index] != null)
 			{
 				var error = errors[index];
-				error.Error.Clear(recover);
+				((IErrorHandlingEntry)error).Error.Clear(recover);
 
 				InternalErrorTracker.Remove(errors[index]);
 				errors[index] = null;
@@ -512,7 +512,7 @@ namespace Ellalin.Metrology.Can.ErrorTracking
 		private void CreateError(CanEmergencyMsg message, ErrorCode errorCode, Severity severity, RecoveryOption recoveryOption, string displayMessage, ErrorIndices errorIndex, TryErrorRecoveryHandler tryRecoveryHandler, string retryText, string continueText, string stopText)
 		{
 			var index = (int)errorIndex;
-			if (errorIndex == ErrorIndices.EStop && errors[index] != null && errorCode != errors[index].ErrorCode)
+			if (errorIndex == ErrorIndices.EStop && errors[index] != null && errorCode != ((IErrorHandlingEntry)errors[index]).Error.Code)
 			{
 				// When an estop is activated but there was no error on the module at the time, we don't
 				// get a proper error code. When we receive the nonze estop emergency alert, we need to

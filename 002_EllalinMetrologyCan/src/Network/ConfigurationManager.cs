@@ -340,39 +340,39 @@ namespace Ellalin.Metrology.Can.Network
             // Determine how many bytes to read.
             switch (dcfDataType)
             {
-                case (UInt16)DataType.INTEGER16:
-                case (UInt16)DataType.UNSIGNED16:
+                case (UInt16)DictionaryEntryDataType.Integer16:
+                case (UInt16)DictionaryEntryDataType.Unsigned16:
                     numBytesToRead = 2;
                     break;
 
-                case (UInt16)DataType.INTEGER24:
-                case (UInt16)DataType.UNSIGNED24:
+                case (UInt16)DictionaryEntryDataType.Integer24:
+                case (UInt16)DictionaryEntryDataType.Unsigned24:
                     numBytesToRead = 3;
                     break;
 
-                case (UInt16)DataType.INTEGER32:
-                case (UInt16)DataType.UNSIGNED32:
-                case (UInt16)DataType.REAL32:
+                case (UInt16)DictionaryEntryDataType.Integer32:
+                case (UInt16)DictionaryEntryDataType.Unsigned32:
+                case (UInt16)DictionaryEntryDataType.Real32:
                     numBytesToRead = 4;
                     break;
 
-                case (UInt16)DataType.INTEGER40:
-                case (UInt16)DataType.UNSIGNED40:
+                case (UInt16)DictionaryEntryDataType.Integer40:
+                case (UInt16)DictionaryEntryDataType.Unsigned40:
                     numBytesToRead = 5;
                     break;
 
-                case (UInt16)DataType.UNSIGNED48:
+                case (UInt16)DictionaryEntryDataType.Unsigned48:
                     numBytesToRead = 6;
                     break;
 
-                case (UInt16)DataType.INTEGER56:
-                case (UInt16)DataType.UNSIGNED56:
+                case (UInt16)DictionaryEntryDataType.Integer56:
+                case (UInt16)DictionaryEntryDataType.Unsigned56:
                     numBytesToRead = 7;
                     break;
 
-                case (UInt16)DataType.REAL64:
-                case (UInt16)DataType.INTEGER64:
-                case (UInt16)DataType.UNSIGNED64:
+                case (UInt16)DictionaryEntryDataType.Real64:
+                case (UInt16)DictionaryEntryDataType.Integer64:
+                case (UInt16)DictionaryEntryDataType.Unsigned64:
                     numBytesToRead = 8;
                     break;
 

@@ -6,6 +6,7 @@ using Ellalin.Metrology.Common;
 using Ellalin.Metrology.Common.Factory;
 using Ellalin.Metrology.Common.Logging;
 using Ellalin.Metrology.Instrument.Interfaces;
+using Ellalin.Metrology.Instrument.Interfaces.Component;
 
 namespace Ellalin.Metrology.Can.Device.DualMotor
 {
@@ -322,7 +323,7 @@ namespace Ellalin.Metrology.Can.Device.DualMotor
             {
                 OnHomeStart(EventArgs.Empty);
             }
-            else if (e.StatusWord.HomeStatus != MotorHomeStatus.NotStarted)
+            else if (e.StatusWord.HomeStatus != MotorHomeStatus.NotHomed)
             {
                 OnHomeComplete(EventArgs.Empty);
             }

@@ -6,6 +6,7 @@ using Ellalin.Metrology.Instrument.Interfaces.Server;
 using Ellalin.Metrology.Common.Factory;
 using Ellalin.Metrology.Common.Logging;
 using Ellalin.Metrology.Instrument.Interfaces;
+using Ellalin.Metrology.Instrument.Interfaces.Component;
 using Ellalin.Metrology.Can.DS301;
 using Ellalin.Metrology.Can.Configuration;
 using Ellalin.Cnsa;

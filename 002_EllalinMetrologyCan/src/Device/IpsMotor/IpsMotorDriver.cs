@@ -3,12 +3,12 @@ using System.Threading;
 using Ellalin.Metrology.Can.Configuration;
 using Ellalin.Metrology.Can.DS301;
 using Ellalin.Metrology.Can.Device;
-using Ellalin.Metrology.Can.ObjectDictionary;
 using Ellalin.Metrology.Can.EllalinCan.Utility;
 using Ellalin.Metrology.Common;
 using Ellalin.Metrology.Common.Factory;
 using Ellalin.Metrology.Common.Logging;
 using Ellalin.Metrology.Instrument.Interfaces;
+using Ellalin.Metrology.Instrument.Interfaces.Component;
 
 namespace Ellalin.Metrology.Can.Device.IpsMotor
 {

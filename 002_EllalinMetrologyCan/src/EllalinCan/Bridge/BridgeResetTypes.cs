@@ -82,5 +82,15 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
         /// Power on the outside of the IL232 galvanic isolator is present.
         /// </summary>
         ExternalCanPower = 1 << 5, //Secondary IL232 can bus power present
+
+        /// <summary>
+        /// No flag set: the bridge is powered off or in standby.
+        /// </summary>
+        PowerOffStandby = 0,
+
+        /// <summary>
+        /// The state has not been read from the bridge yet.
+        /// </summary>
+        Unknown = -1,
     }
 }

@@ -5,6 +5,7 @@ using Ellalin.Metrology.Can.DS301;
 using Ellalin.Metrology.Common.Logging;
 using Ellalin.Metrology.Common.Factory;
 using Ellalin.Metrology.Instrument.Interfaces;
+using Ellalin.Metrology.Instrument.Interfaces.Component;
 
 namespace Ellalin.Metrology.Can.EllalinCan.Bridge
 {
@@ -188,107 +189,107 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
         /// <summary>
         /// The control mode virtual register index.
         /// </summary>
-        private static readonly CanIndex ControlModeRegisterIndex = new CanIndex(ControlModeRegisterNumber, 0x00, isDictionaryIndex: true, displayName: BridgeVirtualNode.vnControlModeToken);
+        private static readonly CanIndex ControlModeRegisterIndex = new CanIndex(ControlModeRegisterNumber, 0x00, isRequired: true, displayName: BridgeVirtualNode.vnControlModeToken);
         /// <summary>
         /// The ramp select virtual register index.
         /// </summary>
-        private static readonly CanIndex RampSelectRegisterIndex = new CanIndex(RampSelectRegisterNumber, 0x00, isDictionaryIndex: true, displayName: BridgeVirtualNode.vnRampSelectToken);
+        private static readonly CanIndex RampSelectRegisterIndex = new CanIndex(RampSelectRegisterNumber, 0x00, isRequired: true, displayName: BridgeVirtualNode.vnRampSelectToken);
         /// <summary>
         /// The base ramp structure virtual register index.
         /// </summary>
-        private static readonly CanIndex RampStructureBaseRegisterIndex = new CanIndex(RampStructureBaseRegisterNumber, 0x00, isDictionaryIndex: true, displayName: BridgeVirtualNode.vnRampStructureToken);
+        private static readonly CanIndex RampStructureBaseRegisterIndex = new CanIndex(RampStructureBaseRegisterNumber, 0x00, isRequired: true, displayName: BridgeVirtualNode.vnRampStructureToken);
         /// <summary>
         /// The ramp status base virtual register index.
         /// </summary>
-        private static readonly CanIndex RampStatusBaseRegisterIndex = new CanIndex(RampStructureBaseRegisterNumber, 0x01, isDictionaryIndex: true, displayName: BridgeVirtualNode.vnRampStatusToken);
+        private static readonly CanIndex RampStatusBaseRegisterIndex = new CanIndex(RampStructureBaseRegisterNumber, 0x01, isRequired: true, displayName: BridgeVirtualNode.vnRampStatusToken);
         /// <summary>
         /// The ramp trigger base virtual register index.
         /// </summary>
-        private static readonly CanIndex RampTriggerBaseRegisterIndex = new CanIndex(RampStructureBaseRegisterNumber, 0x02, isDictionaryIndex: true, displayName: BridgeVirtualNode.vnRampTriggerToken);
+        private static readonly CanIndex RampTriggerBaseRegisterIndex = new CanIndex(RampStructureBaseRegisterNumber, 0x02, isRequired: true, displayName: BridgeVirtualNode.vnRampTriggerToken);
         /// <summary>
         /// The ramp size base virtual register index.
         /// </summary>
-        private static readonly CanIndex RampSizeBaseRegisterIndex = new CanIndex(RampStructureBaseRegisterNumber, 0x03, isDictionaryIndex: true, displayName: BridgeVirtualNode.vnRampSizeToken);
+        private static readonly CanIndex RampSizeBaseRegisterIndex = new CanIndex(RampStructureBaseRegisterNumber, 0x03, isRequired: true, displayName: BridgeVirtualNode.vnRampSizeToken);
         /// <summary>
         /// The ramp rate base virtual register index.
         /// </summary>
-        private static readonly CanIndex RampRateBaseRegisterIndex = new CanIndex(RampStructureBaseRegisterNumber, 0x04, isDictionaryIndex: true, displayName: BridgeVirtualNode.vnRampRateToken);
+        private static readonly CanIndex RampRateBaseRegisterIndex = new CanIndex(RampStructureBaseRegisterNumber, 0x04, isRequired: true, displayName: BridgeVirtualNode.vnRampRateToken);
         /// <summary>
         /// The ramp buffer base virtual register index.
         /// </summary>
-        private static readonly CanIndex RampBufferBaseRegisterIndex = new CanIndex(RampStructureBaseRegisterNumber, 0x05, isDictionaryIndex: true, displayName: BridgeVirtualNode.vnRampBufferToken);
+        private static readonly CanIndex RampBufferBaseRegisterIndex = new CanIndex(RampStructureBaseRegisterNumber, 0x05, isRequired: true, displayName: BridgeVirtualNode.vnRampBufferToken);
         /// <summary>
         /// The Vsync period virtual register index.
         /// </summary>
-        private static readonly CanIndex VsyncPeriodRegisterIndex = new CanIndex(VsyncPeriodRegisterNumber, 0, isDictionaryIndex: true, displayName: BridgeVirtualNode.vnVsyncPeriodToken);
+        private static readonly CanIndex VsyncPeriodRegisterIndex = new CanIndex(VsyncPeriodRegisterNumber, 0, isRequired: true, displayName: BridgeVirtualNode.vnVsyncPeriodToken);
         /// <summary>
         /// The POWFOC initial position virtual register index.
         /// </summary>
-        private static readonly CanIndex PowfocStartPositionRegisterIndex = new CanIndex(PowfocMotionRegisterNumber, 0x01, isDictionaryIndex: true, displayName: BridgeVirtualNode.vnPowfocStartPosition);
+        private static readonly CanIndex PowfocStartPositionRegisterIndex = new CanIndex(PowfocMotionRegisterNumber, 0x01, isRequired: true, displayName: BridgeVirtualNode.vnPowfocStartPosition);
         /// <summary>
         /// The POWFOC maximum velocity virtual register index.
         /// </summary>
-        private static readonly CanIndex PowfocMaxVelocityRegisterIndex = new CanIndex(PowfocMotionRegisterNumber, 0x02, isDictionaryIndex: true, displayName: BridgeVirtualNode.vnPowfocMaxVelocity);
+        private static readonly CanIndex PowfocMaxVelocityRegisterIndex = new CanIndex(PowfocMotionRegisterNumber, 0x02, isRequired: true, displayName: BridgeVirtualNode.vnPowfocMaxVelocity);
         /// <summary>
         /// The POWFOC maximum travel virtual register index.
         /// </summary>
-        private static readonly CanIndex PowfocMaxTravelRegisterIndex = new CanIndex(PowfocMotionRegisterNumber, 0x03, isDictionaryIndex: true, displayName: BridgeVirtualNode.vnPowfocMaxTravel);
+        private static readonly CanIndex PowfocMaxTravelRegisterIndex = new CanIndex(PowfocMotionRegisterNumber, 0x03, isRequired: true, displayName: BridgeVirtualNode.vnPowfocMaxTravel);
         /// <summary>
         /// The bridge status virtual register index.
         /// </summary>
-        private static readonly CanIndex BridgeStatusRegisterIndex = new CanIndex(BridgeStatusRegisterNumber, 0x01, isDictionaryIndex: true, displayName: BridgeVirtualNode.vnBridgeStatus);
+        private static readonly CanIndex BridgeStatusRegisterIndex = new CanIndex(BridgeStatusRegisterNumber, 0x01, isRequired: true, displayName: BridgeVirtualNode.vnBridgeStatus);
         /// <summary>
         /// The bridge configuration virtual register index.
         /// </summary>
-        private static readonly CanIndex BridgeConfigurationRegisterIndex = new CanIndex(BridgeStatusRegisterNumber, 0x02, isDictionaryIndex: true, displayName: BridgeVirtualNode.vnBridgeConfig);
+        private static readonly CanIndex BridgeConfigurationRegisterIndex = new CanIndex(BridgeStatusRegisterNumber, 0x02, isRequired: true, displayName: BridgeVirtualNode.vnBridgeConfig);
         /// <summary>
         /// The bridge version virtual register index.
         /// </summary>
-        private static readonly CanIndex BridgeVersionRegisterIndex = new CanIndex(BridgeStatusRegisterNumber, 0x03, isDictionaryIndex: true, displayName: BridgeVirtualNode.vnBridgeVersionToken);
+        private static readonly CanIndex BridgeVersionRegisterIndex = new CanIndex(BridgeStatusRegisterNumber, 0x03, isRequired: true, displayName: BridgeVirtualNode.vnBridgeVersionToken);
         /// <summary>
         /// The bridge revision virtual register index.
         /// </summary>
-        private static readonly CanIndex BridgeRevisionRegisterIndex = new CanIndex(BridgeStatusRegisterNumber, 0x04, isDictionaryIndex: true, displayName: BridgeVirtualNode.vnBridgeRevisionToken);
+        private static readonly CanIndex BridgeRevisionRegisterIndex = new CanIndex(BridgeStatusRegisterNumber, 0x04, isRequired: true, displayName: BridgeVirtualNode.vnBridgeRevisionToken);
         /// <summary>
         /// The trigger register virtual register index.
         /// </summary>
-        private static readonly CanIndex TriggerFrameRegisterIndex = new CanIndex(BridgeStatusRegisterNumber, 0x05, isDictionaryIndex: true, displayName: BridgeVirtualNode.vnBridgeTriggerFrame);
+        private static readonly CanIndex TriggerFrameRegisterIndex = new CanIndex(BridgeStatusRegisterNumber, 0x05, isRequired: true, displayName: BridgeVirtualNode.vnBridgeTriggerFrame);
         /// <summary>
         /// The sync generator virtual register index.
         /// </summary>
-        private static readonly CanIndex SyncGeneratorRegisterIndex = new CanIndex(SyncGeneratorRegisterNumber, 0x00, isDictionaryIndex: true, displayName: BridgeVirtualNode.vnSyncGenerator);
+        private static readonly CanIndex SyncGeneratorRegisterIndex = new CanIndex(SyncGeneratorRegisterNumber, 0x00, isRequired: true, displayName: BridgeVirtualNode.vnSyncGenerator);
         /// <summary>
         /// The 12V min voltage virtual register index.
         /// </summary>
-        private static readonly CanIndex PowerSupplyLowLimit12VRegisterIndex = new CanIndex(PowerSupplyRegisterNumber, 0x01, isDictionaryIndex: true, displayName: BridgeVirtualNode.vn12VSupplyLowLimit);
+        private static readonly CanIndex PowerSupplyLowLimit12VRegisterIndex = new CanIndex(PowerSupplyRegisterNumber, 0x01, isRequired: true, displayName: BridgeVirtualNode.vn12VSupplyLowLimit);
         /// <summary>
         /// The 12V max voltage virtual register index.
         /// </summary>
-        private static readonly CanIndex PowerSupplyHighLimit12VRegisterIndex = new CanIndex(PowerSupplyRegisterNumber, 0x02, isDictionaryIndex: true, displayName: BridgeVirtualNode.vn12VSupplyHighLimit);
+        private static readonly CanIndex PowerSupplyHighLimit12VRegisterIndex = new CanIndex(PowerSupplyRegisterNumber, 0x02, isRequired: true, displayName: BridgeVirtualNode.vn12VSupplyHighLimit);
         /// <summary>
         /// The bridge current limit virtual register index.
         /// </summary>
-        private static readonly CanIndex BridgeCurrentLimitRegisterIndex = new CanIndex(PowerSupplyRegisterNumber, 0x03, isDictionaryIndex: true, displayName: BridgeVirtualNode.vnBridgeCurrentLimit);
+        private static readonly CanIndex BridgeCurrentLimitRegisterIndex = new CanIndex(PowerSupplyRegisterNumber, 0x03, isRequired: true, displayName: BridgeVirtualNode.vnBridgeCurrentLimit);
         /// <summary>
         /// The internal CAN bus current limit virtual register index.
         /// </summary>
-        private static readonly CanIndex IntCanBusCurrentLimitRegisterIndex = new CanIndex(PowerSupplyRegisterNumber, 0x04, isDictionaryIndex: true, displayName: BridgeVirtualNode.vnIntCanBusCurrentLimit);
+        private static readonly CanIndex IntCanBusCurrentLimitRegisterIndex = new CanIndex(PowerSupplyRegisterNumber, 0x04, isRequired: true, displayName: BridgeVirtualNode.vnIntCanBusCurrentLimit);
         /// <summary>
         /// The external CAN bus current limit virtual register index.
         /// </summary>
-        private static readonly CanIndex ExtCanBusCurrentLimitRegisterIndex = new CanIndex(PowerSupplyRegisterNumber, 0x05, isDictionaryIndex: true, displayName: BridgeVirtualNode.vnExtCanBusCurrentLimit);
+        private static readonly CanIndex ExtCanBusCurrentLimitRegisterIndex = new CanIndex(PowerSupplyRegisterNumber, 0x05, isRequired: true, displayName: BridgeVirtualNode.vnExtCanBusCurrentLimit);
         /// <summary>
         /// The 16 bit analog read virtual register index.
         /// </summary>
-        private static readonly CanIndex AnalogInput16BaseIndex = new CanIndex(AnalogInput16BaseNumber, 0x00, isDictionaryIndex: true, displayName: vnAnalogInput16);
+        private static readonly CanIndex AnalogInput16BaseIndex = new CanIndex(AnalogInput16BaseNumber, 0x00, isRequired: true, displayName: vnAnalogInput16);
         /// <summary>
         /// The 8 bit digital read virtual register index.
         /// </summary>
-        private static readonly CanIndex DigitalInput8BaseIndex = new CanIndex(DigitalInput8BaseNumber, 0x00, isDictionaryIndex: true, displayName: vnDigitalInput8);
+        private static readonly CanIndex DigitalInput8BaseIndex = new CanIndex(DigitalInput8BaseNumber, 0x00, isRequired: true, displayName: vnDigitalInput8);
         /// <summary>
         /// The 8 bit digital write virtual register index.
         /// </summary>
-        private static readonly CanIndex DigitalOutput8BaseIndex = new CanIndex(DigitalOutput8BaseNumber, 0x00, isDictionaryIndex: true, displayName: vnDigitalOutput8);
+        private static readonly CanIndex DigitalOutput8BaseIndex = new CanIndex(DigitalOutput8BaseNumber, 0x00, isRequired: true, displayName: vnDigitalOutput8);
 
         /// <summary>
         /// The bridge ramp state.
@@ -841,7 +842,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
         {
             UInt16 objectIndex = (UInt16)(RampBufferBaseRegisterIndex.Index + rampIndex - 1);
             CanIndex idx = new CanIndex(objectIndex, RampBufferBaseRegisterIndex.SubIndex, true, RampBufferBaseRegisterIndex.DisplayName);
-            Byte[] buf = this.GetDeviceDictionaryByteArray(idx, bufferSize: 32768);
+            Byte[] buf = this.GetDeviceDictionaryByteArray(idx, maxEntrySize: 32768);
             UInt16[] ret = new UInt16[16384];
 
             for (int i = 0; i < 16384; i++)

@@ -6,6 +6,7 @@ using Ellalin.Metrology.Common;
 using Ellalin.Metrology.Common.Factory;
 using Ellalin.Metrology.ErrorHandling;
 using Ellalin.Metrology.Instrument.Interfaces;
+using Ellalin.Metrology.Instrument.Interfaces.Component;
 
 
 namespace Ellalin.Metrology.Can.EllalinCan.Bridge

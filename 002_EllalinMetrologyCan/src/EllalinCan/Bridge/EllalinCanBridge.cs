@@ -676,7 +676,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
 
             // Only emergencies with no bridge error go on to the node-level handlers; those
             // carrying a bridge error are seen by EllalinCanEmcyReceived alone.
-            if (ellalinCanEmcy.BridgeError == BridgeErrorCode.BRIGDE_ERROR_CODE_NONE)
+            if (ellalinCanEmcy.BridgeError == BridgeErrorCode.None)
             {
                 CanEmcyReceivedEventArgs canEmcyReceivedEventArgs = new CanEmcyReceivedEventArgs(ellalinCanEmcy.EmcyMsg);
                 OnCanEmcyReceived(canEmcyReceivedEventArgs);

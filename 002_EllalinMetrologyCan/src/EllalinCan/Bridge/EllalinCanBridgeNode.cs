@@ -12,6 +12,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge {
     using Ellalin.Metrology.ErrorHandling;
     using Ellalin.Metrology.Instrument;
     using Ellalin.Metrology.Instrument.Interfaces;
+    using Ellalin.Metrology.Instrument.Interfaces.Component;
 
     /// <summary>
     /// Class EllalinCanBridgeNode.

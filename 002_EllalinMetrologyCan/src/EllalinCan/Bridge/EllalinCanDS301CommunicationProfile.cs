@@ -57,7 +57,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
             {
                 if (deviceType == null)
                 {
-                    Sdo sdo = new Sdo(NodeId, DictionaryIndex.DeviceTypeObject, 0, 4);
+                    Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.DeviceType, 0, 4);
                     ds301Device.SdoRead(sdo);
                     deviceType = new DeviceType(BitConverter.ToUInt32(sdo.Data, 0));
                 }
@@ -72,7 +72,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
         {
             get
             {
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.ErrorRegister, 0, 1);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.ErrorRegister, 0, 1);
                 ds301Device.SdoRead(sdo);
                 return (EmcyErrorRegister)sdo.Data[0];
             }
@@ -94,7 +94,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
                 if (!IsManufacturerStatusRegisterSupported)
                     throw NewCpFeatureNotSupportedException("Manufacturer Status Register");
 
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.ManufacturerStatusRegister, 0, 4);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.ManufacturerStatusRegister, 0, 4);
                 ds301Device.SdoRead(sdo);
                 uint value = BitConverter.ToUInt32(sdo.Data, 0);
                 return value;
@@ -105,7 +105,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
         {
             if (IsPredefinedErrorFieldSupported)
             {
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.PredefinedErrorField, 0, 1);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.PredefinedErrorField, 0, 1);
                 sdo.Data[0] = 0;
                 ds301Device.SdoWrite(sdo);
             }
@@ -125,7 +125,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
             if (!IsPredefinedErrorFieldSupported)
                 throw NewCpFeatureNotSupportedException("Pre-Defined Error Field");
 
-            Sdo sdo = new Sdo(NodeId, DictionaryIndex.PredefinedErrorField, 0, 1);
+            Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.PredefinedErrorField, 0, 1);
             ds301Device.SdoRead(sdo);
             byte numberOfError = sdo.Data[0];
 
@@ -153,7 +153,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
                 if (!IsCobIdSyncSupported)
                     throw NewCpFeatureNotSupportedException("COB-ID SYNC");
 
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.CobIdSync, 0, 4);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.CobIdSync, 0, 4);
                 ds301Device.SdoRead(sdo);
                 uint value = BitConverter.ToUInt32(sdo.Data, 0);
                 return value;
@@ -163,7 +163,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
                 if (!IsCobIdSyncSupported)
                     throw NewCpFeatureNotSupportedException("COB-ID SYNC");
 
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.CobIdSync, 0, 4);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.CobIdSync, 0, 4);
                 sdo.Data = BitConverter.GetBytes(value);
                 ds301Device.SdoWrite(sdo);
             }
@@ -180,7 +180,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
             {
                 if (!IsCommunicationCyclePeriodSupported)
                     throw NewCpFeatureNotSupportedException("Communication Cycle Period");
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.CommunicationCyclePeriod, 0, 4);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.CommunicationCyclePeriod, 0, 4);
                 ds301Device.SdoRead(sdo);
                 uint value = BitConverter.ToUInt32(sdo.Data, 0);
                 return value;
@@ -190,7 +190,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
                 if (!IsCommunicationCyclePeriodSupported)
                     throw NewCpFeatureNotSupportedException("Communication Cycle Period");
 
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.CommunicationCyclePeriod, 0, 4);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.CommunicationCyclePeriod, 0, 4);
                 sdo.Data = BitConverter.GetBytes(value);
                 ds301Device.SdoWrite(sdo);
             }
@@ -207,7 +207,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
             {
                 if (!IsSynchronousWindowLengthSupported)
                     throw NewCpFeatureNotSupportedException("Synchronous Window Length");
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.SynchronousWindowLength, 0, 4);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.SynchronousWindowLength, 0, 4);
                 ds301Device.SdoRead(sdo);
                 uint value = BitConverter.ToUInt32(sdo.Data, 0);
                 return value;
@@ -216,7 +216,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
             {
                 if (!IsSynchronousWindowLengthSupported)
                     throw NewCpFeatureNotSupportedException("Synchronous Window Length");
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.SynchronousWindowLength, 0, 4);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.SynchronousWindowLength, 0, 4);
                 sdo.Data = BitConverter.GetBytes(value);
                 ds301Device.SdoWrite(sdo);
             }
@@ -234,7 +234,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
                 if (!IsManufacturerDeviceNameSupported)
                     throw NewCpFeatureNotSupportedException("Manufacturer Device Name");
 
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.ManufacturerDeviceName, 0, DictionaryEntryConverter.SizeInBytes(DictionaryEntryDataType.VisibleString));
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.ManufacturerDeviceName, 0, DictionaryEntryConverter.SizeInBytes(DictionaryEntryDataType.VisibleString));
                 ds301Device.SdoRead(sdo);
                 string name = System.Text.Encoding.ASCII.GetString(sdo.Data, 0, sdo.Result.Size);
                 return name.TrimEnd('\0').Trim();
@@ -253,7 +253,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
                 if (!IsManufacturerHardwareVersionSupported)
                     throw NewCpFeatureNotSupportedException("Manufacturer Hardware Version");
 
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.ManufacturerHardwareVersion, 0, DictionaryEntryConverter.SizeInBytes(DictionaryEntryDataType.VisibleString));
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.ManufacturerHardwareVersion, 0, DictionaryEntryConverter.SizeInBytes(DictionaryEntryDataType.VisibleString));
                 ds301Device.SdoRead(sdo);
                 string name = System.Text.Encoding.ASCII.GetString(sdo.Data, 0, sdo.Result.Size);
                 return name.TrimEnd('\0').Trim();
@@ -272,7 +272,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
                 if (!IsManufacturerSoftwareVersionSupported)
                     throw NewCpFeatureNotSupportedException("Manufacturer Software Version");
 
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.ManufacturerSoftwareVersion, 0, DictionaryEntryConverter.SizeInBytes(DictionaryEntryDataType.VisibleString));
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.ManufacturerSoftwareVersion, 0, DictionaryEntryConverter.SizeInBytes(DictionaryEntryDataType.VisibleString));
                 ds301Device.SdoRead(sdo);
                 string name = System.Text.Encoding.ASCII.GetString(sdo.Data, 0, sdo.Result.Size);
                 return name.TrimEnd('\0').Trim();
@@ -291,7 +291,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
                 if (!IsGuardTimeSupported)
                     throw NewCpFeatureNotSupportedException("Guard Time");
 
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.GuardTime, 0, 2);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.GuardTime, 0, 2);
                 ds301Device.SdoRead(sdo);
                 return BitConverter.ToUInt16(sdo.Data, 0);
             }
@@ -300,7 +300,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
                 if (!IsGuardTimeSupported)
                     throw NewCpFeatureNotSupportedException("Guard Time");
 
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.GuardTime, 0, 2);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.GuardTime, 0, 2);
                 sdo.Data = BitConverter.GetBytes(value);
                 ds301Device.SdoWrite(sdo);
             }
@@ -317,7 +317,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
             {
                 if (!IsLifetimeFactorSupported)
                     throw NewCpFeatureNotSupportedException("Life Time");
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.LifetimeFactor, 0, 1);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.LifetimeFactor, 0, 1);
                 ds301Device.SdoRead(sdo);
                 byte value = sdo.Data[0];
                 return value;
@@ -326,7 +326,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
             {
                 if (!IsLifetimeFactorSupported)
                     throw NewCpFeatureNotSupportedException("Life Time");
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.LifetimeFactor, 0, 1);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.LifetimeFactor, 0, 1);
                 sdo.Data[0] = value;
                 ds301Device.SdoWrite(sdo);
             }
@@ -365,7 +365,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
             StoreParameter storeParameter = new StoreParameter(0);
             if (IsStoreParametersSupported && IsSaveParameterSupported(type))
             {
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.StoreParameters, (byte)type, 4);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.StoreParameters, (byte)type, 4);
                 ds301Device.SdoRead(sdo);
                 storeParameter = new StoreParameter(BitConverter.ToUInt32(sdo.Data, 0));
             }
@@ -381,7 +381,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
 
             if (IsStoreParametersSupported && IsSaveManParameterSupported(subIndex))
             {
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.StoreParameters, subIndex, 4);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.StoreParameters, subIndex, 4);
                 ds301Device.SdoRead(sdo);
                 storeParameter = new StoreParameter(BitConverter.ToUInt32(sdo.Data, 0));
             }
@@ -393,7 +393,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
         {
             if (IsStoreParametersSupported && IsSaveParameterSupported(type))
             {
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.StoreParameters, (byte)type, 4);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.StoreParameters, (byte)type, 4);
                 sdo.Data = BitConverter.GetBytes(SaveParameterSignature);
                 ds301Device.SdoWrite(sdo);
             }
@@ -406,7 +406,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
 
             if (IsStoreParametersSupported && IsSaveManParameterSupported(subIndex))
             {
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.StoreParameters, subIndex, 4);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.StoreParameters, subIndex, 4);
                 sdo.Data = BitConverter.GetBytes(SaveParameterSignature);
                 ds301Device.SdoWrite(sdo);
             }
@@ -445,7 +445,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
             RestoreParameter restoreParameter = new RestoreParameter(0);
             if (IsRestoreDefaultParametersSupported && IsRestoreParameterSupported(type))
             {
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.RestoreDefaultParameter, (byte)type, 4);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.RestoreDefaultParameters, (byte)type, 4);
                 ds301Device.SdoRead(sdo);
                 restoreParameter = new RestoreParameter(BitConverter.ToUInt32(sdo.Data, 0));
             }
@@ -461,7 +461,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
 
             if (IsRestoreDefaultParametersSupported && IsRestoreManParameterSupported(subIndex))
             {
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.RestoreDefaultParameter, subIndex, 4);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.RestoreDefaultParameters, subIndex, 4);
                 ds301Device.SdoRead(sdo);
                 restoreParameter = new RestoreParameter(BitConverter.ToUInt32(sdo.Data, 0));
             }
@@ -473,7 +473,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
         {
             if (IsRestoreDefaultParametersSupported && IsRestoreParameterSupported(type))
             {
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.RestoreDefaultParameter, (byte)type, 4);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.RestoreDefaultParameters, (byte)type, 4);
                 sdo.Data = BitConverter.GetBytes(RestoreParameterSignature);
                 ds301Device.SdoWrite(sdo);
             }
@@ -486,7 +486,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
 
             if (IsRestoreDefaultParametersSupported && IsRestoreManParameterSupported(subIndex))
             {
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.RestoreDefaultParameter, subIndex, 4);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.RestoreDefaultParameters, subIndex, 4);
                 sdo.Data = BitConverter.GetBytes(RestoreParameterSignature);
                 ds301Device.SdoWrite(sdo);
             }
@@ -504,7 +504,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
                 if (!IsCobIdTimestampSupported)
                     throw NewCpFeatureNotSupportedException("COB-ID Time Stamp");
 
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.CobIdTimestamp, 0, 4);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.CobIdTimestamp, 0, 4);
                 ds301Device.SdoRead(sdo);
                 return BitConverter.ToUInt32(sdo.Data, 0);
             }
@@ -513,7 +513,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
                 if (!IsCobIdTimestampSupported)
                     throw NewCpFeatureNotSupportedException("COB-ID Time Stamp");
 
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.CobIdTimestamp, 0, 4);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.CobIdTimestamp, 0, 4);
                 sdo.Data = BitConverter.GetBytes(value);
                 ds301Device.SdoWrite(sdo);
             }
@@ -531,7 +531,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
                 if (!IsHighResolutionTimestampSupported)
                     throw NewCpFeatureNotSupportedException("High Resolution Time Stamp");
 
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.HighResolutionTimestamp, 0, 4);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.HighResolutionTimestamp, 0, 4);
                 ds301Device.SdoRead(sdo);
                 return BitConverter.ToUInt32(sdo.Data, 0);
             }
@@ -540,7 +540,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
                 if (!IsHighResolutionTimestampSupported)
                     throw NewCpFeatureNotSupportedException("High Resolution Time Stamp");
 
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.HighResolutionTimestamp, 0, 4);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.HighResolutionTimestamp, 0, 4);
                 sdo.Data = BitConverter.GetBytes(value);
                 ds301Device.SdoWrite(sdo);
             }
@@ -558,7 +558,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
                 if (!IsCobIdEmcySupported)
                     throw NewCpFeatureNotSupportedException("COB_ID EMCY");
 
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.CodIdEmergency, 0, 4);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.CobIdEmergency, 0, 4);
                 ds301Device.SdoRead(sdo);
                 return BitConverter.ToUInt32(sdo.Data, 0);
             }
@@ -567,7 +567,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
                 if (!IsCobIdEmcySupported)
                     throw NewCpFeatureNotSupportedException("COB_ID EMCY");
 
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.CodIdEmergency, 0, 4);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.CobIdEmergency, 0, 4);
                 sdo.Data = BitConverter.GetBytes(value);
                 ds301Device.SdoWrite(sdo);
             }
@@ -584,7 +584,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
             {
                 if (!IsInhibitTimeEmcySupported)
                     throw NewCpFeatureNotSupportedException("Inhibit Time Emergency");
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.InhibitTimeEmergency, 0, 2);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.InhibitTimeEmergency, 0, 2);
                 ds301Device.SdoRead(sdo);
                 return BitConverter.ToUInt16(sdo.Data, 0);
             }
@@ -592,7 +592,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
             {
                 if (!IsInhibitTimeEmcySupported)
                     throw NewCpFeatureNotSupportedException("Inhibit Time Emergency");
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.InhibitTimeEmergency, 0, 2);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.InhibitTimeEmergency, 0, 2);
                 sdo.Data = BitConverter.GetBytes(value);
                 ds301Device.SdoWrite(sdo);
             }
@@ -608,7 +608,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
             {
                 if (!IsProducerHeartbeatTimeSupported)
                     throw NewCpFeatureNotSupportedException("Producer Heartbeat Time");
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.ProducerHeartbeatTime, 0, 2);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.ProducerHeartbeatTime, 0, 2);
                 try
                 {
                     ds301Device.SdoRead(sdo);                                  
@@ -626,7 +626,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
             {
                 if (!IsProducerHeartbeatTimeSupported)
                     throw NewCpFeatureNotSupportedException("Producer Heartbeat Time");
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.ProducerHeartbeatTime, 0, 2);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.ProducerHeartbeatTime, 0, 2);
                 sdo.Data = BitConverter.GetBytes(value);
                 ds301Device.SdoWrite(sdo);
             }
@@ -664,10 +664,10 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
 
         private void SetCommunicationObjects()
         {
-            predefinedErrorFieldArray = Dictionary.GetArrayObject(DictionaryIndex.PredefinedErrorField);
-            storeParametersArray = Dictionary.GetArrayObject(DictionaryIndex.StoreParameters);
-            restoreDefaultParametersArray = Dictionary.GetArrayObject(DictionaryIndex.RestoreDefaultParameter);
-            identityObjectRecord = Dictionary.GetRecordObject(DictionaryIndex.IdentityObject);
+            predefinedErrorFieldArray = Dictionary.GetArrayObject(PredefinedObjectIndex.PredefinedErrorField);
+            storeParametersArray = Dictionary.GetArrayObject(PredefinedObjectIndex.StoreParameters);
+            restoreDefaultParametersArray = Dictionary.GetArrayObject(PredefinedObjectIndex.RestoreDefaultParameters);
+            identityObjectRecord = Dictionary.GetRecordObject(PredefinedObjectIndex.Identity);
             if (identityObjectRecord == null)
             {
                 string msg = string.Format(
@@ -684,7 +684,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
             {
                 IdentityObjectFeatures identityFeatures = 0;
 
-                Sdo sdo = new Sdo(NodeId, DictionaryIndex.IdentityObject, 1, 4);
+                Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.Identity, 1, 4);
 
                 ds301Device.SdoRead(sdo);
                 uint vendorId = BitConverter.ToUInt32(sdo.Data, 0);
@@ -756,20 +756,20 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
                 ushort objIndex = 0;
                 switch (feature)
                 {
-                    case CommunicationProfileFeature.ManufacturerStatusRegister: objIndex = DictionaryIndex.ManufacturerStatusRegister; break;
-                    case CommunicationProfileFeature.CobIdSync: objIndex = DictionaryIndex.CobIdSync; break;
-                    case CommunicationProfileFeature.CommunicationCyclePeriod: objIndex = DictionaryIndex.CommunicationCyclePeriod; break;
-                    case CommunicationProfileFeature.SynchronousWindowLength: objIndex = DictionaryIndex.SynchronousWindowLength; break;
-                    case CommunicationProfileFeature.ManufacturerDeviceName: objIndex = DictionaryIndex.ManufacturerDeviceName; break;
-                    case CommunicationProfileFeature.ManufacturerHardwareVersion: objIndex = DictionaryIndex.ManufacturerHardwareVersion; break;
-                    case CommunicationProfileFeature.ManufacturerSoftwareVersion: objIndex = DictionaryIndex.ManufacturerSoftwareVersion; break;
-                    case CommunicationProfileFeature.GuardTime: objIndex = DictionaryIndex.GuardTime; break;
-                    case CommunicationProfileFeature.LifetimeFactor: objIndex = DictionaryIndex.LifetimeFactor; break;
-                    case CommunicationProfileFeature.CobIdTime: objIndex = DictionaryIndex.CobIdTimestamp; break;
-                    case CommunicationProfileFeature.HighResolutionTimestamp: objIndex = DictionaryIndex.HighResolutionTimestamp; break;
-                    case CommunicationProfileFeature.CodIdEmergency: objIndex = DictionaryIndex.CodIdEmergency; break;
-                    case CommunicationProfileFeature.InhibitTimeEmergency: objIndex = DictionaryIndex.InhibitTimeEmergency; break;
-                    case CommunicationProfileFeature.ProducerHeartbeatTime: objIndex = DictionaryIndex.ProducerHeartbeatTime; break;
+                    case CommunicationProfileFeature.ManufacturerStatusRegister: objIndex = PredefinedObjectIndex.ManufacturerStatusRegister; break;
+                    case CommunicationProfileFeature.CobIdSync: objIndex = PredefinedObjectIndex.CobIdSync; break;
+                    case CommunicationProfileFeature.CommunicationCyclePeriod: objIndex = PredefinedObjectIndex.CommunicationCyclePeriod; break;
+                    case CommunicationProfileFeature.SynchronousWindowLength: objIndex = PredefinedObjectIndex.SynchronousWindowLength; break;
+                    case CommunicationProfileFeature.ManufacturerDeviceName: objIndex = PredefinedObjectIndex.ManufacturerDeviceName; break;
+                    case CommunicationProfileFeature.ManufacturerHardwareVersion: objIndex = PredefinedObjectIndex.ManufacturerHardwareVersion; break;
+                    case CommunicationProfileFeature.ManufacturerSoftwareVersion: objIndex = PredefinedObjectIndex.ManufacturerSoftwareVersion; break;
+                    case CommunicationProfileFeature.GuardTime: objIndex = PredefinedObjectIndex.GuardTime; break;
+                    case CommunicationProfileFeature.LifetimeFactor: objIndex = PredefinedObjectIndex.LifetimeFactor; break;
+                    case CommunicationProfileFeature.CobIdTime: objIndex = PredefinedObjectIndex.CobIdTimestamp; break;
+                    case CommunicationProfileFeature.HighResolutionTimestamp: objIndex = PredefinedObjectIndex.HighResolutionTimestamp; break;
+                    case CommunicationProfileFeature.CodIdEmergency: objIndex = PredefinedObjectIndex.CobIdEmergency; break;
+                    case CommunicationProfileFeature.InhibitTimeEmergency: objIndex = PredefinedObjectIndex.InhibitTimeEmergency; break;
+                    case CommunicationProfileFeature.ProducerHeartbeatTime: objIndex = PredefinedObjectIndex.ProducerHeartbeatTime; break;
                 }
 
                 if (this.Dictionary[objIndex] is VarObject)

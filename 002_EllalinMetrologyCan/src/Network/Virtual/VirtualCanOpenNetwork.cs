@@ -4,6 +4,7 @@ using Ellalin.Metrology.Can.DS301;
 using Ellalin.Metrology.Can.Network.Virtual;
 using Ellalin.Metrology.Common.Logging;
 using Ellalin.Metrology.Instrument.Interfaces;
+using Ellalin.Metrology.Instrument.Interfaces.Component;
 
 namespace Ellalin.Metrology.Can.Network.Virtual
 {

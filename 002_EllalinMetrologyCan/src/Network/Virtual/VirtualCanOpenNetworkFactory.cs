@@ -139,7 +139,7 @@ namespace Ellalin.Metrology.Can.Network.Virtual
             }
 
             // Create the CAN node.
-            if (canNodeType == "Custom")
+            if (nodeSection.GetValue("CanNodeType", "Custom") == "Custom")
             {
                 cn = canNodeFactory.MakeType(canNodeType, new object[] { ds301Dev });
             }
