@@ -1,7 +1,7 @@
 namespace Ellalin.Metrology.Analysis.Interop
 {
 
-	public class ArrayPeakFinder : PeakFinder
+	public partial class ArrayPeakFinder : PeakFinder
 	{
 
 		unsafe protected global::Ellalin.Metrology.Analysis.Core.ArrayPeakFinder *peakFinder;

@@ -7,7 +7,7 @@ using System.Runtime.ExceptionServices;
 
 namespace Ellalin.Metrology.Analysis.Interop
 {
-    public class ArrayPolyExtrapolator : ArrayExtrapolatorBase
+    public partial class ArrayPolyExtrapolator : ArrayExtrapolatorBase
     {
         #region INTERNAL DATA
 

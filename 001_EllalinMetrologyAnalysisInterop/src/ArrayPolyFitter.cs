@@ -5,7 +5,7 @@ using Ellalin.Metrology.Analysis.Core.Fitting;
 
 namespace Ellalin.Metrology.Analysis.Interop
 {
-    public unsafe class ArrayPolyFitter : ArrayFitBase
+    public unsafe partial class ArrayPolyFitter : ArrayFitBase
     {
         #region --- Internal interface ---
 

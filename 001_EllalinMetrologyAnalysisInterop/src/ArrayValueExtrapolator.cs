@@ -7,7 +7,7 @@ using System.Runtime.ExceptionServices;
 
 namespace Ellalin.Metrology.Analysis.Interop
 {
-    public class ArrayValueExtrapolator : ArrayExtrapolatorBase
+    public partial class ArrayValueExtrapolator : ArrayExtrapolatorBase
     {
         #region INTERNAL DATA
 

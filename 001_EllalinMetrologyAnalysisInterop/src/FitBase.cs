@@ -8,7 +8,6 @@
  * objects read before such a call are disposed after it.
  */
 using System;
-using Ellalin.Metrology.Core;
 
 namespace Ellalin.Metrology.Analysis.Interop
 {

@@ -9,7 +9,6 @@
 using System;
 using Ellalin.Metrology.Analysis.Core;
 using Ellalin.Metrology.Analysis.Interop.Filtering;
-using Ellalin.Metrology.Units;
 
 namespace Ellalin.Metrology.Analysis.Interop {
     public unsafe partial class Histogram : IDisposable {

@@ -1,7 +1,7 @@
 namespace Ellalin.Metrology.Analysis.Interop
 {
 
-	public class HistogramPeakFinder : PeakFinder
+	public partial class HistogramPeakFinder : PeakFinder
 	{
 
 		unsafe protected global::Ellalin.Metrology.Analysis.Core.HistogramPeakFinder *peakFinder;

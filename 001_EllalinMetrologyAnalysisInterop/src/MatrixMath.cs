@@ -6,7 +6,7 @@ using ZMA = Ellalin.Metrology.Analysis;
 
 namespace Ellalin.Metrology.Analysis.Interop
 {
-    public class MatrixMath
+    public partial class MatrixMath
     {
         /// <summary>
         /// Multiplication of an Int matrix by a double scalefactor

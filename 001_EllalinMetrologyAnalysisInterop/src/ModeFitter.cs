@@ -2,7 +2,7 @@ using System;
 
 namespace Ellalin.Metrology.Analysis.Interop
 {
-    public unsafe class ModeFitter : FitBase
+    public unsafe partial class ModeFitter : FitBase
     {
         protected Ellalin.Metrology.Analysis.Core.ModeFitter* fitter;
 

@@ -1,7 +1,7 @@
 namespace Ellalin.Metrology.Analysis.Interop
 {
 
-	public class PeakLocationComparerAscending : PeakComparer
+	public partial class PeakLocationComparerAscending : PeakComparer
 	{
 
 		unsafe protected global::Ellalin.Metrology.Analysis.Core.PeakLocationComparerAscending *locationComparer;

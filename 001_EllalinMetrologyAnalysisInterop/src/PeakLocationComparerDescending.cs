@@ -1,7 +1,7 @@
 namespace Ellalin.Metrology.Analysis.Interop
 {
 
-	public class PeakLocationComparerDescending : PeakComparer
+	public partial class PeakLocationComparerDescending : PeakComparer
 	{
 
 		unsafe protected global::Ellalin.Metrology.Analysis.Core.PeakLocationComparerDescending *locationComparer;

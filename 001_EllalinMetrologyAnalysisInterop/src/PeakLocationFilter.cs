@@ -1,7 +1,7 @@
 namespace Ellalin.Metrology.Analysis.Interop
 {
 
-	public class PeakLocationFilter : PeakFilter
+	public partial class PeakLocationFilter : PeakFilter
 	{
 		unsafe public double MinimumLocation
 		{

@@ -1,7 +1,7 @@
 namespace Ellalin.Metrology.Analysis.Interop
 {
 
-	public class PeakMidPointStats : PeakStats
+	public partial class PeakMidPointStats : PeakStats
 	{
 
 		unsafe protected global::Ellalin.Metrology.Analysis.Core.PeakMidPointStats *stats;

@@ -1,7 +1,7 @@
 namespace Ellalin.Metrology.Analysis.Interop
 {
 
-	public class PeakMinimumStats : PeakStats
+	public partial class PeakMinimumStats : PeakStats
 	{
 
 		unsafe protected global::Ellalin.Metrology.Analysis.Core.PeakMinimumStats *stats;

@@ -1,7 +1,7 @@
 namespace Ellalin.Metrology.Analysis.Interop
 {
 
-	public class PeakSigmaWidthStats : PeakStats
+	public partial class PeakSigmaWidthStats : PeakStats
 	{
 
 		unsafe protected global::Ellalin.Metrology.Analysis.Core.PeakSigmaWidthStats *stats;

@@ -1,7 +1,7 @@
 namespace Ellalin.Metrology.Analysis.Interop
 {
 
-	public class PeakValueComparerAscending : PeakComparer
+	public partial class PeakValueComparerAscending : PeakComparer
 	{
 
 		unsafe protected global::Ellalin.Metrology.Analysis.Core.PeakValueComparerAscending *valueComparer;

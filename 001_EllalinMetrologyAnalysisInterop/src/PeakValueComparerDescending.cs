@@ -7,7 +7,7 @@ using System.Runtime.ExceptionServices;
 
 namespace Ellalin.Metrology.Analysis.Interop
 {
-    public class PeakValueComparerDescending : PeakComparer
+    public partial class PeakValueComparerDescending : PeakComparer
     {
         #region INTERNAL DATA
 

@@ -1,7 +1,7 @@
 namespace Ellalin.Metrology.Analysis.Interop
 {
 
-	public class PeakValueFilter : PeakFilter
+	public partial class PeakValueFilter : PeakFilter
 	{
 		unsafe public double MinimumValue
 		{

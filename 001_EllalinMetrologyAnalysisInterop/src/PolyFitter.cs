@@ -2,7 +2,7 @@ using System;
 
 namespace Ellalin.Metrology.Analysis.Interop
 {
-    public unsafe class PolyFitter : FitBase
+    public unsafe partial class PolyFitter : FitBase
     {
         public enum SurfType
         {
@@ -11,6 +11,8 @@ namespace Ellalin.Metrology.Analysis.Interop
             Plane = 3,
             Sphere = 4,
             Cylinder = 6,
+            Curve = 7,
+            Phase = 8,
         }
 
         public enum OrientationType

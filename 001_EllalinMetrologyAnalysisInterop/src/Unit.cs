@@ -483,5 +483,65 @@ namespace Ellalin.Metrology.Analysis.Interop
         MilliMeters4 = 611,
         MicroMeters4 = 612,
         NanoMeters4 = 613,
+
+        NanoRadians = 800,
+        NanoRadiansPerSecond = 801,
+        NanoRadiansPerSec2 = 802,
+        NanoRadiansPerSec3 = 803,
+
+        Revolutions = 804,
+        RevolutionsPerSecond = 805,
+        RevolutionsPerSec2 = 806,
+        RevolutionsPerSec3 = 807,
+
+        MilliArcSeconds = 808,
+        MilliArcSecondsPerSecond = 809,
+        MilliArcSecondsPerSec2 = 810,
+        MilliArcSecondsPerSec3 = 811,
+
+        MicroArcSeconds = 812,
+        MicroArcSecondsPerSecond = 813,
+        MicroArcSecondsPerSec2 = 814,
+        MicroArcSecondsPerSec3 = 815,
+
+        NanoArcSeconds = 816,
+        NanoArcSecondsPerSecond = 817,
+        NanoArcSecondsPerSec2 = 818,
+        NanoArcSecondsPerSec3 = 819,
+
+        PercentPerSecond = 860,
+        PercentPerSec2 = 861,
+        PixelsPerSecond = 862,
+        PixelsPerSec2 = 863,
+        FringesPerSecond = 864,
+        FringesPerSec2 = 865,
+        WavesPerSecond = 866,
+        WavesPerSec2 = 867,
+        CelsiusPerSecond = 868,
+        CelsiusPerSec2 = 869,
+
+        FringesSquared = 880,
+        FringesSquaredPerSecond = 881,
+        FringesSquaredPerSec2 = 882,
+
+        FringeFractions = 883,
+        FringeFractionsPerSecond = 884,
+        FringeFractionsPerSec2 = 885,
+
+        FringeFractionsSquared = 886,
+        FringeFractionsSquaredPerSecond = 887,
+        FringeFractionsSquaredPerSec2 = 888,
+
+        WavesSquared = 889,
+        WavesSquaredPerSecond = 890,
+        WavesSquaredPerSec2 = 891,
+
+        WaveFractions = 892,
+        WaveFractionsPerSecond = 893,
+        WaveFractionsPerSec2 = 894,
+
+        WaveFractionsSquared = 895,
+        WaveFractionsSquaredPerSecond = 896,
+        WaveFractionsSquaredPerSec2 = 897,
     }
 }

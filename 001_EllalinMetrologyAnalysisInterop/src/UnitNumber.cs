@@ -23,7 +23,7 @@ namespace Ellalin.Metrology.Analysis.Interop
     /// native value crosses a boundary.
     /// </summary>
     [Serializable]
-    public unsafe class UnitNumber : System.Runtime.Serialization.ISerializable, IDisposable
+    public unsafe partial class UnitNumber : System.Runtime.Serialization.ISerializable, IDisposable
     {
         /// <summary>
         /// True only when this wrapper allocated the native value; ReleaseNative deletes the native

@@ -136,7 +136,7 @@ namespace Ellalin.Metrology.Analysis.Interop
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
-        public static bool op_LessThanOrEqual(Window2D win1, Window2D win2)
+        public static bool operator <=(Window2D win1, Window2D win2)
         {
             if (Object.ReferenceEquals(win1, win2))
                 return true;
@@ -154,7 +154,7 @@ namespace Ellalin.Metrology.Analysis.Interop
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
-        public static bool op_LessThan(Window2D win1, Window2D win2)
+        public static bool operator <(Window2D win1, Window2D win2)
         {
             if (Object.ReferenceEquals(win1, win2))
                 return true;

@@ -12,11 +12,10 @@ using System.Windows.Forms;
 using Core = Ellalin.Metrology.Analysis.Core;
 
 using Ellalin.Metrology.Analysis.Core.Calculation;
-using Ellalin.Metrology.Controls.Annotations;
 
 namespace Ellalin.Metrology.Analysis.Interop.Calculation
 {
-public class CircleFit : CircleFitBase
+public partial class CircleFit : CircleFitBase
 {
 protected unsafe Core.Calculation.CircleFit* circleFitter;
 private void ReleaseManaged()

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using Ellalin.Metrology.Analysis.Core.Calculation;
 namespace Ellalin.Metrology.Analysis.Interop.Calculation
 {
-	public class Circularity : CircleFitBase
+	public partial class Circularity : CircleFitBase
 	{
 		
 		protected unsafe global::Ellalin.Metrology.Analysis.Core.Calculation.Circularity* circleFitter;
@@ -58,7 +58,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation
 		}
 	}
 	
-	public class MaximumEnclosedCircle : CircleFitBase
+	public partial class MaximumEnclosedCircle : CircleFitBase
 	{
 		
 		protected unsafe global::Ellalin.Metrology.Analysis.Core.Calculation.MaximumEnclosedCircle* circleFitter;
@@ -124,7 +124,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation
 		}
 	}
 	
-	public class MinimumEnclosingCircleRegion : CircleFitBase
+	public partial class MinimumEnclosingCircleRegion : CircleFitBase
 	{
 		
 		protected unsafe global::Ellalin.Metrology.Analysis.Core.Calculation.MinimumEnclosingCircleRegion* circleFitter;
@@ -190,7 +190,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation
 		}
 	}
 	
-	public class MinimumEnclosingCircleData : CircleFitBase
+	public partial class MinimumEnclosingCircleData : CircleFitBase
 	{
 		
 		protected unsafe global::Ellalin.Metrology.Analysis.Core.Calculation.MinimumEnclosingCircleData* circleFitter;

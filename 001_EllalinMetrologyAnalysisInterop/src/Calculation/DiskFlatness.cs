@@ -1,5 +1,4 @@
 using System;
-using Ellalin.Metrology.Analysis.Interop.Utilities;
 namespace Ellalin.Metrology.Analysis.Interop.Calculation
 {
 	public class DiskFlatness

@@ -15,7 +15,6 @@ using System.Windows.Forms;
 
 using System.Runtime.ExceptionServices;
 using System.Security.Permissions;
-using Microsoft.VisualC;
 
 namespace Ellalin.Metrology.Analysis.Interop.Filling
 {

@@ -3,7 +3,7 @@ using System;
 
 namespace Ellalin.Metrology.Analysis.Interop.Filtering
 {
-	public class ArrayConvolveFilter : ArrayFilterBase
+	public partial class ArrayConvolveFilter : ArrayFilterBase
 	{
 		unsafe protected Analysis.Core.Filtering.ArrayConvolveFilter * filter;
 

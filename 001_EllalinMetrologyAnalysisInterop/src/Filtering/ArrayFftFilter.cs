@@ -13,7 +13,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Filtering
 	/// <summary>
 	/// One dimensional FFT filtering class.
 	/// </summary>
-	public unsafe class ArrayFftFilter : ArrayFilterBase
+	public unsafe partial class ArrayFftFilter : ArrayFilterBase
 	{
 		/// <summary>
 		/// unmanaged ArrayFftFilter

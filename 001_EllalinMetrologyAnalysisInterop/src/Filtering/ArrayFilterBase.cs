@@ -6,7 +6,6 @@
  */
 using System;
 using Ellalin.Metrology.Analysis.Core.Filtering;
-using Ellalin.Metrology.Core;
 
 namespace Ellalin.Metrology.Analysis.Interop.Filtering
 {

@@ -8,7 +8,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Filtering
 	/// <summary>
 	/// unmanaged ArraySplineFilter class.
 	/// </summary>
-	 unsafe public class ArraySplineFilter : ArrayFilterBase
+	 unsafe public partial class ArraySplineFilter : ArrayFilterBase
 	{
 		/// <summary>
 		/// unmanaged ArraySplineFilter object

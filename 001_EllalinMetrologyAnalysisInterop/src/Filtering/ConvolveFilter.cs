@@ -8,7 +8,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Filtering
 	/// <summary>
 	/// Basic convolve filters for Matrix
 	/// </summary>
-	public class ConvolveFilter : FilterBase, IStoppable
+	public partial class ConvolveFilter : FilterBase, IStoppable
 	{
 		/// <summary>
 		/// unmanged object pointer, ConvolveFilter

@@ -8,7 +8,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Filtering
 	/// <summary>
 	/// Basic convolve filters for Matrix
 	/// </summary>
-	public class ConvolveKernelFilter : FilterBase, IStoppable
+	public partial class ConvolveKernelFilter : FilterBase, IStoppable
 	{
 		/// <summary>
 		/// unmanged object pointer, ConvolveKernelFilter

@@ -6,7 +6,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Filtering
 	/// <summary>
 	/// Represents a class that performs FFT based filtering with multiple independent cutoffs.
 	/// </summary>
-	public class FftFilter : FilterBase, IStoppable
+	public partial class FftFilter : FilterBase, IStoppable
 	{
 		/// <summary>
 		/// data pointer

@@ -8,7 +8,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Filtering
 	/// Removes continuous curvature like pizza cutter across diameter, tip to tip
 	/// on a circle
 	/// </summary>
-	public class SplineFilter : FilterBase, IStoppable
+	public partial class SplineFilter : FilterBase, IStoppable
 	{
 		/// <summary>
 		/// data member

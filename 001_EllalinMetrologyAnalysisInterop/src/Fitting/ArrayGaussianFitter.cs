@@ -7,7 +7,7 @@ using System.Runtime.ExceptionServices;
 
 namespace Ellalin.Metrology.Analysis.Interop.Fitting
 {
-    public class ArrayGaussianFitter: ArrayNonLinearFitter
+    public partial class ArrayGaussianFitter: ArrayNonLinearFitter
     {
         #region INTERNAL DATA
 

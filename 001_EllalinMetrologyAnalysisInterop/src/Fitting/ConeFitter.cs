@@ -5,7 +5,7 @@ using Ellalin.Metrology.Analysis.Core.Fitting;
 
 namespace Ellalin.Metrology.Analysis.Interop.Fitting
 {
-    public unsafe class ConeFitter : FitBase
+    public unsafe partial class ConeFitter : FitBase
     {
         #region --- Internal Interface ---
         unsafe Ellalin.Metrology.Analysis.Core.Fitting.ConeFitter* fitter = null;

@@ -2,7 +2,7 @@ using System.Runtime.ExceptionServices;
 using Ellalin.Metrology.Analysis.Core.Fitting;
 namespace Ellalin.Metrology.Analysis.Interop.Fitting
 {
-    public unsafe class CylinderFitter : FitBase
+    public unsafe partial class CylinderFitter : FitBase
     {
         #region --- Internal interface ---
 

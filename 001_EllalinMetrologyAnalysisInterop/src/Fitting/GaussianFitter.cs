@@ -3,7 +3,7 @@ using System.Runtime.ExceptionServices;
 
 namespace Ellalin.Metrology.Analysis.Interop.Fitting
 {
-    public unsafe class GaussianFitter : NonLinearFitter
+    public unsafe partial class GaussianFitter : NonLinearFitter
     {
         #region --- Internal Interface ---
         protected unsafe Ellalin.Metrology.Analysis.Core.Fitting.GaussianFitter* fitter = null;

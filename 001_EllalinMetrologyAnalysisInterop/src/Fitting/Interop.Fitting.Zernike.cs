@@ -622,7 +622,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
     /// Zernike Fitter by Fringe
     /// </summary>
     [System.Reflection.DefaultMember("Value")]
-    public class ZernikeFringeFitter : ZernikeBaseFitter
+    public partial class ZernikeFringeFitter : ZernikeBaseFitter
     {
         /// <summary>
         /// The pointer for the zernike fringe fitter
@@ -772,7 +772,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
     /// Zernike Fitter By Standard
     /// </summary>
     [System.Reflection.DefaultMember("Value")]
-    public class ZernikeStandardFitter : ZernikeBaseFitter
+    public partial class ZernikeStandardFitter : ZernikeBaseFitter
     {
         /// <summary>
         /// Max Fit Order

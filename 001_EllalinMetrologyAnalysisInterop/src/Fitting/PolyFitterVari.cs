@@ -7,7 +7,7 @@ using System.Runtime.ExceptionServices;
 
 namespace Ellalin.Metrology.Analysis.Interop.Fitting
 {
-    public class PolyFitterVari : FitBase
+    public partial class PolyFitterVari : FitBase
     {
         #region INTERNAL DATA
 

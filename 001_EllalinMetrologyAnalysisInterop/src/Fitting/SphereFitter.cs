@@ -4,7 +4,7 @@ using Ellalin.Metrology.Analysis.Core.Fitting;
 
 namespace Ellalin.Metrology.Analysis.Interop.Fitting
 {
-    public unsafe class SphereFitter : FitBase
+    public unsafe partial class SphereFitter : FitBase
     {
         #region --- Internal Interface ---
         unsafe Ellalin.Metrology.Analysis.Core.Fitting.SphereFitter* fitter = null;

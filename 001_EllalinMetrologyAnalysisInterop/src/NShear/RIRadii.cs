@@ -2,7 +2,7 @@ using Ellalin.Metrology.Analysis.Core.NShear;
 
 namespace Ellalin.Metrology.Analysis.Interop.NShear
 {
-    public unsafe class RIRadii : FuncOfXY
+    public unsafe partial class RIRadii : FuncOfXY
     {
         #region Declarations
 

@@ -10,7 +10,6 @@ using System.Xml.Schema;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using Ellalin.Metrology.Analysis;
-using Annotations = Ellalin.Metrology.Controls.Annotations;
 namespace Ellalin.Metrology.Analysis.Interop.Regions
 {
     /// <summary>

@@ -7,7 +7,6 @@
  */
 using System;
 using System.Runtime.InteropServices;
-using Ellalin.Metrology.Standard;
 
 namespace Ellalin.Metrology.Analysis.Interop.Regions
 {

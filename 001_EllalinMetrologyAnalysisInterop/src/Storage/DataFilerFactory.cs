@@ -2,7 +2,7 @@ using Ellalin.Metrology.Analysis.Core.Storage;
 
 namespace Ellalin.Metrology.Analysis.Interop.Storage
 {
-    public sealed class DataFilerFactory
+    public sealed partial class DataFilerFactory
     {
         private DataFilerFactory() { }
 

@@ -17,7 +17,7 @@ namespace Ellalin.Metrology.Analysis.Interop.UnitConverters
     ///</summary>
     [Serializable()]
     [SuppressMessage("Microsoft.Usage", "CA2229:ImplementSerializationConstructors")]
-    public class JerkConverter : UnitConverter
+    public partial class JerkConverter : UnitConverter
     {
         ///<summary>
         ///Pointer to the native code unmanaged object instance

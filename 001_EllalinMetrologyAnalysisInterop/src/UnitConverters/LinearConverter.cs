@@ -11,7 +11,7 @@ namespace Ellalin.Metrology.Analysis.Interop.UnitConverters
     /// </summary>
     [Serializable]
     [SuppressMessage("Microsoft.Usage", "CA2229:ImplementSerializationConstructors")]
-    public class LinearConverter : UnitConverter
+    public partial class LinearConverter : UnitConverter
     {
 
         /// <summary>

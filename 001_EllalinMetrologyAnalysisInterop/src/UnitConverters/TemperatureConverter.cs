@@ -17,7 +17,7 @@ namespace Ellalin.Metrology.Analysis.Interop.UnitConverters
     ///</summary>
     [Serializable()]
     [SuppressMessage("Microsoft.Usage", "CA2229:ImplementSerializationConstructors")]
-    public class TemperatureConverter : UnitConverter
+    public partial class TemperatureConverter : UnitConverter
     {
         ///<summary>
         ///Pointer to the native code unmanaged object instance

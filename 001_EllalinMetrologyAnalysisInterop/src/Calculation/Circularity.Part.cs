@@ -1,0 +1,21 @@
+/*
+ * The lifetime half of Circularity: the constructor allocates the native object.
+ */
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using Ellalin.Metrology.Analysis.Core.Calculation;
+
+namespace Ellalin.Metrology.Analysis.Interop.Calculation
+{
+    public unsafe partial class Circularity
+    {
+        public Circularity() : this(Module1.@new((ulong)sizeof(Ellalin.Metrology.Analysis.Core.Calculation.CircleFitBase)))
+        {
+        }
+
+        private Circularity(void* native) : base((Ellalin.Metrology.Analysis.Core.Calculation.CircleFitBase*)native)
+        {
+        }
+    }
+}

@@ -1,0 +1,27 @@
+/*
+ * The lifetime half of Pvr: Dispose(bool) frees it once and clears the pointer.
+ */
+using System;
+using System.Runtime.InteropServices;
+using System.Runtime.ExceptionServices;
+
+namespace Ellalin.Metrology.Analysis.Interop.Calculation
+{
+    public unsafe partial class Pvr
+    {
+        ~Pvr()
+        {
+            Dispose(false);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            void* native = pvr;
+            pvr = null;
+            if (native != null)
+            {
+                Module1.delete(native);
+            }
+        }
+    }
+}

@@ -1,0 +1,35 @@
+/*
+ * The missing half of DifferentialFiller: Dispose(bool) frees it once and clears the pointer; the
+ * constructor allocates the native object, which the release half frees.
+ */
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Runtime.ExceptionServices;
+using System.Security.Permissions;
+
+namespace Ellalin.Metrology.Analysis.Interop.Filling
+{
+    public unsafe partial class DifferentialFiller
+    {
+        ~DifferentialFiller()
+        {
+            Dispose(false);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            void* native = differentialFiller;
+            differentialFiller = null;
+            if (native != null)
+            {
+                Module1.delete(native);
+            }
+        }
+
+        public DifferentialFiller()
+        {
+            differentialFiller = (Ellalin.Metrology.Analysis.Core.Filling.DifferentialFiller*)Module1.@new((ulong)sizeof(Ellalin.Metrology.Analysis.Core.Filling.DifferentialFiller));
+        }
+    }
+}

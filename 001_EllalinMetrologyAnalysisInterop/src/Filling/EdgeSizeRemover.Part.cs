@@ -1,0 +1,35 @@
+/*
+ * The missing half of EdgeSizeRemover: Dispose(bool) frees it once and clears the pointer; the
+ * constructor allocates the native object, which the release half frees.
+ */
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Runtime.ExceptionServices;
+using System.Security.Permissions;
+
+namespace Ellalin.Metrology.Analysis.Interop
+{
+    public unsafe partial class EdgeSizeRemover
+    {
+        ~EdgeSizeRemover()
+        {
+            Dispose(false);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            void* native = fremove;
+            fremove = null;
+            if (native != null)
+            {
+                Module1.delete(native);
+            }
+        }
+
+        public EdgeSizeRemover()
+        {
+            fremove = (Ellalin.Metrology.Analysis.Core.EdgeSizeRemover*)Module1.@new((ulong)sizeof(Ellalin.Metrology.Analysis.Core.EdgeSizeRemover));
+        }
+    }
+}

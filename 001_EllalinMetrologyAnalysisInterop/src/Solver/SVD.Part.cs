@@ -1,0 +1,31 @@
+/*
+ * The missing half of SVD: Dispose(bool) frees it once and clears the pointer; the constructor
+ * allocates the native object, which the release half frees.
+ */
+using System;
+
+namespace Ellalin.Metrology.Analysis.Interop.Solver
+{
+    public unsafe partial class SVD
+    {
+        ~SVD()
+        {
+            Dispose(false);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            void* native = svd;
+            svd = null;
+            if (native != null)
+            {
+                Module1.delete(native);
+            }
+        }
+
+        public SVD()
+        {
+            svd = (Ellalin.Metrology.Analysis.Core.Solver.SVD*)Module1.@new((ulong)sizeof(Ellalin.Metrology.Analysis.Core.Solver.SVD));
+        }
+    }
+}
