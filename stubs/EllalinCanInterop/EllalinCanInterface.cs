@@ -248,7 +248,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Interop
         }
 
         /// <summary>
-        /// Sends an NMT command to one node, or to all nodes when nodeId is 0.
+        /// Sends an NMT command to one node, or to all nodes when nodeId is 0; absent nodes ignore it.
         /// </summary>
         public void SetNodeState(int nodeId, int command)
         {
@@ -271,7 +271,10 @@ namespace Ellalin.Metrology.Can.EllalinCan.Interop
                 }
                 for (int id = nodeId == 0 ? 1 : nodeId; id <= (nodeId == 0 ? MaxNodeId : nodeId); id++)
                 {
-                    this.nodeStates[id] = state;
+                    if (IsNodePresent((byte)id))
+                    {
+                        this.nodeStates[id] = state;
+                    }
                 }
             }
         }

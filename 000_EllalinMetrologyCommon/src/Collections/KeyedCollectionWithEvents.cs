@@ -16,5 +16,13 @@ namespace Ellalin.Metrology.Common.Collections
       : base(comparer, dictionaryCreationThreshold)
     {
     }
+
+    /// <summary>
+    /// Gets the item with the given key, or the default value (null) when no item has that key.
+    /// </summary>
+    public new TItem this[TKey key]
+    {
+      get { return Contains(key) ? base[key] : default(TItem); }
+    }
   }
 }

@@ -35,6 +35,7 @@ namespace Ellalin.Metrology.Can.Device
         public bool IsDmiError { get { return IsSet(11); } }
         public bool IsVsyncError { get { return IsSet(12); } }
         public bool IsSystemError { get { return IsSet(13); } }
+        public bool IsHomingRequired { get { return IsSet(14); } }
 
         private bool IsSet(int bit)
         {

@@ -287,11 +287,11 @@ namespace Ellalin.Metrology.Can.Device
                 this.objectiveTurretActualPosition = e.Position;
                 if (this.objectivePositionTarget == this.objectiveTurretActualPosition)
                 {
-                    this.ClearTargetPosition();
                     if (this.currentMoveAsyncResult != null)
                     {
                         this.currentMoveAsyncResult.SetAsCompleted(null, false);
                     }
+                    this.ClearTargetPosition();
                     this.OnTargetPositionReached(EventArgs.Empty);
                 }
                 if (this.PositionChanged != null)

@@ -352,6 +352,11 @@ namespace Ellalin.Metrology.Can.Device
 
                 if (zoomPositionTarget == zoomTurretActualPosition)
                 {
+                    if (currentMoveAsyncResult != null)
+                    {
+                        currentMoveAsyncResult.SetAsCompleted(null, false);
+                    }
+
                     ClearTargetPosition();
 
                     if (PositionChanged != null)
@@ -360,11 +365,6 @@ namespace Ellalin.Metrology.Can.Device
                     }
 
                     OnTargetPositionReached(EventArgs.Empty);
-
-                    if (currentMoveAsyncResult != null)
-                    {
-                        currentMoveAsyncResult.SetAsCompleted(null, false);
-                    }
                 }
             }
         }

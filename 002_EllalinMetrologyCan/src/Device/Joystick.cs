@@ -362,6 +362,8 @@ namespace Ellalin.Metrology.Can.Device
 
             WatchdogEeprom = 0x8000,
 
+            ErrorControllerStatusRejectedMove = 0x0008,
+
             Mask =
                 Crash | Joystic1Range | Joystic2Range | Joystic3Range | Home | EStop |
                 OverVolt | UnderVolt | WatchdogEeprom,
@@ -382,6 +384,8 @@ namespace Ellalin.Metrology.Can.Device
             Focus = 4,
 
             Mask = 7,
+
+            UNDEFINED = -1,
         }
 
         public enum ZSpeed
@@ -393,6 +397,8 @@ namespace Ellalin.Metrology.Can.Device
             Slow = 0x20,
 
             Mask = 0x30,
+
+            UNDEFINED = -1,
         }
 
         public enum RingSpot
@@ -437,6 +443,17 @@ namespace Ellalin.Metrology.Can.Device
             AllWithoutMasks =
                 Enabled | Busy | InMotion | Fault | RelativeMoveMode | InPosition | Limit | HomeError |
                 FollowingError | Homed | Error,
+            AxisAcknowledge = 0x10000,
+            ControllerError = 0x20000,
+            EncoderEnabled = 0x40000,
+            EncoderFault = 0x80000,
+            Halt = 0x100000,
+            PositionCommandSrcIsCore = 0x200000,
+            RegisteredHalt = 0x400000,
+            Warning = 0x800000,
+            MembershipMask =
+                AllWithoutMasks | AxisAcknowledge | ControllerError | EncoderEnabled | EncoderFault | Halt |
+                PositionCommandSrcIsCore | RegisteredHalt | Warning,
         }
 
         public enum AxisMoveProfile : byte
@@ -448,6 +465,7 @@ namespace Ellalin.Metrology.Can.Device
             Disable = 0x40,
             Halt = 0x80,
             RelativePosition = 0x81,
+            Normal = 0x20,
         }
 
         public enum AxisStatusControlState
@@ -459,6 +477,9 @@ namespace Ellalin.Metrology.Can.Device
             RelativeProfilePositionMode = 0x40,
             DriveDisabled = 0x50,
             AbortMode = 0x60,
+            MEMovingPositiveDirection = 0x70,
+            MEMovingNegativeDirection = 0x80,
+            Mask = 0xF0,
         }
 
         /// <summary>
@@ -486,14 +507,19 @@ namespace Ellalin.Metrology.Can.Device
         {
             None,
             EStop,
-            ClearableError
+            ClearableError,
+            KeyNotFound,
+            NotEnabled
         }
 
         public enum InitializeErrorResponse
         {
             None,
             ClearOrContinue,
-            Ignore
+            Ignore,
+            AllowInitialize,
+            FailInitialize,
+            Unhandled
         }
 
         public delegate void IntHandler(int index);

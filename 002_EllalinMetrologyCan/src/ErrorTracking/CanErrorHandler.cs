@@ -221,6 +221,9 @@ namespace Ellalin.Metrology.Can.ErrorTracking
 				case "StabilisedLaserErrorTracker":
 					errorHandler = new StabilizedLaserErrorHandler( node );
 					break;
+				case "CanCoderErrorTracker":
+					errorHandler = new CanCoderErrorHandler( node );
+					break;
 				default:
 					throw new TypeConstraintException( String.Format(
 					  CultureInfo.CurrentCulture,

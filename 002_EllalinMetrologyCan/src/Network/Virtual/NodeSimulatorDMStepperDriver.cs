@@ -49,6 +49,10 @@ namespace Ellalin.Metrology.Can.Network.Virtual {
 		/// </summary>
 		private DeviceConfiguration deviceConfiguration;
 
+		private VirtualCanInterface canInterface;
+
+		private bool homing;
+
 
 		/// <summary>
 		/// The current position of the simulated motor.
@@ -75,6 +79,12 @@ namespace Ellalin.Metrology.Can.Network.Virtual {
 				0,
 				true,
 				Motor2ActualPositionDisplayName);
+
+		private static readonly CanIndex CanIndexMotor2ControlWord =
+			new CanIndex(0x2020, 0, true, Motor2ControlWordDisplayName);
+
+		private static readonly CanIndex CanIndexMotor2StatusWord =
+			new CanIndex(0x2021, 0, true, Motor2StatusWordDisplayName);
 
 		#endregion
 
@@ -104,6 +114,16 @@ namespace Ellalin.Metrology.Can.Network.Virtual {
 		}
 
 		private void WriteActualPosition(int position){
+			Sdo sdo = new Sdo(NodeId, CanIndexMotor2ActualPosition.Index, CanIndexMotor2ActualPosition.SubIndex, BitConverter.GetBytes(position));
+			canInterface.SdoWrite(sdo);
+		}
+
+		// clears the status word bits in clearMask, then sets those in setMask
+		private void WriteStatusWord(int setMask, int clearMask){
+			Sdo sdo = new Sdo(NodeId, CanIndexMotor2StatusWord.Index, CanIndexMotor2StatusWord.SubIndex, 1);
+			canInterface.SdoRead(sdo);
+			sdo.Data = new byte[] { (byte) ((sdo.Data[0] & ~clearMask) | setMask) };
+			canInterface.SdoWrite(sdo);
 		}
 
 		/// <summary>
@@ -113,6 +133,7 @@ namespace Ellalin.Metrology.Can.Network.Virtual {
 		private void StartMove(int position){
 			if (currentPosition != position){
 				targetPosition = position;
+				WriteStatusWord(Motor2StatusWord.MovingBit, 0);
 				moveTimer.Change(DefaultMoveTime, DefaultMoveTime);
 			}
 		}
@@ -121,6 +142,9 @@ namespace Ellalin.Metrology.Can.Network.Virtual {
 			moveTimer.Change(-1, -1);
 			WriteActualPosition(targetPosition);
 			currentPosition = targetPosition;
+			// a home ends with home completed (0x18) in the status word
+			WriteStatusWord(homing ? Motor2StatusWord.HomeStatusMask : 0, Motor2StatusWord.MovingBit);
+			homing = false;
 		}
 
 		private void ExecuteMoveCommand(object state){
@@ -129,6 +153,7 @@ namespace Ellalin.Metrology.Can.Network.Virtual {
 
 		public void VirtualInterfaceInitialized(
 			VirtualCanInterface vci, DeviceConfiguration configuration){
+			canInterface = vci;
 			deviceConfiguration = configuration;
 			currentPosition = InitialPosition;
 			WriteActualPosition(currentPosition);
@@ -140,8 +165,15 @@ namespace Ellalin.Metrology.Can.Network.Virtual {
 		public void SdoWrite(Sdo sdo){
 			CanIndex sdoCanIndex = new CanIndex((ushort) sdo.Index, (byte) sdo.SubIndex, true, string.Empty);
 			if (sdoCanIndex == CanIndexMotor2TargetPosition &&
-			    currentPosition != sdo.Data[0]){
-				StartMove(sdo.Data[0]);
+			    currentPosition != BitConverter.ToInt32(sdo.Data, 0)){
+				StartMove(BitConverter.ToInt32(sdo.Data, 0));
+			}
+			else if (sdoCanIndex == CanIndexMotor2ControlWord && new Motor2ControlWord(sdo.Data[0]).Homing){
+				// home: home in process (0x08) while moving to the initial position
+				homing = true;
+				targetPosition = InitialPosition;
+				WriteStatusWord(0x08 | Motor2StatusWord.MovingBit, Motor2StatusWord.HomeStatusMask);
+				moveTimer.Change(DefaultMoveTime, DefaultMoveTime);
 			}
 		}
 

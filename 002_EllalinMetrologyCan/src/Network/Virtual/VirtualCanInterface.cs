@@ -968,6 +968,7 @@ namespace Ellalin.Metrology.Can.Network.Virtual
 							if (value.Length <= sdo.BufferSize)
 							{
 								value.CopyTo(sdo.Data, 0);
+								sdo.Result = new SdoResult(value.Length, SdoAbortCode.None);
 							}
 							// now call the simulators
 							foreach (INodeSimulator simulator in simulators)

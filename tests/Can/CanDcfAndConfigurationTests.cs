@@ -1,0 +1,113 @@
+using System;
+using System.IO;
+using System.Linq;
+using Ellalin.Metrology.Can.Configuration;
+using Ellalin.Metrology.Can.Dcf;
+using Ellalin.Metrology.Can.Device;
+using Ellalin.Metrology.Can.DS301;
+using Ellalin.Metrology.Can.Network;
+using Ellalin.Metrology.Can.Network.Virtual;
+using Ellalin.Metrology.Common.Factory;
+using Xunit;
+
+namespace Ellalin.Metrology.Tests.Can
+{
+    /// <summary>
+    /// DCF files and the network configuration: reading, writing, and the faults they report.
+    /// </summary>
+    public class CanDcfAndConfigurationTests
+    {
+        private static string SampleDcf(string name)
+        {
+            return Path.Combine(Path.Combine(Path.GetDirectoryName(CanTestNetwork.ConfigPath), "Dcf"), name);
+        }
+
+        [Fact]
+        public void Dcf_ReadWrittenAndReadAgain_KeepsTheDeviceConfiguration()
+        {
+            DeviceConfiguration original = new DcfReader(SampleDcf("DS401Device.dcf")).Read();
+            string copy = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".dcf");
+            try
+            {
+                new DcfWriter(copy).Write(original);
+                DeviceConfiguration reread = new IniFileDeviceConfigurationSupplier(copy).GetDeviceConfiguration();
+
+                Assert.Equal(0x25, reread.DevCommissioning.NodeId);
+                Assert.Equal(
+                    original.Dictionary.VarObjects.Cast<VarObject>().Select(v => v.Index + "/" + v.SubIndex + "=" + v.ParameterValue),
+                    reread.Dictionary.VarObjects.Cast<VarObject>().Select(v => v.Index + "/" + v.SubIndex + "=" + v.ParameterValue));
+                PdoMap tpdo = reread.Dictionary.TransmitPdoMaps[1];
+                Assert.Equal(0x1A5u, tpdo.CobId);
+                Assert.Equal(new[] { 0x6000, 0x6401, 0x6401 }, tpdo.PdoVarObjects.Cast<PdoVarObject>().Select(p => (int)p.MappedObject.Index));
+                Assert.Equal(1, reread.Dictionary.ReceivePdoMaps.Count);
+            }
+            finally
+            {
+                File.Delete(copy);
+            }
+        }
+
+        [Fact]
+        public void Dcf_WithoutAnAccessType_IsRejected()
+        {
+            string text = File.ReadAllText(SampleDcf("LedLlc.dcf"));
+            string broken = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".dcf");
+            try
+            {
+                File.WriteAllText(broken, text.Replace("[2001]\nParameterName=LED Intensity\nObjectType=0x7\nDataType=0x0006\nAccessType=rw\n",
+                                                       "[2001]\nParameterName=LED Intensity\nObjectType=0x7\nDataType=0x0006\n"));
+
+                DcfException ex = Assert.Throws<DcfException>(() => new IniFileDeviceConfigurationSupplier(broken).GetDeviceConfiguration());
+
+                Assert.Contains("[2001]", ex.Message);
+            }
+            finally
+            {
+                File.Delete(broken);
+            }
+        }
+
+        [Fact]
+        public void NetworkFactory_SkipsANodeWhoseDcfIsMissing()
+        {
+            VirtualCanOpenNetwork network = (VirtualCanOpenNetwork)CanTestNetwork.Make(CanTestNetwork.NetworkSection(
+                CanTestNetwork.VirtualConfig, "\"CanCoder.dcf\"", "\"NoSuchDevice.dcf\""));
+            try
+            {
+                Assert.Null(network.GetCanNode("CanCoder"));
+                Assert.NotNull(network.GetCanNode("TempSensor"));
+            }
+            finally
+            {
+                ((VirtualCanInterface)network.CanInterface).Dispose();
+            }
+        }
+
+        [Fact]
+        public void NetworkFactory_MakesACustomNodeByItsTypeName()
+        {
+            VirtualCanOpenNetwork network = (VirtualCanOpenNetwork)CanTestNetwork.Make(CanTestNetwork.NetworkSection(
+                CanTestNetwork.VirtualConfig,
+                "<Key name=\"CanNodeType\" value=\"TemperatureSensor\"/>",
+                "<Key name=\"CanNodeType\" value=\"Custom\"/><Key name=\"CustomType\" value=\"Ellalin.Metrology.Can.Device.TemperatureSensor\"/>"));
+            try
+            {
+                Assert.IsType<TemperatureSensor>(network.GetCanNode("TempSensor"));
+            }
+            finally
+            {
+                ((VirtualCanInterface)network.CanInterface).Dispose();
+            }
+        }
+
+        [Fact]
+        public void NetworkFactory_RejectsAnUnknownNodeTypeAndAnUnknownErrorTracker()
+        {
+            Assert.Throws<ActivationFactoryException>(() => CanTestNetwork.Make(CanTestNetwork.NetworkSection(
+                CanTestNetwork.VirtualConfig, "value=\"TemperatureSensor\"", "value=\"NoSuchNode\"")));
+
+            Assert.Throws<TypeConstraintException>(() => CanTestNetwork.Make(CanTestNetwork.NetworkSection(
+                CanTestNetwork.VirtualConfig, "value=\"DS401ErrorTracker\"", "value=\"NoSuchErrorTracker\"")));
+        }
+    }
+}
