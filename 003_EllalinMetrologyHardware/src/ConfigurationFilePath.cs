@@ -274,14 +274,8 @@ namespace Ellalin.Metrology.Hardware
 		/// <returns>Path to the executable of the currently executing program.</returns>
 		private static string GetExePath()
 		{
-			StringBuilder fileName = new StringBuilder(512);
-
-			HandleRef hm = new HandleRef(null, IntPtr.Zero);
-
-			NativeMethods.GetModuleFileName(hm, fileName,fileName.Capacity);
-
-			//Get the Full Path of the Executing File.
-			string filePath = System.IO.Path.GetDirectoryName(fileName.ToString());
+			//Get the folder of the Executing File.
+			string filePath = System.IO.Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory);
 
 			return filePath;
 		}

@@ -5,7 +5,6 @@ using Ellalin.Metrology.Common.Settings;
 using Ellalin.Metrology.Common.Factory;
 using Ellalin.Metrology.Hardware.FrameGrabbing;
 using Ellalin.Metrology.Common;
-using Ellalin.Metrology.Hardware.RampManager;
 using Ellalin.Metrology.Hardware.LightSource;
 using Ellalin.Metrology.Common.ExceptionHandling;
 using Ellalin.Metrology.Instrument.Interfaces.Component;

@@ -528,7 +528,7 @@ namespace Ellalin.Metrology.Hardware
                 }
 
                 ConfigurationSectionCollection sections = lightSourceSection.Sections;
-                LightSource lightSource;
+                LightSource.LightSource lightSource;
                 foreach ( ConfigurationSection section in sections )
                 {
                     if ( section.Name.Contains("Source") )
@@ -1282,14 +1282,14 @@ namespace Ellalin.Metrology.Hardware
                 string typeName = cfg.GetValue<string>("CustomType");
                 if (!String.IsNullOrEmpty(typeName))
                 {
-                    encoderDevice = activationFactory.MakeType(typeName, new object[] { cfg, hardwareInformation, devices });
+                    encoderDevice = activationFactory.MakeType(typeName, new object[] { cfg, devices });
                 }
             }
             else
             {
                 try
                 {
-                    encoderDevice = activationFactory.Make(controllerType, new object[] { cfg, hardwareInformation, devices });
+                    encoderDevice = activationFactory.Make(controllerType, new object[] { cfg, devices });
                 }
                 catch (ActivationFactoryException afe)
                 {

@@ -81,9 +81,7 @@ namespace Ellalin.Metrology.Hardware
             if (string.IsNullOrEmpty(fileName))
             {
 #pragma warning disable 612,618 // for backward compatibility.
-                var sb = new StringBuilder(512);
-                NativeMethods.GetModuleFileName(new HandleRef(null, IntPtr.Zero), sb, sb.Capacity);
-                fileName = Path.GetDirectoryName(sb.ToString());
+                fileName = Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory);
                 var directoryInfo = Directory.GetParent(fileName);
 #pragma warning restore 612,618
                 fileName = directoryInfo.FullName;

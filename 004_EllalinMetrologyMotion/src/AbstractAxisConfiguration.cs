@@ -75,17 +75,17 @@ namespace Ellalin.Metrology.Motion
         {
             //default motor/physical unit information (position only, no scalars)
             numberFormatInfo = CultureInfo.CurrentCulture.NumberFormat;
-            unitInfo = new AxisUnitInfo(Unit.NanoMeter, 1);
+            unitInfo = new AxisUnitInfo(Unit.NanoMeters, 1);
 
             //default identifier string unless the configuration file provides one
             axisIdString = Guid.NewGuid().ToString();
             label = string.Empty;
-            defaultAcceleration = new NumberUnitPair(double.NaN, Unit.NoUnit);
-            defaultVelocity = new NumberUnitPair(double.NaN, Unit.NoUnit);
-            maximumAcceleration = new NumberUnitPair(double.NaN, Unit.NoUnit);
-            maximumVelocity = new NumberUnitPair(double.NaN, Unit.NoUnit);
-            positionLowerLimit = new NumberUnitPair(double.NaN, Unit.NoUnit);
-            positionUpperLimit = new NumberUnitPair(double.NaN, Unit.NoUnit);
+            defaultAcceleration = new NumberUnitPair(double.NaN, Unit.NoUnits);
+            defaultVelocity = new NumberUnitPair(double.NaN, Unit.NoUnits);
+            maximumAcceleration = new NumberUnitPair(double.NaN, Unit.NoUnits);
+            maximumVelocity = new NumberUnitPair(double.NaN, Unit.NoUnits);
+            positionLowerLimit = new NumberUnitPair(double.NaN, Unit.NoUnits);
+            positionUpperLimit = new NumberUnitPair(double.NaN, Unit.NoUnits);
         }
 
         #endregion Constructors 
@@ -343,13 +343,13 @@ namespace Ellalin.Metrology.Motion
                 throw new ArgumentNullException("section");
             }
 
-            NumberUnitPair result;
+            NumberUnitPair result = new NumberUnitPair();
             result.Number = GetDouble(section, key, provider);
             result.Unit = GetUnit(section, key + "Unit");
 
             //for the number-unit pair to be valid, the number and unit must come together
-            bool unitNumberMismatch = double.IsNaN(result.Number) ^ (result.Unit == Unit.NoUnit);
-            bool parsingError = double.IsNegativeInfinity(result.Number) || (result.Unit == Unit.InvalidUnit);
+            bool unitNumberMismatch = double.IsNaN(result.Number) ^ (result.Unit == Unit.NoUnits);
+            bool parsingError = double.IsNegativeInfinity(result.Number) || (result.Unit == Unit.Invalid);
             if (unitNumberMismatch || parsingError)
             {
                 if (log.IsWarnEnabled)
@@ -373,7 +373,7 @@ namespace Ellalin.Metrology.Motion
                         key, section.Name, section.SectionId);
                 }
                 result.Number = double.NaN;
-                result.Unit = Unit.NoUnit;
+                result.Unit = Unit.NoUnits;
             }
             else
             {
@@ -413,7 +413,7 @@ namespace Ellalin.Metrology.Motion
                         log.WarnFormat("The unit {0} is not valid for the {1} number-unit pair", result.Unit, key);
                     }
                     result.Number = double.NaN;
-                    result.Unit = Unit.NoUnit;
+                    result.Unit = Unit.NoUnits;
                 }
             }
 
@@ -422,7 +422,7 @@ namespace Ellalin.Metrology.Motion
 
         protected static Unit GetUnit(ConfigurationSection section, string key)
         {
-            Unit defaultValue = Unit.NoUnit;
+            Unit defaultValue = Unit.NoUnits;
             string strValue = section.GetValue(key);
             if (strValue != null)
             {
@@ -437,7 +437,7 @@ namespace Ellalin.Metrology.Motion
                         string formattedMessage = ExceptionFormatter.FormatDescription("Error converting \"" + strValue + "\" to a Unit", x);
                         log.Debug(formattedMessage, x);
                     }
-                    defaultValue = Unit.InvalidUnit;
+                    defaultValue = Unit.Invalid;
                 }
             }
             return defaultValue;
@@ -450,14 +450,14 @@ namespace Ellalin.Metrology.Motion
                 throw new ArgumentNullException("section");
             }
             Unit result = GetUnit(section, key);
-            if (result == Unit.InvalidUnit)
+            if (result == Unit.Invalid)
             {
                 if (log.IsWarnEnabled)
                 {
                     log.WarnFormat("Configuration file error - value is not a unit; key={0}; section={1}; section ID={2}",
                         key, section.Name, section.SectionId);
                 }
-                result = Unit.NoUnit;
+                result = Unit.NoUnits;
             }
             return result;
         }
@@ -528,15 +528,15 @@ namespace Ellalin.Metrology.Motion
             unitInfo.SetMotorScalars(1);
             unitInfo.SetPhysicalScalars(1);
 
-            unitInfo.SetMotorUnits(Unit.NanoMeter);
-            unitInfo.SetPhysicalUnits(Unit.NanoMeter);
+            unitInfo.SetMotorUnits(Unit.NanoMeters);
+            unitInfo.SetPhysicalUnits(Unit.NanoMeters);
 
-            defaultAcceleration = new NumberUnitPair(double.NaN, Unit.NoUnit);
-            defaultVelocity = new NumberUnitPair(double.NaN, Unit.NoUnit);
-            maximumAcceleration = new NumberUnitPair(double.NaN, Unit.NoUnit);
-            maximumVelocity = new NumberUnitPair(double.NaN, Unit.NoUnit);
-            positionLowerLimit = new NumberUnitPair(double.NaN, Unit.NoUnit);
-            positionUpperLimit = new NumberUnitPair(double.NaN, Unit.NoUnit);
+            defaultAcceleration = new NumberUnitPair(double.NaN, Unit.NoUnits);
+            defaultVelocity = new NumberUnitPair(double.NaN, Unit.NoUnits);
+            maximumAcceleration = new NumberUnitPair(double.NaN, Unit.NoUnits);
+            maximumVelocity = new NumberUnitPair(double.NaN, Unit.NoUnits);
+            positionLowerLimit = new NumberUnitPair(double.NaN, Unit.NoUnits);
+            positionUpperLimit = new NumberUnitPair(double.NaN, Unit.NoUnits);
         }
 
         #endregion Methods 
@@ -554,7 +554,7 @@ namespace Ellalin.Metrology.Motion
         private void UpdateUnitInfo(ConfigurationSection section, string key)
         {
             Unit result = GetUnitAndWarn(section, key);
-            if (result != Unit.NoUnit)
+            if (result != Unit.NoUnits)
             {
                 try
                 {

@@ -45,8 +45,8 @@ namespace Ellalin.Metrology.Motion
 
         /// <summary>
         /// Keyed by every unit of every row, not only by position units. This is what lets a
-        /// velocity unit such as Unit.inch_per_second resolve to Unit.inch or to
-        /// Unit.inch_per_second_cubed.
+        /// velocity unit such as Unit.InchesPerSecond resolve to Unit.Inches or to
+        /// Unit.InchesPerSec3.
         /// </summary>
         private class UnitMapDictionary : Dictionary<Unit, UnitMap>
         {
@@ -60,30 +60,28 @@ namespace Ellalin.Metrology.Motion
             public UnitMapDictionary()
             {
                 //add the dimensionless unit
-                AddToDictionary(Unit.none);
+                AddToDictionary(Unit.NoUnits);
 
-                // Each call adds one row; for example Unit.mm, Unit.millimeter_per_second and the
+                // Each call adds one row; for example Unit.MilliMeters, Unit.MilliMetersPerSecond and the
                 // rest of their row all map to the row whose Jerk is
-                // Unit.millimeter_per_second_cubed.
-                AddToDictionary(Unit.inch, Unit.inch_per_second, Unit.inch_per_second_squared, Unit.inch_per_second_cubed);
-                AddToDictionary(Unit.mm, Unit.millimeter_per_second, Unit.millimeter_per_second_squared, Unit.millimeter_per_second_cubed);
-                AddToDictionary(Unit.degree, Unit.degree_per_second, Unit.degree_per_second_squared, Unit.degree_per_second_cubed);
-                AddToDictionary(Unit.radian, Unit.radian_per_second, Unit.radian_per_second_squared, Unit.radian_per_second_cubed);
-                AddToDictionary(Unit.second_of_arc, Unit.second_of_arc_per_second, Unit.second_of_arc_per_second_squared, Unit.second_of_arc_per_second_cubed);
-                AddToDictionary(Unit.angleunit_revolution, Unit.angleunit_revolution_per_second, Unit.angleunit_revolution_per_second_squared, Unit.angleunit_revolution_per_second_cubed);
-                AddToDictionary(Unit.micron, Unit.micron_per_second, Unit.micron_per_second_squared, Unit.micron_per_second_cubed);
-                AddToDictionary(Unit.micrometer, Unit.micrometer_per_second, Unit.micrometer_per_second_squared, Unit.micrometer_per_second_cubed);
-                AddToDictionary(Unit.nanometer, Unit.nanometer_per_second, Unit.nanometer_per_second_squared, Unit.nanometer_per_second_cubed);
-                AddToDictionary(Unit.milli_inch, Unit.millinch_per_second, Unit.millinch_per_second_squared, Unit.millinch_per_second_cubed); //does not contain an ideal factor
-                AddToDictionary(Unit.microinch, Unit.microinch_per_second, Unit.microinch_per_second_squared, Unit.microinch_per_second_cubed);
-                AddToDictionary(Unit.microradian, Unit.microradian_per_second, Unit.microradian_per_second_squared, Unit.microradian_per_second_cubed);
-                AddToDictionary(Unit.nanoradian, Unit.nanoradian_per_second, Unit.nanoradian_per_second_squared, Unit.nanoradian_per_second_cubed);
-                AddToDictionary(Unit.minute_of_arc, Unit.minute_of_arc_per_second, Unit.minute_of_arc_per_second_squared, Unit.minute_of_arc_per_second_cubed);
-                AddToDictionary(Unit.millisecond_of_arc, Unit.millisecond_of_arc_per_second, Unit.millisecond_of_arc_per_second_squared, Unit.millisecond_of_arc_per_second_cubed);
-                AddToDictionary(Unit.microsecond_of_arc, Unit.microsecond_of_arc_per_second, Unit.microsecond_of_arc_per_second_squared, Unit.microsecond_of_arc_per_second_cubed);
-                AddToDictionary(Unit.nanosecond_of_arc, Unit.nanosecond_of_arc_per_second, Unit.nanosecond_of_arc_per_second_squared, Unit.nanosecond_of_arc_per_second_cubed);
-                AddToDictionary(Unit.milliradian, Unit.milliradian_per_second, Unit.milliradian_per_second_squared, Unit.milliradian_per_second_cubed);
-                AddToDictionary(Unit.revolution, Unit.revolution_per_second, Unit.revolution_per_second_squared, Unit.revolution_per_second_cubed);
+                // Unit.MilliMetersPerSec3.
+                AddToDictionary(Unit.Inches, Unit.InchesPerSecond, Unit.InchesPerSec2, Unit.InchesPerSec3);
+                AddToDictionary(Unit.MilliMeters, Unit.MilliMetersPerSecond, Unit.MilliMetersPerSec2, Unit.MilliMetersPerSec3);
+                AddToDictionary(Unit.Degrees, Unit.DegreesPerSecond, Unit.DegreesPerSec2, Unit.DegreesPerSec3);
+                AddToDictionary(Unit.Radians, Unit.RadiansPerSecond, Unit.RadiansPerSec2, Unit.RadiansPerSec3);
+                AddToDictionary(Unit.ArcSeconds, Unit.ArcSecondsPerSecond, Unit.ArcSecondsPerSec2, Unit.ArcSecondsPerSec3);
+                AddToDictionary(Unit.Revolutions, Unit.RevolutionsPerSecond, Unit.RevolutionsPerSec2, Unit.RevolutionsPerSec3);
+                AddToDictionary(Unit.MicroMeters, Unit.MicroMetersPerSecond, Unit.MicroMetersPerSec2, Unit.MicroMetersPerSec3);
+                AddToDictionary(Unit.NanoMeters, Unit.NanoMetersPerSecond, Unit.NanoMetersPerSec2, Unit.NanoMetersPerSec3);
+                AddToDictionary(Unit.Mils, Unit.MilsPerSecond, Unit.MilsPerSec2, Unit.MilsPerSec3); //does not contain an ideal factor
+                AddToDictionary(Unit.MicroInches, Unit.MicroInchesPerSecond, Unit.MicroInchesPerSec2, Unit.MicroInchesPerSec3);
+                AddToDictionary(Unit.MicroRadians, Unit.MicroRadiansPerSecond, Unit.MicroRadiansPerSec2, Unit.MicroRadiansPerSec3);
+                AddToDictionary(Unit.NanoRadians, Unit.NanoRadiansPerSecond, Unit.NanoRadiansPerSec2, Unit.NanoRadiansPerSec3);
+                AddToDictionary(Unit.ArcMinutes, Unit.ArcMinutesPerSecond, Unit.ArcMinutesPerSec2, Unit.ArcMinutesPerSec3);
+                AddToDictionary(Unit.MilliArcSeconds, Unit.MilliArcSecondsPerSecond, Unit.MilliArcSecondsPerSec2, Unit.MilliArcSecondsPerSec3);
+                AddToDictionary(Unit.MicroArcSeconds, Unit.MicroArcSecondsPerSecond, Unit.MicroArcSecondsPerSec2, Unit.MicroArcSecondsPerSec3);
+                AddToDictionary(Unit.NanoArcSeconds, Unit.NanoArcSecondsPerSecond, Unit.NanoArcSecondsPerSec2, Unit.NanoArcSecondsPerSec3);
+                AddToDictionary(Unit.MilliRadians, Unit.MilliRadiansPerSecond, Unit.MilliRadiansPerSec2, Unit.MilliRadiansPerSec3);
             }
 
             #endregion Public Constructors
@@ -112,7 +110,7 @@ namespace Ellalin.Metrology.Motion
 
             /// <summary>
             /// Registers one unit as its own position, velocity, acceleration and jerk under a
-            /// single key; with it, GetMatchingVelocityUnit(Unit.none) returns Unit.none.
+            /// single key; with it, GetMatchingVelocityUnit(Unit.NoUnits) returns Unit.NoUnits.
             /// </summary>
             private void AddToDictionary(Unit unit)
             {
@@ -186,7 +184,7 @@ namespace Ellalin.Metrology.Motion
         #region Public Constructors
 
         /// <summary>
-        /// Uses one unit and one scalar for both sides; for example new AxisUnitInfo(Unit.mm,
+        /// Uses one unit and one scalar for both sides; for example new AxisUnitInfo(Unit.MilliMeters,
         /// 1000.0) gives mm and the per-second, squared and cubed mm units on both sides, each with
         /// scalar 1000.
         /// </summary>
@@ -197,8 +195,8 @@ namespace Ellalin.Metrology.Motion
 
         /// <summary>
         /// Checks both scalars before any field is set, then expands each unit argument into its
-        /// row. Either argument may be of any kind: passing Unit.degree_per_second as physicalUnits
-        /// still yields Unit.degree for physical position. An unknown unit throws ArgumentException
+        /// row. Either argument may be of any kind: passing Unit.DegreesPerSecond as physicalUnits
+        /// still yields Unit.Degrees for physical position. An unknown unit throws ArgumentException
         /// from the lookup.
         /// </summary>
         public AxisUnitInfo(Unit motorUnits, Unit physicalUnits, double motorScalars, double physicalScalars)
@@ -267,8 +265,8 @@ namespace Ellalin.Metrology.Motion
                 return this.motorAccelerationUnit; 
             }
 
-            // Stores the acceleration unit of the row the value belongs to, so both Unit.inch and
-            // Unit.inch_per_second store Unit.inch_per_second_squared. The other three motor units
+            // Stores the acceleration unit of the row the value belongs to, so both Unit.Inches and
+            // Unit.InchesPerSecond store Unit.InchesPerSec2. The other three motor units
             // are untouched, so a side can end up mixing units from different rows.
             set
             {
@@ -336,7 +334,7 @@ namespace Ellalin.Metrology.Motion
                 return this.motorPositionUnit; 
             }
 
-            // Passing Unit.radian_per_second_cubed stores Unit.radian.
+            // Passing Unit.RadiansPerSec3 stores Unit.Radians.
             set
             {
                 this.motorPositionUnit = GetMatchingPositionUnit(value);
@@ -368,8 +366,8 @@ namespace Ellalin.Metrology.Motion
                 return this.motorVelocityUnit; 
             }
 
-            // Reduces the value to its row's velocity unit; Unit.nanometer gives
-            // Unit.nanometer_per_second.
+            // Reduces the value to its row's velocity unit; Unit.NanoMeters gives
+            // Unit.NanoMetersPerSecond.
             set
             {
                 this.motorVelocityUnit = GetMatchingVelocityUnit(value);
@@ -469,8 +467,8 @@ namespace Ellalin.Metrology.Motion
                 return this.physicalPositionUnit; 
             }
 
-            // Any unit of a row gives that row's position unit, so Unit.degree_per_second_squared
-            // stores Unit.degree.
+            // Any unit of a row gives that row's position unit, so Unit.DegreesPerSec2
+            // stores Unit.Degrees.
             set
             {
                 this.physicalPositionUnit = GetMatchingPositionUnit(value);
@@ -516,7 +514,7 @@ namespace Ellalin.Metrology.Motion
 
         /// <summary>
         /// Returns the position unit of the row that contains unit; for example
-        /// Unit.nanometer_per_second_squared gives Unit.nanometer. The key is checked first, so an
+        /// Unit.NanoMetersPerSec2 gives Unit.NanoMeters. The key is checked first, so an
         /// unknown unit raises ArgumentException naming the unit instead of the indexer's
         /// KeyNotFoundException.
         /// </summary>
@@ -533,8 +531,8 @@ namespace Ellalin.Metrology.Motion
         }
 
         /// <summary>
-        /// Same lookup, reading Velocity; Unit.micron_per_second_cubed gives
-        /// Unit.micron_per_second.
+        /// Same lookup, reading Velocity; Unit.MicroMetersPerSec3 gives
+        /// Unit.MicroMetersPerSecond.
         /// </summary>
         public static Unit GetMatchingVelocityUnit(Unit unit)
         {
@@ -565,7 +563,7 @@ namespace Ellalin.Metrology.Motion
         }
 
         /// <summary>
-        /// Same lookup, reading Jerk; Unit.none gives Unit.none because its row holds it in all
+        /// Same lookup, reading Jerk; Unit.NoUnits gives Unit.NoUnits because its row holds it in all
         /// four places.
         /// </summary>
         public static Unit GetMatchingJerkUnit(Unit unit)
@@ -581,8 +579,8 @@ namespace Ellalin.Metrology.Motion
         }
 
         /// <summary>
-        /// True only when unit is itself the position unit of its row. Unit.mm gives true;
-        /// Unit.millimeter_per_second gives false because its row's Position is Unit.mm. An unknown
+        /// True only when unit is itself the position unit of its row. Unit.MilliMeters gives true;
+        /// Unit.MilliMetersPerSecond gives false because its row's Position is Unit.MilliMeters. An unknown
         /// unit gives false instead of throwing. Only the static table is read, no instance state.
         /// </summary>
         public static bool IsValidMotorPositionUnit(Unit unit)
@@ -598,8 +596,8 @@ namespace Ellalin.Metrology.Motion
         }
 
         /// <summary>
-        /// True only for a row's velocity unit; Unit.mm gives false here because its row's Velocity
-        /// is Unit.millimeter_per_second.
+        /// True only for a row's velocity unit; Unit.MilliMeters gives false here because its row's Velocity
+        /// is Unit.MilliMetersPerSecond.
         /// </summary>
         public static bool IsValidMotorVelocityUnit(Unit unit)
         {
@@ -614,7 +612,7 @@ namespace Ellalin.Metrology.Motion
         }
 
         /// <summary>
-        /// Unit.none passes this and the other three checks, since its row stores it as every kind.
+        /// Unit.NoUnits passes this and the other three checks, since its row stores it as every kind.
         /// </summary>
         public static bool IsValidMotorAccelerationUnit(Unit unit)
         {
@@ -691,7 +689,7 @@ namespace Ellalin.Metrology.Motion
         }
 
         /// <summary>
-        /// Any unit of a row sets the whole physical row; for example Unit.revolution_per_second
+        /// Any unit of a row sets the whole physical row; for example Unit.RevolutionsPerSecond
         /// sets revolution and its per-second, squared and cubed units.
         /// </summary>
         public void SetPhysicalUnits(Unit unit)

@@ -1102,12 +1102,12 @@ namespace Ellalin.Metrology.Motion
         {
             if (stageResult == null)
             {
-                // A null stage result yields a single NaN position with Unit.None.
-                return new MovedEventArgs(double.NaN, Unit.None);
+                // A null stage result yields a single NaN position with Unit.NoUnits.
+                return new MovedEventArgs(double.NaN, Unit.NoUnits);
             }
 
             // One slot per axis, however many axes were moved. An axis with no recorded result
-            // gets NaN and Unit.None; for example, axis 2 in a two-position move on three axes.
+            // gets NaN and Unit.NoUnits; for example, axis 2 in a two-position move on three axes.
             int posCount = this.axes.Count;
             double[] positions = new double[posCount];
             Unit[] units = new Unit[posCount];
@@ -1131,7 +1131,7 @@ namespace Ellalin.Metrology.Motion
                 else
                 {
                     positions[i] = double.NaN;
-                    units[i] = Unit.None;
+                    units[i] = Unit.NoUnits;
                 }
             }
 

@@ -92,13 +92,13 @@ namespace Ellalin.Metrology.Motion
 
             // Motor units are fixed here for every instance. Only the physical units and scalars
             // can differ, and only through the twelve-argument constructor.
-            motorPositionUnit = Unit.cGenericUnitCount;
-            motorVelocityUnit = Unit.cGenericUnitPerSec;
-            motorAccelerationUnit = Unit.cGenericUnitPerSec2;
+            motorPositionUnit = Unit.MotorCounts;
+            motorVelocityUnit = Unit.MotorCountsPerSecond;
+            motorAccelerationUnit = Unit.MotorCountsPerSec2;
 
-            physicalPositionUnit = Unit.cPhysicalUnit;
-            physicalVelocityUnit = Unit.cPhysicalUnit;
-            physicalAccelerationUnit = Unit.cPhysicalUnit;
+            physicalPositionUnit = Unit.NotSet;
+            physicalVelocityUnit = Unit.NotSet;
+            physicalAccelerationUnit = Unit.NotSet;
             // A scalar of 1.0 is paired with cPhysicalUnit for each quantity. The converter
             // properties build a new converter from these fields on every read.
             physicalPositionUnitScalar = 1.0;
@@ -283,17 +283,17 @@ namespace Ellalin.Metrology.Motion
             // A unit equal to cPhysicalUnit keeps the default already set, while the scalars below
             // are always taken. So passing cPhysicalUnit with scalar 2.5 yields a converter built
             // from 2.5 and cPhysicalUnit.
-            if (physicalPositionUnit != Unit.cPhysicalUnit)
+            if (physicalPositionUnit != Unit.NotSet)
             {
                 this.physicalPositionUnit = physicalPositionUnit;
             }
 
-            if (physicalVelocityUnit != Unit.cPhysicalUnit)
+            if (physicalVelocityUnit != Unit.NotSet)
             {
                 this.physicalVelocityUnit = physicalVelocityUnit;
             }
 
-            if (physicalAccelerationUnit != Unit.cPhysicalUnit)
+            if (physicalAccelerationUnit != Unit.NotSet)
             {
                 this.physicalAccelerationUnit = physicalAccelerationUnit;
             }

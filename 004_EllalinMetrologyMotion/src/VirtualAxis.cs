@@ -118,7 +118,7 @@ namespace Ellalin.Metrology.Motion
             // Position unit defaults to millimeters. Velocity and acceleration units start as the
             // units matching it and are replaced only when the section names them, so a section
             // with PositionUnits alone gets matching derived units.
-            motorPositionUnit = (Unit)section.GetValue("PositionUnits", typeof(Unit), Unit.Millimeter);
+            motorPositionUnit = (Unit)section.GetValue("PositionUnits", typeof(Unit), Unit.MilliMeters);
             motorVelocityUnit = AxisUnitInfo.GetMatchingVelocityUnit(motorPositionUnit);
             motorAccelerationUnit = AxisUnitInfo.GetMatchingAccelerationUnit(motorPositionUnit);
             motorVelocityUnit = (Unit)section.GetValue("VelocityUnits", typeof(Unit), motorVelocityUnit);

@@ -182,7 +182,7 @@ namespace Ellalin.Metrology.Motion
                 for (int i = 0; i < position.Length; i++)
                 {
                     var baseAxis = this.baseMotion.Axes[i];
-                    position[i] = baseAxis.PositionConverter.ConvertToBaseUnit(position[i], Unit.Millimeter);
+                    position[i] = baseAxis.PositionConverter.ConvertToBaseUnit(position[i], Unit.MilliMeters);
                 }
                 
                 return (DoubleCollection)this.transform.BasePositionToVirtual(position);
@@ -197,7 +197,7 @@ namespace Ellalin.Metrology.Motion
                 for (int i = 0; i < position.Length; i++)
                 {
                     var baseAxis = this.baseMotion.Axes[i];
-                    position[i] = baseAxis.PositionConverter.ConvertToBaseUnit(position[i], Unit.Millimeter);
+                    position[i] = baseAxis.PositionConverter.ConvertToBaseUnit(position[i], Unit.MilliMeters);
                 }
 
                 return (DoubleCollection)this.transform.BasePositionToVirtual(position);
@@ -252,7 +252,7 @@ namespace Ellalin.Metrology.Motion
             for (int i = 0; i < position.Length; i++)
             {
                 var baseAxis = this.baseMotion.Axes[i];
-                position[i] = baseAxis.PositionConverter.ConvertToBaseUnit(position[i], Unit.Millimeter);
+                position[i] = baseAxis.PositionConverter.ConvertToBaseUnit(position[i], Unit.MilliMeters);
             }
             return (DoubleCollection)this.transform.BasePositionToVirtual(position);
         }
@@ -263,7 +263,7 @@ namespace Ellalin.Metrology.Motion
             for (int i = 0; i < position.Length; i++)
             {
                 var baseAxis = this.baseMotion.Axes[i];
-                position[i] = baseAxis.PositionConverter.ConvertToBaseUnit(position[i], Unit.Millimeter);
+                position[i] = baseAxis.PositionConverter.ConvertToBaseUnit(position[i], Unit.MilliMeters);
             }
 
             return (DoubleCollection)this.transform.BasePositionToVirtual(position);
@@ -311,7 +311,7 @@ namespace Ellalin.Metrology.Motion
                 // and its outstanding-move count is raised so AxisAfterMove keeps this target when
                 // the move ends normally.
                 var baseAxis = this.baseMotion.Axes[i];
-                baseAxisPositions[i] = baseAxis.PositionConverter.ConvertFromBaseUnit(targetBasePositions[i], Unit.Millimeter);
+                baseAxisPositions[i] = baseAxis.PositionConverter.ConvertFromBaseUnit(targetBasePositions[i], Unit.MilliMeters);
                 this.baseMotion.Axes[i].MoveMode = AxisMoveMode.Absolute;
                 this.baseAxisMoveActive[i]++;
             }
@@ -354,11 +354,11 @@ namespace Ellalin.Metrology.Motion
                         ap = position.Y; break;
                     case AxisType.Z:
                         ap = position.Z; break;
-                    case AxisType.Rx:
+                    case AxisType.RX:
                         ap = position.RX; break;
-                    case AxisType.Ry:
+                    case AxisType.RY:
                         ap = position.RY; break;
-                    case AxisType.Rz:
+                    case AxisType.RZ:
                         ap = position.RZ; break;
                 }
 
@@ -399,11 +399,11 @@ namespace Ellalin.Metrology.Motion
                         ap = commandedPosition.Y; break;
                     case AxisType.Z:
                         ap = commandedPosition.Z; break;
-                    case AxisType.Rx:
+                    case AxisType.RX:
                         ap = commandedPosition.RX; break;
-                    case AxisType.Ry:
+                    case AxisType.RY:
                         ap = commandedPosition.RY; break;
-                    case AxisType.Rz:
+                    case AxisType.RZ:
                         ap = commandedPosition.RZ; break;
                 }
 
@@ -440,11 +440,11 @@ namespace Ellalin.Metrology.Motion
                         ap = commandedPosition.Y; break;
                     case AxisType.Z:
                         ap = commandedPosition.Z; break;
-                    case AxisType.Rx:
+                    case AxisType.RX:
                         ap = commandedPosition.RX; break;
-                    case AxisType.Ry:
+                    case AxisType.RY:
                         ap = commandedPosition.RY; break;
-                    case AxisType.Rz:
+                    case AxisType.RZ:
                         ap = commandedPosition.RZ; break;
                 }
 
@@ -517,7 +517,7 @@ namespace Ellalin.Metrology.Motion
                 if (baseVelocities[i] != this.targetBaseVelocities[i])
                 {
                     var baseAxis = this.baseMotion.Axes[i];
-                    var axisVelocity = baseAxis.VelocityConverter.ConvertFromBaseUnit(baseVelocities[i], Unit.MillimeterPerSecond);
+                    var axisVelocity = baseAxis.VelocityConverter.ConvertFromBaseUnit(baseVelocities[i], Unit.MilliMetersPerSecond);
                     this.baseMotion.Axes[i].MoveAtVelocity(axisVelocity);
                 }
             }
@@ -608,7 +608,7 @@ namespace Ellalin.Metrology.Motion
             for (int i = 0; i < velocities.Length; i++)
             {
                 var baseAxis = this.baseMotion.Axes[i];
-                var axisAcceleration = baseAxis.VelocityConverter.ConvertFromBaseUnit(maxBaseVelocity[i], Unit.MillimeterPerSecond);
+                var axisAcceleration = baseAxis.VelocityConverter.ConvertFromBaseUnit(maxBaseVelocity[i], Unit.MilliMetersPerSecond);
                 baseAxis.Velocity = axisAcceleration;
             }
         }
@@ -865,8 +865,8 @@ namespace Ellalin.Metrology.Motion
                 axis.AllowAbsolutePositionBeforeHome = true;
                 // Readings are converted to millimetres before the transform, as in
                 // ActualPositions.
-                positions[i] = axis.PositionConverter.ConvertToBaseUnit(axis.ActualPosition, Unit.Millimeter);
-                velocities[i] = axis.VelocityConverter.ConvertToBaseUnit(axis.Velocity, Unit.MillimeterPerSecond);
+                positions[i] = axis.PositionConverter.ConvertToBaseUnit(axis.ActualPosition, Unit.MilliMeters);
+                velocities[i] = axis.VelocityConverter.ConvertToBaseUnit(axis.Velocity, Unit.MilliMetersPerSecond);
             }
             this.targetPositions = this.transform.BasePositionToVirtual(positions);
             this.moveVelocities = this.transform.BaseVelocityToVirtual(positions, velocities);

@@ -1,6 +1,7 @@
 namespace  Ellalin.Metrology.Hardware.Automation
 {
     using System;
+    using Ellalin.Metrology.Can;
     using System.Collections.Generic;
     using Ellalin.Metrology.Common;
     using Ellalin.Metrology.Common.Factory;
@@ -263,7 +264,7 @@ namespace  Ellalin.Metrology.Hardware.Automation
                     result.EndInvoke(DefaultMoveTimeout, out returnVal);
                 }
             }
-            catch (DMMoveTimeoutException callException)
+            catch (MoveTimeoutException callException)
             {
                 throw new MoveTimeoutException("Error moving aperture, timed out.", callException);
             }

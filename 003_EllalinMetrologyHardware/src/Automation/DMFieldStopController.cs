@@ -1,4 +1,5 @@
 using System;
+using Ellalin.Metrology.Can;
 using System.Collections.Generic;
 using Ellalin.Metrology.Common;
 using Ellalin.Metrology.Common.Factory;
@@ -232,7 +233,7 @@ namespace Ellalin.Metrology.Hardware.Automation
                        out completedSynchronously);
                 }
             }
-            catch (DMMoveTimeoutException e)
+            catch (MoveTimeoutException e)
             {
                 throw new MoveTimeoutException("Error moving field stop, timed out.", e);
             }

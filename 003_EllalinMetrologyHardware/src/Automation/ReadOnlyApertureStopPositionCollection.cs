@@ -11,8 +11,6 @@ using Ellalin.Can;
 using Ellalin.Can.Protocols;
 using Ellalin.Can.Protocols.Common;
 
-using Ellalin.Metrology.Hardware.Configuration;
-using Ellalin.Metrology.Hardware.Configuration.Goniometer;
 
 using Ellalin.Metrology.Hardware.Utility;
 

@@ -36,7 +36,7 @@ namespace Ellalin.Metrology.Hardware.Can
         public override void Initialize()
         {
             this.state.Initialize();
-            if (this.State != EllalinHardwareState.Uninitialized)
+            if (this.State != HardwareState.Uninitialized)
             {
                 this.PerformInitialization();
             }
@@ -90,7 +90,7 @@ namespace Ellalin.Metrology.Hardware.Can
                     if (this.bridgeNode != null)
                     {
                         BridgeConfiguration bridgeConfig = this.bridgeNode.GetBridgeConfigurationFromDevice();
-                        if (bridgeConfig.VsyncDriveMode != VsyncDriveMode.GeneratedVsyncWithLoopback)
+                        if (bridgeConfig.VsyncDriveMode != VsyncDriveMode.InternalSyncGenerator)
                         {
                             this.internalSyncGeneratorEnabled = false;
                         }
@@ -142,7 +142,7 @@ namespace Ellalin.Metrology.Hardware.Can
         {
             try
             {
-                if ((disposeManagedResources) && (this.State != EllalinHardwareState.Uninitialized))
+                if ((disposeManagedResources) && (this.State != HardwareState.Uninitialized))
                 {
                     this.UnRegisterHardwareEvents();
                 }

@@ -167,7 +167,7 @@ namespace Ellalin.Metrology.Hardware.Can
 
         public override HardwareState State
         {
-            get { return HardwareState.Stopped; }
+            get { return HardwareState.Shutdown; }
         }
     }
 }

@@ -4,7 +4,6 @@ using Ellalin.Can;
 using Ellalin.Can.Protocols.Common;
 using Ellalin.Can.Protocols;
 
-using CanSerialPort = Ellalin.Metrology.Can.SerialPort;
 
 namespace Ellalin.Metrology.Hardware.Can
 {

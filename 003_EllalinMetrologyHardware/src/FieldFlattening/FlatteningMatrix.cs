@@ -78,7 +78,7 @@ namespace Ellalin.Metrology.Hardware.FieldFlattening
                 throw new ArgumentException("Can not generate a scalar flattening matrix. The specified ISE matrix is not an ISE matrix.");
             }
 
-            if (idrMat.Type != FlatteningMatrixType.ReferenceError)
+            if (idrMat.Type != FlatteningMatrixType.DarkReference)
             {
                 throw new ArgumentException("Can not generate a scalar flattening matrix. The specified IDR matrix is not an IDR matrix.");
             }

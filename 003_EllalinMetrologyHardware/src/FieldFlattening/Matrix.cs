@@ -306,7 +306,7 @@ namespace Ellalin.Metrology.Hardware.FieldFlattening
                     filter.AvgBad = true;
                     filter.KernelHeight = 5;
                     filter.KernelWidth = 5;
-                    filter.FilterType = ConvolveFilter.FilterMethod.BOX;
+                    filter.FilterType = ConvolveFilter.FilterMethod.Average;
 
                     filter.Filter(dataMatrix);
                 }

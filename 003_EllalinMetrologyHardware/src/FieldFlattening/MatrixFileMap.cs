@@ -73,14 +73,14 @@ namespace Ellalin.Metrology.Hardware.FieldFlattening
         #region Public Methods
 
         /// <summary>
-        /// Returns String.Empty both for null conditions and for conditions that have no entry. A
-        /// stored empty location makes Path.GetFullPath throw ArgumentException.
+        /// Returns String.Empty for null conditions, for conditions that have no entry, and for an
+        /// entry that has no such location.
         /// </summary>
         public String GetIdrFilePath(FlatteningConditions conditions)
         {
             if (conditions != null && storedMatrices.ContainsKey(conditions))
             {
-                return Path.GetFullPath(storedMatrices[conditions].IdrFileLocation);
+                return String.IsNullOrEmpty(storedMatrices[conditions].IdrFileLocation) ? String.Empty : Path.GetFullPath(storedMatrices[conditions].IdrFileLocation);
             }
             else
             {
@@ -92,7 +92,7 @@ namespace Ellalin.Metrology.Hardware.FieldFlattening
         {
             if (conditions != null && storedMatrices.ContainsKey(conditions))
             {
-                return Path.GetFullPath(storedMatrices[conditions].IseFileLocation);
+                return String.IsNullOrEmpty(storedMatrices[conditions].IseFileLocation) ? String.Empty : Path.GetFullPath(storedMatrices[conditions].IseFileLocation);
             }
             else
             {
@@ -104,7 +104,7 @@ namespace Ellalin.Metrology.Hardware.FieldFlattening
         {
             if (conditions != null && storedMatrices.ContainsKey(conditions))
             {
-                return Path.GetFullPath(storedMatrices[conditions].ScalarFileLocation);
+                return String.IsNullOrEmpty(storedMatrices[conditions].ScalarFileLocation) ? String.Empty : Path.GetFullPath(storedMatrices[conditions].ScalarFileLocation);
             }
             else
             {

@@ -199,13 +199,9 @@ public class AcquisitionSystem : InfiniteLifetimeMbrObject, IAcquisitionSystem, 
 		    }
 		else if (string.Compare(binaryFilePath, "Exe", true) == 0)
             {
-            // GetModuleFileName with a zero module handle fills the buffer, at most 512
-            // characters, with the path of the process executable. GetDirectoryName then strips
-            // the file name, leaving the executable's folder.
-            StringBuilder exePath = new StringBuilder(512);
-			HandleRef hmod = new HandleRef(null, IntPtr.Zero);
-			NativeMethods.GetModuleFileName(hmod, exePath, exePath.Capacity);
-                devPath = Path.GetDirectoryName(exePath.ToString());
+            // The application base folder ends with a separator, so GetDirectoryName leaves the
+            // executable's folder.
+                devPath = Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory);
             }
         else
             {

@@ -195,7 +195,7 @@ namespace Ellalin.Metrology.Hardware.FrameGrabbing
                 {
                     if (false == excludedProperties.Contains(keyPair.Key))
                     {
-                        DynamicCall.TryInvoke(device, keyPair.Key, keyPair.Value, ref result);
+                        DynamicCall.TryInvoke(device, keyPair.Key, keyPair.Value, out result);
                     }
                 }
             }

@@ -222,14 +222,14 @@ namespace Ellalin.Metrology.Hardware.FrameGrabbing
          ElementRes dataRes = m_Camera.Mode.GetElementResolution();
          if (Object.ReferenceEquals(m_Buffer, null)) m_Buffer = new FrameBuffer();
          // If this allocation comes out wider or taller than the acquire window, the check that
-         // follows allocates it again with FrameAlign.UnalignedToHeap.
+         // follows allocates it again with FrameAlign.None.
          m_Buffer.Reallocate(dataRes, camWin, 1);
 
          // test to see if the buffer diff from camera window
          if (m_Buffer.AllocatedWindow.Width > m_Camera.AcquireWindow.Width || m_Buffer.AllocatedWindow.Height > m_Camera.AcquireWindow.Height)
          {
             // if so reallocate it again with the FrameAlign flag
-            m_Buffer.Reallocate(dataRes, camWin, FrameAlign.UnalignedToHeap, 1);
+            m_Buffer.Reallocate(dataRes, camWin, FrameAlign.None, 1);
          }
       }
 

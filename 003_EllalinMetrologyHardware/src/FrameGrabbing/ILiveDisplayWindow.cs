@@ -3,7 +3,6 @@ using System.Drawing;
 using Ellalin.Metrology.Analysis.Interop;
 using Ellalin.Metrology.Analysis.Interop.Regions;
 using Ellalin.Metrology.Configuration.Storage;
-using Ellalin.Metrology.Hardware.Configuration.FrameGrabbing;
 using Ellalin.Metrology.Instrument.Interfaces.Component;
 namespace Ellalin.Metrology.Hardware.FrameGrabbing
 {

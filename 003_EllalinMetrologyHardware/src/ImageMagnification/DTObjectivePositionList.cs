@@ -1,7 +1,7 @@
 /*
  * Keeps a list of objective positions in which every entry is a DTObjectivePosition held in a
- * DTObjectivePositionCollection. CreatePositionList installs that collection type. The loading
- * hook fills it from the document's Positions element, looking up each entry's objective in the
+ * DTObjectivePositionCollection. CreatePositionList installs that collection type. The load
+ * (PerformLoad) fills it once from the document's Positions element, looking up each entry's objective in the
  * master list by its ObjectiveId attribute. Saving defers entirely to the base writer.
  * DualTurretObjectivePositions exposes the same Positions storage, typed as the dual-turret
  * collection.
@@ -54,8 +54,6 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
         /// <param name="e">data associated with the event</param>
         protected override void OnLoadingObjectivePositionList(XmlObjectivePositionListEventArgs e)
         {
-            // Entries are read and appended to Positions before the base hook is called.
-            PerformLoad(e.XmlDocument, e.MasterObjectiveList);
             base.OnLoadingObjectivePositionList(e);
         }
 

@@ -823,12 +823,12 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
 
         private void GoToPositionMode()
         {
-            encodedZoom.SetMotor1ModeOfOperation(Motor1ModesOfOperation.ProfilePosition);
+            encodedZoom.SetMotor1ModeOfOperation(Motor1ModesOfOperation.EncodedPosition);
         }
 
         private void GoToVelocityMode()
         {
-            encodedZoom.SetMotor1ModeOfOperation(Motor1ModesOfOperation.ProfileVelocity);
+            encodedZoom.SetMotor1ModeOfOperation(Motor1ModesOfOperation.Velocity);
         }
 
         #endregion

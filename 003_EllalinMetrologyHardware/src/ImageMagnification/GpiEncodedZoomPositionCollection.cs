@@ -63,7 +63,7 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
                     return 1;
                 }
 
-                if (p1.Zoom.ZoomType == ZoomPositionType.Image && p2.Zoom.ZoomType == ZoomPositionType.Image)
+                if (p1.Zoom.ZoomType == ZoomPositionType.Zoom && p2.Zoom.ZoomType == ZoomPositionType.Zoom)
                 {
                     double v1 = p1.NominalMagnification;
                     double v2 = p2.NominalMagnification;

@@ -138,7 +138,7 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
                     target,
                     attribute.Name,
                     attribute.Value,
-                    ref retVal);
+                    out retVal);
             }
         }
 

@@ -9,12 +9,7 @@ using Ellalin.Metrology.Hardware.MotionControl.PiezoelectricMotors;
 using Ellalin.Metrology.Hardware.MotionControl.StepperMotors;
 using Ellalin.Metrology.Can;
 
-using Ellalin.Metrology.Hardware.Configuration;
-using Ellalin.Metrology.Hardware.Configuration.Goniometer;
-using Ellalin.Metrology.Hardware.ImageMagnification.Configuration;
 
-using MagnificationSystemConfigurationElement = Ellalin.Metrology.Hardware.ImageMagnification.Configuration.MagnificationSystemConfigurationElement;
-using CylinderSimulator = Ellalin.Can.Protocols.Common.DeviceSimulators.CylinderSimulator;
 using Ellalin.Metrology.Hardware.Utility;
 
 using Ellalin.Metrology.Profiler;

@@ -1,4 +1,5 @@
 using System;
+using Ellalin.Metrology.Can;
 using Ellalin.Metrology.Analysis.Interop;
 using Ellalin.Metrology.Can.Device;
 using Ellalin.Metrology.Can.Device.DualMotor;
@@ -268,7 +269,7 @@ namespace Ellalin.Metrology.Hardware.LightSource
                     result.EndInvoke( 20000, out asyncResultRetVal );
                 }
             }
-            catch ( DMMoveTimeoutException e )
+            catch ( MoveTimeoutException e )
             {
                 throw new LightSourceException( "Error moving nd wheel, timed out.", e );
             }

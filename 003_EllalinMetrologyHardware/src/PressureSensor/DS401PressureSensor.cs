@@ -397,7 +397,7 @@ namespace Ellalin.Metrology.Hardware.PressureSensor
         /// </summary>
         private const double DefaultRegisterScale = (600.0 / 0x8000);
         private const double DefaultRegisterOffset = (800.0);
-        private const Unit DefaultRegisterUnits = Unit.milliBar;
+        private const Unit DefaultRegisterUnits = Unit.Millibar;
         private const DS401PressureSensorInputType DefaultInputType = DS401PressureSensorInputType.Analog;
         private const DS401PressureSensorInputDataType DefaultInputDataType = DS401PressureSensorInputDataType.Short;
 

@@ -16,7 +16,7 @@ namespace Ellalin.Metrology.Hardware.RadiusScale
             this.SetIsOperational(true);
             this.SetStatus(PositionInstrumentStatus.NoError);
 
-            this.Unit = Unit.Meter;
+            this.Unit = Unit.Meters;
             this.IndexOfAir = 1.0;
             this.pos = this.UnitConverter.ConvertToBaseUnit(currentPos, unit);
         }

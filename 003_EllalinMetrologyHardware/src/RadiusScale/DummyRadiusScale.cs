@@ -39,11 +39,11 @@ namespace Ellalin.Metrology.Hardware.RadiusScale
                 -10000,
                 100,
                 10,
-                Unit.Nanometer,
+                Unit.NanoMeters,
                 (1.0 / nanometer),
-                Unit.NanoRadian,
+                Unit.NanoRadians,
                 (1.0 / nanometer),
-                Unit.Millimeter,
+                Unit.MilliMeters,
                 (1.0 / nanometer));
 
             mockZAxis.MoveMode = AxisMoveMode.Absolute;
@@ -52,12 +52,12 @@ namespace Ellalin.Metrology.Hardware.RadiusScale
                                              CoordinateSystemHandle,
                                              MockZAxisName,
                                              ZAxisCoordinateSystemName,
-                                             Unit.Millimeter);
+                                             Unit.MilliMeters);
 
             ZAxis.MoveToHome();
             ZAxis.PositionChanged += new EventHandler<PositionChangedEventArgs>(OnZAxisPositionChanged);
 
-            RadiusScaleUnit = Unit.Nanometer;
+            RadiusScaleUnit = Unit.NanoMeters;
 
             PositionInstr = new DummyPositionInstrument(
                                 ZAxis.GetActualPositionInUnit(RadiusScaleUnit),

@@ -32,7 +32,7 @@ namespace Ellalin.Metrology.Hardware.RadiusScale
     private const double DefaultFeedForward = 0.001;
     private const int DefaultNumberOfMoves = 10;
     private const double DefaultSlippageTolerance = 0.001;
-    private const Unit DefaultUnit = Unit.Millimeter;
+    private const Unit DefaultUnit = Unit.MilliMeters;
     private const int DefaultZAxisId = 14;
 
     private const string ParamNameMaxFeedForward = "MaxFeedForward";

@@ -12,7 +12,7 @@ namespace Ellalin.Metrology.Hardware.RadiusScale
     {
         private static readonly ILog log = LogManager.GetLogger(typeof(ManualRadiusScale));
 
-        private const Unit DefaultUnit = Unit.mm;
+        private const Unit DefaultUnit = Unit.MilliMeters;
 
         private const string ParamNameRadiusScaleUnit = "RadiusScaleUnits";
 

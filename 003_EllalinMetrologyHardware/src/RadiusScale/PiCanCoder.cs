@@ -204,7 +204,7 @@ namespace Ellalin.Metrology.Hardware.RadiusScale
                 Double pos = this.zmiDevice.GetPosition(this.encoderChannel, this.IndexOfAir);
                 if ( this.StatusCheck() )
                 {
-                    pos = this.UnitConverter.ConvertToBaseUnit(pos, Unit.Meter);
+                    pos = this.UnitConverter.ConvertToBaseUnit(pos, Unit.Meters);
                     return this.UnitConverter.ConvertFromBaseUnit(pos, unit);
                 }
             }

@@ -134,7 +134,7 @@ namespace Ellalin.Metrology.Hardware.RadiusScale
                         SetStatus(PositionInstrumentStatus.AQuadBLost);
                         break;
                     }
-                case DmiRenishawStatus.DriveFault:
+                case DmiRenishawStatus.Fault:
                     {
                         SetStatus(PositionInstrumentStatus.Fault);
                         break;
@@ -160,7 +160,7 @@ namespace Ellalin.Metrology.Hardware.RadiusScale
 
                 if (StatusCheck())
                 {
-                    position = UnitConverter.ConvertToBaseUnit(position, Unit.NanoMeter);
+                    position = UnitConverter.ConvertToBaseUnit(position, Unit.NanoMeters);
 
                     return UnitConverter.ConvertFromBaseUnit(position, unit);
                 }

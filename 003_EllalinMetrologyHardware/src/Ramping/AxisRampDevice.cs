@@ -28,7 +28,7 @@ namespace Ellalin.Metrology.Hardware.Ramping {
         private string configFileName;
 
         public AxisRampDevice() {
-            LinearConverter linearConverter = new LinearConverter(Unit.Micrometer);
+            LinearConverter linearConverter = new LinearConverter(Unit.MicroMeters);
             this.initialPosition = new UnitNumberWithEvents(new UnitNumber(linearConverter));
             this.startTargetPosition = new UnitNumberWithEvents(new UnitNumber(linearConverter));
             this.endTargetPosition = new UnitNumberWithEvents(new UnitNumber(linearConverter));
@@ -72,7 +72,7 @@ namespace Ellalin.Metrology.Hardware.Ramping {
         }
 
         private void CalculateStartTargetPosition() {
-            double current = this.initialPosition.GetValue(Unit.Micrometer);
+            double current = this.initialPosition.GetValue(Unit.MicroMeters);
             double scanLength = 0.0;
             if (ScanRampSpecification.Polarity == RampPolarity.Bipolar) {
                 scanLength = ScanRampSpecification.ScanLength / 2.0 + scanOffset;
@@ -88,11 +88,11 @@ namespace Ellalin.Metrology.Hardware.Ramping {
                 scale = -1;
             }
             current += scanLength * scale;
-            this.startTargetPosition.SetValue(current, Unit.Micrometer);
+            this.startTargetPosition.SetValue(current, Unit.MicroMeters);
         }
 
         private void CalculateEndTargetPosition() {
-            double current = this.startTargetPosition.GetValue(Unit.Micrometer);
+            double current = this.startTargetPosition.GetValue(Unit.MicroMeters);
             double scanLength = ScanRampSpecification.ScanLength + scanOffset;
             double scale = 1.0;
             ScanDeviceConfiguration scanConfig = this.rampDeviceConfig.ScanningConfiguration;
@@ -103,7 +103,7 @@ namespace Ellalin.Metrology.Hardware.Ramping {
                 scale = -1;
             }
             current -= scanLength * scale;
-            this.endTargetPosition.SetValue(current, Unit.Micrometer);
+            this.endTargetPosition.SetValue(current, Unit.MicroMeters);
         }
 
         private double ConvertPositionFromBase(double position, Unit unit) {
@@ -234,10 +234,10 @@ namespace Ellalin.Metrology.Hardware.Ramping {
             }
 
             //Set velocity.
-            this.initialVelocity = this.axis.GetVelocityInUnit(Unit.MillimeterPerSecond);
+            this.initialVelocity = this.axis.GetVelocityInUnit(Unit.MilliMetersPerSecond);
             if (initialVelocity == 0) {
                 this.initialVelocity = 100;
-                this.axis.SetVelocity(this.initialVelocity, Unit.MillimeterPerSecond);
+                this.axis.SetVelocity(this.initialVelocity, Unit.MilliMetersPerSecond);
             }
 
             //Move to starting point.
@@ -246,28 +246,28 @@ namespace Ellalin.Metrology.Hardware.Ramping {
             this.CalculateEndTargetPosition();
             // 3um * 83 = 2490.0um/s
             Double unitsPerScan = this.ScanRampSpecification.RampSlope * this.ScanRampSpecification.CameraRate;
-            Double unitsVelocity = this.ConvertVelocityToBase(unitsPerScan, Unit.MicrometerPerSecond);
+            Double unitsVelocity = this.ConvertVelocityToBase(unitsPerScan, Unit.MicroMetersPerSecond);
 
             if (log.IsDebugEnabled) {
                 log.DebugFormat("Start initial velocity - {0}um\\s.", initialVelocity);
                 log.DebugFormat("Start initial position - {0}um.", initialPosition);
                 log.DebugFormat("Start start target - {0}um.", startTargetPosition);
                 log.DebugFormat("Start end target - {0}um.", endTargetPosition);
-                log.DebugFormat("Start target velocity - {0}um\\s.", ConvertVelocityFromBase(unitsVelocity, Unit.MillimeterPerSecond));
+                log.DebugFormat("Start target velocity - {0}um\\s.", ConvertVelocityFromBase(unitsVelocity, Unit.MilliMetersPerSecond));
             }
             this.isRamping = true;
             try {
-                double targetPosition = this.startTargetPosition.GetValue(Unit.Micrometer);
-                this.axis.Move(targetPosition, Unit.Micrometer);
+                double targetPosition = this.startTargetPosition.GetValue(Unit.MicroMeters);
+                this.axis.Move(targetPosition, Unit.MicroMeters);
                 if (log.IsDebugEnabled) {
-                    targetPosition = this.axis.GetActualPositionInUnit(Unit.Micrometer);
+                    targetPosition = this.axis.GetActualPositionInUnit(Unit.MicroMeters);
                     log.DebugFormat("Start after initial move new position, {0}um.", targetPosition);
                 }
 
                 this.axis.SetVelocity(unitsVelocity, this.axis.VelocityUnit);
                 this.axis.MoveAsync(this.endTargetPosition.GetValue(this.Axis.PositionUnit), this.axis.PositionUnit);
                 if (log.IsDebugEnabled) {
-                    Double unitsActual = this.axis.GetActualPositionInUnit(Unit.Micrometer);
+                    Double unitsActual = this.axis.GetActualPositionInUnit(Unit.MicroMeters);
                     log.DebugFormat("Start after move aync new position, {0}um.", unitsActual);
                 }
             } catch (Exception ex) {
@@ -283,12 +283,12 @@ namespace Ellalin.Metrology.Hardware.Ramping {
             }
             if (this.isRamping) {
                 if (log.IsDebugEnabled) {
-                    Double current = this.ConvertPositionFromBase(this.axis.ActualPosition, Unit.Micrometer);
+                    Double current = this.ConvertPositionFromBase(this.axis.ActualPosition, Unit.MicroMeters);
                     log.DebugFormat("Abort current position, {0}um.", current);
                 }
                 this.axis.Halt();
                 if (!Double.IsNaN(this.initialVelocity)) {
-                    this.Axis.SetVelocity(this.initialVelocity, Unit.MillimeterPerSecond);
+                    this.Axis.SetVelocity(this.initialVelocity, Unit.MilliMetersPerSecond);
                 }
                 if (!this.initialPosition.IsEmpty) {
                     this.axis.Move(this.initialPosition.GetValue(this.axis.PositionUnit));
@@ -301,7 +301,7 @@ namespace Ellalin.Metrology.Hardware.Ramping {
             if (this.isRamping) {
                 this.axis.Halt();
                 if (!Double.IsNaN(this.initialVelocity)) {
-                    this.axis.SetVelocity(this.initialVelocity, Unit.MillimeterPerSecond);
+                    this.axis.SetVelocity(this.initialVelocity, Unit.MilliMetersPerSecond);
                 }
                 if (!this.initialPosition.IsEmpty) {
                     this.axis.MoveAsync(this.initialPosition.GetValue(this.Axis.PositionUnit));

@@ -530,7 +530,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
 			get 
             {
                 double offsetValue;
-                if (this.Polarity == RampPolarity.Triangle)
+                if (this.Polarity == RampPolarity.Bipolar)
                     offsetValue = this.ScanLength / 2 + scanOffset;
                 else
                     offsetValue = scanOffset;

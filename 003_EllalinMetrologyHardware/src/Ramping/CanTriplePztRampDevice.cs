@@ -480,7 +480,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
 			switch (rampState)
 			{
 				case RampState.Idle:
-				case RampState.Error:
+				case RampState.Abort:
 					return; //ramp is idle or error
 				default:
 					break;

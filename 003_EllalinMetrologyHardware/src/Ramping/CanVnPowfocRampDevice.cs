@@ -339,7 +339,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
             bool ready = false;
             do
             {
-                if (this.bridgeRampNode.RampState == RampState.Ready)
+                if (this.bridgeRampNode.RampState == RampState.Idle)
                 {
                     ready = true;
                     break;
@@ -375,7 +375,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
             }
 
             RampState state = this.bridgeRampNode.RampState;
-            if (state != RampState.Ready)
+            if (state != RampState.Idle)
             {
                 throw new RampingException("Ramp not idle.");
             }
@@ -405,9 +405,9 @@ namespace Ellalin.Metrology.Hardware.Ramping
             if (this.bridgeRampNode == null) throw NewNullVnInvalidOpException("Abort");
             switch (this.bridgeRampNode.RampState)
             {
-                case RampState.Ready:
+                case RampState.Idle:
                     break;
-                case RampState.Done:
+                case RampState.Return:
                     break;
                 default:
                     this.bridgeRampNode.AbortRamp();

@@ -4,13 +4,10 @@ using Ellalin.Metrology.Hardware.Cameras;
 using System.Configuration; // for ConfigurationManager
 using Ellalin.Metrology.Hardware.Ramping.Configuration;
 
-using ObjectiveFramingConfiguration = Ellalin.Metrology.Hardware.Objectives.Configuration.ObjectiveFramingConfiguration;
 using Ellalin.Metrology.Common;
 using Ellalin.Metrology.Hardware.ImageMagnification;
 using Ellalin.Metrology.Can;
-using Ellalin.Metrology.Hardware.Objectives;
 
-using InstrumentConfigSection = Ellalin.Metrology.Hardware.Configuration.InstrumentConfigurationSection;
 
 #pragma warning disable
 

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Specialized;
-using ScanRampType = Ellalin.Metrology.Hardware.Ramping.ScanRampSpecification.ScanRampType;
-using ScanRampDirection = Ellalin.Metrology.Hardware.Ramping.ScanRampSpecification.ScanRampDirection;
-using ScanRampPolarity = Ellalin.Metrology.Hardware.Ramping.ScanRampSpecification.ScanRampPolarity;
 using Ellalin.Metrology.Common;
 
 namespace Ellalin.Metrology.Hardware.Ramping

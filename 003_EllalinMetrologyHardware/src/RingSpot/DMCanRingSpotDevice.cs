@@ -114,7 +114,7 @@ namespace Ellalin.Metrology.Hardware.RingSpot
 
 		private void ringSpotDevice_RingSpotModeChanged(object sender, CanRingSpotModeChangedEventArgs e)
 		{
-			OnRingSpotModeChanged(new RingSpotModeChangedEventArgs(e.Mode));
+			OnRingSpotModeChanged(new RingSpotModeChangedEventArgs((RingSpotMode)e.Mode));
 		}
 
 		/// <summary>
@@ -171,7 +171,7 @@ namespace Ellalin.Metrology.Hardware.RingSpot
 		{
 			get
 			{
-				return ringSpotDevice.RingSpotMode;
+				return (RingSpotMode)ringSpotDevice.RingSpotMode;
 			}
 		}
 
@@ -181,7 +181,7 @@ namespace Ellalin.Metrology.Hardware.RingSpot
 		/// <param name="mode">The mode.</param>
 		public void SetRingSpotMode(RingSpotMode mode)
 		{
-			ringSpotDevice.SetRingSpotMode(mode);
+			ringSpotDevice.SetRingSpotMode((Ellalin.Metrology.Can.Device.RingSpotMode)mode);
 		}
 
 		/// <summary>
@@ -193,7 +193,7 @@ namespace Ellalin.Metrology.Hardware.RingSpot
 		/// <returns></returns>
 		public IAsyncResult BeginSetRingSpotMode(RingSpotMode mode, AsyncCallback callback, object asyncState)
 		{
-			return ringSpotDevice.BeginSetRingSpotMode(mode, callback, asyncState);
+			return ringSpotDevice.BeginSetRingSpotMode((Ellalin.Metrology.Can.Device.RingSpotMode)mode, callback, asyncState);
 		}
 
 		/// <summary>

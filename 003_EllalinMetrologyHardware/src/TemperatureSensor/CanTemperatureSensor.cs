@@ -52,7 +52,7 @@ namespace Ellalin.Metrology.Hardware.TemperatureSensor
         /// Resolved once in the constructor, and null when the looked-up entry is not a
         /// TemperatureSensor; that null is only reported by InitializeImplementation.
         /// </summary>
-        private TemperatureSensor canDevice;
+        private Ellalin.Metrology.Can.Device.TemperatureSensor canDevice;
 
         private TemperatureConverter converter;
         /// <summary>
@@ -121,7 +121,7 @@ namespace Ellalin.Metrology.Hardware.TemperatureSensor
 
             // The "as" cast yields null rather than throwing when the entry is some other kind of
             // device.
-            canDevice = devices[sensorNodeId] as TemperatureSensor;
+            canDevice = devices[sensorNodeId] as Ellalin.Metrology.Can.Device.TemperatureSensor;
 
             this.sensorName = sensorName;
             this.enabled = enabled;

@@ -17,7 +17,7 @@ namespace Ellalin.Metrology.Hardware.Ups
 	/// Represents a UPS device.
 	/// </summary>
 	[ActivationFactory("TrippLiteCS2", false)]
-	public class TrippLiteCS2UpsDevice : TrippLiteUpsDevice
+	public class TrippLiteCS2UpsDevice : TrippLiteUpsDevice, IUpsDevice
 	{
 		/// <summary>
 		/// The request bytes are sent unchanged on every poll; the receive buffer is reused for

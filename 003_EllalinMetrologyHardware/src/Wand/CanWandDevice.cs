@@ -214,7 +214,7 @@ namespace Ellalin.Metrology.Hardware.Wand
             object sender, 
             HandHeldRemoteButtonPressedEventArgs e)
         {
-            WandButtonPressedEventArgs args = new WandButtonPressedEventArgs(e.Button);
+            WandButtonPressedEventArgs args = new WandButtonPressedEventArgs((WandButtons)e.Button);
             OnButtonPressed(args);
         }
 

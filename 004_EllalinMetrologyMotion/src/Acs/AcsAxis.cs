@@ -419,7 +419,7 @@ namespace Ellalin.Metrology.Motion.Acs {
 
             // A limit given in counts is used as is. Any other unit is converted to the motor
             // velocity unit through a temporary UnitNumber that is disposed right away.
-            if (config.InPositionSmallVelocityUnit == Unit.Count) {
+            if (config.InPositionSmallVelocityUnit == Unit.MotorCounts) {
                 inPositionVelocityLimit = config.InPositionSmallVelocityLimit;
             } else {
                 var velocity = new UnitNumber(VelocityConverter);
@@ -1466,7 +1466,7 @@ namespace Ellalin.Metrology.Motion.Acs {
             var converter = PositionConverter;
             double resolution = 1.0;
             try {
-                if (motorPositionUnit != Unit.Nanometer) {
+                if (motorPositionUnit != Unit.NanoMeters) {
                     if (controller.IsSimulated) {
                         resolution = 1.0 / 10240.0 / 1000.0;
                     } else {
@@ -2157,12 +2157,12 @@ namespace Ellalin.Metrology.Motion.Acs {
                     bool faultReported = ((reportedFaultBits & mask) != 0);
                     if (faultExists ^ faultReported) { // changed
                         Fault axisFault = AcsFaultConverter.FaultFromMask(mask);
-                        if (axisFault != Fault.None) {
+                        if (axisFault != Interfaces.Fault.None) {
                             if (isHoming) {
                                 // While homing, limit signals are expected, so their bits are
                                 // recorded or cleared silently with no events and without charging
                                 // the homing fault budget.
-                                if (axisFault == Fault.PositiveLimitSignal || axisFault == Fault.NegativeLimitSignal) {
+                                if (axisFault == Interfaces.Fault.PositiveLimitSignal || axisFault == Interfaces.Fault.NegativeLimitSignal) {
                                     if (faultExists) {
                                         // This is the normal case when using the low limit switch as home.
                                         // We normally expect either the positive or negative limit signal
@@ -2274,8 +2274,10 @@ namespace Ellalin.Metrology.Motion.Acs {
             }
 
             if (runBufferResult != null) {
-                runBufferResult.SyncProcess(false);
+                // Cleared before completing, so a caller woken by the completion can run the next program.
+                RunBufferAsyncResult finished = runBufferResult;
                 runBufferResult = null;
+                finished.SyncProcess(false);
             }
         }
 

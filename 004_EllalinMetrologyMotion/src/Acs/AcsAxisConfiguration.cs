@@ -614,7 +614,7 @@ namespace Ellalin.Metrology.Motion.Acs {
     /// axisConfiguration.AxisType = AcsAxisType.Motion;
     /// axisConfiguration.AxisId = AcsAxisId.PiezoX;
     /// axisConfiguration.Label = "TriggerX";
-    /// axisConfiguration.MotorUnits = Unit.Encoders;
+    /// axisConfiguration.MotorUnits = Unit.MotorCounts;
     /// </code>
     /// </example>
     public Unit MotorUnits {

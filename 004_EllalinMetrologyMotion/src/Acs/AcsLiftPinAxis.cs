@@ -737,8 +737,10 @@ public class AcsLiftPinAxis : AcsAxis
             }
             this.currentAsyncResult.Error = AcsLiftPinError.Unknown;
         }
-        this.currentAsyncResult.SyncProcess(false);
+        // Cleared before completing, so a caller woken by the completion can start the next pin move.
+        AcsLiftPinsAsyncResult finished = this.currentAsyncResult;
         this.currentAsyncResult = null;
+        finished.SyncProcess(false);
     }
     /// <summary>
     /// Raises the PinStateChanged event.

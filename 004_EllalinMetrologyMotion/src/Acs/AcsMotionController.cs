@@ -801,7 +801,7 @@ namespace Ellalin.Metrology.Motion.Acs {
                         Fault fault = AcsFaultConverter.FaultFromMask(selector);
                         // Bits that convert to Fault.None are neither reported nor recorded, so
                         // each poll looks at them again with no effect.
-                        if (fault != Fault.None)
+                        if (fault != Interfaces.Fault.None)
                         {
                             if (faulted)
                             {
@@ -815,7 +815,7 @@ namespace Ellalin.Metrology.Motion.Acs {
                                 FireFault(new FaultEventArgs(fault));
                                 // A communication fault is also pushed to every axis; other
                                 // controller faults go out only through the Fault event.
-                                if (fault == Fault.ComFault)
+                                if (fault == Interfaces.Fault.ComFault)
                                 {
                                     Fault[] comFault = { fault };
                                     foreach (AcsAxis axis in Axes)
@@ -836,7 +836,7 @@ namespace Ellalin.Metrology.Motion.Acs {
                                 FireFaultCleared(new FaultEventArgs(fault));
                                 // Clearing mirrors raising: every axis gets ClearFaults for the
                                 // communication fault.
-                                if (fault == Fault.ComFault)
+                                if (fault == Interfaces.Fault.ComFault)
                                 {
                                     Fault[] comFault = { fault };
                                     foreach (AcsAxis axis in Axes)

@@ -3,6 +3,7 @@ using System.Text;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
+using Ellalin.Metrology.Motion.Acs.MultiAxis;
 
 namespace Ellalin.Metrology.Motion.Acs
 {

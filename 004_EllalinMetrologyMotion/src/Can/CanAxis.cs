@@ -92,7 +92,7 @@ namespace Ellalin.Metrology.Motion.Can
         private Unit motorAccelerationUnit;
 
         /// <summary>
-        /// Physical units and scalars feed only the three converters. A physical unit of Unit.None
+        /// Physical units and scalars feed only the three converters. A physical unit of Unit.NoUnits
         /// makes the converter fall back to the matching count unit with scalar 1.
         /// </summary>
         private Unit physicalPositionUnit;
@@ -278,7 +278,7 @@ namespace Ellalin.Metrology.Motion.Can
 
         #region Public Property
         /// <summary>
-        /// Unit.None when no physical unit was supplied at construction; in that case the
+        /// Unit.NoUnits when no physical unit was supplied at construction; in that case the
         /// converters fall back to counts.
         /// </summary>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1020:AvoidNamespacesWithFewTypes", Justification = "<Pending>")]
@@ -296,7 +296,7 @@ namespace Ellalin.Metrology.Motion.Can
         }
         /// <summary>
         /// Physical scalars are always copied from the constructor arguments, even when the
-        /// matching unit was Unit.None. They stay at 1.0 only when the plain constructor is used.
+        /// matching unit was Unit.NoUnits. They stay at 1.0 only when the plain constructor is used.
         /// </summary>
         public double PhysicalPositionUnitScalar
         {
@@ -366,13 +366,13 @@ namespace Ellalin.Metrology.Motion.Can
             this.label = string.Empty;
             this.ds402Device = null;
 
-            this.motorPositionUnit = Unit.CountDecimal;
-            this.motorVelocityUnit = Unit.CountPerSecond;
-            this.motorAccelerationUnit = Unit.CountPerSecondSquared;
+            this.motorPositionUnit = Unit.MotorCounts;
+            this.motorVelocityUnit = Unit.MotorCountsPerSecond;
+            this.motorAccelerationUnit = Unit.MotorCountsPerSec2;
 
-            this.physicalPositionUnit = Unit.None;
-            this.physicalVelocityUnit = Unit.None;
-            this.physicalAccelerationUnit = Unit.None;
+            this.physicalPositionUnit = Unit.NoUnits;
+            this.physicalVelocityUnit = Unit.NoUnits;
+            this.physicalAccelerationUnit = Unit.NoUnits;
 
             this.physicalPositionUnitScalar = 1.0;
             this.physicalVelocityUnitScalar = 1.0;
@@ -452,19 +452,19 @@ namespace Ellalin.Metrology.Motion.Can
 
             if (log.IsDebugEnabled) { log.Debug("CanAxis(DS402Device drive, int id, string label, Unit physicalPositionUnit, double physicalPositionScalar, Unit physicalVelocityUnit, double physicalVelocityScalar, Unit physicalAccelerationUnit, double physicalAccelerationScalar) : this(drive, id, label)"); }
 
-            // A physical unit of Unit.None keeps the default Unit.None, so the converters fall
+            // A physical unit of Unit.NoUnits keeps the default Unit.NoUnits, so the converters fall
             // back to counts; the three scalars below are copied in every case.
-            if (physicalPositionUnit != Unit.None)
+            if (physicalPositionUnit != Unit.NoUnits)
             {
                 this.physicalPositionUnit = physicalPositionUnit;
             }
 
-            if (physicalVelocityUnit != Unit.None)
+            if (physicalVelocityUnit != Unit.NoUnits)
             {
                 this.physicalVelocityUnit = physicalVelocityUnit;
             }
 
-            if (physicalAccelerationUnit != Unit.None)
+            if (physicalAccelerationUnit != Unit.NoUnits)
             {
                 this.physicalAccelerationUnit = physicalAccelerationUnit;
             }
@@ -477,39 +477,39 @@ namespace Ellalin.Metrology.Motion.Can
         /// <summary>
         /// Assembly-internal variant that takes both motor and physical settings from one
         /// AxisUnitInfo. Each unit, motor or physical, replaces its default only when the info
-        /// gives a unit other than Unit.None, while all six scalars are copied as given.
+        /// gives a unit other than Unit.NoUnits, while all six scalars are copied as given.
         /// </summary>
         internal CanAxis(DS402Device drive, int id, string idString, string label, AxisUnitInfo unitInfo)
             : this(drive, id, idString, label)
         {
             if (log.IsDebugEnabled) { log.Debug("CanAxis(DS402Device drive, int id, string label, AxisUnitInfo unitInfo) : this(drive, id, label)"); }
 
-            if (unitInfo.MotorPositionUnit != Unit.None)
+            if (unitInfo.MotorPositionUnit != Unit.NoUnits)
             {
                 this.motorPositionUnit = unitInfo.MotorPositionUnit;
             }
 
-            if (unitInfo.MotorVelocityUnit != Unit.None)
+            if (unitInfo.MotorVelocityUnit != Unit.NoUnits)
             {
                 this.motorVelocityUnit = unitInfo.MotorVelocityUnit;
             }
 
-            if (unitInfo.MotorAccelerationUnit != Unit.None)
+            if (unitInfo.MotorAccelerationUnit != Unit.NoUnits)
             {
                 this.motorAccelerationUnit = unitInfo.MotorAccelerationUnit;
             }
 
-            if (unitInfo.PhysicalPositionUnit != Unit.None)
+            if (unitInfo.PhysicalPositionUnit != Unit.NoUnits)
             {
                 this.physicalPositionUnit = unitInfo.PhysicalPositionUnit;
             }
 
-            if (unitInfo.PhysicalVelocityUnit != Unit.None)
+            if (unitInfo.PhysicalVelocityUnit != Unit.NoUnits)
             {
                 this.physicalVelocityUnit = unitInfo.PhysicalVelocityUnit;
             }
 
-            if (unitInfo.PhysicalAccelerationUnit != Unit.None)
+            if (unitInfo.PhysicalAccelerationUnit != Unit.NoUnits)
             {
                 this.physicalAccelerationUnit = unitInfo.PhysicalAccelerationUnit;
             }
@@ -664,14 +664,14 @@ namespace Ellalin.Metrology.Motion.Can
         {
             get
             {
-                // A new converter is built on every read. With no physical unit, Unit.CountDecimal
+                // A new converter is built on every read. With no physical unit, Unit.MotorCounts
                 // and scalar 1 are used instead.
                 Unit pUnit = this.physicalPositionUnit;
                 double pScalar = this.physicalPositionUnitScalar;
 
-                if (pUnit == Unit.None)
+                if (pUnit == Unit.NoUnits)
                 {
-                    pUnit = Unit.CountDecimal;
+                    pUnit = Unit.MotorCounts;
                     pScalar = 1.0;
                 }
 
@@ -690,13 +690,13 @@ namespace Ellalin.Metrology.Motion.Can
         {
             get
             {
-                // Same fallback as PositionConverter, using Unit.CountPerSecond.
+                // Same fallback as PositionConverter, using Unit.MotorCountsPerSecond.
                 Unit pUnit = this.physicalVelocityUnit;
                 double pScalar = this.physicalVelocityUnitScalar;
 
-                if (pUnit == Unit.None)
+                if (pUnit == Unit.NoUnits)
                 {
-                    pUnit = Unit.CountPerSecond;
+                    pUnit = Unit.MotorCountsPerSecond;
                     pScalar = 1.0;
                 }
 
@@ -715,13 +715,13 @@ namespace Ellalin.Metrology.Motion.Can
         {
             get
             {
-                // Same fallback as PositionConverter, using Unit.CountPerSecondSquared.
+                // Same fallback as PositionConverter, using Unit.MotorCountsPerSec2.
                 Unit pUnit = this.physicalAccelerationUnit;
                 double pScalar = this.physicalAccelerationUnitScalar;
 
-                if (pUnit == Unit.None)
+                if (pUnit == Unit.NoUnits)
                 {
-                    pUnit = Unit.CountPerSecondSquared;
+                    pUnit = Unit.MotorCountsPerSec2;
                     pScalar = 1.0;
                 }
 
@@ -1083,14 +1083,14 @@ namespace Ellalin.Metrology.Motion.Can
                 // in sends nothing.
                 if (value)
                 {
-                    if (ds402Device.State != DS402State.OperationEnabled)
+                    if (ds402Device.State != DeviceState.OperationEnabled)
                     {
                         ds402Device.SetControlword(0x000F);
                     }
                 }
                 else
                 {
-                    if (ds402Device.State == DS402State.OperationEnabled)
+                    if (ds402Device.State == DeviceState.OperationEnabled)
                     {
                         ds402Device.SetControlword(0x0007);
                     }
@@ -1761,7 +1761,7 @@ namespace Ellalin.Metrology.Motion.Can
             // the state as it is.
             switch (e.Mode)
             {
-                case ModesOfOperation.Homing:
+                case ModesOfOperation.HomingMode:
                     if (!object.ReferenceEquals(this.state, this.homingState))
                     {
 
@@ -1774,7 +1774,7 @@ namespace Ellalin.Metrology.Motion.Can
                         this.ChangeState(this.homingState);
                     }
                     break;
-                case ModesOfOperation.ProfilePosition:
+                case ModesOfOperation.ProfilePositionMode:
                     if (!object.ReferenceEquals(this.state, this.profilePositionState))
                     {
                         if ((this.state != null) && (this.state.CanChangeState == false))
@@ -1785,7 +1785,7 @@ namespace Ellalin.Metrology.Motion.Can
                         this.ChangeState(this.profilePositionState);
                     }
                     break;
-                case ModesOfOperation.ProfileVelocity:
+                case ModesOfOperation.ProfileVelocityMode:
                     if (!object.ReferenceEquals(this.state, this.profileVelocityState))
                     {
                         if ((this.state != null) && (this.state.CanChangeState == false))
@@ -1851,7 +1851,7 @@ namespace Ellalin.Metrology.Motion.Can
             // Error codes that map to Fault.None are ignored. Others are added even if already
             // present, so a fault lasts until every matching error has been removed.
             Fault fault = CanErrorConverter.ErrorToFault(e.Error.ErrorCode);
-            if (fault == Fault.None)
+            if (fault == Interfaces.Fault.None)
             {
                 return;
             }
@@ -1864,7 +1864,7 @@ namespace Ellalin.Metrology.Motion.Can
             // Uses the same mapping as OnErrorAdded, so each removal cancels one earlier addition
             // of the same fault.
             Fault fault = CanErrorConverter.ErrorToFault(e.Error.ErrorCode);
-            if (fault == Fault.None)
+            if (fault == Interfaces.Fault.None)
             {
                 return;
             }
@@ -2088,7 +2088,7 @@ namespace Ellalin.Metrology.Motion.Can
 
             // Controlword 0x0006 is written only when the drive state is still unknown; a drive in
             // any known state is left as it is.
-            if (ds402Device.State == DS402State.Unknown)
+            if (ds402Device.State == DeviceState.Unknown)
             {
                 ds402Device.SetControlword(0x0006);
             }

@@ -474,23 +474,23 @@ namespace Ellalin.Metrology.Motion.Can
         {
             switch (unit)
             {
-                case Unit.EncoderCount:
-                case Unit.EncoderCountPerSecond:
-                case Unit.EncoderCountPerSecondSquared:
-                case Unit.Meter:
-                case Unit.Millimeter:
-                case Unit.Micrometer:
-                case Unit.Nanometer:
-                case Unit.Inch:
-                case Unit.Radian:
-                case Unit.Degree:
-                case Unit.MeterPerSecond:
-                case Unit.MeterPerSecondSquared:
-                case Unit.RadianPerSecond:
-                case Unit.RadianPerSecondSquared:
-                case Unit.DimensionlessRatio:
-                case Unit.Arcsecond:
-                case Unit.RawDacValue:
+                case Unit.MotorCounts:
+                case Unit.MotorCountsPerSecond:
+                case Unit.MotorCountsPerSec2:
+                case Unit.Meters:
+                case Unit.MilliMeters:
+                case Unit.MicroMeters:
+                case Unit.NanoMeters:
+                case Unit.Inches:
+                case Unit.Radians:
+                case Unit.Degrees:
+                case Unit.MetersPerSecond:
+                case Unit.MetersPerSec2:
+                case Unit.RadiansPerSecond:
+                case Unit.RadiansPerSec2:
+                case Unit.RatioUnscaled:
+                case Unit.ArcSeconds:
+                case Unit.Counts:
                     break;
                 default:
                     throw new MotionException(

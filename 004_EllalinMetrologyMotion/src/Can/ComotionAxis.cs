@@ -371,8 +371,8 @@ namespace Ellalin.Metrology.Motion.Can
         {
             get
             {
-                bool isSoftLimit = this.Faults.Contains(Fault.CWSoft);
-                bool isEndLimit = this.Faults.Contains(Fault.CWEnd);
+                bool isSoftLimit = this.Faults.Contains(Interfaces.Fault.CWSoft);
+                bool isEndLimit = this.Faults.Contains(Interfaces.Fault.CWEnd);
 
                 return isSoftLimit || isEndLimit;
             }
@@ -399,8 +399,8 @@ namespace Ellalin.Metrology.Motion.Can
         {
             get
             {
-                bool isSoftLimit = this.Faults.Contains(Fault.CCWSoft);
-                bool isEndLimit = this.Faults.Contains(Fault.CCWEnd);
+                bool isSoftLimit = this.Faults.Contains(Interfaces.Fault.CCWSoft);
+                bool isEndLimit = this.Faults.Contains(Interfaces.Fault.CCWEnd);
 
                 return isSoftLimit || isEndLimit;
             }
@@ -413,7 +413,7 @@ namespace Ellalin.Metrology.Motion.Can
         {
             get
             {
-                var bits = (ushort)DS402StateMachine.OperationEnabled;
+                var bits = (ushort)DeviceState.OperationEnabled;
                 return ds402Device.State == bits;
             }
             set
@@ -649,7 +649,7 @@ namespace Ellalin.Metrology.Motion.Can
             if (!this.IsInitialized)
             {
                 // if the device is not ready to switch on do not continue
-                if (ds402Device.State == (ushort)DS402StateMachine.NotReadyToSwitchOn)
+                if (ds402Device.State == (ushort)DeviceState.NotReadyToSwitchOn)
                 {
                     if (log.IsWarnEnabled)
                     {
@@ -703,7 +703,7 @@ namespace Ellalin.Metrology.Motion.Can
                 }
 
                 // initialize faults
-                const AxisStatus stateBitsMask = AxisStatus.DriveEnabled;
+                const AxisStatus stateBitsMask = AxisStatus.Enabled;
                 if (((this.lastStatus & stateBitsMask) != stateBitsMask))
                 {
                     if (ds402ErrorHandler != null)
@@ -1024,7 +1024,7 @@ namespace Ellalin.Metrology.Motion.Can
                     {
                         log.DebugFormat("Axis {0} - Reset disabling the drive", Label);
                     }
-                    joystick.SetAxisMoveProfile(this.joystickAxisIndex, AxisMoveProfile.DriverReset, true);
+                    joystick.SetAxisMoveProfile(this.joystickAxisIndex, AxisMoveProfile.ResetDrive, true);
                 }
 
                 // wait for the busy event followed by not busy event
@@ -1735,7 +1735,7 @@ namespace Ellalin.Metrology.Motion.Can
                 return;
             }
             Fault newFault = CanErrorConverter.ErrorToFault(e.Error.ErrorCode);
-            if (newFault == Fault.None)
+            if (newFault == Interfaces.Fault.None)
             {
                 return;
             }
@@ -1743,7 +1743,7 @@ namespace Ellalin.Metrology.Motion.Can
             ThreadPool.QueueUserWorkItem(
                 delegate(object state)
                 {
-                    UpdateZStopLimit(false, newFault, Fault.None);
+                    UpdateZStopLimit(false, newFault, Interfaces.Fault.None);
                     this.AddFault(newFault);
 
                     // work-around to ignoring sync values while homing
@@ -1752,7 +1752,7 @@ namespace Ellalin.Metrology.Motion.Can
                         Thread.Sleep(100);
                         if (!CheckStatus(false))
                         {
-                            AddFault(Fault.ExternalEncoderError, true);
+                            AddFault(Interfaces.Fault.ExternalEncoderError, true);
                         }
                     }
                     UpdateHomeStatus();
@@ -1775,7 +1775,7 @@ namespace Ellalin.Metrology.Motion.Can
             {
                 this.RemoveFault(fault);
             }
-            UpdateZStopLimit(false, Fault.None, Fault.None);
+            UpdateZStopLimit(false, Interfaces.Fault.None, Interfaces.Fault.None);
             if (externalEncoder != null)
             {
                 if (log.IsDebugEnabled)
@@ -1784,7 +1784,7 @@ namespace Ellalin.Metrology.Motion.Can
                 }
                 if (CheckStatus(false))
                 {
-                    RemoveFault(Fault.ExternalEncoderError, true);
+                    RemoveFault(Interfaces.Fault.ExternalEncoderError, true);
                 }
             }
         }
@@ -1802,15 +1802,15 @@ namespace Ellalin.Metrology.Motion.Can
                 log.DebugFormat("Axis {0} OnErrorRemoved - Error Code: {1}; Fault: {2}", Label, e.Error.ErrorCode, fault);
             }
 
-            if (fault == Fault.None)
+            if (fault == Interfaces.Fault.None)
             {
                 return;
             }
             this.RemoveFault(fault);
-            UpdateZStopLimit(false, Fault.None, fault);
+            UpdateZStopLimit(false, Interfaces.Fault.None, fault);
             if ((externalEncoder != null) && (CheckStatus(false)))
             {
-                this.RemoveFault(Fault.ExternalEncoderError, true);
+                this.RemoveFault(Interfaces.Fault.ExternalEncoderError, true);
             }
         }
 
@@ -1823,7 +1823,7 @@ namespace Ellalin.Metrology.Motion.Can
         {
             WaitCallback updateInZFault = null;
 
-            if (e.State != this.Faults.Contains(Fault.StopInZ))
+            if (e.State != this.Faults.Contains(Interfaces.Fault.StopInZ))
             {
                 if (updateInZFault == null)
                 {
@@ -1834,11 +1834,11 @@ namespace Ellalin.Metrology.Motion.Can
                         {
                             if (e.State)
                             {
-                                AddFault(Fault.StopInZ);
+                                AddFault(Interfaces.Fault.StopInZ);
                             }
                             else
                             {
-                                RemoveFault(Fault.StopInZ);
+                                RemoveFault(Interfaces.Fault.StopInZ);
                             }
                         }
                         catch (Exception ex)
@@ -1862,7 +1862,7 @@ namespace Ellalin.Metrology.Motion.Can
 
             bool active = (e.State & JoystickError.ErrorControllerStatusRejectedMove) != 0;
 
-            if (active != this.Faults.Contains(Fault.ActionFailedByMonitor))
+            if (active != this.Faults.Contains(Interfaces.Fault.ActionFailedByMonitor))
             {
                 if (updateError == null)
                 {
@@ -1873,11 +1873,11 @@ namespace Ellalin.Metrology.Motion.Can
                         {
                             if (active)
                             {
-                                AddFault(Fault.ActionFailedByMonitor);
+                                AddFault(Interfaces.Fault.ActionFailedByMonitor);
                             }
                             else
                             {
-                                RemoveFault(Fault.ActionFailedByMonitor);
+                                RemoveFault(Interfaces.Fault.ActionFailedByMonitor);
                             }
                         }
                         catch (Exception ex)
@@ -2060,7 +2060,7 @@ namespace Ellalin.Metrology.Motion.Can
         void OnZStopSetChanged(object sender, StateChangedEventArgs<bool> e)
         {
             this.zStopSet = e.State;
-            UpdateZStopLimit(true, Fault.None, Fault.None);
+            UpdateZStopLimit(true, Interfaces.Fault.None, Interfaces.Fault.None);
         }
 
         private void ProcessAxisStatusChange(AxisStatus status)
@@ -2132,10 +2132,10 @@ namespace Ellalin.Metrology.Motion.Can
                 #region set faults
 
                 // drive enabled
-                if (((statusDifference & AxisStatus.DriveEnabled) != 0)
+                if (((statusDifference & AxisStatus.Enabled) != 0)
                     && (ds402ErrorHandler != null))
                 {
-                    if ((status & AxisStatus.DriveEnabled) == 0)
+                    if ((status & AxisStatus.Enabled) == 0)
                     {
                         if (log.IsDebugEnabled)
                         {
@@ -2611,11 +2611,11 @@ namespace Ellalin.Metrology.Motion.Can
             Fault faultType;
             if (configuration.ZStopPositiveLimit)
             {
-                faultType = Fault.CCWEnd;
+                faultType = Interfaces.Fault.CCWEnd;
             }
             else
             {
-                faultType = Fault.CWEnd;
+                faultType = Interfaces.Fault.CWEnd;
             }
             bool addFault = false;
             bool removeFault = false;
@@ -2625,7 +2625,7 @@ namespace Ellalin.Metrology.Motion.Can
             }
             else
             {
-                if (Faults.Contains(Fault.StopInZ))
+                if (Faults.Contains(Interfaces.Fault.StopInZ))
                 {
                     removeFault = (removingFault == faultType) || (!Faults.Contains(faultType));
                 }
@@ -2641,11 +2641,11 @@ namespace Ellalin.Metrology.Motion.Can
                         {
                             if (removeFault)
                             {
-                                RemoveFault(Fault.StopInZ);
+                                RemoveFault(Interfaces.Fault.StopInZ);
                             }
                             if (addFault)
                             {
-                                AddFault(Fault.StopInZ);
+                                AddFault(Interfaces.Fault.StopInZ);
                             }
                         }
                         catch (Exception ex)
@@ -2659,11 +2659,11 @@ namespace Ellalin.Metrology.Motion.Can
                 {
                     if (removeFault)
                     {
-                        RemoveFault(Fault.StopInZ);
+                        RemoveFault(Interfaces.Fault.StopInZ);
                     }
                     if (addFault)
                     {
-                        AddFault(Fault.StopInZ);
+                        AddFault(Interfaces.Fault.StopInZ);
                     }
                 }
             }
@@ -2734,7 +2734,7 @@ namespace Ellalin.Metrology.Motion.Can
             AxisStatus status = lastStatus;
             bool enabled = ((status & AxisStatus.EncoderEnabled) != 0);
             bool fault = ((status & AxisStatus.EncoderFault) != 0);
-            bool trackingWarning = (externalEncoder != null) && (Faults.Contains(Fault.EncoderTrackingError));
+            bool trackingWarning = (externalEncoder != null) && (Faults.Contains(Interfaces.Fault.EncoderTrackingError));
             if (!enabled || fault || trackingWarning)
             {
                 if (log.IsInfoEnabled)
@@ -2770,7 +2770,7 @@ namespace Ellalin.Metrology.Motion.Can
                     status = joystick.GetAxisStatus(joystickAxisIndex, true);
                     enabled = ((status & AxisStatus.EncoderEnabled) != 0);
                     fault = ((status & AxisStatus.EncoderFault) != 0);
-                    trackingWarning = (externalEncoder != null) && (Faults.Contains(Fault.EncoderTrackingError));
+                    trackingWarning = (externalEncoder != null) && (Faults.Contains(Interfaces.Fault.EncoderTrackingError));
                     if (enabled && !fault && !trackingWarning)
                     {
                         result = true;

@@ -29,7 +29,7 @@ namespace Ellalin.Metrology.Motion.Can
 
             devices = deviceCollection;
             blendMoveTypes = new List<short>();
-            homeOffset = new NumberUnitPair(double.NaN, Ellalin.Metrology.Analysis.Interop.Unit.None);
+            homeOffset = new NumberUnitPair(double.NaN, Ellalin.Metrology.Analysis.Interop.Unit.NoUnits);
             networkID = string.Empty;
             nodeSID = string.Empty;
             readonlyBlendMoveTypes = new ReadOnlyCollection<short>(blendMoveTypes);
@@ -422,7 +422,7 @@ namespace Ellalin.Metrology.Motion.Can
             base.Reset();
 
             blendMoveTypes.Clear();
-            homeOffset = new NumberUnitPair(double.NaN, Ellalin.Metrology.Analysis.Interop.Unit.None);
+            homeOffset = new NumberUnitPair(double.NaN, Ellalin.Metrology.Analysis.Interop.Unit.NoUnits);
             networkID = string.Empty;
             nodeID = 0;
             nodeSID = string.Empty;

@@ -55,7 +55,7 @@ namespace Ellalin.Metrology.Motion.Can
             activeFaults = new List<Fault>();
 
             ExistingErrorStartupOption errorAction = (ExistingErrorStartupOption)section.GetValue(ExistingErrorActionKey, typeof(ExistingErrorStartupOption), ExistingErrorActionDefaultValue);
-            if (errorAction == ExistingErrorStartupOption.Default)
+            if (errorAction == ExistingErrorStartupOption.None)
             {
                 errorAction = ExistingErrorStartupOption.SoftwareControl;
             }
@@ -228,7 +228,7 @@ namespace Ellalin.Metrology.Motion.Can
                 //Convert error to fault
                 Fault fault = CanErrorConverter.ErrorToFault(e.Error.ErrorCode);
 
-                if (fault == Fault.EmergencyStop)
+                if (fault == Interfaces.Fault.EmergencyStop)
                 {
                     //Wait until all axes are out of the initializing state b4 proceeding
                     CanPendent canPendent = Pendent as CanPendent;
@@ -267,7 +267,7 @@ namespace Ellalin.Metrology.Motion.Can
                     }
                 }
 
-                if (log.IsDebugEnabled && fault == Fault.EmergencyStop)
+                if (log.IsDebugEnabled && fault == Interfaces.Fault.EmergencyStop)
                 {
                     log.Debug("Preparing to remove fault");
                 }
@@ -280,7 +280,7 @@ namespace Ellalin.Metrology.Motion.Can
                     removedExisting = (activeFaults.Contains(fault) == false);
                 }
 
-                if (log.IsDebugEnabled && fault == Fault.EmergencyStop)
+                if (log.IsDebugEnabled && fault == Interfaces.Fault.EmergencyStop)
                 {
                     log.DebugFormat("Fault removed, raising event = {0}", removedExisting);
                 }
@@ -292,9 +292,9 @@ namespace Ellalin.Metrology.Motion.Can
 
                     try
                     {
-                        if (log.IsDebugEnabled && fault == Fault.EmergencyStop) log.Debug("Raising fault cleared event");
+                        if (log.IsDebugEnabled && fault == Interfaces.Fault.EmergencyStop) log.Debug("Raising fault cleared event");
                         OnFaultCleared(fea);
-                        if (log.IsDebugEnabled && fault == Fault.EmergencyStop) log.Debug("Fault cleared event raised successfully");
+                        if (log.IsDebugEnabled && fault == Interfaces.Fault.EmergencyStop) log.Debug("Fault cleared event raised successfully");
                     }
                     catch (Exception ex)
                     {

@@ -44,7 +44,7 @@ namespace Ellalin.Metrology.Motion.Can
                 Axis.ds402Device.SetModeOfOperation(ModesOfOperation.HomingMode);
             }
 
-            if (Axis.ds402Device.State != DS402State.OperationEnable)
+            if (Axis.ds402Device.State != DeviceState.OperationEnabled)
             {
                 Axis.ds402Device.SetControlword((ushort)(Controlword.SwitchOn | Controlword.EnableVoltage | Controlword.QuickStop | Controlword.EnableOperation));
             }

@@ -58,10 +58,10 @@ namespace Ellalin.Metrology.Motion.Can
 
             // Make sure device is in the correct mode of operations.
             if (this.Axis.ds402Device.ModesOfOperationDisplay !=
-                ModesOfOperation.ProfilePosition)
+                ModesOfOperation.ProfilePositionMode)
             {
                 this.Axis.ds402Device.SetModeOfOperation(ModesOfOperation.
-                   ProfilePosition);
+                   ProfilePositionMode);
             }
 
             // Make sure device is in the right state.
@@ -141,7 +141,7 @@ namespace Ellalin.Metrology.Motion.Can
                    " Clearing halt bit.");
             }
             // Clear bit 8
-            UInt16 mask = unchecked((UInt16)~ProfilePositionCw.Halt);
+            UInt16 mask = unchecked((UInt16)~DeviceCommand.SetHalt);
 
             UInt16 controlword =
                (UInt16)(this.Axis.ds402Device.Controlword & mask);
@@ -182,8 +182,8 @@ namespace Ellalin.Metrology.Motion.Can
                    position.ToString(this.numberFormatInfo));
             }
 
-            const UInt16 bitsToSet = ProfilePositionCw.
-               NewSetPoint;
+            const UInt16 bitsToSet = DeviceCommand.
+               SetNewSetPoint;
 
             if (log.IsDebugEnabled)
             {
@@ -354,7 +354,7 @@ namespace Ellalin.Metrology.Motion.Can
                 UInt16 statusword = this.Axis.ds402Device.Statusword;
 
                 UInt16 setPointAckStatus = (UInt16)
-                   (statusword & ProfilePositionSw.SetPointAcknowledge);
+                   (statusword & DeviceStatus.SetPointAcknowledged);
 
                 if (log.IsDebugEnabled)
                 {
@@ -364,7 +364,7 @@ namespace Ellalin.Metrology.Motion.Can
                        " setPointAckStatus: " +
                        setPointAckStatus.ToString("X", this.numberFormatInfo));
                 }
-                return setPointAckStatus == ProfilePositionSw.SetPointAcknowledge;
+                return setPointAckStatus == DeviceStatus.SetPointAcknowledged;
             }
         }
 
@@ -380,7 +380,7 @@ namespace Ellalin.Metrology.Motion.Can
                 UInt16 statusword = this.Axis.ds402Device.Statusword;
 
                 UInt16 targetReachedStatus = (UInt16)
-                   (statusword & ProfilePositionSw.TargetReached);
+                   (statusword & DeviceStatus.TargetReached);
 
                 if (log.IsDebugEnabled)
                 {
@@ -390,7 +390,7 @@ namespace Ellalin.Metrology.Motion.Can
                        " targetReachedStatus: " +
                        targetReachedStatus.ToString("X", this.numberFormatInfo));
                 }
-                return (targetReachedStatus == ProfilePositionSw.TargetReached);
+                return (targetReachedStatus == DeviceStatus.TargetReached);
             }
         }
         #endregion Properties
@@ -410,11 +410,11 @@ namespace Ellalin.Metrology.Motion.Can
             if (object.ReferenceEquals(this.Axis.CurrentState, this))
             {
                 const UInt16 setPointChangedMask =
-                   ProfilePositionSw.SetPointAcknowledge;
+                   DeviceStatus.SetPointAcknowledged;
 
                 if ((currentStatusWord &
-                   ProfilePositionSw.SetPointAcknowledge) != setPointChangedMask &&
-                   (e.Statusword & ProfilePositionSw.SetPointAcknowledge) ==
+                   DeviceStatus.SetPointAcknowledged) != setPointChangedMask &&
+                   (e.Statusword & DeviceStatus.SetPointAcknowledged) ==
                    setPointChangedMask)
                 {
                     this.allowStateChange = false;
@@ -442,8 +442,8 @@ namespace Ellalin.Metrology.Motion.Can
                 if (this.Axis.IsMoving)
                 {
                     MovedEventArgs args = null;
-                    if ((e.Statusword & ProfilePositionSw.TargetReached) ==
-                        ProfilePositionSw.TargetReached)
+                    if ((e.Statusword & DeviceStatus.TargetReached) ==
+                        DeviceStatus.TargetReached)
                     {
                         double val = double.NaN;
                         if (this.IsHomed)
@@ -513,8 +513,8 @@ namespace Ellalin.Metrology.Motion.Can
                 {
                     MovedEventArgs args = null;
 
-                    if ((e.Controlword & ProfilePositionCw.Halt) ==
-                        ProfilePositionCw.Halt)
+                    if ((e.Controlword & DeviceCommand.SetHalt) ==
+                        DeviceCommand.SetHalt)
                     {
                         double val = double.NaN;
                         if (this.IsHomed)

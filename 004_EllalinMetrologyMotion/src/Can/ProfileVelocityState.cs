@@ -49,12 +49,12 @@ namespace Ellalin.Metrology.Motion.Can
 
 			bool isModeCorrect = true;
 
-			if (Axis.ds402Device.ModesOfOperationDisplay != DS402.ModesOfOperation.ProfileVelocity)
+			if (Axis.ds402Device.ModesOfOperationDisplay != DS402.ModesOfOperation.ProfileVelocityMode)
 			{
 				if (log.IsDebugEnabled)
 					log.Debug("Axis Label: " + Axis.Label + " Activate - Setting mode of operation to profile velocity.");
 
-				Axis.ds402Device.SetModeOfOperation(DS402.ModesOfOperation.ProfileVelocity);
+				Axis.ds402Device.SetModeOfOperation(DS402.ModesOfOperation.ProfileVelocityMode);
 				isModeCorrect = false;
 			}
 

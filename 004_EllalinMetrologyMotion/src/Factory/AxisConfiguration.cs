@@ -51,7 +51,7 @@ namespace Ellalin.Metrology.Motion.Factory
 
         public static Unit ParseUnit(string unit, bool throwException)
         {
-            Unit rVal = 0;
+            Unit rVal = Unit.NoUnits;
             try
             {
                 rVal = (Unit)Enum.Parse(typeof(Unit), unit, true);
@@ -67,7 +67,7 @@ namespace Ellalin.Metrology.Motion.Factory
         }
         public static Unit GetAxisUnit(ConfigurationSection section, string parameter)
         {
-            Unit rVal = 0;
+            Unit rVal = Unit.NoUnits;
             string val = section.GetValue(parameter);
             
             if (val != null)
@@ -82,7 +82,7 @@ namespace Ellalin.Metrology.Motion.Factory
         }
         public static Unit GetAxisUnit(ConfigurationSection section, string parameterA, string parameterB)
         {
-            Unit rVal = 0;
+            Unit rVal = Unit.NoUnits;
             string val = section.GetValue(parameterA);
 
             if (val != null)
@@ -119,7 +119,7 @@ namespace Ellalin.Metrology.Motion.Factory
 
         public AxisConfiguration(ConfigurationSection section)
         {
-            Unit units = 0;
+            Unit units = Unit.NoUnits;
             unitInfo = new AxisUnitInfo(units, units, 1, 1);
 
             unitInfo.MotorPositionUnit      = AxisUnitInfo.GetMatchingPositionUnit(GetAxisUnit(section, AxisMotorUnit_All, AxisMotorUnit_Position));

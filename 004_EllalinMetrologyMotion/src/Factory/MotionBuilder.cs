@@ -279,7 +279,7 @@ namespace Ellalin.Metrology.Motion.Factory
 
             var factoryType = ParseFactoryType(factoryTypeString, section.Name);
             object key = factoryType;
-            if(factoryType == MotionFactoryType.EllalinCustom)
+            if(factoryType == MotionFactoryType.Custom)
             {
                 factoryTypeString = section.GetValue(MotionBuilder.CustomFactoryParam);
                 if(factoryTypeString is null)

@@ -17,7 +17,7 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
 
         public AxisRampDescription()
         {
-            scanRampType = ScanRampType.Ramp;
+            scanRampType = ScanRampType.Swli;
             fringesPerFrame = 0.25;
 
             return;

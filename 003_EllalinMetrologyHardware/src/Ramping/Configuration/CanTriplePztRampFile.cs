@@ -36,7 +36,7 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         {
             this.Version = "1.0";
             this.FileName = string.Empty;
-            this.triplePztPmiRampType = PmiRampType.Bucket;
+            this.triplePztPmiRampType = PmiRampType.Pmi;
         }
 
         /// <summary>

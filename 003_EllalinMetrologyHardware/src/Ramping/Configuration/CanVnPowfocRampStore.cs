@@ -79,7 +79,7 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         /// </summary>
         public CanVnPowfocRampDescription()
         {
-            scanRampType = ScanRampType.Triangle;
+            scanRampType = ScanRampType.Btw1;
             fringesPerFrame = 0.25;
         }
         

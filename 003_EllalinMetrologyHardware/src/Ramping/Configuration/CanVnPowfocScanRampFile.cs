@@ -15,7 +15,7 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         public CanVnPowfocScanRampFile()
         {
             rampData = new ushort[0];
-            scanRampType = ScanRampType.Ramp;
+            scanRampType = ScanRampType.Swli;
             polarity = RampPolarity.Bipolar;
 
             return;

@@ -273,7 +273,7 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         /// </summary>
         public PiDigitalRampDescription()
         {
-            scanRampType = ScanRampType.Normal;
+            scanRampType = ScanRampType.Swli;
             fringesPerFrame = 0.250;
         }
         #endregion   
