@@ -2228,7 +2228,7 @@ namespace Ellalin.Metrology.Can.DS301
             PdoVarObjectCollection pdoObjects = pdoMap.PdoVarObjects;
 
             // Find the data processor.
-            foreach (PdoDataProcessor dataProcessor in this.txObjectHandlerList)
+            foreach (PdoDataProcessor dataProcessor in this.txObjectHandlerList.ToArray())
             {
                 ushort index = dataProcessor.Object.MappedObject.Index;
                 byte subIndex = dataProcessor.Object.MappedObject.SubIndex;
