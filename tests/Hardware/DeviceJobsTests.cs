@@ -30,7 +30,7 @@ namespace Ellalin.Metrology.Tests.Hardware
             hardware = sample.Hardware;
         }
 
-        private static void WaitFor(Func<bool> condition)
+        internal static void WaitFor(Func<bool> condition)
         {
             for (int i = 0; i < 100 && !condition(); i++)
             {

@@ -1505,7 +1505,7 @@ namespace Ellalin.Metrology.Can.DS301
             // The result array is sized from Result.Size, the bytes actually transferred. With
             // maxEntrySize 64 and 20 bytes returned, the caller gets a 20-byte array.
             byte[] bytes = new byte[sdo.Result.Size];
-            sdo.Data.CopyTo(bytes, 0);
+            Array.Copy(sdo.Data, bytes, bytes.Length);
 
             return bytes;
         }

@@ -241,6 +241,7 @@ namespace Ellalin.Metrology.Hardware.Ramping {
             }
 
             //Move to starting point.
+            this.axis.MoveMode = AxisMoveMode.Absolute;
             this.initialPosition.SetValue(this.axis.CommandedPosition, this.axis.PositionUnit);
             this.CalculateStartTargetPosition();
             this.CalculateEndTargetPosition();

@@ -973,7 +973,8 @@ namespace Ellalin.Metrology.Can.Network.Virtual
 							// now call the simulators
 							foreach (INodeSimulator simulator in simulators)
 							{
-								simulator.SdoRead(sdo);
+								if (simulator.NodeId == sdo.NodeId)
+									simulator.SdoRead(sdo);
 							}
 						}
 					}
@@ -990,8 +991,8 @@ namespace Ellalin.Metrology.Can.Network.Virtual
 			{
 				lock (syncRoot)
 				{
-					// Assigns sdo.Data to the entry's value, then passes the SDO to every
-					// simulator. Writes to an index missing from the node's dictionary are dropped
+					// Assigns sdo.Data to the entry's value, then passes the SDO to the addressed
+					// node's simulator. Writes to an index missing from the node's dictionary are dropped
 					// silently and reach no simulator.
 					VirtualNode node = virtualNodes[sdo.NodeId];
 					if (node != null)
@@ -1006,7 +1007,8 @@ namespace Ellalin.Metrology.Can.Network.Virtual
 							// now call the simulators
 							foreach (INodeSimulator simulator in simulators)
 							{
-								simulator.SdoWrite(sdo);
+								if (simulator.NodeId == sdo.NodeId)
+									simulator.SdoWrite(sdo);
 							}
 						}
 					}
