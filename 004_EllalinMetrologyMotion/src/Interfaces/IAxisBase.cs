@@ -56,21 +56,13 @@ namespace Ellalin.Metrology.Motion.Interfaces
 
         double GetActualPositionInUnit(Unit unit);
         double GetCommandedPositionInUnit(Unit unit);
-        double GetPositionUpperLimitInUnit(Unit unit);
-        double GetPositionLowerLimitInUnit(Unit unit);
         double GetVelocityInUnit(Unit unit);
-        double GetMaxVelocityInUnit(Unit unit);
-        double GetDefaultVelocityInUnit(Unit unit);
         double GetAccelerationInUnit(Unit unit);
-        double GetMaxAccelerationInUnit(Unit unit);
-        double GetDefaultAccelerationInUnit(Unit unit);
         int GetPositionDecimalPrecision(Unit unit);
         int GetVelocityDecimalPrecision(Unit unit);
         int GetAccelerationDecimalPrecision(Unit unit);
         void SetVelocity(double value, Unit unit);
-        void SetMaxVelocity(double value, Unit unit);
         void SetAcceleration(double value, Unit unit);
-        void SetMaxAcceleration(double value, Unit unit);
 
         void Move(double position);
         void Move(double position, Unit unit);
@@ -79,7 +71,6 @@ namespace Ellalin.Metrology.Motion.Interfaces
         IAsyncResult MoveAsync(double position, AsyncCallback callback);
         IAsyncResult MoveAsync(double position, Unit unit, AsyncCallback callback);
         void MoveAtVelocity(double velocity);
-        void MoveAtVelocity(double velocity, Unit unit);
         void MoveToHome();
         IAsyncResult MoveToHomeAsync();
         IAsyncResult MoveToHomeAsync(AsyncCallback callback);
@@ -91,9 +82,7 @@ namespace Ellalin.Metrology.Motion.Interfaces
         event EventHandler<MovingToPositionEventArgs> MovingToPosition;
         event EventHandler<MovingToHomeEventArgs> MovingToHome;
         event EventHandler<PositionChangedEventArgs> PositionChanged;
-        event EventHandler<PositionErrorChangedEventArgs> PositionErrorChanged;
         event EventHandler<VelocityChangedEventArgs> VelocityChanged;
-        event EventHandler<StatusChangedEventArgs> StatusChanged;
         event EventHandler<FaultEventArgs> Fault;
         event EventHandler<FaultEventArgs> FaultCleared;
         event EventHandler<InitializeConfirmationEventArgs> InitializeConfirmation;
@@ -107,12 +96,6 @@ namespace Ellalin.Metrology.Motion.Interfaces
     public interface IAxis : IAxisBase
     {
         AxisCoordinateSystemCollection CoordinateSystems { get; }
-        Unit PhysicalPositionUnit { get; }
-        double PhysicalPositionUnitScalar { get; }
-        Unit PhysicalVelocityUnit { get; }
-        double PhysicalVelocityUnitScalar { get; }
-        Unit PhysicalAccelerationUnit { get; }
-        double PhysicalAccelerationUnitScalar { get; }
     }
 
     /// <summary>
@@ -122,15 +105,7 @@ namespace Ellalin.Metrology.Motion.Interfaces
     {
         IAxis Axis { get; }
         IAxisCoordinateSystem BaseCoordinateSystem { get; }
-        int BaseId { get; }
-        string BaseIdString { get; }
-        string BaseLabel { get; }
         bool IsInverted { get; }
-        double ZeroPosition { get; }
-        double GetZeroPositionInUnit(Unit unit);
-        void ChangePositionUnit(Unit unit);
-        void ChangeVelocityUnit(Unit unit);
-        void ChangeAccelerationUnit(Unit unit);
         void SetRange(double zeroPosition, bool invert);
         void SetRange(double zeroPosition, double minPosition, double maxPosition, bool invert);
     }

@@ -26,7 +26,6 @@ namespace Ellalin.Metrology.Motion.Interfaces
         IMotion GetMotion(string name);
         event EventHandler<FaultEventArgs> Fault;
         event EventHandler<FaultEventArgs> FaultCleared;
-        event EventHandler<InitializeConfirmationEventArgs> InitializeConfirmation;
     }
 
     /// <summary>
@@ -34,26 +33,13 @@ namespace Ellalin.Metrology.Motion.Interfaces
     /// </summary>
     public interface IMotion : ICloneable, IDisposable
     {
-        AxisBaseCollection Axes { get; }
-        Collection<AxisType> AxisTypes { get; }
         DoubleCollection ActualPositions { get; }
-        DoubleCollection CommandedPositions { get; }
-        BitArray IsHomed { get; }
-        DoubleCollection SafeGetActualPositions(bool throwExceptions);
-        DoubleCollection SafeGetCommandedPositions(bool throwExceptions);
         IAsyncResult Move(params double[] positions);
         IAsyncResult Move(AsyncCallback callback, params double[] positions);
         IAsyncResult Move(StagePosition position);
         IAsyncResult Move(StagePosition position, AsyncCallback callback);
-        IAsyncResult MoveToHome();
-        IAsyncResult MoveToHome(AsyncCallback callback);
-        void MoveAtVelocity(params double[] velocities);
-        void Halt();
         StagePosition GetActualStagePosition();
-        StagePosition GetCommandedStagePosition();
         new IMotion Clone();
-        event EventHandler<MovingToPositionEventArgs> MovingToPosition;
-        event EventHandler<MovingToHomeEventArgs> MovingToHome;
         event EventHandler<MovedEventArgs> Moved;
     }
 
@@ -62,7 +48,6 @@ namespace Ellalin.Metrology.Motion.Interfaces
     /// </summary>
     public interface ITransform : IDisposable
     {
-        bool IsDisposed { get; }
         double[] VirtualPositionToBase(double[] virtualPosition);
         double[] BasePositionToVirtual(double[] basePosition);
         double[] VirtualVelocityToBase(double[] virtualPosition, double[] virtualVelocity);
@@ -78,7 +63,6 @@ namespace Ellalin.Metrology.Motion.Interfaces
         PendentButtonCollection Buttons { get; }
         bool IsEnabled { get; set; }
         bool IsInitialized { get; }
-        bool EnabledOnInitialize { get; }
         void Initialize();
         event EventHandler<ValueChangedEventArgs<bool>> EnableChanged;
     }
@@ -91,9 +75,6 @@ namespace Ellalin.Metrology.Motion.Interfaces
         string Label { get; }
         IAxis MotionAxis { get; }
         bool IsEnabled { get; set; }
-        bool IsInitialized { get; }
-        bool WaitForJoystickZeroBeforeMove { get; set; }
-        void Initialize();
     }
 
     /// <summary>
@@ -102,14 +83,9 @@ namespace Ellalin.Metrology.Motion.Interfaces
     public interface IPendentButton : IDisposable
     {
         string Label { get; }
-        object Key { get; }
         bool IsEnabled { get; set; }
-        bool IsInitialized { get; }
         bool Pressed { get; }
         ReadOnlyCollection<IJoystickButton> JoystickButtons { get; }
-        bool IsTypeOf(PendentButtonTypes type);
-        IPendentButton GetAsType(PendentButtonTypes type);
-        void Initialize();
         event EventHandler<PendentButtonEventArgs> StateChanged;
     }
 
@@ -120,7 +96,6 @@ namespace Ellalin.Metrology.Motion.Interfaces
     {
         string Label { get; }
         bool IsEnabled { get; set; }
-        bool IsInitialized { get; }
         JoystickButtonCollection Buttons { get; }
         void Initialize();
     }
@@ -130,12 +105,9 @@ namespace Ellalin.Metrology.Motion.Interfaces
     /// </summary>
     public interface IJoystickObject
     {
-        int Id { get; }
         object Key { get; }
         string Label { get; }
         bool IsEnabled { get; set; }
-        bool IsInitialized { get; }
-        IJoystick Joystick { get; }
         void Initialize();
     }
 
@@ -144,16 +116,6 @@ namespace Ellalin.Metrology.Motion.Interfaces
     /// </summary>
     public interface IJoystickAxis : IJoystickObject
     {
-        int State { get; }
-        double SliderPercent { get; }
-        double DeadZonePercent { get; }
-        int OutputMin { get; }
-        int OutputMax { get; }
-        ReadOnlyCollection<int> AxisIndexes { get; }
-        void AddAxisIndex(int axisIndex);
-        bool GetEnabled(int axisIndex);
-        void SetEnabled(int axisIndex, bool enable);
-        event EventHandler<JoystickAxisEventArgs> StateChanged;
     }
 
     /// <summary>

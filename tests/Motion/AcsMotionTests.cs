@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using Ellalin.Metrology.Analysis.Interop;
+using Ellalin.Metrology.Common.Settings;
+using Ellalin.Metrology.Motion.Acs;
+using Ellalin.Metrology.Motion.Interfaces;
+using Xunit;
+
+namespace Ellalin.Metrology.Tests.Motion
+{
+    /// <summary>
+    /// Jobs on the ACS configuration (config/Motion/Acs.xml) over the SPIIPLUSCOM450Lib stand-in:
+    /// connect and initialize, home and move, lift pins, calibration, and the pendent.
+    /// </summary>
+    public class AcsMotionTests : IDisposable
+    {
+        private readonly AcsMotionController controller;
+
+        public AcsMotionTests()
+        {
+            ConfigurationSettings settings = MotionTestConfig.Load("Acs.xml");
+            settings.GetSection("Motion/Controller").AddKey("ParameterFileName", MotionTestConfig.PathOf("AcsCalibration.xml"));
+            this.controller = (AcsMotionController)MotionTestConfig.Build(settings);
+            this.controller.Initialize();
+        }
+
+        public void Dispose()
+        {
+            this.controller.Dispose();
+        }
+
+        private AcsAxis Axis(string label)
+        {
+            return (AcsAxis)MotionTestConfig.Axis(this.controller, label);
+        }
+
+        [Fact]
+        public void ConnectsHomesAndMovesAnAxis()
+        {
+            Assert.True(this.controller.IsInitialized);
+            AcsAxis x = this.Axis("X");
+            Assert.False(x.IsHomed);
+
+            x.MoveToHome();
+            Assert.True(x.IsHomed);
+            Assert.Equal(0.0, x.ActualPosition, 6);
+
+            x.MoveMode = AxisMoveMode.Absolute;
+            x.Move(1.25, Unit.MilliMeters);
+            Assert.Equal(1250.0, x.GetActualPositionInUnit(Unit.MicroMeters), 6);
+
+            x.MoveMode = AxisMoveMode.Relative;
+            x.Move(-250.0, Unit.MicroMeters);
+            Assert.Equal(1.0, x.GetCommandedPositionInUnit(Unit.MilliMeters), 6);
+        }
+
+        [Fact]
+        public void RefusesAbsoluteMoveBeforeHomeAndOutsideLimits()
+        {
+            AcsAxis y = this.Axis("Y");
+            y.MoveMode = AxisMoveMode.Absolute;
+            Assert.Throws<MotionAxisNotHomedException>(() => y.Move(10.0, Unit.MicroMeters));
+
+            y.MoveToHome();
+            Assert.Throws<ArgumentOutOfRangeException>(() => y.Move(60.0, Unit.MilliMeters));
+            Assert.Equal(0.0, y.ActualPosition, 6);
+            y.Move(-40.0, Unit.MilliMeters);
+            Assert.Equal(-40.0, y.GetActualPositionInUnit(Unit.MilliMeters), 6);
+        }
+
+        [Fact]
+        public void LiftsLowersAndPartiallyLiftsPins()
+        {
+            AcsLiftPinAxis pins = (AcsLiftPinAxis)this.Axis("Pins");
+            pins.MoveToHome();
+
+            Assert.Equal(AcsLiftPinError.None, pins.LiftPins());
+            Assert.Equal(AcsAxisPinState.Raised, pins.AxisPinState);
+            Assert.Equal(AcsLiftPinError.None, pins.PartialLiftPins());
+            Assert.Equal(AcsAxisPinState.Midpoint, pins.AxisPinState);
+            Assert.Equal(AcsLiftPinError.None, pins.LowerPins());
+            Assert.Equal(AcsAxisPinState.Lowered, pins.AxisPinState);
+            Assert.Equal(50.0, pins.ActualPosition, 6);
+            Assert.Equal(AcsLiftPinError.None, pins.LiftPins());
+        }
+
+        [Fact]
+        public void UpdateCalibrationLoadsHomeIndexPositionsAndClearsTheHome()
+        {
+            AcsAxis x = this.Axis("X");
+            x.MoveToHome();
+            Assert.True(x.IsHomed);
+
+            IList<AcsAxisCalibrationResult> results = this.controller.UpdateCalibration();
+
+            Assert.Equal(3, results.Count);
+            Assert.True(results[0].HomePositionsDifferent);
+            Assert.True(results[0].HomeCleared);
+            Assert.False(x.IsHomed);
+            Assert.Equal(12.5, x.Calibration.HomeIndexPosition);
+            Assert.Equal(-3.0, this.Axis("Y").Calibration.HomeIndexPosition);
+            Assert.Null(this.Axis("Pins").Calibration);
+        }
+
+        [Fact]
+        public void EnablingThePendentEnablesEachAxisJoystick()
+        {
+            IPendent pendent = this.controller.Pendent;
+            Assert.NotNull(pendent);
+            Assert.Equal(3, pendent.Axes.Count);
+            Assert.False(pendent.IsEnabled);
+            bool changed = false;
+            pendent.EnableChanged += (sender, e) => changed = e.NewValue;
+
+            pendent.IsEnabled = true;
+
+            Assert.True(changed);
+            foreach (IPendentAxis axis in pendent.Axes)
+            {
+                Assert.True(axis.IsEnabled);
+                Assert.Same(MotionTestConfig.Axis(this.controller, axis.MotionAxis.Label), axis.MotionAxis);
+            }
+        }
+    }
+}

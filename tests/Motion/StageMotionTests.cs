@@ -1,0 +1,104 @@
+using System;
+using System.Threading;
+using Ellalin.Metrology.Analysis.Interop;
+using Ellalin.Metrology.Motion;
+using Ellalin.Metrology.Motion.Can;
+using Ellalin.Metrology.Motion.Interfaces;
+using Xunit;
+
+namespace Ellalin.Metrology.Tests.Motion
+{
+    /// <summary>
+    /// Multi-axis stage moves (CanMotion, MockMotion) over the simulated axes, and a virtual axis
+    /// group over them (config/Motion/Virtual.xml).
+    /// </summary>
+    public class StageMotionTests
+    {
+        private static AxisBaseCollection HomedAxes(IController controller, params string[] labels)
+        {
+            controller.Initialize();
+            AxisBaseCollection axes = new AxisBaseCollection();
+            foreach (string label in labels)
+            {
+                IAxis axis = MotionTestConfig.Axis(controller, label);
+                axis.MoveToHome();
+                axis.MoveMode = AxisMoveMode.Absolute;
+                axes.Add(axis);
+            }
+
+            return axes;
+        }
+
+        private static StagePosition Position(double xMillimeters, double yMillimeters, double zMillimeters)
+        {
+            StagePosition position = new StagePosition();
+            position.X.SetValue(xMillimeters);
+            position.Y.SetValue(yMillimeters);
+            position.Z.SetValue(zMillimeters);
+            return position;
+        }
+
+        [Fact]
+        public void CanMotionMovesAxesToAStagePositionAndReportsMoved()
+        {
+            using (IController controller = MotionTestConfig.Build("Simulated.xml"))
+            {
+                AxisBaseCollection axes = HomedAxes(controller, "X", "Y", "Z");
+                IMotion motion = new CanMotion(axes, new[] { AxisType.X, AxisType.Y, AxisType.Z });
+                MovedEventArgs moved = null;
+                motion.Moved += (sender, e) => moved = e;
+
+                IAsyncResult result = motion.Move(Position(1.0, 2.0, 0.5));
+
+                Assert.True(result.AsyncWaitHandle.WaitOne(5000));
+                StageAsyncResult stageResult = Assert.IsType<StageAsyncResult>(result);
+                Assert.False(stageResult.MoveResult.HasError || stageResult.MoveResult.MoveAborted);
+                Assert.NotNull(moved);
+                StagePosition reached = motion.GetActualStagePosition();
+                Assert.Equal(1.0, reached.X.GetValue(), 6);
+                Assert.Equal(2.0, reached.Y.GetValue(), 6);
+                Assert.Equal(0.5, reached.Z.GetValue(), 6);
+            }
+        }
+
+        [Fact]
+        public void MockMotionMovesAxesToAStagePositionAndCallsBack()
+        {
+            using (IController controller = MotionTestConfig.Build("Simulated.xml"))
+            {
+                AxisBaseCollection axes = HomedAxes(controller, "X", "Y");
+                IMotion motion = new MockMotion(axes, new[] { AxisType.X, AxisType.Y });
+                ManualResetEvent calledBack = new ManualResetEvent(false);
+
+                motion.Move(Position(-1.0, 3.0, double.NaN), ar => calledBack.Set());
+
+                Assert.True(calledBack.WaitOne(5000));
+                Assert.Equal(-1.0, axes[0].GetActualPositionInUnit(Unit.MilliMeters), 6);
+                Assert.Equal(3.0, axes[1].GetActualPositionInUnit(Unit.MilliMeters), 6);
+            }
+        }
+
+        [Fact]
+        public void VirtualAxisGroupMoveReachesBaseAxesThroughTheLinearTransform()
+        {
+            using (IController controller = MotionTestConfig.Build("Virtual.xml"))
+            {
+                controller.Initialize();
+                IAxis x = MotionTestConfig.Axis(controller, "X");
+                IAxis y = MotionTestConfig.Axis(controller, "Y");
+                x.MoveToHome();
+                y.MoveToHome();
+                IMotion group = controller.GetMotion("UV");
+
+                IAsyncResult result = group.Move(1.0, 2.0);
+
+                Assert.True(result.AsyncWaitHandle.WaitOne(5000));
+                Assert.Equal(3.0, x.GetActualPositionInUnit(Unit.MilliMeters), 6);
+                Assert.Equal(1.0, y.GetActualPositionInUnit(Unit.MilliMeters), 6);
+                double[] virtualPositions = group.ActualPositions.AsArray();
+                Assert.Equal(1.0, virtualPositions[0], 6);
+                Assert.Equal(2.0, virtualPositions[1], 6);
+            }
+        }
+    }
+}
