@@ -8,7 +8,9 @@
  * end; a jog runs at its velocity until halted; the buffer routines the axis code starts by label
  * run briefly on a worker thread and report program end: MOVE_TO_HOME homes the buffer's axis to zero, the
  * RAISE/LOWER/PARTIAL_RAISE_PINS routines move it to the position variable of that pin state,
- * RECOVER_* re-enable it. No fault is ever raised. The connection address is only checked and
+ * RECOVER_* re-enable it. A point-to-point target beyond the axis's SRLIMIT or SLLIMIT is refused: the
+ * motion is killed as it starts, and the FAULT word holds the software limit bit (as 004's
+ * AcsFaultConverter reads it) until the next move within the limits. The connection address is only checked and
  * kept: the controller runs inside this process.
  */
 using System;
@@ -32,6 +34,8 @@ namespace SPIIPLUSCOM450Lib
         private const int MstInPosition = 0x10;
         private const int MstMoving = 0x20;
         private const int MflagsHomed = 0x08;
+        private const int FaultSrl = 0x40;
+        private const int FaultSll = 0x80;
         /// <summary>Milliseconds a program routine runs before it ends.</summary>
         private const int ProgramTime = 20;
         private const int DgramPort = 700;
@@ -583,19 +587,35 @@ namespace SPIIPLUSCOM450Lib
             }
         }
 
-        /// <summary>Moves to <paramref name="Point"/> (relative with ACSC_AMF_RELATIVE) at once.</summary>
+        /// <summary>
+        /// Moves to <paramref name="Point"/> (relative with ACSC_AMF_RELATIVE) at once, or fails the
+        /// motion with a software limit fault when the target lies beyond SRLIMIT or SLLIMIT.
+        /// </summary>
         public void ToPoint(int Flags, int Axis, double Point)
         {
+            int limitFault;
             lock (this.stateLock)
             {
                 this.CheckOpen();
                 this.CheckAxis(Axis);
                 SimulatedAxis axis = this.axes[Axis];
                 axis.Stop();
-                axis.Position = (Flags & AmfRelative) != 0 ? axis.Position + Point : Point;
+                double target = (Flags & AmfRelative) != 0 ? axis.Position + Point : Point;
+                limitFault = target > this.GetElement("SRLIMIT", Axis) ? FaultSrl : target < this.GetElement("SLLIMIT", Axis) ? FaultSll : 0;
+                this.SetElement("FAULT", Axis, ((int)this.GetElement("FAULT", Axis) & ~(FaultSrl | FaultSll)) | limitFault);
+                if (limitFault == 0)
+                {
+                    axis.Position = target;
+                }
             }
 
             Raise(this.MOTIONSTART, 1 << Axis);
+            if (limitFault != 0)
+            {
+                Raise(this.MOTIONFAILURE, 1 << Axis);
+                return;
+            }
+
             Raise(this.LOGICALMOTIONEND, 1 << Axis);
             Raise(this.PHYSICALMOTIONEND, 1 << Axis);
         }

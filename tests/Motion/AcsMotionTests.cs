@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using Ellalin.Metrology.Analysis.Interop;
 using Ellalin.Metrology.Common.Settings;
 using Ellalin.Metrology.Motion.Acs;
@@ -66,6 +67,22 @@ namespace Ellalin.Metrology.Tests.Motion
             Assert.Equal(0.0, y.ActualPosition, 6);
             y.Move(-40.0, Unit.MilliMeters);
             Assert.Equal(-40.0, y.GetActualPositionInUnit(Unit.MilliMeters), 6);
+        }
+
+        [Fact]
+        public void ControllerRefusesAMoveBeyondItsSoftwareLimitWithTheFault()
+        {
+            // Unhomed, a relative move has no known destination, so only the controller's SRLIMIT bounds it.
+            AcsAxis y = this.Axis("Y");
+            y.MoveMode = AxisMoveMode.Relative;
+            ManualResetEvent faulted = new ManualResetEvent(false);
+            y.Fault += (sender, e) => { if (e.Fault == Fault.PositiveSoftwareTravelLimit) faulted.Set(); };
+
+            y.Move(1500.0, Unit.MilliMeters);
+
+            Assert.True(faulted.WaitOne(5000));
+            Assert.Contains(Fault.PositiveSoftwareTravelLimit, y.Faults);
+            Assert.False(y.IsMoving);
         }
 
         [Fact]

@@ -63,6 +63,15 @@ namespace Ellalin.Metrology.Tests.Motion
             IAsyncResult result = x.MoveAsync(1.0, Unit.MilliMeters);
             Assert.True(result.AsyncWaitHandle.WaitOne(5000));
             Assert.Equal(1.0, x.GetActualPositionInUnit(Unit.MilliMeters), 6);
+
+            // A relative move goes the distance from where the axis stands.
+            x.MoveMode = AxisMoveMode.Relative;
+            MovingToPositionEventArgs announced = null;
+            x.MovingToPosition += (sender, e) => announced = e;
+            x.Move(0.25, Unit.MilliMeters);
+            Assert.Equal(1250.0, announced.Position, 6);
+            Assert.Equal(250.0, announced.Distance, 6);
+            Assert.Equal(1.25, x.GetActualPositionInUnit(Unit.MilliMeters), 6);
         }
 
         [Fact]

@@ -46,13 +46,16 @@ namespace Ellalin.Metrology.Tests.Motion
                 AxisBaseCollection axes = HomedAxes(controller, "X", "Y", "Z");
                 IMotion motion = new CanMotion(axes, new[] { AxisType.X, AxisType.Y, AxisType.Z });
                 MovedEventArgs moved = null;
-                motion.Moved += (sender, e) => moved = e;
+                ManualResetEvent movedRaised = new ManualResetEvent(false);
+                motion.Moved += (sender, e) => { moved = e; movedRaised.Set(); };
 
                 IAsyncResult result = motion.Move(Position(1.0, 2.0, 0.5));
 
                 Assert.True(result.AsyncWaitHandle.WaitOne(5000));
                 StageAsyncResult stageResult = Assert.IsType<StageAsyncResult>(result);
                 Assert.False(stageResult.MoveResult.HasError || stageResult.MoveResult.MoveAborted);
+                // The stage completes its results first and raises Moved after them.
+                Assert.True(movedRaised.WaitOne(5000));
                 Assert.NotNull(moved);
                 StagePosition reached = motion.GetActualStagePosition();
                 Assert.Equal(1.0, reached.X.GetValue(), 6);

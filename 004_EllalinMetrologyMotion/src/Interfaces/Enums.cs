@@ -108,9 +108,12 @@ namespace Ellalin.Metrology.Motion.Interfaces
         RelativePosition,
         Incremental,
         TargetPosition,
-        InterruptCurrentMove,
-        CompleteCurrentMove,
-        OpenLoop
+        OpenLoop,
+
+        // A profile-position drive reads relative moves from the controlword bit that
+        // ProfilePositionState calls interrupt/complete, so these name the same modes.
+        InterruptCurrentMove = Relative,
+        CompleteCurrentMove = Absolute
     }
 
     /// <summary>
