@@ -127,7 +127,9 @@ namespace Ellalin.Metrology.Can.Network.Virtual
             {
                 if (map.CobId == pdo.CobId.Id)
                 {
-                    this.Evaluate();
+                    // Off the sender's thread: the bus delivers a PDO while it holds its own lock,
+                    // and evaluating reads the dictionary back through the bus.
+                    ThreadPool.QueueUserWorkItem(state => this.Evaluate());
                     return;
                 }
             }

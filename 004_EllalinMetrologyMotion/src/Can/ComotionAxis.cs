@@ -734,7 +734,7 @@ namespace Ellalin.Metrology.Motion.Can
                 }
 
                 // we're done, set the state  
-                this.HardwareDeviceState = HardwareDeviceState.Ready;
+                this.HardwareDeviceState = HardwareDeviceState.Initialized;
 
                 // setup the cached velocity
                 moveVelocity = Velocity;
