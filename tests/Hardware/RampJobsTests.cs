@@ -7,6 +7,7 @@ using Ellalin.Metrology.Can.EllalinCan.Bridge;
 using Ellalin.Metrology.Hardware;
 using Ellalin.Metrology.Hardware.Ramping;
 using Ellalin.Metrology.Hardware.Ramping.Configuration;
+using Ellalin.Metrology.Instrument.Interfaces.Component;
 using Ellalin.Metrology.Motion.Interfaces;
 using Xunit;
 
@@ -55,6 +56,15 @@ namespace Ellalin.Metrology.Tests.Hardware
             finally
             {
                 File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void EveryRampDeviceKindIsInitializedWithTheHardware()
+        {
+            foreach (string id in new[] { "ZRamp", "PztRamp", "PowfocRamp", "DigitalRamp" })
+            {
+                Assert.Equal(HardwareDeviceState.Initialized, Device(id).HardwareDeviceState);
             }
         }
 

@@ -137,6 +137,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
 				string msg = String.Format("Initializing ramp device.");
 				log.Debug(msg);
 			}
+			base.InitializeImplementation();
 		}
 		#endregion
 

@@ -95,6 +95,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
                     "Initializing ramp device.");
                 log.Debug(msgInit);
             }
+            base.InitializeImplementation();
         }
         #endregion
         

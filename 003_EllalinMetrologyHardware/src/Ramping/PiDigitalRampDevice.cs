@@ -102,6 +102,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
             {
                 rampStore.ValidateAllRamps(digitalRampNode);
             }
+            base.InitializeImplementation();
         }
         #endregion
         #region Private Methods
