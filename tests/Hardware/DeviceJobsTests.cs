@@ -56,6 +56,36 @@ namespace Ellalin.Metrology.Tests.Hardware
             Assert.Equal(50, objectives.NominalMagnification);
             Assert.Same(twoX, zoom.CurrentZoomPosition);
             Assert.Equal(2.05, zoom.SystemMagnification);
+
+            // Calibration and TRC tables over the controllers' positions, as the program that
+            // loads this part fills them, read for the position reached.
+            ObjectiveGroupCalibrationCollection calibrations = new ObjectiveGroupCalibrationCollection();
+            ObjectiveGroupTrcCollection objectiveTrcs = new ObjectiveGroupTrcCollection();
+            ZoomGroupTrcCollection zoomTrcs = new ZoomGroupTrcCollection();
+            foreach (ZoomPosition z in zoom.ZoomPositions)
+            {
+                zoomTrcs.Add(new TrcGroup());
+            }
+            foreach (ObjectivePosition o in objectives.ObjectivePositions)
+            {
+                CalibrationGroup calibration = new CalibrationGroup();
+                TrcGroup trc = new TrcGroup();
+                for (int i = 0; i < zoom.ZoomPositions.Count; i++)
+                {
+                    ZoomPosition z = zoom.ZoomPositions[i];
+                    calibration.Points.Add(new CalibrationPoint { ObjectivePosition = o, ZoomPosition = z, CalibratedMagnification = o.Objective.NominalMagnification * z.SystemMagnification });
+                    TrcPoint point = new TrcPoint(o, z) { ReferenceCoordinates = new StagePosition() };
+                    point.ReferenceCoordinates.X.SetValue(o.Objective.NominalMagnification + z.SystemMagnification);
+                    trc.Points.Add(point);
+                    zoomTrcs[i].Points.Add(point);
+                }
+                calibrations.Add(calibration);
+                objectiveTrcs.Add(trc);
+            }
+
+            Assert.Equal(102.5, calibrations.GetGroupByObjectivePositionId("2").Points.GetPointByObjectiveZoomPosition(fifty, twoX).CalibratedMagnification, 6);
+            Assert.Equal(52.05, objectiveTrcs.GetGroupByObjectivePosition(fifty).Points.GetPointByObjectiveZoomPosition(fifty, twoX).ReferenceCoordinates.X.GetValue(), 6);
+            Assert.Same(objectiveTrcs.GetGroupByObjectivePositionId("2").Points.GetPointByObjectiveZoomPosition(fifty, twoX), zoomTrcs.GetGroupByZoomPosition(twoX).Points.GetPointByObjectiveZoomPosition(fifty, twoX));
         }
 
         [Fact]
