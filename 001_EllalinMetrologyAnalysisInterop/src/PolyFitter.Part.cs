@@ -15,6 +15,7 @@ namespace Ellalin.Metrology.Analysis.Interop
         private PolyFitter(void* native) : base((Ellalin.Metrology.Analysis.Core.FitBase*)native)
         {
             fitter = (Ellalin.Metrology.Analysis.Core.PolyFitter*)native;
+            Ellalin.Metrology.Analysis.Core.StandIn.Native.State<Ellalin.Metrology.Analysis.Core.StandIn.FitState>(native).Polynomial = true;
         }
 
         /// <summary>The surface fitted by FitPoints/FitMatrix and produced by GeneratePoints/GenerateMatrix.</summary>

@@ -42,9 +42,10 @@ namespace Ellalin.Metrology.Analysis.Core.StandIn
         }
     }
 
-    /// <summary>State of a native polynomial fitter.</summary>
+    /// <summary>State of a native fitter: its unit managers and, for the polynomial fitter alone, the fit.</summary>
     public sealed unsafe class FitState
     {
+        public bool Polynomial;
         public int SurfType = 3;
         public double[] Coefficients;
         public double Rms;
@@ -313,18 +314,24 @@ namespace Ellalin.Metrology.Analysis.Interop
             }
             return s;
         }
+        /// <summary>Runs a fit or generation; the stand-in core holds the polynomial fitter's alone.</summary>
+        static void Run(Core.FitBase* f, Action action)
+        {
+            if (Fit(f).Polynomial) DataPoints.Run(f, action);
+            else Native.NotPresent(f);
+        }
         internal static Core.Status* BaseFitErrMgr(Core.FitBase* f) { return Native.StatusOf(f); }
         internal static bool ErrMgrIsErrorPresent(Core.Status* s) { return Module1.dod(s); }
         internal static Core.UnitManager* BaseFitXUnitMan(Core.FitBase* f) { return Fit(f).XUnits; }
         internal static Core.UnitManager* BaseFitYUnitMan(Core.FitBase* f) { return Fit(f).YUnits; }
         internal static Core.UnitManager* BaseFitZUnitMan(Core.FitBase* f) { return Fit(f).ZUnits; }
-        internal static void FitBaseFitPoints(Core.FitBase* f, Core.Point3DArray* a) { DataPoints.Run(f, () => Fit(f).Fit(DataPoints.Of(a))); }
-        internal static void FitBaseFitMatrix(Core.FitBase* f, Core.IntWindow2D* w) { DataPoints.Run(f, () => Fit(f).Fit(DataPoints.Of(w))); }
-        internal static void FitBaseFitMatrix(Core.FitBase* f, Core.DoubleWindow2D* w) { DataPoints.Run(f, () => Fit(f).Fit(DataPoints.Of(w))); }
+        internal static void FitBaseFitPoints(Core.FitBase* f, Core.Point3DArray* a) { Run(f, () => Fit(f).Fit(DataPoints.Of(a))); }
+        internal static void FitBaseFitMatrix(Core.FitBase* f, Core.IntWindow2D* w) { Run(f, () => Fit(f).Fit(DataPoints.Of(w))); }
+        internal static void FitBaseFitMatrix(Core.FitBase* f, Core.DoubleWindow2D* w) { Run(f, () => Fit(f).Fit(DataPoints.Of(w))); }
         /// <summary>Replaces the z of every point by the fitted surface; with skipNoData, points without data keep their missing value.</summary>
         internal static void FitBaseGeneratePoints(Core.FitBase* f, Core.Point3DArray* a, bool skipNoData)
         {
-            DataPoints.Run(f, () =>
+            Run(f, () =>
             {
                 FitState s = Fit(f);
                 var points = Native.State<PointList>(a).Points;
@@ -339,7 +346,7 @@ namespace Ellalin.Metrology.Analysis.Interop
         }
         internal static void FitBaseGenerateMatrix(Core.FitBase* f, Core.DoubleWindow2D* w, bool skipNoData)
         {
-            DataPoints.Run(f, () =>
+            Run(f, () =>
             {
                 FitState s = Fit(f);
                 for (int r = w->Win.Y0; r < w->Win.Y0 + w->Win.Height; r++)
@@ -352,7 +359,7 @@ namespace Ellalin.Metrology.Analysis.Interop
         }
         internal static void FitBaseGenerateMatrix(Core.FitBase* f, Core.IntWindow2D* w, bool skipNoData)
         {
-            DataPoints.Run(f, () =>
+            Run(f, () =>
             {
                 FitState s = Fit(f);
                 for (int r = w->Win.Y0; r < w->Win.Y0 + w->Win.Height; r++)

@@ -1,7 +1,8 @@
 // Stands in for the native image converters and the box convolution of the analysis core
 // (Ellalin.Metrology.Analysis.Core.interop.SetImageData8/32, MatrixImageConverter, FrameBufferImageConverter,
 // Filtering.interop.Filter on a ConvolveFilter): data scaled linearly from its lowest to its highest valid value
-// onto 0..255 gray; missing data becomes 0 (8-bit) or transparent (32-bit).
+// onto 0..255 gray; missing data becomes 0 (8-bit) or transparent (32-bit). ImageScalingParameters keeps the
+// saturation colour of palette entry 255, white until one is set.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +12,9 @@ namespace Ellalin.Metrology.Analysis.Core.StandIn
 {
     /// <summary>Marks a native filter object as a convolution filter.</summary>
     public sealed class ConvolveKind { }
+
+    /// <summary>State of native image scaling parameters: the saturation colour as a COLORREF (0x00BBGGRR).</summary>
+    public sealed class ScalingState { public uint SaturationColor = 0xFFFFFF; }
 
     public static unsafe class Imaging
     {

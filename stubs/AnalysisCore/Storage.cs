@@ -74,7 +74,7 @@ namespace Ellalin.Metrology.Analysis.Core.StandIn
                         w.WriteStartElement("Attribute");
                         w.WriteAttributeString("name", kv.Key);
                         w.WriteAttributeString("type", kv.Value.GetType().FullName);
-                        w.WriteAttributeString("value", Convert.ToString(kv.Value, CultureInfo.InvariantCulture));
+                        w.WriteAttributeString("value", kv.Value is double || kv.Value is float ? ((IFormattable)kv.Value).ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(kv.Value, CultureInfo.InvariantCulture));
                         w.WriteEndElement();
                     }
                     w.WriteEndElement();

@@ -2,6 +2,7 @@ using System;
 using Ellalin.Metrology.Analysis.Interop;
 using Ellalin.Metrology.Analysis.Interop.Calculation;
 using Ellalin.Metrology.Analysis.Interop.Filtering;
+using Ellalin.Metrology.Analysis.Interop.Fitting;
 using Xunit;
 
 namespace Ellalin.Metrology.Tests.AnalysisInterop
@@ -41,6 +42,19 @@ namespace Ellalin.Metrology.Tests.AnalysisInterop
                 Assert.Equal(4.5, points[0].Z, 9);
                 fitter.FitType = PolyFitter.SurfType.Curve;
                 Assert.ThrowsAny<AnalysisLibException>(() => fitter.FitPoints(points));
+            }
+        }
+
+        [Fact]
+        public void FittersOtherThanThePolynomialOneReportTheAbsentCore()
+        {
+            using (var points = new Point3DArray())
+            using (var sphere = new SphereFitter())
+            {
+                for (int x = -3; x <= 3; x++)
+                    for (int y = -3; y <= 3; y++) points.Insert(points.Size, x, y, Math.Sqrt(100.0 - x * x - y * y));
+                Assert.Contains("not present", Assert.ThrowsAny<AnalysisLibException>(() => sphere.FitPoints(points)).Message);
+                using (UnitNumber centreX = sphere.X) Assert.Equal(Unit.NoUnits, centreX.BaseUnit);
             }
         }
 
@@ -97,10 +111,16 @@ namespace Ellalin.Metrology.Tests.AnalysisInterop
         {
             using (var m = new DoubleMatrix2D(2, 2))
             using (var power = new Power())
+            using (var histogram = new Histogram())
+            using (var op = new MatrixOperator())
+            using (var fitter = new ArrayPolyFitter())
             {
                 m.Fill(1.0);
                 var e = Assert.ThrowsAny<AnalysisLibException>(() => power.Calculate(m));
                 Assert.Contains("not present", e.Message);
+                Assert.Contains("not present", Assert.ThrowsAny<Exception>(() => histogram.Limits(0, 10, 0.5)).Message);
+                Assert.Contains("not present", Assert.ThrowsAny<Exception>(() => op.XorValid(m, m)).Message);
+                Assert.Contains("not present", Assert.ThrowsAny<Exception>(() => fitter.FitType = ArrayPolyFitter.SurfType.Line).Message);
             }
         }
     }

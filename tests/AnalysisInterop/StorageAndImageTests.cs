@@ -33,6 +33,7 @@ namespace Ellalin.Metrology.Tests.AnalysisInterop
                 var context = new DataContext();
                 context.DataAttributes.SetData("Comment", "field flattening at 20 C");
                 context.DataAttributes.SetData("Average", 3);
+                context.DataAttributes.SetData("Scale", 1.0 / 3.0);
                 DataFilerFactory.SaveMeas(path, surface, context);
 
                 using (DataFiler filer = DataFilerFactory.Open(path, DataFilerAccess.Read))
@@ -46,6 +47,7 @@ namespace Ellalin.Metrology.Tests.AnalysisInterop
                     element.ReadSurface(read);
                     Assert.Equal("field flattening at 20 C", readContext.DataAttributes.GetData("Comment", string.Empty));
                     Assert.Equal(3, readContext.DataAttributes.GetData("Average", 0));
+                    Assert.Equal(1.0 / 3.0, readContext.DataAttributes.GetData("Scale", 0.0));
                     Assert.Equal(surface.RowStart, read.RowStart);
                     Assert.Equal(surface.ColStart, read.ColStart);
                     Assert.Equal(surface.Raw, read.Raw);
@@ -85,7 +87,7 @@ namespace Ellalin.Metrology.Tests.AnalysisInterop
         }
 
         [Fact]
-        public void FrameBecomesABitmapOfItsSize()
+        public void FrameBecomesABitmapOfItsSizeWithItsBrightestPixelsInTheSaturationColour()
         {
             using (var window = new Window2D(0, 0, 6, 4))
             using (var frames = new FrameBuffer())
@@ -97,7 +99,11 @@ namespace Ellalin.Metrology.Tests.AnalysisInterop
                 {
                     Assert.Equal(6, bitmap.Width);
                     Assert.Equal(4, bitmap.Height);
+                    Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(5, 3).ToArgb());
                 }
+                converter.SaturationColor = Color.Red;
+                using (Bitmap bitmap = converter.CreateBitmap8(frames, 0))
+                    Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(5, 3).ToArgb());
             }
         }
     }
