@@ -70,6 +70,33 @@ namespace Ellalin.Metrology.Tests.Hardware
 namespace Ellalin.Metrology.Tests.Hardware
 {
     /// <summary>
+    /// A copy of config/ in a folder of its own, loaded as the system information (its relative
+    /// paths start in that folder); deleted afterwards, when the sample is loaded again.
+    /// </summary>
+    public sealed class ConfigCopy : System.IDisposable
+    {
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "config_" + Guid.NewGuid().ToString("N"));
+
+        public ConfigCopy()
+        {
+            foreach (string file in Directory.GetFiles(Path.Combine(HardwareTestConfig.Root, "config"), "*", SearchOption.AllDirectories))
+            {
+                string copy = Folder + file.Substring(HardwareTestConfig.Root.Length);
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+            Directory.SetCurrentDirectory(Folder);
+            SystemInfo.Load(Path.Combine(Folder, "config", "systemInfo.config"));
+        }
+
+        public void Dispose()
+        {
+            HardwareTestConfig.LoadSystemInfo();
+            Directory.Delete(Folder, true);
+        }
+    }
+
+    /// <summary>
     /// One initialized sample hardware shared by the tests of a class; shut down afterwards.
     /// </summary>
     public sealed class SampleHardware : System.IDisposable

@@ -55,9 +55,10 @@ namespace Ellalin.Metrology.Tests.Hardware
         /// Monitors the UPS while it runs on AC, then on battery, and returns the power sources the
         /// monitor reported.
         /// </summary>
-        private List<PowerSource> MonitorPowerFailure(string deviceType)
+        private PowerSource[] MonitorPowerFailure(string deviceType)
         {
             List<PowerSource> changes = new List<PowerSource>();
+            PowerSource[] reported;
             using (InstrumentHardware hardware = MakeHardware(deviceType))
             {
                 UpsMonitor monitor = hardware.UpsMonitor;
@@ -66,25 +67,27 @@ namespace Ellalin.Metrology.Tests.Hardware
                 DeviceJobsTests.WaitFor(() => monitor.PowerSource == PowerSource.AC);
                 ups.OnBattery = true;
                 DeviceJobsTests.WaitFor(() => monitor.PowerSource == PowerSource.Battery);
+                // Taken before stopping: a poll still running when monitoring stops reports AC.
+                lock (changes) reported = changes.ToArray();
                 monitor.StopMonitoring();
 
                 Assert.True(monitor.IsBatteryBackupEnabled());
                 ((IDisposable)monitor.UpsDevice).Dispose();
                 monitor.Dispose();
             }
-            return changes;
+            return reported;
         }
 
         [Fact]
         public void CS1DeviceReportsTheUpsGoingOnBattery()
         {
-            Assert.Equal(new[] { PowerSource.AC, PowerSource.Battery }, MonitorPowerFailure("TrippLiteCS1").ToArray());
+            Assert.Equal(new[] { PowerSource.AC, PowerSource.Battery }, MonitorPowerFailure("TrippLiteCS1"));
         }
 
         [Fact]
         public void CS2DeviceReportsTheUpsGoingOnBattery()
         {
-            Assert.Equal(new[] { PowerSource.AC, PowerSource.Battery }, MonitorPowerFailure("TrippLiteCS2").ToArray());
+            Assert.Equal(new[] { PowerSource.AC, PowerSource.Battery }, MonitorPowerFailure("TrippLiteCS2"));
         }
     }
 }

@@ -351,6 +351,7 @@ namespace Ellalin.Metrology.Hardware.PressureSensor
 
             // Get the name
             this.sensorName = sensorName;
+            SetIdString(sectionId);
 
             // Force the pressure sensor into the correct starting state
             this.enabled = enabled;

@@ -124,6 +124,7 @@ namespace Ellalin.Metrology.Hardware.TemperatureSensor
             canDevice = devices[sensorNodeId] as Ellalin.Metrology.Can.Device.TemperatureSensor;
 
             this.sensorName = sensorName;
+            SetIdString(sectionId);
             this.enabled = enabled;
 
             // Both paths call UpdateSensorReading, so a sensor created disabled immediately stores
