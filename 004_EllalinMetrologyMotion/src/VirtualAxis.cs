@@ -51,9 +51,15 @@ namespace Ellalin.Metrology.Motion
         /// </summary>
         private bool isMoving;
         /// <summary>
-        /// Set by MoveToHomeAsync; group_AfterMove checks it only when isMoving is false.
+        /// Set by MoveToHomeAsync together with IsMoving; group_AfterMove reads it to tell a home
+        /// from a move.
         /// </summary>
         private bool isHoming;
+        /// <summary>
+        /// Set by the completion callback of a group move or home this axis started. CanMotion
+        /// completes its results before it raises Moved, so group_AfterMove takes only those.
+        /// </summary>
+        private bool ownMoveDone;
 
         // Backing stores for interface properties
         private HardwareDeviceState hardwareDeviceState = HardwareDeviceState.Initialized;
@@ -131,15 +137,21 @@ namespace Ellalin.Metrology.Motion
         }
 
         /// <summary>
-        /// Runs for every Moved event of the group, whichever axis started the move. An axis that
-        /// is neither moving nor homing does nothing. Otherwise it clears its flag, wakes its
-        /// blocking caller, forwards the same event args as its own Moved event, and completes all
-        /// queued async results with those args.
+        /// Runs for every Moved event of the group, whichever axis started the move. An axis whose
+        /// own group move or home has not completed does nothing. Otherwise it clears its flags,
+        /// wakes its blocking caller, forwards the same event args as its own Moved event, and
+        /// completes all queued async results with those args.
         /// </summary>
         private void group_AfterMove(object sender, MovedEventArgs e)
         {
             bool processMove = false;
-            if (isMoving)
+            if (!ownMoveDone)
+            {
+                return;
+            }
+
+            ownMoveDone = false;
+            if (isMoving && !isHoming)
             {
                 // Clearing through the property raises NotMoving before the waiting thread is
                 // released and before Moved fires.
@@ -155,8 +167,8 @@ namespace Ellalin.Metrology.Motion
             }
             else if (isHoming)
             {
-                // Cleared through the field, so no NotMoving event comes from this branch.
                 isHoming = false;
+                IsMoving = false;
                 evtAfterMoveHome.Set();
 
                 // Fire Moved
@@ -250,7 +262,8 @@ namespace Ellalin.Metrology.Motion
             AddAsyncMoveResult(ar);
             isHoming = true;
             IsMoving = true;
-            group.MoveToHome();
+            evtAfterMoveHome.Reset();
+            group.MoveToHome(r => ownMoveDone = true);
             return ar;
         }
 
@@ -348,7 +361,7 @@ namespace Ellalin.Metrology.Motion
                 // before group.Move so that a completion signaled by that call is not wiped out.
                 IsMoving = true;
                 evtAfterMove.Reset();
-                group.Move(targetPositions);
+                group.Move(r => ownMoveDone = true, targetPositions);
             }
             else
             {

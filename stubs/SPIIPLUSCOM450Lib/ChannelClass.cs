@@ -80,8 +80,9 @@ namespace SPIIPLUSCOM450Lib
             this.Declare("DEC", false, AxisCount, 1, 100000.0);
             this.Declare("KDEC", false, AxisCount, 1, 1000000.0);
             this.Declare("JERK", false, AxisCount, 1, 1000000.0);
-            this.Declare("XVEL", false, AxisCount, 1, 100000.0);
-            this.Declare("XACC", false, AxisCount, 1, 1000000.0);
+            // The limits of a stage, in counts of 0.1 nm (the axis code's 10000 per micrometer): 300 mm/s, 10 m/s2.
+            this.Declare("XVEL", false, AxisCount, 1, 3e9);
+            this.Declare("XACC", false, AxisCount, 1, 1e11);
             this.Declare("SLLIMIT", false, AxisCount, 1, -1000000.0);
             this.Declare("SRLIMIT", false, AxisCount, 1, 1000000.0);
             this.Declare("TARGRAD", false, AxisCount, 1, 0.0);

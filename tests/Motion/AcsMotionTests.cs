@@ -86,6 +86,31 @@ namespace Ellalin.Metrology.Tests.Motion
         }
 
         [Fact]
+        public void VelocityAndAccelerationAreSetInMillimetersAndAJogMoves()
+        {
+            ConfigurationSettings settings = MotionTestConfig.Load("Acs.xml");
+            settings.GetSection("Motion/Controller/Axes/X").AddKey("DefaultVelocity", "3");
+            settings.GetSection("Motion/Controller/Axes/X").AddKey("DefaultVelocityUnits", "MilliMetersPerSecond");
+
+            using (AcsMotionController other = (AcsMotionController)MotionTestConfig.Build(settings))
+            {
+                other.Initialize();
+                AcsAxis x = (AcsAxis)MotionTestConfig.Axis(other, "X");
+                Assert.Equal(3.0, x.GetVelocityInUnit(Unit.MilliMetersPerSecond), 6);
+                x.SetVelocity(0.6, Unit.MilliMetersPerSecond);
+                x.SetAcceleration(50.0, Unit.MilliMetersPerSec2);
+                Assert.Equal(600.0, x.GetVelocityInUnit(Unit.MicroMetersPerSecond), 6);
+                Assert.Equal(50000.0, x.GetAccelerationInUnit(Unit.MicroMetersPerSec2), 6);
+
+                x.MoveToHome();
+                x.MoveAtVelocity(2.0, Unit.MilliMetersPerSecond);
+                Thread.Sleep(200);
+                x.Halt();
+                Assert.InRange(x.GetActualPositionInUnit(Unit.MilliMeters), 0.2, 2.0);
+            }
+        }
+
+        [Fact]
         public void LiftsLowersAndPartiallyLiftsPins()
         {
             AcsLiftPinAxis pins = (AcsLiftPinAxis)this.Axis("Pins");

@@ -17,10 +17,8 @@ namespace Ellalin.Metrology.Tests.Motion
     /// </summary>
     public class ComotionMotionTests
     {
-        [Fact]
-        public void HomesAndMovesAComotionAxis()
+        private static void RunOnAxis(ConfigurationSettings settings, Action<IAxis> job)
         {
-            ConfigurationSettings settings = MotionTestConfig.Load("Comotion.xml");
             VirtualCanOpenNetwork network = VirtualCanOpenNetworkFactory.MakeCanOpenNetwork(
                 settings.GetSection("Can/Network"), System.IO.Path.GetDirectoryName(MotionTestConfig.Directory));
             HardwareDeviceCollection devices = new HardwareDeviceCollection();
@@ -36,20 +34,44 @@ namespace Ellalin.Metrology.Tests.Motion
                 network.Connect();
                 network.Initialize();
                 controller.Initialize();
-
-                IAxis z = MotionTestConfig.Axis(controller, "Z");
-                Assert.True(z.IsInitialized);
-                z.MoveToHome();
-                Assert.True(z.IsHomed);
-                z.MoveMode = AxisMoveMode.Absolute;
-                z.Move(1.5, Unit.MilliMeters);
-                Assert.Equal(1.5, z.GetActualPositionInUnit(Unit.MilliMeters), 6);
+                job(MotionTestConfig.Axis(controller, "Z"));
             }
             finally
             {
                 controller.Dispose();
                 network.Shutdown();
             }
+        }
+
+        [Fact]
+        public void HomesAndMovesAComotionAxis()
+        {
+            RunOnAxis(MotionTestConfig.Load("Comotion.xml"), z =>
+            {
+                Assert.True(z.IsInitialized);
+                z.MoveToHome();
+                Assert.True(z.IsHomed);
+                z.MoveMode = AxisMoveMode.Absolute;
+                z.Move(1.5, Unit.MilliMeters);
+                Assert.Equal(1.5, z.GetActualPositionInUnit(Unit.MilliMeters), 6);
+            });
+        }
+
+        [Fact]
+        public void AbsoluteMoveAfterAFirstMoveReachesItsTargetWithAMotorScaleOtherThanOne()
+        {
+            ConfigurationSettings settings = MotionTestConfig.Load("Comotion.xml");
+            settings.GetSection("Motion/Controller/Axes/Z").AddKey("MotorScalars", "0.5");
+
+            RunOnAxis(settings, z =>
+            {
+                z.MoveToHome();
+                z.MoveMode = AxisMoveMode.Absolute;
+                z.Move(875.0, Unit.MicroMeters);
+                Assert.Equal(875.0, z.GetActualPositionInUnit(Unit.MicroMeters), 6);
+                z.Move(4.2, Unit.MilliMeters);
+                Assert.Equal(4.2, z.GetActualPositionInUnit(Unit.MilliMeters), 6);
+            });
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using Ellalin.Metrology.Analysis.Interop;
+using Ellalin.Metrology.Common.Settings;
 using Ellalin.Metrology.Motion.Interfaces;
 using Xunit;
 
@@ -95,6 +96,19 @@ namespace Ellalin.Metrology.Tests.Motion
 
             Assert.Equal(2000.0, y.GetVelocityInUnit(Unit.MicroMetersPerSecond), 6);
             Assert.Equal(20000.0, y.GetAccelerationInUnit(Unit.MicroMetersPerSec2), 6);
+        }
+
+        [Fact]
+        public void DefaultVelocityWithoutItsUnitKeyTakesThePhysicalVelocityUnit()
+        {
+            ConfigurationSettings settings = MotionTestConfig.Load("Simulated.xml");
+            settings.GetSection("Motion/Controller/Axes/Y").AddKey("DefaultVelocity", "0.25");
+
+            using (IController other = MotionTestConfig.Build(settings))
+            {
+                Assert.NotNull(other);
+                Assert.Equal(250.0, MotionTestConfig.Axis(other, "Y").GetVelocityInUnit(Unit.MicroMetersPerSecond), 6);
+            }
         }
 
         [Fact]

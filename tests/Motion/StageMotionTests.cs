@@ -1,6 +1,8 @@
 using System;
 using System.Threading;
+using System.Threading.Tasks;
 using Ellalin.Metrology.Analysis.Interop;
+using Ellalin.Metrology.Common.Settings;
 using Ellalin.Metrology.Motion;
 using Ellalin.Metrology.Motion.Can;
 using Ellalin.Metrology.Motion.Interfaces;
@@ -101,6 +103,31 @@ namespace Ellalin.Metrology.Tests.Motion
                 double[] virtualPositions = group.ActualPositions.AsArray();
                 Assert.Equal(1.0, virtualPositions[0], 6);
                 Assert.Equal(2.0, virtualPositions[1], 6);
+            }
+        }
+
+        [Fact]
+        public void VirtualAxisHomesBlockingAndTakesOnlyTheMovedOfItsOwnMove()
+        {
+            ConfigurationSettings settings = MotionTestConfig.Load("Virtual.xml");
+            settings.GetSection("Motion/Controller/VirtualAxisGroups/UV/Transform").AddKey("(0,0)", "2");
+
+            using (IController controller = MotionTestConfig.Build(settings))
+            {
+                controller.Initialize();
+                IAxis u = MotionTestConfig.Axis(controller, "U");
+                IAxis x = MotionTestConfig.Axis(controller, "X");
+                Assert.True(Task.Run(() => u.MoveToHome()).Wait(5000));
+
+                // U starts its move when the group move's result completes, before the group raises Moved.
+                IAsyncResult own = null;
+                u.MoveMode = AxisMoveMode.Absolute;
+                controller.GetMotion("UV").Move(r => own = u.MoveAsync(1.5), 0.5, 0.0);
+                Assert.True(SpinWait.SpinUntil(() => own != null, 5000) && own.AsyncWaitHandle.WaitOne(5000));
+                Assert.Equal(3.0, x.GetActualPositionInUnit(Unit.MilliMeters), 6);
+
+                Assert.True(Task.Run(() => u.MoveToHome()).Wait(5000));
+                Assert.Equal(0.0, x.GetActualPositionInUnit(Unit.MilliMeters), 6);
             }
         }
     }

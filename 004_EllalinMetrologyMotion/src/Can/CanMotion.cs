@@ -574,12 +574,12 @@ namespace Ellalin.Metrology.Motion.Can
                 // positions and the axis units. The argument order matches the completion path,
                 // which passes isAborted and then hasError.
                 MovedEventArgs args = new MovedEventArgs(positions, units, true, false);
-                OnAfterMove(args);
                 // Because this result was never waited on by an axis, it is completed here
                 // directly with SyncProcess(true). The completion path in OnAxisAfterMove passes
-                // false instead.
+                // false instead; as there, the result completes before Moved is raised.
                 ar.MoveResult = args;
                 ar.SyncProcess(true);
+                OnAfterMove(args);
                 if (e.Exception != null)
                 {
                     // A cancelling handler can attach an exception. It is thrown only after the
@@ -773,10 +773,10 @@ namespace Ellalin.Metrology.Motion.Can
                 }
 
                 MovedEventArgs args = new MovedEventArgs(positions, units, true, false);
-                OnAfterMove(args);
                 ar.MoveResult = args;
                 // The cancelled result is completed here because no axis will ever report to it.
                 ar.SyncProcess(true);
+                OnAfterMove(args);
                 if (e.Exception != null)
                 {
                     // The handler's exception reaches the caller after the event has been raised

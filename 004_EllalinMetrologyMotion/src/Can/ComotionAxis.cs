@@ -852,7 +852,7 @@ namespace Ellalin.Metrology.Motion.Can
                     }
                     lastTargetPosition = destination;
                     this.acknowledgeRequired = true;
-                    joystick.MoveAxis(joystickAxisIndex, (int)position, MoveMode == AxisMoveMode.TargetPosition);
+                    joystick.MoveAxis(joystickAxisIndex, (int)(position / motorPositionScalar), MoveMode == AxisMoveMode.TargetPosition);
                 }
                 return retValue;
             }

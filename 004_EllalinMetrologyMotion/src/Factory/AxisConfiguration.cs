@@ -51,7 +51,7 @@ namespace Ellalin.Metrology.Motion.Factory
 
         public static Unit ParseUnit(string unit, bool throwException)
         {
-            Unit rVal = Unit.NoUnits;
+            Unit rVal = 0;
             try
             {
                 rVal = (Unit)Enum.Parse(typeof(Unit), unit, true);
@@ -67,7 +67,7 @@ namespace Ellalin.Metrology.Motion.Factory
         }
         public static Unit GetAxisUnit(ConfigurationSection section, string parameter)
         {
-            Unit rVal = Unit.NoUnits;
+            Unit rVal = 0;
             string val = section.GetValue(parameter);
             
             if (val != null)

@@ -105,10 +105,10 @@ namespace Ellalin.Metrology.Motion.Interfaces
     {
         Absolute,
         Relative,
-        RelativePosition,
-        Incremental,
-        TargetPosition,
         OpenLoop,
+        RelativePosition = Relative,
+        Incremental = Relative,
+        TargetPosition = Absolute,
 
         // A profile-position drive reads relative moves from the controlword bit that
         // ProfilePositionState calls interrupt/complete, so these name the same modes.
