@@ -832,7 +832,12 @@ namespace Ellalin.Metrology.Can.Network.Virtual
 					{
 						if (state.PdoMap.RtrAllowed)
 						{
-							state.RtrSignaled = true;
+							// Under syncRoot, so a timer pass that is sending this PDO clears the
+							// flag before the request is recorded, not after.
+							lock (syncRoot)
+							{
+								state.RtrSignaled = true;
+							}
 						}
 					}
 				}
