@@ -54,7 +54,7 @@ namespace Ellalin.Metrology.Tests.AnalysisInterop
                 for (int x = -3; x <= 3; x++)
                     for (int y = -3; y <= 3; y++) points.Insert(points.Size, x, y, Math.Sqrt(100.0 - x * x - y * y));
                 Assert.Contains("not present", Assert.ThrowsAny<AnalysisLibException>(() => sphere.FitPoints(points)).Message);
-                using (UnitNumber centreX = sphere.X) Assert.Equal(Unit.NoUnits, centreX.BaseUnit);
+                Assert.Contains("not present", Assert.ThrowsAny<AnalysisLibException>(() => sphere.X).Message);
             }
         }
 
