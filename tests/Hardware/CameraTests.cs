@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using Ellalin.Metrology.Analysis.Interop;
 using Ellalin.Metrology.Hardware;
@@ -79,6 +80,36 @@ namespace Ellalin.Metrology.Tests.Hardware
                 Assert.Equal((479 + 639) % 4096, corner);
                 camera.Close();
             }
+        }
+
+        [Fact]
+        public void LiveDisplayRaisesTheOverlayOnlyWhileEnabled()
+        {
+            ICamera camera = hardware.AcquisitionSystem.Cameras[0];
+            camera.Open();
+            camera.SetMode("640x240", 1, 1);
+            LiveDisplayController display = camera.DisplayController;
+            List<DisplayedShapeEventArgs> shapes = new List<DisplayedShapeEventArgs>();
+            List<Window2D> cleared = new List<Window2D>();
+            display.DisplayWindows[0].DisplayedShape += (s, e) => shapes.Add(e);
+            display.DisplayWindows[0].Cleared += (s, e) => cleared.Add(e.Window);
+
+            display.DrawLine(1, 2, 3, 4);
+            display.EnableDisplay();
+            display.DrawLine(1, 2, 3, 4);
+            display.DrawCrosshair(100, 50);
+            display.Clear();
+            display.DisableDisplay();
+            display.DrawLine(1, 2, 3, 4);
+            display.Clear();
+            camera.Close();
+
+            Assert.Equal(2, shapes.Count);
+            Assert.Equal(new[] { 1, 2, 3, 4 }, new[] { shapes[0].X1, shapes[0].Y1, shapes[0].X2, shapes[0].Y2 });
+            Assert.Equal(LiveDisplayWindowShape.Line, shapes[0].Shape);
+            Assert.Equal(new[] { -540, -190, 740, 290 }, new[] { shapes[1].X1, shapes[1].Y1, shapes[1].X2, shapes[1].Y2 });
+            Assert.Equal(LiveDisplayWindowShape.Crosshair, shapes[1].Shape);
+            Assert.Equal(new[] { new Window2D(0, 0, 640, 240) }, cleared);
         }
 
         [Fact]

@@ -9,6 +9,9 @@ using Ellalin.Metrology.Hardware.FrameGrabbing;
 using Ellalin.Metrology.Hardware.IntensityMonitor;
 using Ellalin.Metrology.Hardware.LightSource;
 using Ellalin.Metrology.Hardware.Wand;
+using DoubleValueChangedEventArgs = Ellalin.Metrology.Common.DoubleValueChangedEventArgs;
+using RingSpotMode = Ellalin.Metrology.Hardware.RingSpot.RingSpotMode;
+using RingSpotModeChangedEventArgs = Ellalin.Metrology.Hardware.RingSpot.RingSpotModeChangedEventArgs;
 using Xunit;
 
 namespace Ellalin.Metrology.Tests.Hardware
@@ -181,6 +184,35 @@ namespace Ellalin.Metrology.Tests.Hardware
 
             Assert.Equal(WandButtons.ZoomUp, pressed);
             Assert.True(wand.Enabled);
+        }
+
+        [Fact]
+        public void HardwareEventsCollectTheLightLevelAndRingSpotChanges()
+        {
+            HardwareEventAggregator events = hardware.HardwareEvents;
+            ILightLevelController level = hardware.LightSources["Laser"].LightLevelController;
+            double newLevel = level.LightLevel == 40 ? 60 : 40;
+            RingSpotMode newMode = hardware.RingSpotDevice.RingSpotMode == RingSpotMode.Ring ? RingSpotMode.Spot : RingSpotMode.Ring;
+            double levelChanged = -1;
+            RingSpotMode modeChanged = RingSpotMode.None;
+            EventHandler<DoubleValueChangedEventArgs> levelHandler = (s, e) => levelChanged = e.Value;
+            EventHandler<RingSpotModeChangedEventArgs> modeHandler = (s, e) => modeChanged = e.Mode;
+            events.LightLevelChanged += levelHandler;
+            events.RingSpotModeChanged += modeHandler;
+            try
+            {
+                level.LightLevel = newLevel;
+                hardware.RingSpotDevice.SetRingSpotMode(newMode);
+                DeviceJobsTests.WaitFor(() => Math.Abs(levelChanged - newLevel) < 0.1 && modeChanged == newMode);
+            }
+            finally
+            {
+                events.LightLevelChanged -= levelHandler;
+                events.RingSpotModeChanged -= modeHandler;
+            }
+
+            Assert.Equal(newLevel, levelChanged, 1);
+            Assert.Equal(newMode, modeChanged);
         }
 
         [Fact]

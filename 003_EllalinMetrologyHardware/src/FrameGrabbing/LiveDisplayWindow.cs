@@ -95,7 +95,7 @@ namespace Ellalin.Metrology.Hardware.FrameGrabbing
 
         public void DrawCrosshair(int x, int y, int width, int height)
         {
-            DrawShape(x - width / 2, y - height / 2, x + width / 2, y + height / 2, LiveDisplayWindowShape.Crosshair);
+            DrawShape(x - width, y - height, x + width, y + height, LiveDisplayWindowShape.Crosshair);
         }
 
         public void DrawArrow(int x1, int y1, int x2, int y2)
