@@ -72,13 +72,15 @@ namespace Ellalin.Metrology.Analysis.Interop {
 		/// </summary>
 		static Dictionary<String, AbortableController> abortList = new Dictionary<string, AbortableController>(10);
 		public static AbortableController Instance(String name) {
-			// A repeated name returns the cached controller, so all callers using one name share
-			// the same native controller.
-			if (abortList.ContainsKey(name)) {
-				return abortList[name];
+			// A repeated name returns the cached controller while it is not disposed, so all callers
+			// using one name share the same native controller.
+			unsafe {
+				if (abortList.ContainsKey(name) && abortList[name].abortableController != null) {
+					return abortList[name];
+				}
 			}
 			AbortableController ac = new AbortableController(name);
-			abortList.Add(name, ac);
+			abortList[name] = ac;
 			return ac;
 		}
 
