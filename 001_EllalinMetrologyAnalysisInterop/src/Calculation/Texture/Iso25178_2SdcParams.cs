@@ -184,6 +184,14 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Texture
         // twice.
         GC.SuppressFinalize(this);
       }
+
+      /// <summary>
+      /// Finalizer
+      /// </summary>
+      ~CaliperedVolumesType()
+      {
+        this.Dispose(false);
+      }
     }
 
     /// <summary>
@@ -319,6 +327,14 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Texture
         this.Dispose(true);
         // Suppresses finalization so the freed block is not released a second time.
         GC.SuppressFinalize(this);
+      }
+
+      /// <summary>
+      /// Finalizer
+      /// </summary>
+      ~InspectedVolumesType()
+      {
+        this.Dispose(false);
       }
     }
 
@@ -462,6 +478,14 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Texture
         this.Dispose(true);
         // Prevents the runtime from finalizing an object whose native block is already gone.
         GC.SuppressFinalize(this);
+      }
+
+      /// <summary>
+      /// Finalizer
+      /// </summary>
+      ~SxpType()
+      {
+        this.Dispose(false);
       }
     }
     #endregion
