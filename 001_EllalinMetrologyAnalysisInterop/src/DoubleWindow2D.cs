@@ -187,6 +187,8 @@ namespace Ellalin.Metrology.Analysis.Interop
         protected unsafe void SerializeData(SerializationInfo info)
         {
             // In here we must save all members
+            if (matWindow == null)
+                throw new ObjectDisposedException("DoubleWindow2D has already been cleaned up.");
             info.AddValue("X0", Module1.dox((ZMA.Core.Window2D*)matWindow));
             info.AddValue("Y0", Module1.dow((ZMA.Core.Window2D*)matWindow));
             info.AddValue("Width", Module1.dpb((ZMA.Core.Window2D*)matWindow));
