@@ -41,7 +41,12 @@ namespace Ellalin.Metrology.Analysis.Interop.Filtering
             };;
             var t = cutoffInPixels;
             if (!t->GetLastError().Success())
-                throw cutoffInPixels->GetLastError().CreateException();
+            {
+                var e = t->GetLastError().CreateException();
+                ReleaseNative();
+                cutoffInPixels = null;
+                throw e;
+            }
         }
         public CutoffInPixels(UnitNumber value, IntWindow2D data)
         {
@@ -60,7 +65,12 @@ namespace Ellalin.Metrology.Analysis.Interop.Filtering
             };;
             var t = cutoffInPixels;
             if (!t->GetLastError().Success())
-                throw cutoffInPixels->GetLastError().CreateException();
+            {
+                var e = t->GetLastError().CreateException();
+                ReleaseNative();
+                cutoffInPixels = null;
+                throw e;
+            }
         }
         /// <summary>
         /// Destroy runs before Delete, undoing Create and then New in reverse order.
@@ -95,6 +105,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Filtering
                 {
                     t->Destroy();
                     Ellalin.Metrology.Analysis.Core.interop.Delete(t);
+                    cutoffInPixels = null;
                 }
             }
             else
