@@ -93,6 +93,10 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
 		{
 			try
 			{
+				unsafe
+				{
+					this.fitter = null;
+				}
 				return;
 			}
 			finally
