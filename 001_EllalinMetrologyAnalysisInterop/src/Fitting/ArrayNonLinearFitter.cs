@@ -82,6 +82,10 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
 		{
 			try
 			{
+				unsafe
+				{
+					nonLinearFitter = null;
+				}
 				return;
 			}
 			finally
