@@ -143,6 +143,7 @@ namespace Ellalin.Metrology.Analysis.Interop
         {
             try
             {
+                fitter = null;
             }
             finally
             {

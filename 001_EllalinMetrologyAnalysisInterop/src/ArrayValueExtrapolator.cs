@@ -55,6 +55,10 @@ namespace Ellalin.Metrology.Analysis.Interop
         {
             try
             {
+                unsafe
+                {
+                    extrapolator = null;
+                }
                 return;
             }
             finally

@@ -182,6 +182,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             {
                 try
                 {
+                    fitter = null;
                 }
                 finally
                 {

@@ -86,6 +86,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             {
                 try
                 {
+                    fitter = null;
                 }
                 finally
                 {

@@ -145,6 +145,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
         {
             try
             {
+                fitter = null;
             }
             finally
             {

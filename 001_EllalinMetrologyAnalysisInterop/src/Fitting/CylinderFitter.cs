@@ -19,6 +19,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
         {
             try
             {
+                fitter = null;
             }
             finally
             {

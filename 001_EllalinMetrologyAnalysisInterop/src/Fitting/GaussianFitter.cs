@@ -82,6 +82,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
         {
             try
             {
+                fitter = null;
             }
             finally
             {

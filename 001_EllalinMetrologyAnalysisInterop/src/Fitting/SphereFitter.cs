@@ -99,6 +99,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
         {
             try
             {
+                fitter = null;
             }
             finally
             {
