@@ -613,6 +613,10 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool isDisposing)
         {
+            unsafe
+            {
+                zernikeFitter = null;
+            }
             // always call the parent class last
             base.Dispose(isDisposing);
         }
@@ -763,6 +767,10 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool isDisposing)
         {
+            unsafe
+            {
+                fitter = null;
+            }
             // always call the parent class last
             base.Dispose(isDisposing);
         }
@@ -1004,6 +1012,10 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool isDisposing)
         {
+            unsafe
+            {
+                fitter = null;
+            }
             // always call the parent class last
             base.Dispose(isDisposing);
         }
