@@ -45,6 +45,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
         {
             try
             {
+                this.nonLinearFitter = null;
             }
             finally
             {
