@@ -78,6 +78,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
             }
             BindingFcns.PolyFitterVari_SetCoefficientWindow(fitterVari, refXY.X, refXY.Y);
             BindingFcns.FitBase_FitPoints(BindingFcns.PolyFitterVari_GetFitBase(fitter), points.GetInternal());
+            CheckStatus();
         }
 
         public unsafe void GeneratePoints(Point3DArray points, Point2D refXY)
@@ -130,6 +131,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
             finally
             {
                 base.Dispose(disposing);
+                unsafe { fitter = null; }
             }
         }
 
