@@ -49,16 +49,20 @@ namespace Ellalin.Metrology.Analysis.Interop
             // Same lock, native write and unlock-in-finally sequence as the matrix converter, with
             // rows Stride bytes apart.
             var bData = bmp.LockBits(rect, System.Drawing.Imaging.ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format8bppIndexed);
+            bool written = false;
             try
             {
                 scan0 = bData.Scan0;
                 SetImageData8(frameBuffer, index, scan0, bData.Stride);
                 if (!converter->GetLastError().Success())
                     throw converter->GetLastError().CreateException();
+                written = true;
             }
             finally
             {
                 bmp.UnlockBits(bData);
+                if (!written)
+                    bmp.Dispose();
             };;
             var colors = bmp.Palette;
             int i = 0;
