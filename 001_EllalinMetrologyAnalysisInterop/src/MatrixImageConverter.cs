@@ -172,6 +172,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             // multiple of four bytes, so a width of 10 gives a stride of 12, and the native writer
             // must step by Stride rather than by width.
             var bData = bmp.LockBits(rect, System.Drawing.Imaging.ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format8bppIndexed);
+            bool written = false;
             try
             {
                 // If matrix and window compare equal, as through the CreateBitmap8(matrix)
@@ -189,12 +190,15 @@ namespace Ellalin.Metrology.Analysis.Interop
                 };;
                 if (!converter->GetLastError().Success())
                     throw converter->GetLastError().CreateException();
+                written = true;
             }
             finally
             {
                 // Unlocking in finally hands the buffer back to GDI+ even when the native write
                 // throws, so the bitmap is not left locked.
                 bmp.UnlockBits(bData);
+                if (!written)
+                    bmp.Dispose();
             };;
             // Palette returns a copy, so the entries are edited on that copy and assigned back
             // below. Without the assignment the bitmap keeps its default palette.
@@ -245,6 +249,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             rect.Width = width;
             rect.Height = height;
             var bData = bmp.LockBits(rect, System.Drawing.Imaging.ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format8bppIndexed);
+            bool written = false;
             try
             {
                 if (matrix != window)
@@ -259,10 +264,13 @@ namespace Ellalin.Metrology.Analysis.Interop
                 };;
                 if (!converter->GetLastError().Success())
                     throw converter->GetLastError().CreateException();
+                written = true;
             }
             finally
             {
                 bmp.UnlockBits(bData);
+                if (!written)
+                    bmp.Dispose();
             };;
             var colors = bmp.Palette;
             int i = 0;
@@ -306,6 +314,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             rect.Width = width;
             rect.Height = height;
             var bData = bmp.LockBits(rect, System.Drawing.Imaging.ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
+            bool written = false;
             try
             {
                 scan0 = bData.Scan0;
@@ -314,10 +323,13 @@ namespace Ellalin.Metrology.Analysis.Interop
                 SetImageData32(matrix, window, scan0, bData.Stride);
                 if (!converter->GetLastError().Success())
                     throw converter->GetLastError().CreateException();
+                written = true;
             }
             finally
             {
                 bmp.UnlockBits(bData);
+                if (!written)
+                    bmp.Dispose();
             };;
             return bmp;
         }
