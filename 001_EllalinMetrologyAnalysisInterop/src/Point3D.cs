@@ -164,6 +164,8 @@ namespace Ellalin.Metrology.Analysis.Interop
         [return: MarshalAsAttribute(UnmanagedType.U1)]
         public bool Equals(Point3D obj)
         {
+            if (null == obj)
+                return false;
             if ((this.x == obj.x) && (this.y == obj.y) && (this.z == obj.z)) 
                 return true;
             return false;
