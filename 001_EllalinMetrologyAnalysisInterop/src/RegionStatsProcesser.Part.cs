@@ -31,6 +31,7 @@ namespace Ellalin.Metrology.Analysis.Interop
         public RegionStatsProcesser()
         {
             data = (Core.RegionStatsProcesser*)Module1.@new((ulong)sizeof(Core.RegionStatsProcesser));
+            disposingCallback = new OnDisposing(ObjectDisposing);
         }
     }
 }

@@ -99,12 +99,13 @@ namespace Ellalin.Metrology.Analysis.Interop {
         [HandleProcessCorruptedStateExceptions]
         protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool a)
         {
-            // Only the false branch releases the record and fires the owner callback; with true no
-            // work is done.
-            if (!a)
+            // With true the managed objects are disposed first; both branches release the record
+            // and fire the owner callback.
+            if (a)
             {
-                DisposeInternalObject();
+                DisposeManagedObjects();
             }
+            DisposeInternalObject();
         }
 
         /// <summary>
