@@ -453,6 +453,11 @@ namespace Ellalin.Metrology.Analysis.Interop.Regions
             bool result;
             if (base.Equals(obj))
             {
+                if (this.points.Count != (obj as FreeFormShape).points.Count)
+                {
+                    result = false;
+                    return result;
+                }
                 int i = 0;
                 while (i < this.points.Count)
                 {
