@@ -177,6 +177,10 @@ namespace Ellalin.Metrology.Analysis.Interop
             if (unitNumber == null) throw new ObjectDisposedException("UnitNumber has already been disposed.");
 
             NativeMethods.UnitNumber_Reset_U_um(unitNumber, NativeMethods.UnitConverter_get_manager(cManager));
+            if (unitMngr != null)
+            {
+                NativeMethods.UnitManager_reset_value(unitMngr.GetInternal(), NativeMethods.UnitNumber_get_unitmgr(unitNumber));
+            }
             return this;
         }
 
@@ -191,6 +195,10 @@ namespace Ellalin.Metrology.Analysis.Interop
             if (cnumber == null) throw new ObjectDisposedException("UnitNumber has already been disposed.");
 
             NativeMethods.UnitNumber_Reset_U_um(cnumber, cManager);
+            if (unitMngr != null)
+            {
+                NativeMethods.UnitManager_reset_value(unitMngr.GetInternal(), NativeMethods.UnitNumber_get_unitmgr(cnumber));
+            }
             return this;
         }
 
