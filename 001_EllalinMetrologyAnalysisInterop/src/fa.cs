@@ -115,7 +115,10 @@ namespace Ellalin.Metrology.Analysis.Interop
             if (Object.ReferenceEquals(obj, null))
 				return false;
 			
-			return (data.ToPointer() == ((fa)obj).data.ToPointer());
+			fa other = obj as fa;
+			if (Object.ReferenceEquals(other, null))
+				return false;
+			return (data.ToPointer() == other.data.ToPointer());
 		}
 
     }
