@@ -113,7 +113,7 @@ namespace Ellalin.Metrology.Analysis.Interop
         [return: MarshalAs(UnmanagedType.U1)]
         public override unsafe bool Equals(Object obj)
         {
-            if (Object.ReferenceEquals(obj, null))
+            if (Object.ReferenceEquals(obj, null) || !(obj is fb))
 				return false;
 			
 			return (data.ToPointer() == ((fb)obj).data.ToPointer());
