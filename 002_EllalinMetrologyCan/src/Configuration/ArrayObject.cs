@@ -28,6 +28,7 @@ namespace Ellalin.Metrology.Can.Configuration {
 		/// </param>
 		public ArrayObject(string parameterName) {
 			varObjects = new VarObjectCollection();
+			capacity = 255;
 			ParameterName = parameterName;
 		}
 
@@ -120,7 +121,7 @@ namespace Ellalin.Metrology.Can.Configuration {
 			// now check that the entry types match, if the array is empty just insert it
 			if (varObjects.Count > 0) {
 				foreach (VarObject vo in varObjects) {
-					if (vo.SubIndex != 0 && vo.DataType != varObject.DataType) {
+					if (varObject.SubIndex != 0 && vo.SubIndex != 0 && vo.DataType != varObject.DataType) {
 						// data types don't mesh, throw an exception 
 						string msg = string.Format(
 							"[ArrayObject.Add] adding VarObject [{0}sub{1}] " +
