@@ -23,6 +23,7 @@ namespace Ellalin.Metrology.Can.Configuration
 		public DeviceConfiguration()
 		{
 			fileName = String.Empty;
+			comment = new string[0];
 		}
 
 		[Category("Dictionary")]
@@ -127,7 +128,7 @@ namespace Ellalin.Metrology.Can.Configuration
 			// Files written by Ellalin Metrology software may have been
 			// truncated in the XML file, so we must generously allow for a
 			// difference of 1 minute.
-			if (diff < 60000000)
+			if (diff < TimeSpan.TicksPerMinute)
 			{
 				areEqual = true;
 			}
