@@ -68,6 +68,17 @@ namespace Ellalin.Metrology.Tests.Can
         }
 
         [Fact]
+        public void DictionaryEntryConverter_NegativeSignedEntries_ConvertBackToTheirValue()
+        {
+            Assert.Equal(-2, (int)DictionaryEntryConverter.ConvertToObject(DictionaryEntryDataType.Integer24,
+                DictionaryEntryConverter.GetBytes(DictionaryEntryDataType.Integer24, "-2")));
+            Assert.Equal(-3L, (long)DictionaryEntryConverter.ConvertToObject(DictionaryEntryDataType.Integer40,
+                DictionaryEntryConverter.GetBytes(DictionaryEntryDataType.Integer40, "-3")));
+            Assert.Equal(-4L, (long)DictionaryEntryConverter.ConvertToObject(DictionaryEntryDataType.Integer56,
+                DictionaryEntryConverter.GetBytes(DictionaryEntryDataType.Integer56, "-4")));
+        }
+
+        [Fact]
         public void NetworkFactory_SkipsANodeWhoseDcfIsMissing()
         {
             VirtualCanOpenNetwork network = (VirtualCanOpenNetwork)CanTestNetwork.Make(CanTestNetwork.NetworkSection(

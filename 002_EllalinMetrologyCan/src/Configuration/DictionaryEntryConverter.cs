@@ -790,7 +790,7 @@ namespace Ellalin.Metrology.Can.Configuration {
       bool success = false;
       try {
         UInt64 tempResult = ParseUInt64(value);
-        if (tempResult < 0xFFFFFFFFFFFFUL) {
+        if (tempResult <= 0xFFFFFFFFFFFFUL) {
           result = tempResult;
           success = true;
         }
@@ -1116,7 +1116,11 @@ namespace Ellalin.Metrology.Can.Configuration {
           return BitConverter.GetBytes(double.Parse(value));
 
         case DictionaryEntryDataType.Integer24:
-          byte[] tempResult = BitConverter.GetBytes(ParseInt24(value));
+          Int32 parsedInt24 = ParseInt24(value);
+          if (parsedInt24 < -0x800000 || parsedInt24 > 0xFFFFFF) {
+            throw new OverflowException("value is out of range for a 24-bit integer.");
+          }
+          byte[] tempResult = BitConverter.GetBytes(parsedInt24);
           byte[] returnValue = new byte[3];
           for (int i = 0; i < 3; i++) {
             returnValue[i] = tempResult[i];
@@ -1332,19 +1336,19 @@ namespace Ellalin.Metrology.Can.Configuration {
         case DictionaryEntryDataType.Integer24:
           byte[] tempSigned24 = new byte[4];
           value.CopyTo(tempSigned24, 0);
-          tempSigned24[3] = 0;
+          tempSigned24[3] = (byte)((tempSigned24[2] & 0x80) != 0 ? 0xFF : 0);
           return BitConverter.ToInt32(tempSigned24, 0);
 
         case DictionaryEntryDataType.Integer40:
           byte[] tempSigned40 = new byte[8];
           value.CopyTo(tempSigned40, 0);
-          tempSigned40[5] = tempSigned40[6] = tempSigned40[7] = 0;
+          tempSigned40[5] = tempSigned40[6] = tempSigned40[7] = (byte)((tempSigned40[4] & 0x80) != 0 ? 0xFF : 0);
           return BitConverter.ToInt64(tempSigned40, 0);
 
         case DictionaryEntryDataType.Integer56:
           byte[] tempSigned56 = new byte[8];
           value.CopyTo(tempSigned56, 0);
-          tempSigned56[7] = 0;
+          tempSigned56[7] = (byte)((tempSigned56[6] & 0x80) != 0 ? 0xFF : 0);
           return BitConverter.ToInt64(tempSigned56, 0);
 
         case DictionaryEntryDataType.Unsigned24:
