@@ -104,8 +104,8 @@ namespace Ellalin.Metrology.Can.Configuration {
 			if (destination == null) {
 				throw new ArgumentNullException("destination", "destination is null");
 			}
-			if (index < 0 || (destination.Count != 0 && index > destination.Count - 1)) {
-				throw new ArgumentOutOfRangeException("index", index, " index is not a valid index in the source");
+			if (index < 0 || index > destination.Count) {
+				throw new ArgumentOutOfRangeException("index", index, " index is not a valid index in the destination");
 			}
 
 			for (int i = 0; i < this.Count; i++) {
@@ -159,11 +159,11 @@ namespace Ellalin.Metrology.Can.Configuration {
 		}
 
 		/// <summary>
-		/// Gets the default property of the node dictionary object collection
+		/// Gets the node dictionary object collection
 		/// as the owner of the specified property descriptor.
 		/// </summary>
 		public object GetPropertyOwner(PropertyDescriptor pd) {
-			return TypeDescriptor.GetDefaultProperty(this, true);
+			return this;
 		}
 
 		/// <summary>
@@ -219,12 +219,12 @@ namespace Ellalin.Metrology.Can.Configuration {
 		/// node dictionary object collection.
 		/// </summary>
 		public EventDescriptor GetDefaultEvent() {
-			return TypeDescriptor.GetDefaultEvent(this);
+			return TypeDescriptor.GetDefaultEvent(this, true);
 		}
 
 		/// <summary>Returns the class name of this instance of a component.</summary>
 		public string GetClassName() {
-			return TypeDescriptor.GetClassName(this);
+			return TypeDescriptor.GetClassName(this, true);
 		}
 	}
 }
