@@ -132,7 +132,7 @@ namespace Ellalin.Metrology.Can.Configuration
 				if ( EdsVersion != null && edsVersion.Length > 0 )
 				{
 					string[] version = EdsVersion.Split(separator.ToCharArray(), 2);
-					minorVersion = Convert.ToByte(version[1]);
+					minorVersion = version.Length > 1 ? Convert.ToByte(version[1]) : minorVersion;
 				}
 				return minorVersion;
 			}
@@ -148,7 +148,7 @@ namespace Ellalin.Metrology.Can.Configuration
 			int second = 0;
 
 			// Format is MM-DD-YYYY
-			if (date != null)
+			if (date != null && date.Length > 0)
 			{
 				string[] fileInfoDate = date.Split("-".ToCharArray(), 3);
 				month = Convert.ToInt32(fileInfoDate[0]);
@@ -157,7 +157,7 @@ namespace Ellalin.Metrology.Can.Configuration
 			}
 
 			// Format is HH:MM a(m)/p(m)
-			if (time != null)
+			if (time != null && time.Length > 0)
 			{
 				string[] fileInfoTime = time.Split(":AP".ToCharArray(), 2);
 				hour = Convert.ToInt32(fileInfoTime[0]);
