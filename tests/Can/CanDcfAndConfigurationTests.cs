@@ -68,6 +68,28 @@ namespace Ellalin.Metrology.Tests.Can
         }
 
         [Fact]
+        public void Dcf_PdoMappingWithADummyEntry_KeepsItsBitsInThePdoLayout()
+        {
+            string text = File.ReadAllText(SampleDcf("DS401Device.dcf"));
+            string dummy = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".dcf");
+            try
+            {
+                // the first entry of transmit PDO 1 becomes an 8-bit dummy (data type Unsigned8, 0x0005)
+                File.WriteAllText(dummy, text.Replace("DefaultValue=0x60000108", "DefaultValue=0x00050008"));
+
+                PdoMap tpdo = new IniFileDeviceConfigurationSupplier(dummy).GetDeviceConfiguration()
+                    .Dictionary.TransmitPdoMaps.Cast<PdoMap>().Single(m => m.CobId == 0x1A5u);
+
+                Assert.Equal(new[] { 8, 24 }, tpdo.PdoVarObjects.Cast<PdoVarObject>().Select(p => p.BitPosition));
+                Assert.Equal(5, tpdo.SizeInBytes);
+            }
+            finally
+            {
+                File.Delete(dummy);
+            }
+        }
+
+        [Fact]
         public void DictionaryEntryConverter_NegativeSignedEntries_ConvertBackToTheirValue()
         {
             Assert.Equal(-2, (int)DictionaryEntryConverter.ConvertToObject(DictionaryEntryDataType.Integer24,

@@ -678,6 +678,7 @@ namespace Ellalin.Metrology.Can.Configuration
 
         private void SetSupportedObjectList()
         {
+            this.supportedObjects.Clear();
             foreach (DictionaryObject dictionaryObject in this.dictionaryObjects)
             {
                 SupportedObject supportObject = new SupportedObject(dictionaryObject.Index,
@@ -763,6 +764,10 @@ namespace Ellalin.Metrology.Can.Configuration
                     pdoMap.MappingRecordSubIndex = mappingRecord[subIndex].SubIndex;
                     bitOffset += pdoMap.SizeInBits;
                     map.Add(pdoMap);
+                }
+                else
+                {
+                    bitOffset += mapBitLength;
                 }
             }
         }

@@ -179,7 +179,7 @@ namespace Ellalin.Metrology.Can.Configuration
                 int sizeInBits = 0;
                 foreach(PdoVarObject pv in mappedObjects)
                 {
-                    sizeInBits += pv.SizeInBits;
+                    sizeInBits = Math.Max(sizeInBits, pv.BitPosition + pv.SizeInBits);
                 }
                 return sizeInBits;
             }
