@@ -164,7 +164,7 @@ namespace Ellalin.Metrology.Can.Configuration
         {
             get
             {
-                return this.SizeInBits / 8;
+                return (this.SizeInBits + 7) / 8;
             }
         }
 
