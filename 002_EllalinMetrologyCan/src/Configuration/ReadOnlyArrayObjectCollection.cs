@@ -147,7 +147,7 @@ namespace Ellalin.Metrology.Can.Configuration
         /// <returns>An object that represents the owner of the specified property.</returns>
         public object GetPropertyOwner(PropertyDescriptor pd)
         {
-            return TypeDescriptor.GetDefaultProperty(this, true);
+            return this;
         }
 
         public AttributeCollection GetAttributes()
@@ -192,7 +192,7 @@ namespace Ellalin.Metrology.Can.Configuration
 
         public EventDescriptor GetDefaultEvent()
         {
-            return TypeDescriptor.GetDefaultEvent(this);
+            return TypeDescriptor.GetDefaultEvent(this, true);
         }
 
         /// <summary>
@@ -201,7 +201,7 @@ namespace Ellalin.Metrology.Can.Configuration
         /// <returns>The class name, or null, if the class name should not exist.</returns>
         public string GetClassName()
         {
-            return TypeDescriptor.GetClassName(this);
+            return TypeDescriptor.GetClassName(this, true);
         }
         #endregion
     }
