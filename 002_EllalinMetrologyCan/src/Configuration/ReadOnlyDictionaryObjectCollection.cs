@@ -156,7 +156,7 @@ namespace Ellalin.Metrology.Can.Configuration
         // ICustomTypeDescriptor
         public Object GetPropertyOwner(PropertyDescriptor pd)
         {
-            return TypeDescriptor.GetDefaultProperty(this, true);
+            return this;
         }
 
         // ICustomTypeDescriptor
@@ -199,13 +199,13 @@ namespace Ellalin.Metrology.Can.Configuration
         // ICustomTypeDescriptor
         public EventDescriptor GetDefaultEvent()
         {
-            return TypeDescriptor.GetDefaultEvent(this);
+            return TypeDescriptor.GetDefaultEvent(this, true);
         }
 
         // ICustomTypeDescriptor
         public String GetClassName()
         {
-            return TypeDescriptor.GetClassName(this);
+            return TypeDescriptor.GetClassName(this, true);
         }
     }
 }
