@@ -217,7 +217,7 @@ namespace Ellalin.Metrology.Can.Configuration
 		/// <returns>An <see cref="Object"/> that represents the owner of the specified property.</returns>
 		public object GetPropertyOwner( PropertyDescriptor pd )
 		{
-			return TypeDescriptor.GetDefaultProperty( this, true );
+			return this;
 		}
 
 		/// <summary>
@@ -287,7 +287,7 @@ namespace Ellalin.Metrology.Can.Configuration
 		/// <returns>An <see cref="EventDescriptor"/> that represents the default event for this object, or a null reference (Nothing in Visual Basic) if this object does not have events.</returns>
 		public EventDescriptor GetDefaultEvent()
 		{
-			return TypeDescriptor.GetDefaultEvent( this );
+			return TypeDescriptor.GetDefaultEvent( this, true );
 		}
 
 		/// <summary>
@@ -296,7 +296,7 @@ namespace Ellalin.Metrology.Can.Configuration
 		/// <returns>A <see cref="String"/> that contains the class name of the component instance. The class name is the name of the class that the component instance is an instance of, not the name of the component instance.</returns>
 		public string GetClassName()
 		{
-			return TypeDescriptor.GetClassName( this );
+			return TypeDescriptor.GetClassName( this, true );
 		}
 
 		/// <summary>
