@@ -175,7 +175,7 @@ namespace Ellalin.Metrology.Can.Configuration
         /// <inheritdoc select="summary"/>
         public object GetPropertyOwner(PropertyDescriptor pd)
         {
-            return TypeDescriptor.GetDefaultProperty(this, true);
+            return this;
         }
 
         /// <inheritdoc select="summary"/>
