@@ -210,7 +210,7 @@ namespace Ellalin.Metrology.Can.Configuration
 
 		public object GetPropertyOwner(PropertyDescriptor pd)
 		{
-			return TypeDescriptor.GetDefaultProperty(this, true);
+			return this;
 		}
 
 		public AttributeCollection GetAttributes()
@@ -246,12 +246,12 @@ namespace Ellalin.Metrology.Can.Configuration
 
 		public EventDescriptor GetDefaultEvent()
 		{
-			return TypeDescriptor.GetDefaultEvent(this);
+			return TypeDescriptor.GetDefaultEvent(this, true);
 		}
 
 		public string GetClassName()
 		{
-			return TypeDescriptor.GetClassName(this);
+			return TypeDescriptor.GetClassName(this, true);
 		}
 		#endregion
 	}
