@@ -56,7 +56,7 @@ namespace Ellalin.Metrology.Can.Configuration
             {
                 throw new ArgumentNullException("destination", "destination is null");
             }
-            if (index < 0 || (destination.Count != 0 && index > destination.Count - 1))
+            if (index < 0 || index > destination.Count)
             {
                 throw new ArgumentOutOfRangeException("index", index, " index is not a valid index in the source");
             }
@@ -111,7 +111,7 @@ namespace Ellalin.Metrology.Can.Configuration
 
         public object GetPropertyOwner(PropertyDescriptor pd)
         {
-            return TypeDescriptor.GetDefaultProperty(this, true);
+            return this;
         }
 
         public AttributeCollection GetAttributes()
@@ -148,12 +148,12 @@ namespace Ellalin.Metrology.Can.Configuration
 
         public EventDescriptor GetDefaultEvent()
         {
-            return TypeDescriptor.GetDefaultEvent(this);
+            return TypeDescriptor.GetDefaultEvent(this, true);
         }
 
         public string GetClassName()
         {
-            return TypeDescriptor.GetClassName(this);
+            return TypeDescriptor.GetClassName(this, true);
         }
 
         #endregion ICustomTypeDescriptor Implementation
