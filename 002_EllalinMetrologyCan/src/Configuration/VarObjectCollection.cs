@@ -226,7 +226,7 @@ namespace Ellalin.Metrology.Can.Configuration
             {
                 throw new ArgumentNullException("destination", "destination is null");
             }
-            if (index < 0 || (destination.Count != 0 && index > destination.Count - 1))
+            if (index < 0 || index > destination.Count)
             {
                 throw new ArgumentOutOfRangeException("index", index, " index is not "
                     + "a valid index in the source");
@@ -315,7 +315,7 @@ namespace Ellalin.Metrology.Can.Configuration
 
         public Object GetPropertyOwner(PropertyDescriptor pd)
         {
-            return TypeDescriptor.GetDefaultProperty(this, true);
+            return this;
         }
 
         public AttributeCollection GetAttributes()
@@ -352,12 +352,12 @@ namespace Ellalin.Metrology.Can.Configuration
 
         public EventDescriptor GetDefaultEvent()
         {
-            return TypeDescriptor.GetDefaultEvent(this);
+            return TypeDescriptor.GetDefaultEvent(this, true);
         }
 
         public String GetClassName()
         {
-            return TypeDescriptor.GetClassName(this);
+            return TypeDescriptor.GetClassName(this, true);
         }
 
         #endregion
