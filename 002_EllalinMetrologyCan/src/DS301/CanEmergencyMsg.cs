@@ -140,7 +140,7 @@ namespace Ellalin.Metrology.Can.DS301
         {
             return string.Format("NodeId: {0} Code: {1} Register: {2} ManErrField: {3}-{4}-{5}-{6}-{7}",
                                 this.NodeId.ToString(format), this.ErrorCode.ToString(format), 
-                                this.ErrorRegister.ToString(format),
+                                (format != null && format.Length > 1) ? this.errorRegister.ToString(format) : this.ErrorRegister.ToString(format),
                                 this.ManufacturerErrorField[0].ToString(format), 
                                 this.ManufacturerErrorField[1].ToString(format),
                                 this.ManufacturerErrorField[2].ToString(format), 
