@@ -142,8 +142,7 @@ namespace Ellalin.Metrology.Can.DS301 {
 				if (varObj != null) {
 					try {
 						byte[] sobuf = DictionaryEntryConverter.GetBytes((DictionaryEntryDataType)varObj.DataType, varObj.ParameterValue);
-						if (sobuf.Length >= sdo.BufferSize)
-							sobuf.CopyTo(sdo.Data, 0);
+						Array.Copy(sobuf, sdo.Data, Math.Min(sobuf.Length, sdo.Data.Length));
 					} catch { }
 				}
 			}
@@ -302,7 +301,7 @@ namespace Ellalin.Metrology.Can.DS301 {
 			// Identify the corresponding TX PDO Mapping for this CAN PDO's ID
 			PdoMap sourcePdoMap = null;
 			
-			if (null != pdo) {
+			if (null != pdo && null != deviceConfig) {
 				foreach (PdoMap pdoMap in this.Dictionary.TransmitPdoMaps) {
 					if ((pdoMap.CobId & 0x7FF) == pdo.CobId.Id) { // Only get last 11 bits of COB ID
 						if (!pdoMap.IsEnabled)
