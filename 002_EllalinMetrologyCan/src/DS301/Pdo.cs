@@ -104,6 +104,7 @@ namespace Ellalin.Metrology.Can.DS301
             : this() // Disable the default constructor
         {
             this.cobid = new CobId(cobId);
+            this.data = new byte[this.size];
         }
 
         /// <summary>
@@ -217,9 +218,9 @@ namespace Ellalin.Metrology.Can.DS301
 
             set
             {
-                this.data = null;
                 if (value.Length > MaxPdoDataSizeInBytes)
                     throw new ArgumentException("[PDO.set_Data] invalid array length");
+                this.data = null;
 
                 this.data = value;
 
@@ -242,6 +243,9 @@ namespace Ellalin.Metrology.Can.DS301
             {
                 if (value < 0 || value > 8)
                     throw new ArgumentOutOfRangeException("size", value, "[PDO.set_Size] invalid data size.");
+
+                if (this.data == null || this.data.Length < value)
+                    Array.Resize(ref this.data, value);
 
                 this.size = value;
             }
