@@ -75,8 +75,9 @@ namespace Ellalin.Metrology.Can.DS301 {
         protected void OnExecute(DataProcessorEventArgs e) {
             // Handlers run synchronously before the signal is set; if a handler throws, the
             // exception leaves this method and waiting threads are not released.
-            if (this.Execute != null) {
-                this.Execute(this, e);
+            EventHandler<DataProcessorEventArgs> handler = this.Execute;
+            if (handler != null) {
+                handler(this, e);
             }
             this.pdoEvent.Set();
         }
