@@ -98,9 +98,11 @@ namespace Ellalin.Metrology.Can.DS301
             r.Initialize(this);
             programmingProfile = r;
 
-            // Unlike the three-argument constructor, this one does not call AddVirtualNode for the
-            // configuration.
-            this.canInterface = new VirtualCanInterface();
+            // As in the three-argument constructor, the configuration is registered as a virtual
+            // node.
+            VirtualCanInterface vCanInterface = new VirtualCanInterface();
+            vCanInterface.AddVirtualNode(deviceConfig);
+            this.canInterface = vCanInterface;
         }
 
         public VirtualDS301Device(byte nodeId, DeviceConfiguration deviceConfig, ICanInterface canInterface)
