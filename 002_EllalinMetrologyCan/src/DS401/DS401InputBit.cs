@@ -22,7 +22,7 @@ namespace Ellalin.Metrology.Can.DS401
         private bool isDisposed;
         public event EventHandler<BitChangedEventArgs> Changed;
         private ManualResetEvent waitHigh = new ManualResetEvent(false);
-        private ManualResetEvent waitLow = new ManualResetEvent(false);
+        private ManualResetEvent waitLow = new ManualResetEvent(true);
 
         public DS401InputBit(DS401Device device, int inputNumber, bool inverted)
         {
@@ -137,6 +137,7 @@ namespace Ellalin.Metrology.Can.DS401
                 // Dispose of managed resources.
                 if (disposeManagedResources)
                 {
+                    this.device.DigitalInput8Changed -= new EventHandler<DigitalInput8ChangedEventArgs>(device_DigitalInput8Changed);
                     waitHigh.Close();
                     waitLow.Close();
                 }
