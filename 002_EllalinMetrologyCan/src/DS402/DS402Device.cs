@@ -939,7 +939,7 @@ namespace Ellalin.Metrology.Can.DS402
                 if (currentMoo == ModesOfOperation.HomingMode ||
                     currentMoo == ModesOfOperation.ProfilePositionMode)
                 {
-                    return ((statusWord & 0x0600) == 0x0600);
+                    return ((statusWord & 0x0400) != 0x0400);
                 }
 
                 if (currentMoo == ModesOfOperation.ProfileVelocityMode)
