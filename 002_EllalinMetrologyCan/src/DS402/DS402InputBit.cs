@@ -163,6 +163,7 @@ namespace Ellalin.Metrology.Can.DS402
                 if (disposeManagedResources)
                 {
                     // dispose managed resources
+                    device.DigitalInputChanged -= device_DigitalInputChanged;
                     waitHigh.Close();
                     waitLow.Close();
                 }
