@@ -91,8 +91,8 @@ namespace Ellalin.Metrology.Can.DS402
                     WriteDigitalOutputs (ReadDigitalOutputs () | mask);
                 else
                     WriteDigitalOutputs (ReadDigitalOutputs () & ~mask);
-                if (newValue != currentValue) {
-                    currentValue = newValue;    // do not put in the the lock
+                if (value != currentValue) {
+                    currentValue = value;    // do not put in the the lock
                     if (Changed != null)
                         Changed (this, new BitChangedEventArgs (value));
                 }
