@@ -30,6 +30,7 @@ namespace Ellalin.Metrology.Can.DS402
 
         protected ModeOfOperationNotSupportedException(SerializationInfo info, StreamingContext context) : base(info, context)
         {
+            mode = (ModesOfOperation)info.GetValue("Mode", typeof(ModesOfOperation));
         }
 
 		public ModeOfOperationNotSupportedException(ModesOfOperation mode) :
