@@ -63,7 +63,7 @@ namespace Ellalin.Metrology.Can.Dcf
       }
       set
       {
-        if (this.fileName == null)
+        if (value == null)
         {
           throw new ArgumentNullException("fileName", "File name is null.");
         }
