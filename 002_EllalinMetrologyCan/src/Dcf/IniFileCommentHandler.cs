@@ -27,6 +27,10 @@ namespace Ellalin.Metrology.Can.Dcf
                 return lines; // empty comment
             }
             IniKeyCollection keyList = commentSec.Keys;
+            if (keyList.Count == 0)
+            {
+                return lines; // empty comment
+            }
             IniKey key = keyList[0];
             if (key.Key != "Lines")
             {
