@@ -87,7 +87,7 @@ namespace Ellalin.Metrology.Can.Dcf
             {
                 string msg = string.Format("Section [{0}] not found.", header);
                 OnDcfValidationEvent(msg, header, DcfValidationError.MandatorySectionMissing);
-                return suppObjs; // check for mandatory section
+                return new SupportedObject[0]; // check for mandatory section
             }
 
             ushort suppObjsCount = GetSupportedObjectsCount(secSuppObjects);
@@ -99,6 +99,7 @@ namespace Ellalin.Metrology.Can.Dcf
                 suppObjsCount = (ushort)(keyList.Count - 1);
             }
             suppObjs = new SupportedObject[suppObjsCount];
+            List<SupportedObject> found = new List<SupportedObject>(suppObjsCount);
 
             // prepare key values
             for (int i = 1; i <= suppObjsCount; i++)
@@ -133,10 +134,10 @@ namespace Ellalin.Metrology.Can.Dcf
                 // insert the object into the list
                 if (entryIndex != 0)
                 {
-                    suppObjs[i - 1] = new SupportedObject(entryIndex, category);
+                    found.Add(new SupportedObject(entryIndex, category));
                 }
             }
-            return suppObjs;
+            return found.ToArray();
         }
 
         private ushort GetSupportedObjectsCount(IniSection section)
@@ -510,6 +511,7 @@ namespace Ellalin.Metrology.Can.Dcf
             {
                 string msg = string.Format("Sub objects are missing from section [{0}].", secPrefix);
                 OnDcfValidationEvent(msg, obj.Index.ToString("X"), DcfValidationError.MandatorySectionMissing);
+                return;
             }
 
             if ((obj[0].ParameterValue.Length == 0)
