@@ -33,5 +33,26 @@ namespace Ellalin.Metrology.Tests.Can
                 Assert.True(bit.LowWaitHandle.WaitOne(0));
             }
         }
+
+        [Fact]
+        public void CanCoder_ErrorStatusUpdate_KeepsAnActiveEncoderErrorAndClearsItWhenGone()
+        {
+            CanCoder coder = this.fixture.Node<CanCoder>("CanCoder");
+            ICanNodeErrorHandler handler = (ICanNodeErrorHandler)coder.ErrorHandler;
+
+            // an encoder channel fails: bit 1 of the coder's error register, which its status
+            // register (0x1002) carries in its upper 16 bits
+            coder.SdoWrite(0x1001, 0, new byte[] { 0x01 });
+            coder.SdoWrite(0x1002, 0, BitConverter.GetBytes(0x00020100u));
+            this.fixture.Bus.GenerateEmergencyMessage(
+                new CanEmergencyMsg(0xFF01, 0x01, new byte[] { 0, 0, 0, 0x02, 0 }, coder.NodeId));
+            handler.UpdateErrorStatus();
+            Assert.Contains(ErrorManager.GetActiveErrors(), e => e.Source == coder && e.Code == ErrorCode.EncoderFailed);
+
+            coder.SdoWrite(0x1001, 0, new byte[] { 0x00 });
+            coder.SdoWrite(0x1002, 0, BitConverter.GetBytes(0x00000100u));
+            handler.UpdateErrorStatus();
+            Assert.DoesNotContain(ErrorManager.GetActiveErrors(), e => e.Source == coder);
+        }
     }
 }

@@ -69,7 +69,7 @@ namespace Ellalin.Metrology.Can.ErrorTracking
             {
                 uint statusRegisterValue = base.Node.CommunicationProfile.ManufacturerStatusRegister;
                 byte[] sdoBytes = BitConverter.GetBytes(statusRegisterValue);
-                int errorRegister = (sdoBytes[4] << 8) + sdoBytes[3];
+                int errorRegister = (sdoBytes[3] << 8) + sdoBytes[2];
                 this.ClearErrors(errorRegister);
                 base.UpdateErrorStatus();
             }
