@@ -298,7 +298,7 @@ namespace Ellalin.Metrology.Can.ErrorTracking
 							stopText = "Enable Drives";
 							if (jsn.IsInitializing)
 							{
-								rec |= RecoveryOption.Fix;
+								rec |= RecoveryOption.MarkFixed;
 								continueText = "Clear Crash Message";
 							}
 						}
