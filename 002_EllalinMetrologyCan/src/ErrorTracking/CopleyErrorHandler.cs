@@ -190,7 +190,7 @@ namespace Ellalin.Metrology.Can.ErrorTracking
       {
         int register = ((message.ManufacturerErrorField[2] << 8) + message.ManufacturerErrorField[1]);
 
-        ProcessErrorRegister((uint) register, ManufacturerStatusErrors, message, null);
+        ProcessErrorRegister((uint) register, EmergencyMessageErrors, message, null);
       }
     }
 
@@ -721,6 +721,7 @@ namespace Ellalin.Metrology.Can.ErrorTracking
             {
               MethodInfo resetMethod = Node.GetType().GetMethod("Reset", new Type[0]);
               resetMethod.Invoke(Node, null);
+              success = true;
             }
             catch (AmbiguousMatchException)
             { }
