@@ -109,7 +109,7 @@ namespace Ellalin.Metrology.Can.ErrorTracking {
 
 				// clear all the corresponding errors for the whole module that
 				// no longer exist based on the given status at this point in time.
-				ClearErrors(statusRegisterBytes[4]);
+				ClearErrors(statusRegisterBytes[3]);
 
 				// allow the base class to handle the common error status conditions
 				// across all the modules.

@@ -105,8 +105,8 @@ namespace Ellalin.Metrology.Can.ErrorTracking
 
 				byte[] b = BitConverter.GetBytes( register );
 
-				// Byte 5 (bit array [4]) contains the errors for specific direction
-				ClearErrors( b[4] );
+				// Byte 4 (bit array [3]) contains the errors for specific direction
+				ClearErrors( b[3] );
 
 				base.UpdateErrorStatus();
 			}
