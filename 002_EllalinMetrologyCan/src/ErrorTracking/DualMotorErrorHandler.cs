@@ -101,7 +101,7 @@ namespace Ellalin.Metrology.Can.ErrorTracking {
 			try{
 				uint status = Node.CommunicationProfile.ManufacturerStatusRegister;
 				byte[] uintBytes = BitConverter.GetBytes(status);
-				int errorState = (uintBytes[4]<<8) + uintBytes[3];
+				int errorState = (uintBytes[3]<<8) + uintBytes[2];
 				ClearErrors(errorState);
 				base.UpdateErrorStatus();
 			}
