@@ -97,7 +97,7 @@ namespace Ellalin.Metrology.Can.ErrorTracking
                 uint errorRegister = Node.CommunicationProfile.ManufacturerStatusRegister;
                 byte[] errorRegisterBytes = BitConverter.GetBytes(errorRegister);
                 ////Error Register value is in byte array for this device
-                ClearErrors(errorRegisterBytes[3]);
+                ClearErrors((errorRegisterBytes[3] << 8) + errorRegisterBytes[2]);
                 base.UpdateErrorStatus();
             }
             catch (SdoException)
