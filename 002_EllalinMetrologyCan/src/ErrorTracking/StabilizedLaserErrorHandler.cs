@@ -85,7 +85,7 @@ namespace Ellalin.Metrology.Can.ErrorTracking
             {
                 uint errorRegister =  Node.CommunicationProfile.ManufacturerStatusRegister;
                 byte[] errorRegisterBits = BitConverter.GetBytes(errorRegister);
-                ClearErrors(errorRegisterBits[3]);
+                ClearErrors((errorRegisterBits[3] << 8) + errorRegisterBits[2]);
                 base.UpdateErrorStatus();
             }
             catch (SdoException){}
