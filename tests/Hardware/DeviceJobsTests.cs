@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using Ellalin.Metrology.Analysis.Interop;
@@ -86,6 +87,32 @@ namespace Ellalin.Metrology.Tests.Hardware
             Assert.Equal(102.5, calibrations.GetGroupByObjectivePositionId("2").Points.GetPointByObjectiveZoomPosition(fifty, twoX).CalibratedMagnification, 6);
             Assert.Equal(52.05, objectiveTrcs.GetGroupByObjectivePosition(fifty).Points.GetPointByObjectiveZoomPosition(fifty, twoX).ReferenceCoordinates.X.GetValue(), 6);
             Assert.Same(objectiveTrcs.GetGroupByObjectivePositionId("2").Points.GetPointByObjectiveZoomPosition(fifty, twoX), zoomTrcs.GetGroupByZoomPosition(twoX).Points.GetPointByObjectiveZoomPosition(fifty, twoX));
+        }
+
+        [Fact]
+        public void ReadsPositionFilesThatHoldComments()
+        {
+            using (ConfigCopy copy = new ConfigCopy())
+            {
+                string instrument = Path.Combine(copy.Folder, "config", "Instrument");
+                foreach (string name in new[] { "FieldStopPositions.xml", "AperturePositions.xml", "FilterPositions.xml", "ObjectivePositions.xml", "MasterZoomTubeList.xml" })
+                {
+                    string file = Path.Combine(instrument, name);
+                    File.WriteAllText(file, File.ReadAllText(file).Replace("Positions>", "Positions><!-- edited -->"));
+                }
+
+                using (InstrumentHardware other = InstrumentHardwareBuilder.MakeHardware(HardwareTestConfig.HardwareId))
+                {
+                    Assert.Equal(2, other.AutoFieldStopController.FieldStops.Count);
+                    Assert.Equal(2, other.AutoApertureController.Apertures.Count);
+                    Assert.Equal(2, other.AutoFilterController.Filters.Count);
+                    Assert.Equal(3, other.ZoomController.ZoomPositions.Count);
+                }
+                // The objective controller reads its position file when it is initialized.
+                ObjectiveCollection master = new ObjectiveList(Path.Combine(instrument, "MasterObjectiveList.xml")).Objectives;
+                Assert.Equal(2, new DTObjectivePositionList(Path.Combine(instrument, "ObjectivePositions.xml"), master).Positions.Count);
+                Assert.Equal(2, new ObjectivePositionList(Path.Combine(instrument, "ObjectivePositions.xml"), master).Positions.Count);
+            }
         }
 
         [Fact]

@@ -66,6 +66,10 @@ namespace Ellalin.Metrology.Hardware.Automation
             foreach (XmlNode node in parentNode.ChildNodes)
             {
                 XmlNode info = node.SelectSingleNode("Info");
+                if (node.NodeType != XmlNodeType.Element || info == null)
+                {
+                    continue;
+                }
                 FilterInfo fi = new FilterInfo();               
                 SetProperties(fi, info);
 

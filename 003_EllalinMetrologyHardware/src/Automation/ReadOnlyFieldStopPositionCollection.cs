@@ -95,6 +95,11 @@ namespace Ellalin.Metrology.Hardware.Automation
             {
                 System.Xml.XmlNode infoNode = child.SelectSingleNode("Info");
 
+                if (child.NodeType != System.Xml.XmlNodeType.Element || infoNode == null || infoNode.Attributes == null)
+                {
+                    continue;
+                }
+
                 FieldStopInfo info = new FieldStopInfo();
 
                 SetProperties(info, infoNode);
@@ -189,6 +194,11 @@ namespace Ellalin.Metrology.Hardware.Automation
             foreach (System.Xml.XmlNode child in curObjectNodes.ChildNodes)
             {
                 System.Xml.XmlNode infoNode = child.SelectSingleNode("Info");
+
+                if (child.NodeType != System.Xml.XmlNodeType.Element || infoNode == null || infoNode.Attributes == null)
+                {
+                    continue;
+                }
 
                 ApertureInfo info = new ApertureInfo();
 

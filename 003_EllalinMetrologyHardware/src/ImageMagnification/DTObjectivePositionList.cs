@@ -81,6 +81,10 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
             {
                 foreach (XmlNode node in posNode.ChildNodes)
                 {
+                    if (node.NodeType != XmlNodeType.Element)
+                    {
+                        continue;
+                    }
                     // Every child node is expected to carry an ObjectiveId attribute. The indexer
                     // yields null when it is absent, so Value would throw.
                     string id = node.Attributes["ObjectiveId"].Value;

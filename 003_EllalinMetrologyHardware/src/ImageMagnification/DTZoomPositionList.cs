@@ -59,6 +59,10 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
             foreach (XmlNode position in positionNodes.ChildNodes)
             {
                 XmlNode info = position.SelectSingleNode("Info");
+                if (position.NodeType != XmlNodeType.Element || info == null)
+                {
+                    continue;
+                }
                 ZoomInfo zoomInfo = new ZoomInfo();
                 SetProperties(zoomInfo, info);
                 DTZoomPosition pos = new DTZoomPosition(zoomInfo);

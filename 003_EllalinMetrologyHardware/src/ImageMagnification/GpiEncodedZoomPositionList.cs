@@ -92,6 +92,10 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
         foreach (XmlNode xn in positions.ChildNodes)
         {
           XmlNode infoNode = xn.SelectSingleNode("Info");
+          if (xn.NodeType != XmlNodeType.Element || infoNode == null)
+          {
+            continue;
+          }
           ZoomInfo zn = new ZoomInfo();
           SetProperties(zn, infoNode);
 

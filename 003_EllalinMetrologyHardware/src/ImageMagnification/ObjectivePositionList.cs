@@ -118,6 +118,10 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
             {
                 foreach (XmlNode objective in version.ChildNodes)
                 {
+                    if (objective.NodeType != XmlNodeType.Element)
+                    {
+                        continue;
+                    }
                     string id = objective.Attributes["ObjectiveId"].Value;
                     var objInfo = masterList[id];
                     var position = new ObjectivePosition(objInfo);
