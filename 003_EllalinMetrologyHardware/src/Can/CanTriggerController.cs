@@ -122,6 +122,14 @@ namespace Ellalin.Metrology.Hardware.Can
             {
                 brideNode.ResetTrigger();
             }
+            else
+            {
+                if (EllalinCanBridge.Instance.IsConnected)
+                {
+                    EllalinCanBridge.Instance.SdoWrite(new Sdo(BridgeNodeId, TriggerFrameRegisterIndex,
+                        TriggerResetRegisterSubIndex, BitConverter.GetBytes((UInt16)0)));
+                }
+            }
         }
     }
 }
