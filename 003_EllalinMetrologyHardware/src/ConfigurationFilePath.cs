@@ -225,7 +225,7 @@ namespace Ellalin.Metrology.Hardware
 				DirectoryInfo currentDirectory = Directory.GetParent(currentPath);
 
 				// now see if the configuration file is in this path
-				path = BuildPath(currentDirectory.FullName+ConfigurationPath, true);
+				path = BuildPath(currentDirectory.FullName + Path.DirectorySeparatorChar + ConfigurationPath, true);
 
 				if(File.Exists(path))
 				{
