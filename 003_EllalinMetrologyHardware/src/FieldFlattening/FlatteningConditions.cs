@@ -140,8 +140,8 @@ namespace Ellalin.Metrology.Hardware.FieldFlattening
 
             if (fc != null)
             {
-                return Objective.Equals(fc.Objective, StringComparison.InvariantCultureIgnoreCase) &&
-                       Zoom.Equals(fc.Zoom, StringComparison.InvariantCultureIgnoreCase) &&
+                return string.Equals(Objective, fc.Objective, StringComparison.InvariantCultureIgnoreCase) &&
+                       string.Equals(Zoom, fc.Zoom, StringComparison.InvariantCultureIgnoreCase) &&
                        Width == fc.Width && Height == fc.Height &&
                        DataScaleX == fc.DataScaleX && DataScaleY == fc.DataScaleY;
             }
@@ -153,8 +153,8 @@ namespace Ellalin.Metrology.Hardware.FieldFlattening
         /// </summary>
         public override int GetHashCode()
         {
-            return StringComparer.InvariantCultureIgnoreCase.GetHashCode(objective) ^
-                   StringComparer.InvariantCultureIgnoreCase.GetHashCode(zoom) ^
+            return StringComparer.InvariantCultureIgnoreCase.GetHashCode(objective ?? string.Empty) ^
+                   StringComparer.InvariantCultureIgnoreCase.GetHashCode(zoom ?? string.Empty) ^
                    width ^ height ^ dataScaleX ^ dataScaleY;
         }
 
