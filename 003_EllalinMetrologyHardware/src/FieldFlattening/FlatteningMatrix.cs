@@ -171,6 +171,10 @@ namespace Ellalin.Metrology.Hardware.FieldFlattening
                             throw new InvalidDataException();
                         }
                     }
+                    else
+                    {
+                        throw new IOException("The file does not contain measurement data.");
+                    }
                 }
                 catch (Exception ex)
                 {
