@@ -83,6 +83,24 @@ namespace Ellalin.Metrology.Tests.Hardware
         }
 
         [Fact]
+        public void AcquisitionSystemInitializedAgainAfterShutdownGrabsWithItsNewCamera()
+        {
+            using (InstrumentHardware other = HardwareTestConfig.Make())
+            {
+                IAcquisitionSystem system = other.AcquisitionSystem;
+                system.Initialize();
+                system.Shutdown();
+                system.Initialize();
+
+                ICamera camera = Assert.Single(system.Cameras);
+                camera.Open();
+                camera.GrabFrames(1);
+                camera.Close();
+                system.Shutdown();
+            }
+        }
+
+        [Fact]
         public void LiveDisplayRaisesTheOverlayOnlyWhileEnabled()
         {
             ICamera camera = hardware.AcquisitionSystem.Cameras[0];

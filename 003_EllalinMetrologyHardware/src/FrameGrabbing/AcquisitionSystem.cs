@@ -261,6 +261,17 @@ public class AcquisitionSystem : InfiniteLifetimeMbrObject, IAcquisitionSystem, 
 
         // Clearing the list first keeps a repeated Initialize from holding controllers created by
         // an earlier call.
+        foreach (Camera camera in cameras)
+            {
+            camera.Opening -= new EventHandler(camera_Opening);
+            camera.LiveReader.Stop();
+            }
+        foreach (AcqController previousController in acquistionManagers)
+            {
+            previousController.Dispose();
+            }
+        cameras.Clear();
+        frameGrabbers.Clear();
         acquistionManagers.Clear();
         // current UI assumes there is an acquisition system even if it can not access the hardware.
         if (acquistionSystemPaths.Count == 0)
@@ -312,6 +323,8 @@ public class AcquisitionSystem : InfiniteLifetimeMbrObject, IAcquisitionSystem, 
                 acquireController.Dispose();
                 }
             acquistionManagers.Clear();
+            cameras.Clear();
+            frameGrabbers.Clear();
             }
 
         // Emptying the queue means modules must be added again before the next Initialize.
