@@ -70,6 +70,11 @@ namespace Ellalin.Metrology.Hardware.FrameGrabbing
                 log.Info("Building acquisition system extensions.");
             }
 
+            if (null == acqSystem)
+            {
+                return null;
+            }
+
             Collection<IAcquisitionSystemExtension> extensions = acqSystem.SystemExtensions;
 
             const string fg_section = "FrameGrabbing";
