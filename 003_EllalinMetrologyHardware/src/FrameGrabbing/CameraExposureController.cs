@@ -54,7 +54,7 @@ namespace Ellalin.Metrology.Hardware.FrameGrabbing
 
         AcqController acqController;
         private bool isConnected = false;
-        private double currentShutterSpeed = 100;
+        private double currentShutterSpeed = double.NaN;
 
         #endregion
     }
