@@ -99,7 +99,8 @@ namespace Ellalin.Metrology.Hardware.FrameGrabbing
 					{
 						// The window is released only on the explicit path, because from the
 						// finalizer it may already be finalized.
-						aoi.Dispose();
+						if (aoi != null)
+							aoi.Dispose();
 					}
 					isDisposed = true;
 				}
