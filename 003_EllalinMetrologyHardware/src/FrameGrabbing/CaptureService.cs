@@ -65,6 +65,7 @@ namespace Ellalin.Metrology.Hardware.FrameGrabbing
          // The buffer covers the whole mode frame from (0, 0) at the mode's data resolution.
          var requestWindow = new Window2D(0, 0, serviceCamera.Mode.Width, serviceCamera.Mode.Height);
          var requestResolution = (ElementRes)serviceCamera.Mode.DataResolution;
+         if (buffer != null) buffer.Dispose();
          buffer = new FrameBuffer();
          buffer.Reallocate(requestResolution, requestWindow, 1);
       }
@@ -168,7 +169,9 @@ namespace Ellalin.Metrology.Hardware.FrameGrabbing
                {
                   // Raises ThreadInterruptedException in the capture thread at its current or next
                   // blocking wait, which RunCaptureThread catches to end the thread.
+                  Stop();
                   captureThread.Interrupt();
+                  captureThread.Join();
                   captureThread = null;
                   if (buffer != null)
                   {
