@@ -83,6 +83,35 @@ namespace Ellalin.Metrology.Tests.Hardware
         }
 
         [Fact]
+        public void ContinuousReaderFollowsAModeChangeMadeWhileSuspended()
+        {
+            ICamera camera = hardware.AcquisitionSystem.Cameras[0];
+            camera.Open();
+            camera.SetMode("640x480", 1, 1);
+            int height = 0;
+            using (ContinuousReader reader = new ContinuousReader())
+            using (AutoResetEvent acquired = new AutoResetEvent(false))
+            {
+                reader.IntensityAcquired += (s, e) =>
+                {
+                    height = e.FrameBuffer.Height;
+                    acquired.Set();
+                };
+                reader.Start(camera);
+                Assert.True(acquired.WaitOne(5000));
+                reader.Suspend();
+                camera.SetMode("640x240", 1, 1);
+                acquired.Reset();
+                reader.Resume();
+                Assert.True(acquired.WaitOne(5000));
+                reader.Stop();
+            }
+            camera.Close();
+
+            Assert.Equal(240, height);
+        }
+
+        [Fact]
         public void AcquisitionSystemInitializedAgainAfterShutdownGrabsWithItsNewCamera()
         {
             using (InstrumentHardware other = HardwareTestConfig.Make())

@@ -67,6 +67,8 @@ namespace Ellalin.Metrology.Hardware.FrameGrabbing
       /// again; while set, Suspend skips its wait and the worker drops out of its inner loop.
       /// </summary>
       Boolean cameraChanging;
+      Boolean cameraWasSuspended;
+      Boolean modeChangeSuspended;
       ICamera m_Camera;
       FrameBuffer m_Buffer;
 
@@ -289,19 +291,27 @@ namespace Ellalin.Metrology.Hardware.FrameGrabbing
 
       void camera_ModeChanging(object sender, CameraModeChangedEventArgs e)
       {
-         // While capture is running, objLock is taken so the worker's next copy waits until
-         // camera_ModeChanged has reallocated the buffer and released the lock.
+         // While capture is running, the worker is suspended so it makes no copy until
+         // camera_ModeChanged has reallocated the buffer and resumed it.
          var worker = IsSuspended;
-         if (!worker) Monitor.Enter(objLock);
+         modeChangeSuspended = !worker;
+         if (modeChangeSuspended) Suspend();
          return;
       }
 
      void camera_ModeChanged(object sender, CameraModeChangedEventArgs e)
       {
          // Rebuilds m_Buffer for the new mode's window and resolution before copying can resume.
-         SetupAcquireWindow();
- 
-         Monitor.Exit(objLock);
+         lock (objLock)
+         {
+            SetupAcquireWindow();
+         }
+
+         if (modeChangeSuspended)
+         {
+            modeChangeSuspended = false;
+            Resume();
+         }
       }
 
       void camera_Closing(object sender, EventArgs e)
@@ -333,6 +343,7 @@ namespace Ellalin.Metrology.Hardware.FrameGrabbing
 
          // save suspended state
          Boolean wasSuspended = IsSuspended;
+         cameraWasSuspended = wasSuspended;
 
          // if suspended, resume
          if (wasSuspended) Resume();
@@ -351,6 +362,10 @@ namespace Ellalin.Metrology.Hardware.FrameGrabbing
       {
          // re-open
          Monitor.Exit(cameraChangeLock);
+
+         // restore suspended state
+         if (cameraWasSuspended) Suspend();
+         else Resume();
       }
 
       #endregion
@@ -414,6 +429,10 @@ namespace Ellalin.Metrology.Hardware.FrameGrabbing
                      m_SuspendEvent.WaitOne();
                      // Working signal to suspend request,
                      m_SuspendedEvent.Reset();
+                     // a suspend that arrived after the gate sends the worker back to idle
+                     if (!m_SuspendEvent.WaitOne(0)) continue;
+                     // a pending camera switch ends the inner loop
+                     if (cameraChanging) break;
 
 
                      // image frame available, ready to process it       
