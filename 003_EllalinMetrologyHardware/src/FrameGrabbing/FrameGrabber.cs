@@ -112,9 +112,9 @@ namespace Ellalin.Metrology.Hardware.FrameGrabbing
         /// </summary>
         public void Close ()
         {
-            ((AcqManager)this.acqController).AcquireStop();
-            if ( this.acqSystemInfo.IsOpen )
+            if ( this.IsOpen )
             {
+                ((AcqManager)this.acqController).AcquireStop();
                 ((AcqManager)this.acqController).CloseDevice();
             }
         }
