@@ -274,7 +274,7 @@ namespace Ellalin.Metrology.Hardware.FrameGrabbing
 			}
 
 			// Check for index out of range.
-			if (index < 0 || (destination.Count > 0 && index > destination.Count-1))
+			if (index < 0 || (destination.Count > 0 && index > destination.Count))
 			{
 				throw new ArgumentOutOfRangeException("index", index, "Index is not a valid index in the source");
 			}

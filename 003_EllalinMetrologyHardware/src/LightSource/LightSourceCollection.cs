@@ -272,7 +272,7 @@ namespace Ellalin.Metrology.Hardware.LightSource
             }
 
             if (index < 0 || destination.Count != 0 && 
-                    index > (destination.Count - 1))
+                    index > destination.Count)
             {
                 throw new ArgumentOutOfRangeException("index", index,
                         " index is not a valid index in the source");

@@ -163,11 +163,10 @@ namespace Ellalin.Metrology.Hardware.Ramping
 				throw new ArgumentNullException("destination", "destination is null");
 			}
 
-			// The start index must be an existing position in a non-empty destination. Example: a
-			// destination with 3 items accepts 0 to 2, and index 1 inserts this collection's items
-			// at 1, 2 and onward, pushing existing items back; index 3 is rejected, so appending
-			// at the end is not possible here.
-			if (index < 0 || (destination.Count != 0 && index > destination.Count - 1))
+			// The start index must be a position in the destination or its end. Example: a
+			// destination with 3 items accepts 0 to 3, and index 1 inserts this collection's items
+			// at 1, 2 and onward, pushing existing items back; index 3 appends them at the end.
+			if (index < 0 || (destination.Count != 0 && index > destination.Count))
 			{
 				throw new ArgumentOutOfRangeException("index", index, " index is not a valid index in the source");
 			}

@@ -205,7 +205,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
             }
             if ((index < 0) || 
                 ((destination.Count != 0) && 
-                 (index > (destination.Count - 1))))
+                 (index > destination.Count)))
             {
                 throw new System.ArgumentOutOfRangeException("index", 
                     (object)index, " index is not a valid index in the source");
@@ -224,7 +224,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
             }
             if ((index < 0) || 
                 ((destination.Count != 0) && 
-                 (index > (destination.Count - 1))))
+                 (index > destination.Count)))
             {
                 throw new System.ArgumentOutOfRangeException("index", 
                     (object)index, " index is not a valid index in the source");
