@@ -550,6 +550,11 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
                     turretMovedAsync = true;
                     return objectiveTurret.BeginMove( objPos.TurretPosition, callback, asyncState );
                 }
+                else if( objPos != null )
+                {
+                    currentObjective = objPos;
+                    OnObjectivePositionChanged( new ObjectivePositionEventArgs( objPos ) );
+                }
             }
 
             asyncResult = new AsyncResult( callback, asyncState );
