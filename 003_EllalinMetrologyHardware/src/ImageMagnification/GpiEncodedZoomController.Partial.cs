@@ -327,6 +327,7 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
         private void OnMoveComplete(object sender, EventArgs e)
         {
             GpiEncodedZoomPosition position = CreateZoomPositionFromMotorPosition(encodedZoom.ActualPosition);
+            currentZoom = masterZoomList.FindByMotorPosition(position.MotorPosition);
             OnZoomPositionChanged(new ZoomPositionChangedEventArgs(position));
         }
 
@@ -696,8 +697,10 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
                 {
                     XmlDocument xml = new XmlDocument();
                     xml.XmlResolver = null;
-                    FileStream fs = new FileStream(configurationFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                    xml.Load(fs);
+                    using (FileStream fs = new FileStream(configurationFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                    {
+                        xml.Load(fs);
+                    }
 
                     XmlNode root = xml.SelectSingleNode("EncodedZoomCalibration");
                     XmlNode min = root.SelectSingleNode("LowerProgramLimit");
