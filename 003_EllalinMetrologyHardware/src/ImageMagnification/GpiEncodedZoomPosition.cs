@@ -3,6 +3,7 @@
  * position becomes an attribute of Zoom, and a child Info element carries the nominal and system
  * magnifications, a display name and a zoom id.
  */
+using System.Globalization;
 using System.Xml;
 
 namespace Ellalin.Metrology.Hardware.ImageMagnification
@@ -49,19 +50,19 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
 		public override XmlElement ToXmlElement(
 			XmlDocument doc)
 		{
-			// Numbers are written with ToString and the display name with string.Format, both of
-			// which use the current culture, so the decimal separator in the XML follows the
-			// machine's settings.
+			// The magnifications are written with the invariant culture. The motor position and the
+			// display name use the current culture, so the display name's decimal separator follows
+			// the machine's settings.
 			XmlElement zoomElement = doc.CreateElement("Zoom");
 				XmlAttribute motorPositionAttribute = doc.CreateAttribute("MotorPosition");
 					motorPositionAttribute.Value = MotorPosition.ToString();
 				zoomElement.Attributes.Append(motorPositionAttribute);
 				XmlNode infoElement = doc.CreateElement("Info");
 				XmlAttribute nominalMagnificationAttribute = doc.CreateAttribute("NominalMagnification");
-					nominalMagnificationAttribute.Value = Zoom.NominalMagnification.ToString();
+					nominalMagnificationAttribute.Value = Zoom.NominalMagnification.ToString(CultureInfo.InvariantCulture);
 				infoElement.Attributes.Append(nominalMagnificationAttribute);
 				XmlAttribute systemMagnificationAttribute = doc.CreateAttribute("SystemMagnification");
-					systemMagnificationAttribute.Value = Zoom.SystemMagnification.ToString();
+					systemMagnificationAttribute.Value = Zoom.SystemMagnification.ToString(CultureInfo.InvariantCulture);
 				infoElement.Attributes.Append(systemMagnificationAttribute);
 				// Three decimals plus an X: a nominal magnification of 2.5 gives 2.500X. The same
 				// text is used as ZoomID, so two positions whose magnifications round alike share
