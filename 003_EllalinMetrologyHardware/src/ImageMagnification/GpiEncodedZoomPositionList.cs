@@ -82,9 +82,11 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
       {
         XmlDocument xmlFile = new XmlDocument();
         xmlFile.XmlResolver = null;
-        FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+        using (FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+        {
         
-        xmlFile.Load(stream);
+          xmlFile.Load(stream);
+        }
 
         XmlNodeList nl = xmlFile.DocumentElement.GetElementsByTagName("StandardPositions");
         XmlNode positions = nl[0]; ;
