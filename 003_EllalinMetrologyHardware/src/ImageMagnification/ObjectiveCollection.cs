@@ -154,7 +154,7 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
             {
                 foreach (Objective objective in this)
                 {
-                    if (string.Compare(objective.ObjectiveId, objectiveId, true) == 0)
+                    if (string.Compare(objective.ObjectiveId, objectiveId) == 0)
                     {
                         return IndexOf(objective);
                     }
