@@ -116,6 +116,23 @@ namespace Ellalin.Metrology.Tests.Hardware
         }
 
         [Fact]
+        public void SavesTheObjectivesOfTheMasterObjectiveList()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                ObjectiveList objectives = new ObjectiveList(Path.Combine(HardwareTestConfig.Root, "config", "Instrument", "MasterObjectiveList.xml"));
+                objectives.WriteObjectiveFile(file);
+
+                Assert.Equal(new[] { "MI10", "MI50", "Empty" }, new ObjectiveList(file).Objectives.Select(o => o.ObjectiveId));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void SetsAndReadsTheLightLevelOfEachSource()
         {
             LightSource led = hardware.LightSources["Led"];

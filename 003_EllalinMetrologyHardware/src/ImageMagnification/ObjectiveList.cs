@@ -78,7 +78,7 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
             settingsDoc.DocumentElement.AppendChild(objsElem);
             foreach (Objective obj in objectives)
             {
-                obj.ToXmlElement(settingsDoc);
+                objsElem.AppendChild(obj.ToXmlElement(settingsDoc));
             }
             settingsDoc.Save(fileName);
         }
