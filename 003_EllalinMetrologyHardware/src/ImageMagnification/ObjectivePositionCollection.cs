@@ -128,9 +128,9 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
                 throw new ArgumentNullException("destination");
             }
 
-            foreach (Objective objective in this.List)
+            foreach (ObjectivePosition position in this.List)
             {
-                destination.Add(objective);
+                destination.Add(position.Objective);
             }
         }
 
