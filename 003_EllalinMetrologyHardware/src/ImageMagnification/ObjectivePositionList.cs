@@ -25,6 +25,7 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
         {
             this.CreatePositionList();
             this.filename = fileName;
+            this.masterList = masterList;
             this.Load(fileName, masterList);
         }
 
@@ -45,7 +46,7 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
 
             this.OnLoadingObjectivePositionList(new XmlObjectivePositionListEventArgs(doc, objectiveList));
 
-            if (log.IsDebugEnabled)
+            if (log.IsTraceEnabled)
             {
                 string message = string.Format("Objective position contained {0} objectives.", this.Positions.Count);
                 log.Trace(message);
