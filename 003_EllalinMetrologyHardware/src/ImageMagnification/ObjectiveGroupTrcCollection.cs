@@ -134,7 +134,7 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
                 throw new System.ArgumentNullException("destination", "destination is null");
             }
             if ((index < 0) || ((destination.Count != 0) &&
-                (index > (destination.Count - 1))))
+                (index > destination.Count)))
             {
                 throw new System.ArgumentOutOfRangeException("index",
                     (object)index, " index is not a valid index in the source");

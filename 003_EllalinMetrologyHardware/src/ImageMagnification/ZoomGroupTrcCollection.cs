@@ -118,7 +118,7 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
 			{
 				throw new ArgumentNullException("destination", "destination is null");
 			}
-			if (index < 0 || (destination.Count != 0 && index > destination.Count - 1))
+			if (index < 0 || (destination.Count != 0 && index > destination.Count))
 			{
 				throw new ArgumentOutOfRangeException("index", index, " index is not a valid index in the source");
 			}
