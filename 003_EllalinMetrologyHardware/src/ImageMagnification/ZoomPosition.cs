@@ -59,7 +59,7 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
 
         public override string ToString()
         {
-            if (Zoom.NominalMagnification > 0)
+            if (Zoom != null && Zoom.NominalMagnification > 0)
                 return NominalMagnification + "X";
             else
                 return "Empty";
@@ -100,7 +100,10 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
                 return 1;
 
             if (value.NominalMagnification <= 0)
-                return -1;
+                return (NominalMagnification <= 0) ? 0 : -1;
+
+            if (NominalMagnification <= 0)
+                return 1;
 
             return (NumberComparer.Compare(NominalMagnification, value.NominalMagnification));
         }
