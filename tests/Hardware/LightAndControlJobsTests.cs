@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading;
 using Ellalin.Metrology.Can.Device;
 using Ellalin.Metrology.Can.DS301;
@@ -125,6 +126,21 @@ namespace Ellalin.Metrology.Tests.Hardware
             monitor.Active = false;
 
             Assert.Equal(new[] { 0x10, 0x120, 0xFFFF, 0 }, monitor.GetValues());
+        }
+
+        [Fact]
+        public void IntensityMonitorIsBuiltWithoutDefaultSettings()
+        {
+            using (ConfigCopy copy = new ConfigCopy())
+            {
+                string file = Path.Combine(copy.Folder, "config", "Instrument", "Instrument.config");
+                File.WriteAllText(file, File.ReadAllText(file).Replace("<Section name=\"DefaultSettings\">", "<Section name=\"UnusedSettings\">"));
+
+                using (InstrumentHardware other = InstrumentHardwareBuilder.MakeHardware(HardwareTestConfig.HardwareId))
+                {
+                    Assert.NotNull(other.LightIntensityMonitor);
+                }
+            }
         }
 
         [Fact]

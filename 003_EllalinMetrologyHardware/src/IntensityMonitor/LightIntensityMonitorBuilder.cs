@@ -30,9 +30,9 @@ namespace Ellalin.Metrology.Hardware.IntensityMonitor
 		{
 			ILightIntensityMonitor retval = BuildIntensityController(configSection, devices);
 
-			if (retval != null)
+			ConfigurationSection defaults = (retval != null) ? configSection.GetSection("\\DefaultSettings") : null;
+			if (defaults != null)
 			{
-				ConfigurationSection defaults = configSection.GetSection("\\DefaultSettings");
 
 				string gain = defaults.GetValue("Gain");
 				if (gain != null)
