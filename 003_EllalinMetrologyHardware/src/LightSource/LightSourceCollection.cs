@@ -72,6 +72,11 @@ namespace Ellalin.Metrology.Hardware.LightSource
         /// <param name="value">The light source to add to the collection.</param>
         public void Insert(int index, LightSource value)
         {
+            if (this.Contains(value))
+            {
+                throw new ArgumentException("Collection already contains the element.", "value");
+            }
+
             base.List.Insert(index, value);
         }
 
