@@ -33,7 +33,7 @@ namespace Ellalin.Metrology.Hardware.LightSource
 		{
 			name = info.GetValue("Name", "Light Source");
 			wavelength = info.GetValue("Wavelength", 632.8) * 1e-9;
-			bandwidth = info.GetValue("Bandwidth", 0);
+			bandwidth = info.GetValue("Bandwidth", 0) * 1e-9;
 			isTunable = bool.Parse(info.GetValue("IsTunable", "false"));
 			lightSourceType = (LightSourceType)Enum.Parse(typeof(LightSourceType), info.GetValue("LightSourceType", "Laser"), true);
 		}
