@@ -39,5 +39,31 @@ namespace Ellalin.Metrology.Tests.Hardware
                 }
             }
         }
+
+        [Fact]
+        public void LeavesSensorsWithoutTheirDeviceUnreadAndBuildsTheOthers()
+        {
+            using (ConfigCopy copy = new ConfigCopy())
+            {
+                string file = Path.Combine(copy.Folder, "config", "Instrument", "Instrument.config");
+                File.WriteAllText(file, File.ReadAllText(file)
+                    .Replace("<Section name=\"PressureSensors\">", "<Section name=\"PressureSensors\"><Section name=\"Sensors\">" +
+                        "<Section name=\"Sensor\" id=\"Gauge\"><Key name=\"SensorType\" value=\"Gauge\"/></Section>" +
+                        "<Section name=\"Sensor\" id=\"Cabinet\"><Section name=\"DeviceSpecificSection\"><Key name=\"DS401NodeID\" value=\"NoNode\"/></Section></Section></Section>")
+                    .Replace("<Section name=\"TemperatureSensors\">", "<Section name=\"TemperatureSensors\"><Section name=\"Sensors\">" +
+                        "<Section name=\"Sensor\" id=\"Stage\"><Section name=\"DeviceSpecificSection\"><Key name=\"NodeId\" value=\"NoNode\"/></Section></Section></Section>"));
+
+                using (InstrumentHardware hardware = InstrumentHardwareBuilder.MakeHardware(HardwareTestConfig.HardwareId))
+                {
+                    hardware.Initialize();
+                    PressureSensorManager pressure = hardware.PressureSensorManager;
+
+                    Assert.True(double.IsNaN(pressure.GetCurrentReadingForSensor("Cabinet", Unit.Millibar)));
+                    Assert.True(double.IsNaN(hardware.TemperatureSensorManager.GetCurrentReadingForSensor("Stage", Unit.Celsius)));
+                    Assert.False(double.IsNaN(pressure.GetCurrentSystemSensorReading(Unit.Millibar)));
+                    hardware.Shutdown();
+                }
+            }
+        }
     }
 }

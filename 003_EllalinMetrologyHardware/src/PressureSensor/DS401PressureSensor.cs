@@ -104,7 +104,7 @@ namespace Ellalin.Metrology.Hardware.PressureSensor
         {
             double newReading = double.NaN;
 
-            if (this.enabled && IsInitialized && enabled)
+            if (this.enabled && IsInitialized && enabled && inputIndex != null)
             {
                 // inputIndex stays null until InitializeImplementation succeeds, so this read must
                 // stay behind the guard above.
@@ -225,6 +225,7 @@ namespace Ellalin.Metrology.Hardware.PressureSensor
             if (null == ds401)
             {
                 if (log.IsErrorEnabled) log.Error("DS401PressureSensor configuration failed. A DS401Device must be configured on the Can Network for a DS401PressureSensor to be properly configured.");
+                hardwareError = true;
             }
 
             if (!hardwareError)
