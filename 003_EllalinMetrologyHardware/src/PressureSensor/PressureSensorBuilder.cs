@@ -131,6 +131,11 @@ namespace Ellalin.Metrology.Hardware.PressureSensor
                     if (pressureSection.Name.Equals(ParamNameSensorSection, StringComparison.InvariantCulture))
                     {
                         sensor = ConfigureSensor(pressureSection, devices);
+                        if (object.ReferenceEquals(null, sensor))
+                        {
+                            continue;
+                        }
+
                         if (!sensors.ContainsKey(sensor.DeviceIdString))
                         {
                             sensors.Add(sensor.DeviceIdString, sensor);
