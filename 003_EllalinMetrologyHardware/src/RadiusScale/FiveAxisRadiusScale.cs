@@ -51,6 +51,8 @@ namespace Ellalin.Metrology.Hardware.RadiusScale
       "Exceeded maximum number of adjustments moving radius scale hardware.";
     private const string GenericMoveExceptionLog =
       "Exception occurred during move.";
+    private const string InvalidPositionLog =
+      "Position instrument returned an invalid position during radius scale move.";
 
     private const string NoMotionInstrumentForHomeLog =
       "No motion system available to home the Z-Axis for radius scale moves.";
@@ -168,7 +170,7 @@ namespace Ellalin.Metrology.Hardware.RadiusScale
       }
 
       AxisMoveMode defaultMoveMode = ZAxis.MoveMode;
-      ZAxis.MoveMode = AxisMoveMode.Absolute;
+      ZAxis.MoveMode = AxisMoveMode.Relative;
       // move and check the actual position will require up to maxNumberOfMoves
       for(int iterations = 0;;iterations++)
       {
@@ -179,6 +181,15 @@ namespace Ellalin.Metrology.Hardware.RadiusScale
         
         // calculate the distance to the desired position from the current actual position
         double distance = currentPosition - desiredPosition;
+        if (double.IsNaN(distance))
+        {
+          if (log.IsErrorEnabled)
+          {
+            log.Error(InvalidPositionLog);
+          }
+          ZAxis.MoveMode = defaultMoveMode;
+          return false;
+        }
         double distAbs = Math.Abs(distance);
 
         // Check to see how the move went ...
@@ -193,6 +204,7 @@ namespace Ellalin.Metrology.Hardware.RadiusScale
           {
             log.Error(ExceedMaxNumMovesLog);
           }
+          ZAxis.MoveMode = defaultMoveMode;
           return false;
         }
 
@@ -231,6 +243,7 @@ namespace Ellalin.Metrology.Hardware.RadiusScale
             {
               log.Error(GenericMoveExceptionLog, e);
             }
+            ZAxis.MoveMode = defaultMoveMode;
             return false;
           }
 
@@ -246,6 +259,7 @@ namespace Ellalin.Metrology.Hardware.RadiusScale
           {
             log.Error(GenericMoveExceptionLog, e);
           }
+          ZAxis.MoveMode = defaultMoveMode;
           return false;
         }
       }
