@@ -313,7 +313,8 @@ namespace Ellalin.Metrology.Hardware.RadiusScale
         public override Boolean Recover()
         {
             if ( this.CanRecoverAutomatically && 
-                this.Status != PositionInstrumentStatus.NoError )
+                this.Status != PositionInstrumentStatus.NoError &&
+                this.zmiDevice != null )
             {
                 this.InitializeConnection(true);
                 return ( this.IsOperational && this.Status == PositionInstrumentStatus.NoError );
