@@ -220,7 +220,7 @@ namespace Ellalin.Metrology.Hardware.RadiusScale
         /// <returns></returns>
         public override bool Recover()
         {
-            if (CanRecoverAutomatically)
+            if (CanRecoverAutomatically && !ReferenceEquals(renishawDevice, null))
             {
                 if (Status != PositionInstrumentStatus.NoError)
                 {
