@@ -126,9 +126,10 @@ namespace Ellalin.Metrology.Hardware.Ramping {
 
         private double ConvertVelocityToBase(double velocity, Unit unit) {
             double velDouble = velocity;
-            UnitNumber velNum = new UnitNumber(this.axis.VelocityConverter);
-            velNum.SetValue(velDouble, unit);
-            return velNum.GetValue(this.axis.VelocityUnit);
+            using (UnitNumber velNum = new UnitNumber(this.axis.VelocityConverter)) {
+                velNum.SetValue(velDouble, unit);
+                return velNum.GetValue(this.axis.VelocityUnit);
+            }
         }
 
         #region Implementation of IScanRampDevice 
@@ -221,13 +222,13 @@ namespace Ellalin.Metrology.Hardware.Ramping {
             this.startTargetPosition.SetValue(UnitNumberWithEvents.EmptyValue);
             this.endTargetPosition.SetValue(UnitNumberWithEvents.EmptyValue);
 
+            if (this.axis == null) {
+                throw new RampingException("Cannot perform scan with axis, hardware not available.");
+            }
+
             if (log.IsDebugEnabled) {
                 String message = String.Format("{0} Start.", this.axis.DeviceId.ToString("X"));
                 log.Debug(message);
-            }
-
-            if (this.axis == null) {
-                throw new RampingException("Cannot perform scan with axis, hardware not available.");
             }
             if (!this.axis.IsHomed) {
                 throw new RampingException("Cannont perform scan with axis, axis is not homed.");
@@ -274,6 +275,7 @@ namespace Ellalin.Metrology.Hardware.Ramping {
             } catch (Exception ex) {
                 log.Debug("Recovering from error during move for axis ramp, " + ex.Message);
                 this.Abort();
+                throw;
             }
         }
 
