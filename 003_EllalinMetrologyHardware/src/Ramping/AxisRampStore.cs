@@ -262,8 +262,11 @@ namespace Ellalin.Metrology.Hardware.Ramping
 				{
 					template = derivedRamps[0] as AxisScanRamp;
 				}
-				resultRamp = template.DeriveRamp(scanRampSpecification);
-                resultRamp.SetScanRate(scanRampSpecification.ScanRate.FringesPerFrame);
+				if (template != null)
+				{
+					resultRamp = template.DeriveRamp(scanRampSpecification);
+					resultRamp.SetScanRate(scanRampSpecification.ScanRate.FringesPerFrame);
+				}
 			}
 
 			return resultRamp;
