@@ -90,6 +90,15 @@ namespace Ellalin.Metrology.Tests.Hardware
         }
 
         [Fact]
+        public void AxisRampDerivedFromTheBipolarTemplateReachesItsOffsetHalfwayThroughTheScan()
+        {
+            IScanRamp hundred = (IScanRamp)Device("ZRamp").RampStore.GetRamps()[1];
+
+            Assert.Equal(50, hundred.ScanOffset, 6);
+            Assert.Equal(50 * 1000.0 / 5 / 60, hundred.TimeUntilOffset, 6);
+        }
+
+        [Fact]
         public void TriplePztRampDownloadsThePmiRampFileIntoASlotAtTheSetGain()
         {
             CanTriplePztRampDevice device = (CanTriplePztRampDevice)Device("PztRamp");

@@ -130,6 +130,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
 			if (axisRampSection == null)
 				throw new ArgumentException("Invalid ramp configuration section.");
 
+			this.rampId = Guid.NewGuid();
 			this.LoadRamp(axisRampSection);
 		}
 		#endregion
@@ -189,6 +190,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
 					AxisRampFile rampFile = (AxisRampFile)(serializer.Deserialize(reader));
 
 					this.Load(rampFile);
+					this.rampFileName = fileName;
 				}
 				else
 				{
@@ -280,7 +282,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
 			rampFile.CameraRate = this.cameraRate;
 			rampFile.RampSlope = this.rampSlope;
 			rampFile.ScanLength = this.scanLen;
-			rampFile.ScanOffset = this.ScanOffset;
+			rampFile.ScanOffset = this.scanOffset;
 			rampFile.Buckets = this.nBuckets;
 			rampFile.ScanCalibration = this.scanCal;
 			rampFile.ObjectiveMagnification = this.objMag;
