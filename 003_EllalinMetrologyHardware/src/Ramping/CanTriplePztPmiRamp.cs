@@ -82,6 +82,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
             rampFile.RampEnd = this.rampEnd;
             rampFile.SampleClockFrequency = this.SampleClockFrequency;
             rampFile.CameraRate = this.CameraRate;
+            rampFile.RampDacUpdateRate = this.RampDacUpdateRate;
             rampFile.RampSlope = this.RampSlope;
             rampFile.TriggerStartAddress = this.TriggerStartAddress;
             rampFile.TriggerEndAddress = this.TriggerEndAddress;
