@@ -24,6 +24,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
         }
 
         protected CanTriplePztRamp( RampSectionBase rampSection )
+            : this()
         {
         }
         #endregion
