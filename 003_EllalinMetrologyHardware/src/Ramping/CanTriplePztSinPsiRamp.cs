@@ -105,6 +105,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
       file.RampSize = this.RampSize;
       file.SampleClockFrequency = this.SampleClockFrequency;
       file.CameraRate = this.CameraRate;
+      file.RampDacUpdateRate = this.RampDacUpdateRate;
       file.RampSlope = this.RampSlope;
 
       file.TriggerStartAddress = this.TriggerStartAddress;
