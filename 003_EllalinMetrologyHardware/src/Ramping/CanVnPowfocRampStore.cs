@@ -382,6 +382,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
 				}
 			}
 
+            rampStoreSection.RampFiles = Array.FindAll<CanVnPowfocRampSection>(rampStoreSection.RampFiles, delegate(CanVnPowfocRampSection section) { return section != null; });
             return rampStoreSection;
         }
 		#region private Data fields
