@@ -51,7 +51,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
         {
             if (!File.Exists(fileName))
             {
-                throw new FileNotFoundException("Ramp file not found, {0}." , fileName);
+                throw new FileNotFoundException(string.Format("Ramp file not found, {0}." , fileName) , fileName);
             }
 
             XmlSerializer rampSerializer = new XmlSerializer(typeof(CanVnPowfocScanRampFile));
@@ -433,6 +433,11 @@ namespace Ellalin.Metrology.Hardware.Ramping
             if( value == null )
             {
                 return 1;
+            }
+
+            if( ScanLength <= 0.0 )
+            {
+                return value.ScanLength <= 0.0 ? 0 : 1;
             }
 
             if( value.ScanLength <= 0.0 )
