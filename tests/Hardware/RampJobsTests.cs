@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using Ellalin.Metrology.Analysis.Interop;
@@ -230,6 +231,27 @@ namespace Ellalin.Metrology.Tests.Hardware
             device.RampSpecification = device.RampStore.GetRamps()[0].GetRampSpecification();
 
             Assert.Throws<ArgumentException>(() => device.PrepareRamp());
+        }
+
+        [Fact]
+        public void ReadsTheSampleRampFilesOnAMachineWithDecimalCommas()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                RampManager manager = RampManagerFactory.MakeRampManager(
+                    Path.Combine(HardwareTestConfig.Root, "config", "Instrument", "rampConfig.xml"), hardware.HardwareInformation, hardware.Devices);
+
+                Assert.Equal(2.5, ((CanTriplePztRamp)manager.RampDevices["PztRamp"].RampStore.GetRamps()[0]).SampleClockFrequency, 6);
+                Assert.Equal(2.5, ((CanVnPowfocScanRamp)manager.RampDevices["PowfocRamp"].RampStore.GetRamps()[0]).SampleClockFrequency, 6);
+                Assert.Equal(0.25, ((PiDigitalScanRamp)manager.RampDevices["DigitalRamp"].RampStore.GetRamps()[0]).ScanRate.FringesPerFrame, 6);
+                Assert.Equal(0.25, ((AxisScanRamp)manager.RampDevices["ZRamp"].RampStore.GetRamps()[0]).ScanRate.FringesPerFrame, 6);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
     }
 }

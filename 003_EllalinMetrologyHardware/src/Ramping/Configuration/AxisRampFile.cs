@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml.Serialization;
 
 namespace Ellalin.Metrology.Hardware.Ramping.Configuration
@@ -40,8 +41,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
 		[XmlElement("CameraRate")]
 		public string CameraRateAsString
 		{
-			get { return string.Format("{0:f6}", cameraRate); }
-			set { cameraRate = double.Parse(value); }
+			get { return string.Format(CultureInfo.InvariantCulture, "{0:f6}", cameraRate); }
+			set { cameraRate = double.Parse(value, CultureInfo.InvariantCulture); }
 		}
 
         // The one we present the world
@@ -56,8 +57,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlElement("RampSlope")]
         public string RampSlopeAsString
 		{
-			get { return string.Format("{0:f6}", rampSlope); }
-			set { rampSlope = double.Parse(value); }
+			get { return string.Format(CultureInfo.InvariantCulture, "{0:f6}", rampSlope); }
+			set { rampSlope = double.Parse(value, CultureInfo.InvariantCulture); }
 		}
 
         // The one we present to the world
@@ -75,8 +76,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlElement("ScanLength")]
         public string ScanLengthAsString
 		{
-			get { return string.Format("{0:f2}", scanLen); }
-			set { scanLen = double.Parse(value); }
+			get { return string.Format(CultureInfo.InvariantCulture, "{0:f2}", scanLen); }
+			set { scanLen = double.Parse(value, CultureInfo.InvariantCulture); }
 		}
 
         // The one we present to the world

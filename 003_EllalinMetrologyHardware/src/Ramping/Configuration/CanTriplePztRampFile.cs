@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Xml.Serialization;
@@ -100,11 +101,11 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         {
             get
             {
-                return string.Format("{0:f6}", this.sampleClkFreq);
+                return string.Format(CultureInfo.InvariantCulture, "{0:f6}", this.sampleClkFreq);
             }
             set
             {
-                this.sampleClkFreq = double.Parse(value);
+                this.sampleClkFreq = double.Parse(value, CultureInfo.InvariantCulture);
             }
         }
         
@@ -133,11 +134,11 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         {
             get
             {
-                return string.Format("{0:f6}", this.cameraRate);
+                return string.Format(CultureInfo.InvariantCulture, "{0:f6}", this.cameraRate);
             }
             set
             {
-                this.cameraRate = double.Parse(value);
+                this.cameraRate = double.Parse(value, CultureInfo.InvariantCulture);
             }
         }
         
@@ -256,11 +257,11 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         {
             get
             {
-                return string.Format("{0:f8}", this.tripleGain[0]);
+                return string.Format(CultureInfo.InvariantCulture, "{0:f8}", this.tripleGain[0]);
             }
             set
             {
-                this.tripleGain[0] = double.Parse(value);
+                this.tripleGain[0] = double.Parse(value, CultureInfo.InvariantCulture);
             }
         }
 
@@ -289,11 +290,11 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         {
             get
             {
-                return string.Format("{0:f8}", this.tripleGain[1]);
+                return string.Format(CultureInfo.InvariantCulture, "{0:f8}", this.tripleGain[1]);
             }
             set
             {
-                this.tripleGain[1] = double.Parse(value);
+                this.tripleGain[1] = double.Parse(value, CultureInfo.InvariantCulture);
             }
         }
 
@@ -322,11 +323,11 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         {
             get
             {
-                return string.Format("{0:f8}", this.tripleGain[2]);
+                return string.Format(CultureInfo.InvariantCulture, "{0:f8}", this.tripleGain[2]);
             }
             set
             {
-                this.tripleGain[2] = double.Parse(value);
+                this.tripleGain[2] = double.Parse(value, CultureInfo.InvariantCulture);
             }
         }
 
