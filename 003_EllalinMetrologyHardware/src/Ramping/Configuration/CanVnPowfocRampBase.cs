@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml.Serialization;
 
 namespace Ellalin.Metrology.Hardware.Ramping.Configuration
@@ -86,8 +87,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlElement("SampleClockFrequency")]
         public string SampleClockFrequencyAsString
         {
-            get { return string.Format("{0:f6}", this.sampleClkFreq); }
-            set { this.sampleClkFreq = double.Parse(value); }
+            get { return string.Format(CultureInfo.InvariantCulture, "{0:f6}", this.sampleClkFreq); }
+            set { this.sampleClkFreq = double.Parse(value, CultureInfo.InvariantCulture); }
         }
 
         /// <summary>
@@ -106,8 +107,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlElement("CameraRate")]
         public string CameraRateAsString
         {
-            get { return string.Format("{0:f6}", cameraRate); }
-            set { cameraRate = Double.Parse(value); }
+            get { return string.Format(CultureInfo.InvariantCulture, "{0:f6}", cameraRate); }
+            set { cameraRate = Double.Parse(value, CultureInfo.InvariantCulture); }
         }
 
         /// <summary>
@@ -135,8 +136,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlElement("RampSlope")]
         public string RampSlopeAsString
         {
-            get { return string.Format("{0:f6}", this.rampSlope); }
-            set { rampSlope = Double.Parse(value); }
+            get { return string.Format(CultureInfo.InvariantCulture, "{0:f6}", this.rampSlope); }
+            set { rampSlope = Double.Parse(value, CultureInfo.InvariantCulture); }
         }
 
         /// <summary>
@@ -173,8 +174,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlElement("ScanLength")]
         public string ScanLengthAsString
         {
-            set { this.scanLen = Double.Parse(value); }
-            get { return string.Format("{0:f2}", this.scanLen); }
+            set { this.scanLen = Double.Parse(value, CultureInfo.InvariantCulture); }
+            get { return string.Format(CultureInfo.InvariantCulture, "{0:f2}", this.scanLen); }
         }
 
         /// <summary>
