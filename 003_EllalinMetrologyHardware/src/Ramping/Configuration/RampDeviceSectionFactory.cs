@@ -37,6 +37,10 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
             }
 
             XmlAttribute deviceTypeAttribute = node.Attributes["DeviceType"];
+            if (deviceTypeAttribute == null)
+            {
+                throw new RampConfigurationFileException(string.Format("DeviceType attribute is missing on xml node ({0}).", node.Name));
+            }
             RampFactoryConfigurationSection rampFactorySection =
                 hardwareInformation.InstrumentSettings.GetSection("RampFactory") as RampFactoryConfigurationSection;
             if (rampFactorySection == null)
@@ -49,6 +53,10 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
             }
             Type deviceSectionType = 
                 RampFactoryElement.NameToType(rampFactorySection.Devices[deviceTypeAttribute.Value].TypeSection, false);
+            if (deviceSectionType == null)
+            {
+                throw new RampConfigurationFileException(string.Format("RampFactory type section cannot be resolved for key {0}.", deviceTypeAttribute.Value));
+            }
             Type rampStoreType =
                 RampFactoryElement.NameToType(rampFactorySection.Devices[deviceTypeAttribute.Value].StoreSection, false);
             if (log.IsDebugEnabled)
