@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml;
 using System.Xml.Serialization;
 
@@ -33,8 +34,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlAttribute( "SL", Form=System.Xml.Schema.XmlSchemaForm.Unqualified )]
         public string ScanLengthAsString
         {
-            get { return string.Format( "{0,6:f2}", scanLength ); }
-            set { scanLength = double.Parse( value ); }
+            get { return string.Format( CultureInfo.InvariantCulture, "{0,6:f2}", scanLength ); }
+            set { scanLength = double.Parse( value, CultureInfo.InvariantCulture ); }
         }
 
         [XmlIgnore]
@@ -47,8 +48,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlAttribute("CR", Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string CameraRateAsString
         {
-            get { return string.Format( "{0,6:f2}", cameraRate ); }
-            set { cameraRate = double.Parse( value ); }
+            get { return string.Format( CultureInfo.InvariantCulture, "{0,6:f2}", cameraRate ); }
+            set { cameraRate = double.Parse( value, CultureInfo.InvariantCulture ); }
         }
 
         [XmlIgnore]
@@ -61,8 +62,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlAttribute("FPF", Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string FringesPerFrameAsString
         {
-            get { return string.Format( "{0,4:f2}", fringesPerFrame ); }
-            set { fringesPerFrame = double.Parse( value ); }
+            get { return string.Format( CultureInfo.InvariantCulture, "{0,4:f2}", fringesPerFrame ); }
+            set { fringesPerFrame = double.Parse( value, CultureInfo.InvariantCulture ); }
         }
 
         [XmlIgnore]
@@ -75,8 +76,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlAttribute( "RS", Form=System.Xml.Schema.XmlSchemaForm.Unqualified )]
         public string RampSlopeAsString
         {
-            get { return string.Format( "{0,6:f4}", rampSlope ); }
-            set { rampSlope = double.Parse( value ); }
+            get { return string.Format( CultureInfo.InvariantCulture, "{0,6:f4}", rampSlope ); }
+            set { rampSlope = double.Parse( value, CultureInfo.InvariantCulture ); }
         }
 
         [XmlIgnore]
@@ -89,8 +90,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlAttribute( "SC", Form=System.Xml.Schema.XmlSchemaForm.Unqualified )]
         public string ScanCalibrationAsString
         {
-            get { return string.Format( "{0,7:f5}", scanCal ); }
-            set { scanCal = double.Parse( value ); }
+            get { return string.Format( CultureInfo.InvariantCulture, "{0,7:f5}", scanCal ); }
+            set { scanCal = double.Parse( value, CultureInfo.InvariantCulture ); }
         }
 
         [XmlIgnore]

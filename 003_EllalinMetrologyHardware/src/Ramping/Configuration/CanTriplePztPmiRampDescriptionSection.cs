@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
+using System.Globalization;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 
@@ -95,8 +96,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlAttribute("CR")]
         public string CameraRateAsString
         {
-            get { return string.Format("{0,6:f2}", cameraRate); }
-            set { cameraRate = double.Parse(value); }
+            get { return string.Format(CultureInfo.InvariantCulture, "{0,6:f2}", cameraRate); }
+            set { cameraRate = double.Parse(value, CultureInfo.InvariantCulture); }
         }
 
         [XmlIgnore]

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 
@@ -99,8 +100,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlAttribute("SL", Form=XmlSchemaForm.Unqualified)]
         public string ScanLengthAsString
         {
-            get { return string.Format("{0,6:f2}", scanLength); }
-            set { scanLength = double.Parse(value); }
+            get { return string.Format(CultureInfo.InvariantCulture, "{0,6:f2}", scanLength); }
+            set { scanLength = double.Parse(value, CultureInfo.InvariantCulture); }
         }
         
         [XmlIgnore]
@@ -113,8 +114,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlAttribute("CR", Form=XmlSchemaForm.Unqualified)]
         public string CameraRateAsString
         {
-            get { return string.Format("{0,6:f2}", cameraRate); }
-            set { cameraRate = double.Parse(value); }
+            get { return string.Format(CultureInfo.InvariantCulture, "{0,6:f2}", cameraRate); }
+            set { cameraRate = double.Parse(value, CultureInfo.InvariantCulture); }
         }
         
         [XmlIgnore]
@@ -127,8 +128,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlAttribute("FPF", Form=XmlSchemaForm.Unqualified)]
         public string FringesPerFrameAsString
         {
-            get { return string.Format("{0,4:f2}", fringesPerFrame); }
-            set { fringesPerFrame = double.Parse(value); }
+            get { return string.Format(CultureInfo.InvariantCulture, "{0,4:f2}", fringesPerFrame); }
+            set { fringesPerFrame = double.Parse(value, CultureInfo.InvariantCulture); }
         }
         
         [XmlIgnore]
@@ -141,8 +142,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlAttribute("RS", Form = XmlSchemaForm.Unqualified)]
         public string RampSlopeAsString
         {
-            get { return string.Format("{0,6:f4}", rampSlope); }
-            set { rampSlope = double.Parse(value); }
+            get { return string.Format(CultureInfo.InvariantCulture, "{0,6:f4}", rampSlope); }
+            set { rampSlope = double.Parse(value, CultureInfo.InvariantCulture); }
         }
         
         [XmlIgnore]
@@ -155,8 +156,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlAttribute("OM", Form = XmlSchemaForm.Unqualified)]
         public string ObjectiveMagnificationAsString
         {
-            get { return string.Format("{0,5:f1}", objectiveMagnification); }
-            set { objectiveMagnification = double.Parse(value); }
+            get { return string.Format(CultureInfo.InvariantCulture, "{0,5:f1}", objectiveMagnification); }
+            set { objectiveMagnification = double.Parse(value, CultureInfo.InvariantCulture); }
         }
         
         [XmlIgnore]
@@ -169,8 +170,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlAttribute("SC", Form = XmlSchemaForm.Unqualified)]
         public string ScanCalibrationAsString
         {
-            get { return string.Format("{0,7:f5}", scanCal); }
-            set { scanCal = double.Parse(value); }
+            get { return string.Format(CultureInfo.InvariantCulture, "{0,7:f5}", scanCal); }
+            set { scanCal = double.Parse(value, CultureInfo.InvariantCulture); }
         }
         
         [XmlIgnore]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml.Serialization;
 
 namespace Ellalin.Metrology.Hardware.Ramping.Configuration
@@ -118,8 +119,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlAttribute("SL", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string ScanLengthAsString
         {
-            get { return String.Format("{0,6:f2}", this.scanLength); }
-            set { this.scanLength = Double.Parse(value); }
+            get { return String.Format(CultureInfo.InvariantCulture, "{0,6:f2}", this.scanLength); }
+            set { this.scanLength = Double.Parse(value, CultureInfo.InvariantCulture); }
         }
 
         /// <summary>
@@ -148,8 +149,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlAttribute("CR", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string CameraRateAsString
         {
-            get { return String.Format("{0,6:f2}", this.cameraRate); }
-            set { this.cameraRate = Double.Parse(value); }
+            get { return String.Format(CultureInfo.InvariantCulture, "{0,6:f2}", this.cameraRate); }
+            set { this.cameraRate = Double.Parse(value, CultureInfo.InvariantCulture); }
         }
 
         /// <summary>
@@ -168,8 +169,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlAttribute("FPF", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string FringesPerFrameAsString
         {
-            get { return String.Format("{0,4:f2}", this.fringesPerFrame); }
-            set { this.fringesPerFrame = Double.Parse(value); }
+            get { return String.Format(CultureInfo.InvariantCulture, "{0,4:f2}", this.fringesPerFrame); }
+            set { this.fringesPerFrame = Double.Parse(value, CultureInfo.InvariantCulture); }
         }
 
         /// <summary>
@@ -189,8 +190,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlAttribute("RS", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string RampSlopeAsString
         {
-            get { return String.Format("{0,6:f4}", this.rampSlope); }
-            set { this.rampSlope = Double.Parse(value); }
+            get { return String.Format(CultureInfo.InvariantCulture, "{0,6:f4}", this.rampSlope); }
+            set { this.rampSlope = Double.Parse(value, CultureInfo.InvariantCulture); }
         }
 
         /// <summary>
@@ -209,8 +210,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlAttribute("SC", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string ScanCalibrationAsString
         {
-            get { return String.Format("{0,7:f5}", this.scanCal); }
-            set { this.scanCal = Double.Parse(value); }
+            get { return String.Format(CultureInfo.InvariantCulture, "{0,7:f5}", this.scanCal); }
+            set { this.scanCal = Double.Parse(value, CultureInfo.InvariantCulture); }
         }
 
         /// <summary>
@@ -229,8 +230,8 @@ namespace Ellalin.Metrology.Hardware.Ramping.Configuration
         [XmlAttribute("OM", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string ObjectiveMagnificationAsString
         {
-            get { return String.Format("{0,5:f1}", this.objMag); }
-            set { this.objMag = Single.Parse(value); }
+            get { return String.Format(CultureInfo.InvariantCulture, "{0,5:f1}", this.objMag); }
+            set { this.objMag = Single.Parse(value, CultureInfo.InvariantCulture); }
         }
 
         /// <summary>
