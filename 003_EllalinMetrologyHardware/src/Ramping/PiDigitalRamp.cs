@@ -402,7 +402,12 @@ namespace Ellalin.Metrology.Hardware.Ramping
 
             if (value.ScanLength <= 0)
             {
-                return -1;
+                return ScanLength <= 0 ? 0 : -1;
+            }
+
+            if (ScanLength <= 0)
+            {
+                return 1;
             }
 
             int comparison = Common.NumberComparer.Compare(ScanLength, value.ScanLength); 
