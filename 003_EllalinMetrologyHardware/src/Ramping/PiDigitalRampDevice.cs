@@ -297,6 +297,9 @@ namespace Ellalin.Metrology.Hardware.Ramping
 
         public void Start()
         {
+            if( null == digitalRampNode ) 
+                throw NewNullVnInvalidOpException("Start");
+
             if ((digitalRampNode.CanQueryAmplitudeAndVelocity) &&
                 (prevalidateRamps == false))
             {
@@ -338,9 +341,6 @@ namespace Ellalin.Metrology.Hardware.Ramping
               log.TraceFormat("{0} Start.", digitalRampNode.NodeId.ToString("X"));
             }
 
-            if( null == digitalRampNode ) 
-                throw NewNullVnInvalidOpException("Start");
-
             digitalRampNode.StartCurrentRamp();
         }
 
@@ -351,13 +351,13 @@ namespace Ellalin.Metrology.Hardware.Ramping
 
         public void Abort()
         {
+            if( null == digitalRampNode ) 
+                throw NewNullVnInvalidOpException("Abort");
+
             if (log.IsDebugEnabled)
             {
               log.DebugFormat("{0} Abort.", digitalRampNode.NodeId.ToString("X"));
             }
-
-            if( null == digitalRampNode ) 
-                throw NewNullVnInvalidOpException("Abort");
 
             if (!digitalRampNode.RampInitializationOrRunComplete())
             {
@@ -432,6 +432,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
             rampDeviceData.RampStore = this.RampStore.ToRampStoreSection();
             
             rampDeviceData.RampDeviceConfiguration.DigitalScanConfiguration = new DigitalScanDeviceConfigurationSection();
+            rampDeviceData.RampDeviceConfiguration.DigitalScanConfiguration.PreValidateRamps = prevalidateRamps;
 
             rampDeviceData.RampDeviceConfiguration.ScanConfiguration = new ScanDeviceConfigurationSection();
             rampDeviceData.RampDeviceConfiguration.ScanConfiguration.MaxScanLength =  rampDeviceConfig.ScanningConfiguration.MaxScanLength;
