@@ -41,7 +41,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
             set { pmiRampType = value; }
         }
 
-        public RampType RampType
+        public virtual RampType RampType
         {
             get { return RampType.Pmi; }
         }

@@ -12,7 +12,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
     {
         #region IRampSpecification Members
 
-        public RampType RampType
+        public override RampType RampType
         {
             get { return Hardware.Ramping.RampType.SinPsi; }
         }
