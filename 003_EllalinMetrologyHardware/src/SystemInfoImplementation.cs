@@ -130,6 +130,7 @@ namespace Ellalin.Metrology.Hardware
             // any file above the schema version is not readable by this version of the program.
             if (originalVersion > SchemaVersion)
             {
+                xr.Close();
                 throw new Exception("Can not read system info configuration file, try a more recent version of the program.");
             }
             Version configFileVersion = originalVersion;
@@ -160,6 +161,7 @@ namespace Ellalin.Metrology.Hardware
                     if (ts.Status == "Error")
                     {
                         string errorMessage = string.Format("Can not convert system info configuration file, {0}", ts.Description);
+                        xr.Close();
                         throw new Exception(errorMessage);
                     }
                     xr.Close();
@@ -180,6 +182,7 @@ namespace Ellalin.Metrology.Hardware
                 var validation = ValidateAgainstXsd(xr);
                 if (!validation.IsValid)
                 {
+                    xr.Close();
                     throw new Exception("Can not read system info configuration file, error in formatting." + Environment.NewLine + validation.ErrorMessage);
                 }
 
@@ -194,6 +197,7 @@ namespace Ellalin.Metrology.Hardware
                 }
                 var config = new XmlDocument();
                 config.Load(xr);
+                xr.Close();
 
 
                 // by now, the document has been validated for content and schema.
