@@ -284,7 +284,7 @@ namespace Ellalin.Metrology.Hardware.TemperatureSensor
         {
             // Only update readings if this object has been initialized and enabled
             // Otherwise mark sensor readings as invalid
-            if (enabled && IsInitialized)
+            if (enabled && IsInitialized && canDevice != null)
             {
                 // The call's result is not used here; the stored value only changes when the
                 // device raises an event that TemperatureChanged accepts for this channel.
@@ -389,7 +389,10 @@ namespace Ellalin.Metrology.Hardware.TemperatureSensor
         protected override void ShutdownImplementation()
         {
             // Detaches the handler so device events no longer update this sensor after shutdown.
-            canDevice.MultipleSensorTemperatureChanged -= TemperatureChanged;
+            if (canDevice != null)
+            {
+                canDevice.MultipleSensorTemperatureChanged -= TemperatureChanged;
+            }
 
             SetHardwareDeviceState(HardwareDeviceState.Uninitialized);
         }
