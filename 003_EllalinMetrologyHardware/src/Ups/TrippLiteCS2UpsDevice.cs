@@ -84,7 +84,7 @@ namespace Ellalin.Metrology.Hardware.Ups
 						{
 							// Header bytes 5 and 6 are parsed as a decimal number; for example,
 							// the text 12 makes the next read expect 12 payload bytes. Only
-							// timeouts are turned into UpsCommunicationErrorException.
+							// timeouts and unreadable lengths are turned into UpsCommunicationErrorException.
 							string lenStr = System.Text.Encoding.ASCII.GetString(statusReceiveBuffer, 5, 2);
 							int dataLen = int.Parse(lenStr);
 
@@ -103,6 +103,11 @@ namespace Ellalin.Metrology.Hardware.Ups
 					{
 						powerSource = PowerSource.None;
 						throw new UpsCommunicationErrorException("Timed out waiting for ups response.", e);
+					}
+					catch (FormatException e)
+					{
+						powerSource = PowerSource.None;
+						throw new UpsCommunicationErrorException("Malformed ups response length.", e);
 					}
 				}
 			}
