@@ -5,7 +5,8 @@
  * device is assigned and whether monitoring is on. OnStatusChanged and OnPowerSourceChanged store
  * a value and raise its event only when it differs from the stored one. The polling thread and
  * callers share currentSource, currentStatus and the exiting flag. Assign UpsDevice before
- * StartMonitoring, because the status is only recomputed on start and stop.
+ * StartMonitoring, because the status is only recomputed on start and stop, and on the first successful
+ * poll after a communication error.
  */
 using System;
 using System.Threading;
@@ -35,6 +36,7 @@ namespace Ellalin.Metrology.Hardware.Ups
         private PowerSource currentSource;
         private UpsMonitorStatus currentStatus;
         private bool isDisposed;
+        private readonly object statusLock = new object();
 		private static readonly ILog log = LogManager.GetLogger(typeof(UpsMonitor));
 
         /// <summary>
@@ -194,6 +196,10 @@ namespace Ellalin.Metrology.Hardware.Ups
     				try
     				{
     					source = UpsDevice.GetCurrentPowerSource();
+    					if (currentStatus == UpsMonitorStatus.CommunicationError)
+    					{
+    						UpdateState();
+    					}
     				}
     				catch (UpsCommunicationErrorException)
     				{
@@ -202,8 +208,8 @@ namespace Ellalin.Metrology.Hardware.Ups
     				finally
     				{
     					// Only Connected lets the polled value through; any other status reports
-    					// AC. After a communication error, successful polls still report AC until
-    					// StartMonitoring restores Connected.
+    					// AC. After a communication error, the next successful poll restores
+    					// Connected while monitoring is on.
     					if (currentStatus == UpsMonitorStatus.Connected)
     					{
 							OnPowerSourceChanged(new PowerSourceChangedEventArgs(source));
@@ -237,10 +243,18 @@ namespace Ellalin.Metrology.Hardware.Ups
 
         private void OnStatusChanged(UpsMonitorStatusChangedEventArgs e)
         {
-            if (currentStatus != e.Status)
+            bool changed = false;
+            lock (statusLock)
             {
-                currentStatus = e.Status;
+                if (currentStatus != e.Status)
+                {
+                    currentStatus = e.Status;
+                    changed = true;
+                }
+            }
 
+            if (changed)
+            {
                 if (StatusChanged != null)
                 {
                     // Handlers run on the caller's thread for start and stop changes, and on the
