@@ -249,7 +249,7 @@ namespace Ellalin.Metrology.Motion
                                     Label, DeviceDefaultAcceleration, defaultAcceleration, value, AccelerationUnit);
                 }
 
-                if(!Double.IsNaN(value) && value <= 0 && value > this.MaxAcceleration)
+                if(!Double.IsNaN(value) && (value <= 0 || value > this.MaxAcceleration))
                 {
                     string message = MotionResources.GetString("Ellalin.Metrology.Motion.Strings", "Motion.ValueMustBeGreaterThanZeroOrLessThanOrEqualToValue_Value");
                     message = string.Format(message, "MaxAcceleration");
@@ -285,7 +285,7 @@ namespace Ellalin.Metrology.Motion
                                     Label, DeviceDefaultVelocity, defaultVelocity, value, VelocityUnit);
                 }
 
-                if(!Double.IsNaN(value) && value <= 0 && value > this.MaxVelocity)
+                if(!Double.IsNaN(value) && (value <= 0 || value > this.MaxVelocity))
                 {
                     string message = MotionResources.GetString("Ellalin.Metrology.Motion.Strings", "Motion.ValueMustBeGreaterThanZeroOrLessThanOrEqualToValue_Value");
                     message = string.Format(message, "MaxVelocity");
