@@ -74,7 +74,7 @@ namespace Ellalin.Metrology.Motion
         protected AbstractAxisConfiguration()
         {
             //default motor/physical unit information (position only, no scalars)
-            numberFormatInfo = CultureInfo.CurrentCulture.NumberFormat;
+            numberFormatInfo = CultureInfo.InvariantCulture.NumberFormat;
             unitInfo = new AxisUnitInfo(Unit.NanoMeters, 1);
 
             //default identifier string unless the configuration file provides one

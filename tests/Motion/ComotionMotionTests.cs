@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using Ellalin.Metrology.Analysis.Interop;
 using Ellalin.Metrology.Can.DS301;
+using Ellalin.Metrology.Can.DS402;
 using Ellalin.Metrology.Can.Device;
 using Ellalin.Metrology.Can.Network.Virtual;
 using Ellalin.Metrology.Common.Settings;
@@ -19,6 +21,11 @@ namespace Ellalin.Metrology.Tests.Motion
     {
         private static void RunOnAxis(ConfigurationSettings settings, Action<IAxis> job)
         {
+            RunOnAxis(settings, (z, network) => job(z));
+        }
+
+        private static void RunOnAxis(ConfigurationSettings settings, Action<IAxis, VirtualCanOpenNetwork> job)
+        {
             VirtualCanOpenNetwork network = VirtualCanOpenNetworkFactory.MakeCanOpenNetwork(
                 settings.GetSection("Can/Network"), System.IO.Path.GetDirectoryName(MotionTestConfig.Directory));
             HardwareDeviceCollection devices = new HardwareDeviceCollection();
@@ -34,7 +41,7 @@ namespace Ellalin.Metrology.Tests.Motion
                 network.Connect();
                 network.Initialize();
                 controller.Initialize();
-                job(MotionTestConfig.Axis(controller, "Z"));
+                job(MotionTestConfig.Axis(controller, "Z"), network);
             }
             finally
             {
@@ -72,6 +79,30 @@ namespace Ellalin.Metrology.Tests.Motion
                 z.Move(4.2, Unit.MilliMeters);
                 Assert.Equal(4.2, z.GetActualPositionInUnit(Unit.MilliMeters), 6);
             });
+        }
+
+        [Fact]
+        public void DecimalScalarIsReadTheSameUnderACommaDecimalCulture()
+        {
+            ConfigurationSettings settings = MotionTestConfig.Load("Comotion.xml");
+            settings.GetSection("Motion/Controller/Axes/Z").AddKey("MotorScalars", "0.5");
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                RunOnAxis(settings, (z, network) =>
+                {
+                    z.MoveToHome();
+                    z.MoveMode = AxisMoveMode.Absolute;
+                    z.Move(875.0, Unit.MicroMeters);
+                    // One drive count is 0.5 micrometer.
+                    Assert.Equal(1750, ((DS402Device)network.GetCanNode("DriveX")).Position);
+                });
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }

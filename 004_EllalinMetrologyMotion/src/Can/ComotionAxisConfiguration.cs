@@ -295,7 +295,7 @@ namespace Ellalin.Metrology.Motion.Can
             nodeID = GetInt32(section, NodeIdKey, 0);
             nodeSID = section.GetValue(NodeSIdKey, string.Empty);
 
-            IFormatProvider provider = CultureInfo.CurrentCulture.NumberFormat;
+            IFormatProvider provider = CultureInfo.InvariantCulture.NumberFormat;
             homeOffset = GetNumberUnitPairAndWarn(section, HomeOffsetKey, provider, UnitType.Position);
 
             try
