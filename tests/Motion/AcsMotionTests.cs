@@ -86,6 +86,27 @@ namespace Ellalin.Metrology.Tests.Motion
         }
 
         [Fact]
+        public void MoveRefusedByTheControllerIsReportedOnceAndAJogAfterItReportsNoMove()
+        {
+            AcsAxis y = this.Axis("Y");
+            y.MoveMode = AxisMoveMode.Relative;
+            List<MovedEventArgs> moved = new List<MovedEventArgs>();
+            y.Moved += (sender, e) => { lock (moved) moved.Add(e); };
+
+            y.Move(1500.0, Unit.MilliMeters);
+            y.MoveAtVelocity(2.0, Unit.MilliMetersPerSecond);
+            Thread.Sleep(200);
+            y.Halt();
+            Thread.Sleep(500);
+
+            lock (moved)
+            {
+                Assert.True(Assert.Single(moved).HasError);
+            }
+            Assert.False(y.IsMoving);
+        }
+
+        [Fact]
         public void VelocityAndAccelerationAreSetInMillimetersAndAJogMoves()
         {
             ConfigurationSettings settings = MotionTestConfig.Load("Acs.xml");

@@ -382,7 +382,7 @@ namespace Ellalin.Metrology.Motion.Acs {
 
             // Read once here; MoveAsync compares the absolute move distance against it to pick
             // logical or physical end handling.
-            targetRadius = ReadDouble("TARGRAD", axis);
+            targetRadius = ReadDouble("TARGRAD", axis) * motorScalar;
 
             // Seeds the cached joystick state from the controller so that evtJoystickDisabled
             // starts out matching the hardware.
@@ -910,7 +910,7 @@ namespace Ellalin.Metrology.Motion.Acs {
             try {
                 MoveToHomeAsync();
                 ar = runBufferResult;
-                if (!ar.AsyncWaitHandle.WaitOne(homeTimeout, false)) {
+                if (ar != null && !ar.AsyncWaitHandle.WaitOne(homeTimeout, false)) {
                     // Timeout : Ends (form-)program execution but stops axis motion
                     Halt();
                     AbortMotionProgram();
@@ -2042,6 +2042,9 @@ namespace Ellalin.Metrology.Motion.Acs {
             }
             if (isMoving && !isHoming) {
                 IsMoving = false;
+                expectPhysicalMotionEnd = false;
+                expectLogicalMotionEnd = false;
+                expectStartMove = false;
                 var movedArgs = new MovedEventArgs(destination, motorPositionUnit, false, true);
                 if (log.IsTraceEnabled) {
                     log.Trace("Raising \"Moved\" event because of Motion Failure");
