@@ -410,7 +410,7 @@ namespace Ellalin.Metrology.Motion.Acs {
                                             "param");
             }
 
-            double extend = Convert.ToDouble(param[1]);
+            double extend = Convert.ToDouble(param[1], CultureInfo.InvariantCulture);
             bool newIsNaN = Convert.ToBoolean(param[2]);
 
             return ExpandMatrix(matrix, -extend, extend, -extend, extend, newIsNaN);
@@ -513,6 +513,7 @@ namespace Ellalin.Metrology.Motion.Acs {
         private static void FitMatrix(double[,] matrix, PolyFitter.SurfType fitType, bool generateAllData) {
             var dataPoints = new Point3DArray();
             var fittedPoints = new Point3DArray();
+            try {
 
             int numCols = matrix.GetLength(1);
             int numRows = matrix.GetLength(0);
@@ -561,8 +562,11 @@ namespace Ellalin.Metrology.Motion.Acs {
                 }
             }
 
-            dataPoints.Dispose();
-            fittedPoints.Dispose();
+            }
+            finally {
+                dataPoints.Dispose();
+                fittedPoints.Dispose();
+            }
         }
 
         private static void TrimData(double[,] matrix, string[] param) {
@@ -570,7 +574,7 @@ namespace Ellalin.Metrology.Motion.Acs {
                 throw new ArgumentException("Expected two parameters; 'TrimData', Distance from (0, 0) where data is set to zero", "param");
             }
 
-            double dist = Convert.ToDouble(param[1]);
+            double dist = Convert.ToDouble(param[1], CultureInfo.InvariantCulture);
             int cols = matrix.GetLength(1);
             int rows = matrix.GetLength(0);
 
@@ -591,7 +595,7 @@ namespace Ellalin.Metrology.Motion.Acs {
                 throw new ArgumentException("Expected two parameters; 'OffsetData', Amount to add to each valid, non-zero data point", "param");
             }
 
-            double offset = Convert.ToDouble(param[1]);
+            double offset = Convert.ToDouble(param[1], CultureInfo.InvariantCulture);
             int cols = matrix.GetLength(1);
             int rows = matrix.GetLength(0);
             for (int rowIndex = 1; rowIndex < rows; rowIndex++) {
