@@ -235,9 +235,9 @@ namespace Ellalin.Metrology.Motion.Acs {
                         {
                             // Driver does not fully implement this function, ignore exceptions
                         }
-                        // Only the compiled state leads to a run; every other state ends in the
-                        // error log below.
-                        if (programState == channel.ACSC_PST_COMPILED)
+                        // Only a state with the compiled flag and without the run flag leads to a
+                        // run; every other state ends in the error log below.
+                        if ((programState & channel.ACSC_PST_COMPILED) != 0 && (programState & channel.ACSC_PST_RUN) == 0)
                         {
                             // Starts at the top of the buffer (empty label) and blocks until the
                             // program ends or initializeTimeout passes.
@@ -818,9 +818,11 @@ namespace Ellalin.Metrology.Motion.Acs {
                                 if (fault == Interfaces.Fault.ComFault)
                                 {
                                     Fault[] comFault = { fault };
-                                    foreach (AcsAxis axis in Axes)
+                                    foreach (IAxis item in Axes)
                                     {
-                                        axis.SetFaults(comFault);
+                                        AcsAxis axis = item as AcsAxis;
+                                        if (axis != null)
+                                            axis.SetFaults(comFault);
                                     }
                                 }
                             }
@@ -839,9 +841,11 @@ namespace Ellalin.Metrology.Motion.Acs {
                                 if (fault == Interfaces.Fault.ComFault)
                                 {
                                     Fault[] comFault = { fault };
-                                    foreach (AcsAxis axis in Axes)
+                                    foreach (IAxis item in Axes)
                                     {
-                                        axis.ClearFaults(comFault);
+                                        AcsAxis axis = item as AcsAxis;
+                                        if (axis != null)
+                                            axis.ClearFaults(comFault);
                                     }
                                 }
                             }
