@@ -77,18 +77,25 @@ if (log.IsDebugEnabled) log.Debug("Writing \"" + function + "(0)\" to 1");
                         none);
                     
                     // Wait until the function is done.
+                    bool functionDone = false;
                     for (int i = 0; i < 200; ++i)
                     {
 if (log.IsDebugEnabled) log.DebugFormat("Waiting for \"{0}(0)\" to be done: {1}", function, i.ToString(CultureInfo.CurrentCulture));
                         // Polls up to 200 times with 50 ms sleeps, which is roughly 10 seconds. If
-                        // element 0 never reaches 0, the loop simply ends and the result is read
-                        // anyway.
+                        // element 0 never reaches 0, the loop ends and every axis is reported as
+                        // not switched.
                         int isFunctionExecutingBits = AcsChannelUtils.ReadInt32(channel, function, 0);
                         if (isFunctionExecutingBits == 0)
+                        {
+                            functionDone = true;
                             break;
+                        }
 
                         Thread.Sleep(50);
                     }
+
+                    if (!functionDone)
+                        throw new PendentEnableException(value, axes);
 
                     // Check which axes were not enabled or disabled.
 if (log.IsDebugEnabled) log.Debug("Reading \"" + function + "(1)\"");
