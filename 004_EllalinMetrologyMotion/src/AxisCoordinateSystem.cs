@@ -486,14 +486,15 @@ namespace Ellalin.Metrology.Motion
         }
 
         /// <summary>
-        /// Converts the axis position error through the same full mapping that ActualPosition uses.
+        /// Converts the axis position error with unit conversion and inversion only, since the zero
+        /// offset does not apply to a difference.
         /// </summary>
         public Double PositionError
         {
             get
             {
                 Double axisError = axis.PositionError;
-                Double error = ConvertPositionFromBase(axisError, true, true);
+                Double error = ConvertPositionFromBase(axisError, false, true);
 
                 if (log.IsDebugEnabled)
                 {
@@ -987,7 +988,7 @@ namespace Ellalin.Metrology.Motion
                 }
             }
 
-            position = ConvertPositionToBase(position, true, true);
+            position = ConvertPositionToBase(position, MoveMode == AxisMoveMode.Absolute, true);
             axis.Move(position);
         }
 
@@ -1405,7 +1406,7 @@ namespace Ellalin.Metrology.Motion
         /// Stores a zero, range and inversion for this system. If the axis is initialized, two
         /// checks run. The requested span must fit the axis span, and both bounds, mapped back to
         /// axis units, must lie within the axis limits, each within a tolerance. If a check fails,
-        /// zero and range are restored and ArgumentException is thrown. An uninitialized axis
+        /// zero, range and inversion are restored and ArgumentException is thrown. An uninitialized axis
         /// accepts any range with min below max, and Initialize checks it later.
         /// </summary>
         public void SetRange(
@@ -1431,6 +1432,7 @@ namespace Ellalin.Metrology.Motion
             Double prevZeroPos = zeroPos;
             Double prevMinPos = minPos;
             Double prevMaxPos = maxPos;
+            Boolean prevInvert = invertPositions;
 
             // Clear out range information such that mapping calculations are not effected.
             zeroPos = 0.0;
@@ -1468,6 +1470,7 @@ namespace Ellalin.Metrology.Motion
                     zeroPos = prevZeroPos;
                     minPos = prevMinPos;
                     maxPos = prevMaxPos;
+                    invertPositions = prevInvert;
 
                     throw new ArgumentException(
                         "minPosition and maxPosition specify a range that is greater than the IAxis range.");
@@ -1503,8 +1506,8 @@ namespace Ellalin.Metrology.Motion
                     NumberComparer.CompareAbs(maxPosBase, axis.PositionLowerLimit, tolerance) < 0;
                 Boolean outsideMaxMax = !Double.IsNaN(axis.PositionUpperLimit) &&
                     NumberComparer.CompareAbs(maxPosBase, axis.PositionUpperLimit, tolerance) > 0;
-                // A bound found outside any axis limit that is not NaN restores the previous zero
-                // and range and throws.
+                // A bound found outside any axis limit that is not NaN restores the previous zero,
+                // range and inversion and throws.
                 if (outsideMin || outsideMax || outsideMinMax || outsideMaxMax)
                 {
                     if (log.IsDebugEnabled)
@@ -1517,6 +1520,7 @@ namespace Ellalin.Metrology.Motion
                     zeroPos = prevZeroPos;
                     minPos = prevMinPos;
                     maxPos = prevMaxPos;
+                    invertPositions = prevInvert;
 
                     throw new ArgumentException(
                         "zeroPosition, minPosition and maxPosition do not map into the underlying IAxis.");

@@ -87,6 +87,19 @@ namespace Ellalin.Metrology.Tests.Motion
         }
 
         [Fact]
+        public void CoordinateSystemZeroAppliesToPositionsNotToDistancesOrErrors()
+        {
+            IAxis z = this.HomedAxis("Z");
+            IAxisCoordinateSystem stageZ = MotionTestConfig.CoordinateSystem(z, "StageZ");
+            Assert.Equal(0.0, stageZ.PositionError, 6);
+
+            stageZ.MoveMode = AxisMoveMode.Relative;
+            stageZ.Move(0.25, Unit.MilliMeters);
+            Assert.Equal(-0.25, z.GetActualPositionInUnit(Unit.MilliMeters), 6);
+            Assert.Equal(1.25, stageZ.GetActualPositionInUnit(Unit.MilliMeters), 6);
+        }
+
+        [Fact]
         public void SetsAndReadsVelocityAndAccelerationInOtherUnits()
         {
             IAxis y = this.HomedAxis("Y");
