@@ -595,6 +595,8 @@ namespace Ellalin.Metrology.Motion.Can
                 }
                 catch (Exception)
                 {
+                    this.UnregisterErrorTrackerEvents();
+                    this.UnregisterDS402Events();
                     hardwareDeviceState = HardwareDeviceState.NotInitialized;
                     throw;
                 }
@@ -1234,16 +1236,15 @@ namespace Ellalin.Metrology.Motion.Can
             // so the result is -12.
             int internalVelocity = (int)Math.Abs(velocity) * Math.Sign(velocity);
 
-            // The axis switches to the velocity state before the initialization and null checks
-            // below.
-            if (!object.ReferenceEquals(this.state, this.profileVelocityState))
-            {
-                this.ChangeState(this.profileVelocityState);
-            }
-
             if (!this.IsInitialized)
             {
                 throw new CanAxisException(CanAxisExceptionType.NotInitialized, "Axis ID: " + this.id.ToString() + " is not initialized.");
+            }
+
+            // The axis switches to the velocity state before the null check below.
+            if (!object.ReferenceEquals(this.state, this.profileVelocityState))
+            {
+                this.ChangeState(this.profileVelocityState);
             }
 
             if (this.state == null)
