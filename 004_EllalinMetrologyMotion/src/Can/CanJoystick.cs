@@ -268,6 +268,7 @@ namespace Ellalin.Metrology.Motion.Can
                 {
                     this.isEnabled = value;
                     // Iterates the collection built by CreateButtons.
+                    if (null != this.buttons)
                     foreach (IJoystickButton button in this.buttons)
                     {
                         button.IsEnabled = this.isEnabled;
