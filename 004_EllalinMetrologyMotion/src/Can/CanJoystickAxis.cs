@@ -160,7 +160,7 @@ namespace Ellalin.Metrology.Motion.Can
                 {
                     log.DebugFormat("Set IsEnabled for {0} - old: {1}; new: {2}", this.label, this.isEnabled, value);
                 }
-                if (this.isEnabled != value)
+                if (this.IsEnabled != value)
                 {
                     if (this.joystick == null && log.IsDebugEnabled)
                     {
