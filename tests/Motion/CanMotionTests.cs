@@ -107,6 +107,19 @@ namespace Ellalin.Metrology.Tests.Motion
             Assert.True(xyz.Pressed);
         }
 
+        [Fact]
+        public void OnlyTheButtonOfTheJoysticksControlModeStartsPressed()
+        {
+            // The joystick starts in X-Y-Z.
+            foreach (IPendentButton button in this.controller.Pendent.Buttons)
+            {
+                if (button.Label == "X-Y-Z" || button.Label == "Focus")
+                {
+                    Assert.Equal(button.Label == "X-Y-Z", button.Pressed);
+                }
+            }
+        }
+
         private void SwitchJoystickTo(Joystick.ControlMode mode)
         {
             Joystick joystick = (Joystick)this.network.GetCanNode("Joystick");

@@ -13,6 +13,7 @@ namespace Ellalin.Metrology.Motion.Can
         private CanJoystick joystick;
         private ControlMode matchControlMode;
         private ZSpeed matchZSpeed;
+        private bool matchesControlMode;
         private bool pressed;
 
         private object key;
@@ -39,6 +40,7 @@ namespace Ellalin.Metrology.Motion.Can
             : this(joystick)
         {
             this.matchControlMode = controlMode;
+            this.matchesControlMode = true;
             this.joystick.Joystick.ControlModeChanged += (sender, e) =>
             {
                 this.Pressed = e.State == this.matchControlMode;
@@ -150,8 +152,11 @@ namespace Ellalin.Metrology.Motion.Can
 
         public void Initialize()
         {
-            this.Pressed = this.joystick.Joystick.CurrentStatus.ZSpeed ==
-               this.matchZSpeed;
+            this.Pressed = this.matchesControlMode
+                ? this.joystick.Joystick.CurrentStatus.ControlMode ==
+                    this.matchControlMode
+                : this.joystick.Joystick.CurrentStatus.ZSpeed ==
+                    this.matchZSpeed;
             this.isInitialized = true;
         }
         #endregion
