@@ -67,6 +67,26 @@ namespace Ellalin.Metrology.Tests.Motion
         }
 
         [Fact]
+        public void CanMotionMoveCancelledBeforeItStartsStaysAbortedAfterTheNextMove()
+        {
+            using (IController controller = MotionTestConfig.Build("Simulated.xml"))
+            {
+                AxisBaseCollection axes = HomedAxes(controller, "X", "Y");
+                CanMotion motion = new CanMotion(axes, new[] { AxisType.X, AxisType.Y });
+                EventHandler<MovingToPositionEventArgs> cancel = (sender, e) => e.Cancel = true;
+                motion.MovingToPosition += cancel;
+                StageAsyncResult cancelled = (StageAsyncResult)motion.Move(Position(1.0, 2.0, double.NaN));
+                Assert.True(cancelled.MoveResult.MoveAborted);
+                motion.MovingToPosition -= cancel;
+
+                Assert.True(motion.Move(Position(3.0, 4.0, double.NaN)).AsyncWaitHandle.WaitOne(5000));
+
+                Assert.True(cancelled.MoveResult.MoveAborted);
+                Assert.Equal(3.0, axes[0].GetActualPositionInUnit(Unit.MilliMeters), 6);
+            }
+        }
+
+        [Fact]
         public void MockMotionMovesAxesToAStagePositionAndCallsBack()
         {
             using (IController controller = MotionTestConfig.Build("Simulated.xml"))

@@ -520,17 +520,6 @@ namespace Ellalin.Metrology.Motion.Can
             // is left unchanged.
             if (!e.Cancel)
             {
-                // Resets variables that are used once all the stages are finished
-                // moving.
-                this.afterMoveAborted = false;
-                this.afterMoveError = false;
-                // The result arrays are indexed like positions. Slots for skipped axes are never
-                // written, so they keep their default value of 0 in the arrays that the final
-                // Moved event carries.
-                this.afterMovePositions = new double[positions.Length];
-                this.afterMoveUnits = new Unit[positions.Length];
-                Console.WriteLine("Move: axis count = " + positions.Length);
-
                 // Both loops run inside movingAxesLock, and every slot is filled before any axis
                 // starts. An axis that finishes early on another thread therefore blocks in
                 // OnAxisAfterMove until the whole moving set is known. Without this, the first
@@ -538,6 +527,17 @@ namespace Ellalin.Metrology.Motion.Can
                 // as done.
                 lock (this.movingAxesLock) 
                 {
+                    // Resets variables that are used once all the stages are finished
+                    // moving.
+                    this.afterMoveAborted = false;
+                    this.afterMoveError = false;
+                    // The result arrays are indexed like positions. Slots for skipped axes are never
+                    // written, so they keep their default value of 0 in the arrays that the final
+                    // Moved event carries.
+                    this.afterMovePositions = new double[positions.Length];
+                    this.afterMoveUnits = new Unit[positions.Length];
+                    Console.WriteLine("Move: axis count = " + positions.Length);
+
                     // Slot i holds axis i while it is moving and null otherwise. OnAxisAfterMove
                     // clears each slot when its axis reports completion, and the move is done when
                     // no slot is left.
@@ -570,6 +570,11 @@ namespace Ellalin.Metrology.Motion.Can
             }
             else
             {
+                lock (this.asyncLockObject)
+                {
+                    this.asyncResults.Remove(ar);
+                }
+
                 // A cancelled move is reported as aborted with no error, using the requested
                 // positions and the axis units. The argument order matches the completion path,
                 // which passes isAborted and then hasError.
@@ -724,19 +729,19 @@ namespace Ellalin.Metrology.Motion.Can
             // actually starts.
             if (!e.Cancel)
             {
-                // Resets variables that are used once all the stages are finished
-                // moving.
-                this.afterMoveAborted = false;
-                this.afterMoveError = false;
-                // One slot is created per axis, because every axis takes part in homing.
-                this.afterMovePositions = new double[this.axes.Count];
-                this.afterMoveUnits = new Unit[this.axes.Count];
-                Console.WriteLine("Home: axis count = " + this.axes.Count);
-
                 // As in Move, all slots are filled before any axis starts, and both steps happen
                 // inside the lock, so completion cannot be detected early.
                 lock (this.movingAxesLock) 
                 {
+                    // Resets variables that are used once all the stages are finished
+                    // moving.
+                    this.afterMoveAborted = false;
+                    this.afterMoveError = false;
+                    // One slot is created per axis, because every axis takes part in homing.
+                    this.afterMovePositions = new double[this.axes.Count];
+                    this.afterMoveUnits = new Unit[this.axes.Count];
+                    Console.WriteLine("Home: axis count = " + this.axes.Count);
+
                     this.movingAxes = new IAxisBase[this.axes.Count];
                     // Move axes with commanded position values
                     for (int index = 0; index < this.axes.Count; ++index)
@@ -759,6 +764,11 @@ namespace Ellalin.Metrology.Motion.Can
             }
             else
             {
+                lock (this.asyncLockObject)
+                {
+                    this.asyncResults.Remove(ar);
+                }
+
                 int length = this.axes.Count;
                 double[] positions = new double[length];
                 Unit[] units = new Unit[length];
