@@ -111,6 +111,7 @@ namespace Ellalin.Metrology.Motion.Can
 
             var axesSection = motionSection.GetSection("Axes");
 
+            if (axesSection != null)
             foreach (ConfigurationSection section in axesSection.Sections)
             {
                 IAxis axis = MakeAxis(section, network);
@@ -254,7 +255,7 @@ namespace Ellalin.Metrology.Motion.Can
             value = section.GetValue("MotorUnitScalars");
             if (value != null)
             {
-                axisUnitInfo.MotorPositionScalar = double.Parse(value);
+                axisUnitInfo.MotorPositionScalar = double.Parse(value, CultureInfo.InvariantCulture);
                 axisUnitInfo.MotorVelocityScalar =
                     axisUnitInfo.MotorPositionScalar;
                 axisUnitInfo.MotorAccelerationScalar =
@@ -276,7 +277,7 @@ namespace Ellalin.Metrology.Motion.Can
             value = section.GetValue("PhysicalUnitScalars");
             if (value != null)
             {
-                axisUnitInfo.PhysicalPositionScalar = double.Parse(value);
+                axisUnitInfo.PhysicalPositionScalar = double.Parse(value, CultureInfo.InvariantCulture);
                 axisUnitInfo.PhysicalVelocityScalar =
                     axisUnitInfo.PhysicalPositionScalar;
                 axisUnitInfo.PhysicalAccelerationScalar =
@@ -304,19 +305,19 @@ namespace Ellalin.Metrology.Motion.Can
             value = section.GetValue("MotorPositionScalar");
             if (value != null)
             {
-                axisUnitInfo.MotorPositionScalar = double.Parse(value);
+                axisUnitInfo.MotorPositionScalar = double.Parse(value, CultureInfo.InvariantCulture);
             }
 
             value = section.GetValue("MotorVelocityScalar");
             if (value != null)
             {
-                axisUnitInfo.MotorVelocityScalar = double.Parse(value);
+                axisUnitInfo.MotorVelocityScalar = double.Parse(value, CultureInfo.InvariantCulture);
             }
 
             value = section.GetValue("MotorAccelerationScalar");
             if (value != null)
             {
-                axisUnitInfo.MotorAccelerationScalar = double.Parse(value);
+                axisUnitInfo.MotorAccelerationScalar = double.Parse(value, CultureInfo.InvariantCulture);
             }
 
             value = section.GetValue("PhysicalPositionUnit");
@@ -340,19 +341,19 @@ namespace Ellalin.Metrology.Motion.Can
             value = section.GetValue("PhysicalPositionScalar");
             if (value != null)
             {
-                axisUnitInfo.PhysicalPositionScalar = double.Parse(value);
+                axisUnitInfo.PhysicalPositionScalar = double.Parse(value, CultureInfo.InvariantCulture);
             }
 
             value = section.GetValue("PhysicalVelocityScalar");
             if (value != null)
             {
-                axisUnitInfo.PhysicalVelocityScalar = double.Parse(value);
+                axisUnitInfo.PhysicalVelocityScalar = double.Parse(value, CultureInfo.InvariantCulture);
             }
 
             value = section.GetValue("PhysicalAccelerationScalar");
             if (value != null)
             {
-                axisUnitInfo.PhysicalAccelerationScalar = double.Parse(value);
+                axisUnitInfo.PhysicalAccelerationScalar = double.Parse(value, CultureInfo.InvariantCulture);
             }
 
             return axisUnitInfo;
@@ -440,14 +441,14 @@ namespace Ellalin.Metrology.Motion.Can
             // Requires Zero, Min, Max.
             if (null != minStr && null != maxStr)
             {
-                axisCoordinateSystem.SetRange(double.Parse(zeroStr),
-                    double.Parse(minStr),
-                    double.Parse(maxStr),
+                axisCoordinateSystem.SetRange(double.Parse(zeroStr, CultureInfo.InvariantCulture),
+                    double.Parse(minStr, CultureInfo.InvariantCulture),
+                    double.Parse(maxStr, CultureInfo.InvariantCulture),
                     invert);
             }
             else
             {
-                axisCoordinateSystem.SetRange(double.Parse(zeroStr), invert);
+                axisCoordinateSystem.SetRange(double.Parse(zeroStr, CultureInfo.InvariantCulture), invert);
             }
 
             ConfigurationSectionCollection

@@ -28,7 +28,7 @@ namespace Ellalin.Metrology.Motion.Factory
         private static readonly string AxisPhysicalScalar_Velocity = "PhysicalVelocityScalar";
         private static readonly string AxisPhysicalScalar_Acceleration = "PhysicalAccelerationScalar";
 
-        private static readonly NumberFormatInfo numberFormatInfo = CultureInfo.CurrentCulture.NumberFormat;
+        private static readonly NumberFormatInfo numberFormatInfo = CultureInfo.InvariantCulture.NumberFormat;
 
         private static readonly string AxisMaxVelocityValue = "MaxVelocity";
         private static readonly string AxisMaxVelocityUnit = "MaxVelocityUnit";

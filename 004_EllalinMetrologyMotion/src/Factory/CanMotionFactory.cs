@@ -93,7 +93,7 @@ namespace Ellalin.Metrology.Motion.Factory
         /// <summary>
         /// Gets the format information.
         /// </summary>
-        private static readonly NumberFormatInfo numberFormatInfo = CultureInfo.CurrentCulture.NumberFormat;
+        private static readonly NumberFormatInfo numberFormatInfo = CultureInfo.InvariantCulture.NumberFormat;
 
         /// <summary>
         /// Create the motion controller.
