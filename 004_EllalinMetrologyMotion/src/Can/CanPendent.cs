@@ -697,8 +697,9 @@ namespace Ellalin.Metrology.Motion.Can
             catch (Exception ex)
             {
                 // An exception from any step is written only to the debug log and is not rethrown.
-                // isInitialized keeps its earlier value, and the axes and buttons hold whatever
-                // was built before the failure.
+                // isInitialized is cleared, and the axes and buttons hold whatever was built
+                // before the failure.
+                isInitialized = false;
                 if (log.IsDebugEnabled)
                 {
                     string msg = ExceptionFormatter.FormatDescription(ex);
@@ -749,6 +750,14 @@ namespace Ellalin.Metrology.Motion.Can
                     }
 
                     buttons = null;
+                }
+
+                if (joystickDeviceList != null)
+                {
+                    foreach (Ellalin.Metrology.Can.Device.Joystick device in joystickDeviceList)
+                    {
+                        device.InitializeConfirmation -= this.OnJoystickInitializeConfirmation;
+                    }
                 }
 
                 // Dropping these references leaves the IsEnabled setter and Initialize unusable
