@@ -290,6 +290,7 @@ namespace Ellalin.Metrology.Can.Device {
 				} catch( Exception ex ) {
 					log.ErrorFormat( "Error setting Encoder1PresetValue={0}\n{1}",
 						value, ExceptionFormatter.FormatDescription( ex ) );
+					throw;
 				}
 			}
 		}
@@ -346,7 +347,7 @@ namespace Ellalin.Metrology.Can.Device {
 							curDataProcessor = new PdoDataProcessor( mappedObject, new EventHandler<DataProcessorEventArgs>( OnReceiveEncoder1Velocity ) );
 						} else if( Encoder2VelocityRegisterIndex.MatchesIndex( mappedObject.MappedObject.Index, mappedObject.MappedObject.SubIndex ) ) {
 							curDataProcessor = new PdoDataProcessor( mappedObject, new EventHandler<DataProcessorEventArgs>( OnReceiveEncoder2Velocity ) );
-						} else if( CaptureBufferIndex.MatchesIndex( mappedObject.MappedObject.Index, mappedObject.MappedObject.SubIndex ) ) {
+						} else if( CaptureBufferIndexRegisterIndex.MatchesIndex( mappedObject.MappedObject.Index, mappedObject.MappedObject.SubIndex ) ) {
 							curDataProcessor = new PdoDataProcessor( mappedObject, new EventHandler<DataProcessorEventArgs>( OnReceiveCaptureBufferIndex ) );
 						}
 
@@ -586,7 +587,7 @@ namespace Ellalin.Metrology.Can.Device {
 			}
 			byte[] data = PdoDataProcessor.ExtractDataFromPdo( e.Object, e.Data );
 			if( data != null ) {
-				OnEncoderMeasuringStepResolutionChanged( new DoubleValueEventArgs( BitConverter.ToDouble( data, 0 ) ) );
+				OnEncoderMeasuringStepResolutionChanged( new DoubleValueEventArgs( Convert.ToDouble( BitConverter.ToSingle( data, 0 ) ) ) );
 			}
 		}
 
@@ -670,7 +671,7 @@ namespace Ellalin.Metrology.Can.Device {
 			}
 			byte[] data = PdoDataProcessor.ExtractDataFromPdo( e.Object, e.Data );
 			if( data != null ) {
-				OnEncoder1VelocityChanged( new Int32ValueEventArgs( BitConverter.ToInt32( data, 0 ) ) );
+				OnEncoder1VelocityChanged( new Int32ValueEventArgs( Convert.ToInt32( BitConverter.ToInt16( data, 0 ) ) ) );
 			}
 		}
 
@@ -698,7 +699,7 @@ namespace Ellalin.Metrology.Can.Device {
 			}
 			byte[] data = PdoDataProcessor.ExtractDataFromPdo( e.Object, e.Data );
 			if( data != null ) {
-				OnEncoder2VelocityChanged( new Int32ValueEventArgs( BitConverter.ToInt32( data, 0 ) ) );
+				OnEncoder2VelocityChanged( new Int32ValueEventArgs( Convert.ToInt32( BitConverter.ToInt16( data, 0 ) ) ) );
 			}
 		}
 
