@@ -170,6 +170,17 @@ namespace Ellalin.Metrology.Tests.Can
         }
 
         [Fact]
+        public void ObjectiveTurret_BeginEndMoveToItsCurrentPosition_Completes()
+        {
+            DTObjectiveTurret turret = this.fixture.Node<DTObjectiveTurret>("ObjectiveTurret");
+            turret.Move(4);
+
+            turret.EndMove(turret.BeginMove(4, null, null));
+
+            Assert.Equal(4, turret.GetActualPosition());
+        }
+
+        [Fact]
         public void ZoomTurret_MovesBlockingAndBeginEnd_AndReadsItsTubeTable()
         {
             DTZoomTurret zoom = this.fixture.Node<DTZoomTurret>("ZoomTurret");

@@ -96,15 +96,15 @@ namespace Ellalin.Metrology.Can.Device
 
             if (!this.Dictionary.IsPdoMapped(PdoType.Transmission, CanIndexMotorStatus.Index, CanIndexMotorStatus.SubIndex))
             {
-                this.objectiveTurretState = this.GetObjectiveMotorState();
-                this.OnObjectiveTurretStateChanged(new ObjectiveTurretStateChangedEventArgs(this.objectiveTurretState));
+                ObjectiveTurretState currentState = this.GetObjectiveMotorState();
+                this.OnObjectiveTurretStateChanged(new ObjectiveTurretStateChangedEventArgs(currentState));
 
             }
 
             if (!this.Dictionary.IsPdoMapped(PdoType.Transmission, CanIndexTurretActualPosition.Index, CanIndexTurretActualPosition.SubIndex))
             {
-                this.objectiveTurretActualPosition = this.GetActualPosition();
-                this.OnObjectiveTurretPositionChanged(new TurretPositionChangedEventArgs(this.objectiveTurretActualPosition));
+                int currentPosition = this.GetActualPosition();
+                this.OnObjectiveTurretPositionChanged(new TurretPositionChangedEventArgs(currentPosition));
             }
 
 
@@ -442,7 +442,15 @@ namespace Ellalin.Metrology.Can.Device
                 {
                     try
                     {
-                        this.Move(ams.TargetPosition);
+                        if ((this.TurretConfiguration.Positions >= ams.TargetPosition) &&
+                            this.objectiveTurretActualPosition != ams.TargetPosition)
+                        {
+                            this.Move(ams.TargetPosition);
+                        }
+                        else
+                        {
+                            ams.AsyncResult.SetAsCompleted(null, false);
+                        }
                     }
                     catch (Exception e)
                     {

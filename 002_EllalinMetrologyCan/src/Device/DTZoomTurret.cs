@@ -98,14 +98,12 @@ namespace Ellalin.Metrology.Can.Device
 
             if (!Dictionary.IsPdoMapped(PdoType.Transmission, CanIndexMotorStatus.Index, CanIndexMotorStatus.SubIndex))
             {
-                zoomTurretState = GetZoomMotorState();
-                OnZoomTurretStateChanged(new ZoomTurretStateChangedEventArgs(zoomTurretState));
+                OnZoomTurretStateChanged(new ZoomTurretStateChangedEventArgs(GetZoomMotorState()));
             }
 
             if (!Dictionary.IsPdoMapped(PdoType.Transmission, CanIndexTurretActualPosition.Index, CanIndexTurretActualPosition.SubIndex))
             {
-                zoomTurretActualPosition = GetActualPosition();
-                OnZoomTurretPositionChanged(new TurretPositionChangedEventArgs(zoomTurretActualPosition));
+                OnZoomTurretPositionChanged(new TurretPositionChangedEventArgs(GetActualPosition()));
             }
 
             if (!Dictionary.IsPdoMapped(PdoType.Transmission, CanIndexZoomTubePositionTable.Index, CanIndexZoomTubePositionTable.SubIndex))
