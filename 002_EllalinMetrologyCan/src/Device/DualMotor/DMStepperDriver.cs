@@ -245,7 +245,7 @@ namespace Ellalin.Metrology.Can.Device.DualMotor
             }
             finally
             {
-                _currentMoveAsyncResult = null;
+                _currentHomeAsyncResult = null;
             }
         }
         #endregion
