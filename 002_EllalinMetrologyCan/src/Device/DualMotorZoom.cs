@@ -120,6 +120,10 @@ namespace Ellalin.Metrology.Can.Device
                 currentMoveAsyncResult = asyncResult;
                 SetTargetPosition(position);
             }
+            else if (Motor1StatusWord.IsMoving == true)
+            {
+                currentMoveAsyncResult = asyncResult;
+            }
             else
             {
                 asyncResult.SetAsCompleted(null, true);
@@ -195,14 +199,16 @@ namespace Ellalin.Metrology.Can.Device
                 AsyncResult ar = (AsyncResult)asyncResult;
 
                 bool moveSuccessful = false;
+                Exception waitError = null;
 
                 try
                 {
                     ar.EndInvoke(DefaultMoveTimeout, out moveSuccessful);
                 }
-                catch
+                catch (Exception ex)
                 {
                     moveSuccessful = false;
+                    waitError = ex;
                 }
                 finally
                 {
@@ -229,6 +235,11 @@ namespace Ellalin.Metrology.Can.Device
                     }
 
                     moveInProgress = false;
+                }
+
+                if (waitError != null)
+                {
+                    throw waitError;
                 }
             }
             finally
