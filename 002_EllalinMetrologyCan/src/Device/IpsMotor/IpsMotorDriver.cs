@@ -366,6 +366,7 @@ namespace Ellalin.Metrology.Can.Device.IpsMotor
                 canIndexTurretTable.SubIndex = (byte)(i + 1);
                 SetDeviceDictionaryValue(canIndexTurretTable, table[i]);
             }
+            m_TurretTable = GetTurretTable();
         }
 
         public void Home()
@@ -410,7 +411,7 @@ namespace Ellalin.Metrology.Can.Device.IpsMotor
             }
             finally
             {
-                m_CurrentMoveAsyncResult = null;
+                m_CurrentHomeAsyncResult = null;
                 m_HomeInProgress = false;
                 m_HomeRequested = false;
             }
