@@ -1307,6 +1307,11 @@ namespace Ellalin.Metrology.Can.Device
             }
 
             var data = PdoDataProcessor.ExtractDataFromPdo(e.Object, e.Data);
+            if (data == null)
+            {
+                return;
+            }
+
             this.ProcessManufacturerStatus(BitConverter.ToUInt32(data, 0));
         }
 
