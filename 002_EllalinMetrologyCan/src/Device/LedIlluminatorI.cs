@@ -407,7 +407,7 @@ namespace Ellalin.Metrology.Can.Device
         public float GetLightLevelPercent()
         {
             int lightLevel = GetLightLevel();
-            return ((float)lightLevel / (MaxIntensityValue - MinIntensityValue)) * 100.0f;
+            return ((float)(lightLevel - MinIntensityValue) / (MaxIntensityValue - MinIntensityValue)) * 100.0f;
         }
 
         /// <summary>
@@ -422,7 +422,7 @@ namespace Ellalin.Metrology.Can.Device
 
             int maxLightLevel = MaxIntensityValue;
             int minLightLevel = MinIntensityValue;
-            int newLightLevel = (int)Math.Round(((percent / 100.0f) * (maxLightLevel - minLightLevel)));
+            int newLightLevel = minLightLevel + (int)Math.Round(((percent / 100.0f) * (maxLightLevel - minLightLevel)));
             SetLightLevel(newLightLevel);
         }
 
