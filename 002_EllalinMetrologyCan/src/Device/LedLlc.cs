@@ -339,7 +339,7 @@ namespace Ellalin.Metrology.Can.Device
         public float GetLightLevelPercent()
         {
             int level = GetLightLevel();
-            return ((float)level / (float)(MaxIntensityValue - MinIntensityValue)) * 100;
+            return ((float)(level - MinIntensityValue) / (float)(MaxIntensityValue - MinIntensityValue)) * 100;
         }
 
         public void SetLightLevelPercent(float percent)
@@ -349,7 +349,7 @@ namespace Ellalin.Metrology.Can.Device
                 throw new ArgumentOutOfRangeException("percent", percent, "Light level percent is not between 0 and 100.");
             }
 
-            int level = (int)Math.Round(percent / 100 * (MaxIntensityValue - MinIntensityValue));
+            int level = MinIntensityValue + (int)Math.Round(percent / 100 * (MaxIntensityValue - MinIntensityValue));
             SetLightLevel(level);
         }
 

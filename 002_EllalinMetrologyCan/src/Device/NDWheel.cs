@@ -461,13 +461,13 @@ namespace Ellalin.Metrology.Can.Device
 
         public int ConvertPercentToPosition(double percent)
         {
-            Int32 position = (Int32)Math.Round(percent/100 * (MaxIntensityValue - MinIntensityValue));
+            Int32 position = MinIntensityValue + (Int32)Math.Round(percent/100 * (MaxIntensityValue - MinIntensityValue));
             return position;
         }
 
         public double ConvertPositionToPercent(Int32 position)
         {
-            return ((double)position / (double)(MaxIntensityValue - MinIntensityValue)) * 100;
+            return ((double)(position - MinIntensityValue) / (double)(MaxIntensityValue - MinIntensityValue)) * 100;
         }
 
         private Int32 GetMaxTravelFromDevice()
