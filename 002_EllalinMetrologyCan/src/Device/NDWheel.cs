@@ -522,7 +522,7 @@ namespace Ellalin.Metrology.Can.Device
             }
             finally
             {
-                _currentMoveAsyncResult = null;
+                _currentHomeAsyncResult = null;
             }
         }
 
