@@ -163,8 +163,9 @@ namespace Ellalin.Metrology.Can.Device
         if (m_TargetMode == m_RingSpotMode)
         {
           m_ModeReachedEvent.Set();
-          if (m_CurrentSetModeAsyncResult != null)
-            m_CurrentSetModeAsyncResult.SetAsCompleted(null, false);
+          AsyncResult pending = Interlocked.Exchange(ref m_CurrentSetModeAsyncResult, null);
+          if (pending != null)
+            pending.SetAsCompleted(null, false);
         }
 
         if (RingSpotModeChanged != null)
@@ -238,13 +239,14 @@ namespace Ellalin.Metrology.Can.Device
           RingSpotTimeoutException rte = new RingSpotTimeoutException(msg);
           // Signal that we've completed the operation (in this case to surface
           // as an exception).
-          ar.SetAsCompleted(rte, false);
+          if (Interlocked.CompareExchange(ref m_CurrentSetModeAsyncResult, null, ar) == ar)
+            ar.SetAsCompleted(rte, false);
           throw rte;
         }
       }
       finally
       {
-        m_CurrentSetModeAsyncResult = null;
+        Interlocked.CompareExchange(ref m_CurrentSetModeAsyncResult, null, ar);
       }
     }
 
