@@ -128,7 +128,7 @@ namespace Ellalin.Metrology.Can.Device
                 string mess = string.Format(
                     "LaserLockChanged - current: {1}, new: {2}"
                     , NodeId.ToString("X")
-                    , m_Status.IsLocked, !m_Status.IsLocked);
+                    , !m_Status.IsLocked, m_Status.IsLocked);
                 Log.Trace(mess);
             }
             if (this.lockedChanged != null)
@@ -166,6 +166,7 @@ namespace Ellalin.Metrology.Can.Device
             }
             byte newcontrolWord = Convert.ToByte(controlWord.ControlWord);
             SetDeviceDictionaryValue(CanIndexControlWord, newcontrolWord);
+            m_Control = controlWord;
         }
             
         public void SetLaserEnabled(bool enabled)
