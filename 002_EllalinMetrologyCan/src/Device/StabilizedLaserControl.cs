@@ -46,7 +46,7 @@ namespace Ellalin.Metrology.Can.Device
 
         public static bool operator == (StabilizedLaserControl c1, StabilizedLaserControl c2)
         {
-            return c1.Equals(c2);
+            return ReferenceEquals(c1, null) ? ReferenceEquals(c2, null) : !ReferenceEquals(c2, null) && c1.Equals(c2);
         }
 
         public static bool operator != (StabilizedLaserControl c1, StabilizedLaserControl c2)
