@@ -127,9 +127,9 @@ namespace Ellalin.Metrology.Can.Device
                     (byte)(ProcessValueArrayIndex.SubIndex + channel), true, parameterName);
                 Int16 temperatureCounts = GetDeviceDictionaryInt16(index);
                 temperature = Convert.ToDouble(temperatureCounts) / 10.0f;
+                OnMultipleSensorTemperatureChanged(
+                    new AnalogInputFloatChangedEventArgs((byte)channel, (float)temperature));
             }
-            OnMultipleSensorTemperatureChanged(
-                new AnalogInputFloatChangedEventArgs((byte)channel, (float)temperature));
             return temperature;
         }
 
@@ -253,7 +253,7 @@ namespace Ellalin.Metrology.Can.Device
             {
                 // convert to temperature
                 double temperature = Convert.ToDouble(
-                    BitConverter.ToUInt16(data, 0)) / 10.0;
+                    BitConverter.ToInt16(data, 0)) / 10.0;
                 AnalogInputFloatChangedEventArgs temperatureArgs =
                     new AnalogInputFloatChangedEventArgs(e.Object.MappedObject.SubIndex,
                     (float)temperature);
