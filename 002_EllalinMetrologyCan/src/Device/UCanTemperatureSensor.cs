@@ -131,7 +131,7 @@ namespace Ellalin.Metrology.Can.Device
         /// <returns>Temperature</returns>
         public double GetCurrentTemperature()
         {
-            int temp = this.GetDeviceDictionaryUInt16(ProcessValueRegisterIndex);
+            int temp = unchecked((short)this.GetDeviceDictionaryUInt16(ProcessValueRegisterIndex));
             double dtemp = Convert.ToDouble(temp) / 10.0;
             return dtemp;
         }
@@ -226,7 +226,7 @@ namespace Ellalin.Metrology.Can.Device
             if (data != null)
             {
                 double temp;
-                temp = Convert.ToDouble(BitConverter.ToUInt16(data, 0)) / 10.0;
+                temp = Convert.ToDouble(BitConverter.ToInt16(data, 0)) / 10.0;
                 OnTemperatureChanged(new DoubleValueEventArgs(temp));
             }
             return;
