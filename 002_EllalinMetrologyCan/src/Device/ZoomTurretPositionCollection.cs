@@ -112,7 +112,7 @@ namespace Ellalin.Metrology.Can.Device
             {
                 throw new ArgumentNullException("destination", "Destination is null.");
             }
-            if (index < 0 || (destination.Count != 0 && index > destination.Count - 1))
+            if (index < 0 || (destination.Count != 0 && index > destination.Count))
             {
                 throw new ArgumentOutOfRangeException("index", index, " Index is not "
                     + "a valid index in the source");

@@ -15,7 +15,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
 		{
 			if(destination == null)
 				throw new ArgumentNullException("destination", "destination is null");
-			if(index < 0 || (destination.Count != 0 && index > (destination.Count - 1)))
+			if(index < 0 || (destination.Count != 0 && index > destination.Count))
 				throw new ArgumentOutOfRangeException("index", index, " index is not a valid index in the source");
 			for(int i = 0; i < Count; ++i)			
 				destination.Insert(index + i, this[i]);
