@@ -87,7 +87,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
             if (format == null || format.Length == 0)
                 format = "G";
             if ( format.Equals("x")) {
-                return String.Format("{0:X2}.{1:X2}.{2:X2}.{3:X2}", address[0], address[1], address[2], address[3]);
+                return String.Format("{0:x2}.{1:x2}.{2:x2}.{3:x2}", address[0], address[1], address[2], address[3]);
             } else if ( format.Equals("X")) {
                 return String.Format("{0:X2}.{1:X2}.{2:X2}.{3:X2}", address[0], address[1], address[2], address[3]);
             } else {
