@@ -1002,7 +1002,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
         /// </summary>
         public void ResetExternalCanBusPower()
         {
-            SetBridgeConfiguration(0x01);
+            SetBridgeConfiguration(this.GetBridgeConfigurationFromDevice().ConfigurationRegister | 0x01);
         }
 
         /// <summary>

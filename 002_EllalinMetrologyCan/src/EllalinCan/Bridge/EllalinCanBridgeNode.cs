@@ -319,7 +319,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge {
         /// Resets the external CAN bus power.
         /// </summary>
         public void ResetExternalCanBusPower() {
-            SetBridgeConfiguration(1);
+            SetBridgeConfiguration(GetBridgeConfigurationFromDevice().ConfigurationRegister | 0x01);
         }
 
         /// <summary>
