@@ -550,7 +550,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
         // sin ddl iterations
         public float GetSinRampDdlIterations()
         {
-            return GetDeviceDictionarySingle(CanIndexSinDdlIterations);
+            return GetDeviceDictionaryUInt16(CanIndexSinDdlIterations);
         }
 
         public void SetSinRampDdlIterations(float iterations)
