@@ -144,7 +144,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
             VerifyCommunicationVarObject(PowfocStartPositionRegisterIndex);
             VerifyCommunicationVarObject(PowfocMaxVelocityRegisterIndex);
             VerifyCommunicationVarObject(PowfocMaxTravelRegisterIndex);
-            VerifyCommunicationVarObject(VsyncPeriodRegisterIndex);
+            VerifyCommunicationVarObject(TriggerFrameRegisterIndex);
         }
         /// <summary>
         /// Reads the ramp state, the selected ramp and the ramp valid flags from the device.
