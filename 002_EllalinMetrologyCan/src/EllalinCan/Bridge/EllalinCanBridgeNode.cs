@@ -226,7 +226,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge {
             this.bridgeRevision = Convert.ToInt32(GetBridgeRevisionFromDevice());
 
             // check for 1-bit digital outputs
-            if (BridgeVersion >= 10 && BridgeRevision >= 8) {
+            if (BridgeVersion > 10 || (BridgeVersion == 10 && BridgeRevision >= 8)) {
                 ArrayObject ao =
                     this.Dictionary[EllalinCanBridgeNode.DigitalOutput1BaseIndex.Index] as ArrayObject;
                 if (ao != null) {
@@ -496,7 +496,11 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge {
         /// </returns>
         [CLSCompliant(false)]
         public uint GetTriggerFrame() {
-            return this.GetDeviceDictionaryByte(EllalinCanBridgeNode.TriggerFrameRegisterIndex);
+            VarObject vo = this.Dictionary.VarObjects.GetVarObjectByIndex(TriggerFrameRegisterIndex);
+            if (vo.DataType == 5) { //Byte
+                return this.GetDeviceDictionaryByte(EllalinCanBridgeNode.TriggerFrameRegisterIndex);
+            }
+            return this.GetDeviceDictionaryUInt16(EllalinCanBridgeNode.TriggerFrameRegisterIndex);
         }
 
         /// <summary>
