@@ -68,6 +68,16 @@ namespace Ellalin.Metrology.Tests.Can
         }
 
         [Fact]
+        public void Disconnect_LeavesTheNetworkNotConnected()
+        {
+            EllalinCanOpenNetwork network = (EllalinCanOpenNetwork)CanTestNetwork.Make(CanTestNetwork.EllalinCanConfig);
+            network.Connect();
+            network.Disconnect();
+
+            Assert.False(network.IsConnected);
+        }
+
+        [Fact]
         public void Connect_ToABridgeThatDoesNotAnswer_FailsWithBridgeNotFound()
         {
             CanOpenNetwork network = CanTestNetwork.Make(CanTestNetwork.NetworkSection(

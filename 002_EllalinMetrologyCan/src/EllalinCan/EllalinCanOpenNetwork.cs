@@ -152,6 +152,7 @@ namespace Ellalin.Metrology.Can.EllalinCan
             {
                 bridge.Disconnect();
             }
+            IsConnected = false;
         }
 
         public override void SendNmt(CanNode node, NmtCommand nmt)
