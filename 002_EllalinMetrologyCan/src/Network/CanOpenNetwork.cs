@@ -81,7 +81,7 @@ namespace Ellalin.Metrology.Can.Network {
 			DateTime cTime = DateTime.Now;
 
 			foreach (CanNode node in nodes){
-				bool subResult = WaitUntilNmtState(node, state, maxWait);
+				int remainingWait = maxWait;
 				if (maxWait != -1){
 					TimeSpan timeDiff = DateTime.Now - cTime;
 					double milliDuration = timeDiff.TotalMilliseconds;
@@ -89,7 +89,9 @@ namespace Ellalin.Metrology.Can.Network {
 						connected = false;
 						break;
 					}
+					remainingWait = maxWait - (int) milliDuration;
 				}
+				bool subResult = WaitUntilNmtState(node, state, remainingWait);
 				if (!subResult){
 					connected = false;
 					break;
