@@ -135,6 +135,26 @@ namespace Ellalin.Metrology.Tests.Can
         }
 
         [Fact]
+        public void ConfigurationManager_SkipsAPdoRecordThatAConfiguringEntryHandlerCancels()
+        {
+            DS401Device io = this.fixture.Node<DS401Device>("DS401");
+            byte[] mapped = io.SdoRead(0x1A00, 1, 4).Data;
+            ConfigurationManager manager = new ConfigurationManager();
+            manager.ConfiguringEntry += (s, e) => e.Cancel = e.ConfigurationObject is RecordObject && e.ConfigurationObject.Index == 0x1A00;
+            io.SdoWrite(0x1A00, 1, BitConverter.GetBytes(0x60000208));
+            try
+            {
+                manager.ConfigureNode(io);
+
+                Assert.Equal(0x60000208, BitConverter.ToInt32(io.SdoRead(0x1A00, 1, 4).Data, 0));
+            }
+            finally
+            {
+                io.SdoWrite(0x1A00, 1, mapped);
+            }
+        }
+
+        [Fact]
         public void DS401_DigitalAndAnalogIo_ThroughTheDeviceAndItsBits()
         {
             DS401Device io = this.fixture.Node<DS401Device>("DS401");

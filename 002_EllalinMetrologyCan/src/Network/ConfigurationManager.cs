@@ -273,7 +273,25 @@ namespace Ellalin.Metrology.Can.Network
                 // the config file, we do not want to configure them / the
                 // extra segments will not be setup in the config file and
                 // could contain garbage.
-                ulong numInArrayOnDevice = NumObjectsInArrayOnDevice(node, a.Index, segments[0].DataType);
+                ulong numInArrayOnDevice;
+                try
+                {
+                    numInArrayOnDevice = NumObjectsInArrayOnDevice(node, a.Index, segments[0].DataType);
+                }
+                catch (SdoException ex)
+                {
+                    if (!verifyArrayObjectExistanceBeforeConfiguration)
+                    {
+                        throw;
+                    }
+
+                    string msg = string.Format(CultureInfo.InvariantCulture,
+                        "Configuration error reading array object [{0}] from device.{1}{2}{3}", a.Index.ToString("X"), Environment.NewLine, Environment.NewLine, ex.Message);
+
+                    ConfigurationException exception = new ConfigurationException(msg, ex);
+                    OnConfigurationErrorEvent(new ConfigurationErrorEventArgs(exception));
+                    return;
+                }
                 numInArrayOnDevice = numInArrayOnDevice + 1; // Add 1 to this for the count, since it does not include the "element 0" in the array.
 
                 // Get number of segments in config file.
@@ -463,10 +481,12 @@ namespace Ellalin.Metrology.Can.Network
                 DisableMapping(node, map, pdoMapRecord);
                 
                 ConfigureEntryEventArgs args = new ConfigureEntryEventArgs(pdoCommRecord);
+                OnConfiguringEntry(args);
                 if (!args.Cancel)
                     SetPdoCommParameters(node, pdoCommRecord);
 
                 args = new ConfigureEntryEventArgs(pdoMapRecord);
+                OnConfiguringEntry(args);
                 if (!args.Cancel)
                     SetPdoMapParameters(node, map, pdoMapRecord);
 
