@@ -339,7 +339,7 @@ namespace Ellalin.Metrology.Can.Network {
 		private static bool DoesArrayIndexExistOnDevice(IDS301Device node, VarObject v, ushort dcfDataType) {
 			// Get read sub-index value type size
 			int rangeSize;
-			switch( v.DataType ) {
+			switch( ObjectDictionary.IsPdoMapRecordIndex(v.Index) ? v.DataType : dcfDataType ) {
 				case (ushort)DictionaryEntryDataType.Integer16:
 				case (ushort)DictionaryEntryDataType.Unsigned16:
 					rangeSize = 2;
@@ -405,7 +405,7 @@ namespace Ellalin.Metrology.Can.Network {
 				// All others get sub-index 0
 				try {
 					// Other arrays read sub-index 0, which holds the highest sub-index. The read
-					// uses the byte width of the entry's type.
+					// uses the byte width of sub-index 0's configured type.
 					sdoIndex = node.SdoRead(v.Index, 0, rangeSize);
 				}
 				catch( SdoException ) {
