@@ -46,7 +46,7 @@ namespace Ellalin.Metrology.Can.Network.Virtual
                     // The sleep comes after the notification, so the first update fires as soon as
                     // the interval turns positive. The gap between updates is the interval plus
                     // the time the handlers take.
-                    System.Threading.Thread.Sleep(timeInterval);
+                    System.Threading.Thread.Sleep(Math.Max(0, timeInterval));
                 }
             }
             catch (Exception)
