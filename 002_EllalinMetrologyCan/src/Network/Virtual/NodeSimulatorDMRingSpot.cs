@@ -232,7 +232,12 @@ namespace Ellalin.Metrology.Can.Network.Virtual
                         CanIndex index = new CanIndex(pdoVarObject.MappedObject.Index, pdoVarObject.MappedObject.SubIndex, true, string.Empty);
                         if (index == CanIndexMotor2Current)
                         {
-                            PdoDataProcessor.ExtractDataFromPdo(pdoVarObject, pdo.Data);
+                            short currentVal =
+                                (short)
+                                    DictionaryEntryConverter.ConvertToObject(DictionaryEntryDataType.Integer16,
+                                        PdoDataProcessor.ExtractDataFromPdo(pdoVarObject, pdo.Data));
+                            int newPosition = (currentVal > 0) ? (int)RingSpotMode.Ring : (int)RingSpotMode.Spot;
+                            StartMove(newPosition);
                         }
                     }
                 }
