@@ -193,7 +193,7 @@ namespace Ellalin.Metrology.Can.Network.Virtual {
 						CanIndex canIndex = new CanIndex(
 							varObject.MappedObject.Index, varObject.MappedObject.SubIndex, true, string.Empty);
 						if (canIndex == CanIndexMotor2TargetPosition){
-							PdoDataProcessor.ExtractDataFromPdo(varObject, pdo.Data);
+							StartMove(BitConverter.ToInt32(PdoDataProcessor.ExtractDataFromPdo(varObject, pdo.Data), 0));
 						}
 					}
 				}
