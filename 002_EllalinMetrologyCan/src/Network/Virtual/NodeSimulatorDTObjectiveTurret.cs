@@ -30,6 +30,7 @@ namespace Ellalin.Metrology.Can.Network.Virtual
         private int currentPosition;
         private int targetPosition;
         private Timer moveTimer;
+        private readonly object moveLock = new object();
 
         #endregion private member declarations
 
@@ -77,21 +78,29 @@ namespace Ellalin.Metrology.Can.Network.Virtual
 
         private void StartMove(int position)
         {
-            if (currentPosition != position)
+            lock (moveLock)
             {
-                this.targetPosition = position;
-                moveTimer.Change(DefaultMoveTime, Timeout.Infinite); ;
+                if (currentPosition != position)
+                {
+                    this.targetPosition = position;
+                    moveTimer.Change(DefaultMoveTime, Timeout.Infinite); ;
+                }
             }
         }
 
         private void CompleteMove()
         {
-            // stop the move
-            moveTimer.Change(Timeout.Infinite, Timeout.Infinite);
+            int position;
+            lock (moveLock)
+            {
+                // stop the move
+                moveTimer.Change(Timeout.Infinite, Timeout.Infinite);
+                position = this.targetPosition;
+                currentPosition = position;
+            }
 
             // update the actual position
-            WriteActualPosition(this.targetPosition);
-            currentPosition = this.targetPosition;
+            WriteActualPosition(position);
         }
 
         // called on background thread
