@@ -78,6 +78,8 @@ namespace Ellalin.Metrology.Can.Network.Virtual {
 
 		private readonly ManualResetEvent _homeInProgress;
 
+		private readonly object _moveLock = new object();
+
 		private static readonly CanIndex CanIndexMotor2ControlWord = new CanIndex(
 			0x2020,
 			0,
@@ -163,29 +165,35 @@ namespace Ellalin.Metrology.Can.Network.Virtual {
 			Motor2StatusWord status = ReadStatusWord();
 			bool homing = status.HomeStatus == MotorHomeStatus.HomeInProcess;
 
-			if (!homing && _moveInProgress.WaitOne(0, false)){
-				Log.Warn("NDWheel simulator LLC move already in progress, cannot set new target position.");
-				return;
+			lock (_moveLock){
+				if (!homing && _moveInProgress.WaitOne(0, false)){
+					Log.Warn("NDWheel simulator LLC move already in progress, cannot set new target position.");
+					return;
+				}
+				_moveInProgress.Set();
+				_targetPosition = position;
+				_moveStartTimer.Change(DefaultMoveInProgressTime, -1);
 			}
-			_moveInProgress.Set();
-			_targetPosition = position;
-			_moveStartTimer.Change(DefaultMoveInProgressTime, -1);
 		}
 
 		private void ExecuteStatusWordMoveInProgressCommand(object state){
 			Motor2StatusWord status = ReadStatusWord();
 			int currentStatusWord = status.StatusWord | 0x02; // add move in progress
 			WriteStatusWord(new Motor2StatusWord(currentStatusWord));
-			double moveFraction = Math.Abs(_targetPosition - _currentPosition) / 65535d;
-			_moveEndTimer.Change((int) (moveFraction * DefaultMoveCompleteTime + DefaultMoveInProgressTime), -1);
+			lock (_moveLock){
+				double moveFraction = Math.Abs(_targetPosition - _currentPosition) / 65535d;
+				_moveEndTimer.Change((int) (moveFraction * DefaultMoveCompleteTime + DefaultMoveInProgressTime), -1);
+			}
 		}
 
 		private void ExecuteEndMoveCommand(object state){
 			Motor2StatusWord status = ReadStatusWord();
-			_currentPosition = _targetPosition;
+			lock (_moveLock){
+				_currentPosition = _targetPosition;
 
-			_moveInProgress.Reset();
-			_homeInProgress.Reset();
+				_moveInProgress.Reset();
+				_homeInProgress.Reset();
+			}
 			bool homing = status.HomeStatus == MotorHomeStatus.HomeInProcess;
 			int currentStatusWord = status.StatusWord & 0x7FFFFFFD; // remove move in progress
 			if (homing){
