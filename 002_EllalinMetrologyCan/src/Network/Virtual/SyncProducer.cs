@@ -49,8 +49,18 @@ namespace Ellalin.Metrology.Can.Network.Virtual
                     {
                         break;
                     }
-                    OnSyncOccured(EventArgs.Empty);
-                    System.Threading.Thread.Sleep(syncInterval);
+                    try
+                    {
+                        OnSyncOccured(EventArgs.Empty);
+                    }
+                    catch (System.Threading.ThreadInterruptedException)
+                    {
+                        throw;
+                    }
+                    catch (Exception)
+                    {
+                    }
+                    System.Threading.Thread.Sleep(Math.Max(0, syncInterval));
                 }
             }
             catch (Exception)
