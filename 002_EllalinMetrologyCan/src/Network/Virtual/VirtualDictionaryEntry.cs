@@ -62,8 +62,9 @@ namespace Ellalin.Metrology.Can.Network.Virtual
                     dictionaryValue = x;
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                System.Diagnostics.Trace.TraceWarning("Parameter value of dictionary entry {0:X4}.{1:X2} could not be converted: {2}", dictionaryObject.Index, dictionaryObject.SubIndex, ex);
                 dictionaryValue = new byte[0];
             }
         }
