@@ -58,6 +58,7 @@ namespace Ellalin.Metrology.Can.Network.Virtual
         {
             if (this.Configuration != null)
             {
+                transmitPdoEventStatus.Clear();
                 foreach (PdoMap pdo in Configuration.Dictionary.TransmitPdoMaps)
                 {
                     transmitPdoEventStatus.Add(new TransmitPdoState(pdo));
