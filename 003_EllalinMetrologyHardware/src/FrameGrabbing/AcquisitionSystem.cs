@@ -259,20 +259,9 @@ public class AcquisitionSystem : InfiniteLifetimeMbrObject, IAcquisitionSystem, 
 			log.DebugFormat("Initializing Acquisition System, dll count {0}", acquistionSystemPaths.Count);
 			}
 
-        // Clearing the list first keeps a repeated Initialize from holding controllers created by
-        // an earlier call.
-        foreach (Camera camera in cameras)
-            {
-            camera.Opening -= new EventHandler(camera_Opening);
-            camera.LiveReader.Stop();
-            }
-        foreach (AcqController previousController in acquistionManagers)
-            {
-            previousController.Dispose();
-            }
-        cameras.Clear();
-        frameGrabbers.Clear();
-        acquistionManagers.Clear();
+        // Releasing first keeps a repeated Initialize from holding controllers created by an
+        // earlier call.
+        ReleaseDevices();
         // current UI assumes there is an acquisition system even if it can not access the hardware.
         if (acquistionSystemPaths.Count == 0)
             {
@@ -311,25 +300,33 @@ public class AcquisitionSystem : InfiniteLifetimeMbrObject, IAcquisitionSystem, 
         {
         if (acquistionManagers != null)
             {
-            // Handlers are detached and live readers stopped before any controller is disposed, so
-            // no camera is still reading from a disposed controller.
-            foreach (Camera camera in cameras)
-                {
-                camera.Opening -= new EventHandler(camera_Opening);
-                camera.LiveReader.Stop();
-                }
-            foreach (AcqController acquireController in acquistionManagers)
-                {
-                acquireController.Dispose();
-                }
-            acquistionManagers.Clear();
-            cameras.Clear();
-            frameGrabbers.Clear();
+            ReleaseDevices();
             }
 
         // Emptying the queue means modules must be added again before the next Initialize.
         // Otherwise only the default module is used.
         acquistionSystemPaths.Clear();
+        }
+
+    ///<summary>
+    ///	Stops the cameras and disposes the controllers, then empties the device lists.
+    ///</summary>
+    private void ReleaseDevices()
+        {
+        // Handlers are detached and live readers stopped before any controller is disposed, so
+        // no camera is still reading from a disposed controller.
+        foreach (Camera camera in cameras)
+            {
+            camera.Opening -= new EventHandler(camera_Opening);
+            camera.LiveReader.Stop();
+            }
+        foreach (AcqController acquireController in acquistionManagers)
+            {
+            acquireController.Dispose();
+            }
+        acquistionManagers.Clear();
+        cameras.Clear();
+        frameGrabbers.Clear();
         }
 
     ///<summary>
