@@ -65,6 +65,24 @@ namespace Ellalin.Metrology.Tests.Motion
         }
 
         [Fact]
+        public void RelativeMoveIsCheckedAgainstTheLimitsByWhereItEnds()
+        {
+            // Travel from 2 to 25 mm: a 1 mm step from 3 mm ends at 4 mm, within it.
+            ConfigurationSettings settings = MotionTestConfig.Load("Comotion.xml");
+            settings.GetSection("Motion/Controller/Axes/Z").AddKey("PositionLowerLimit", "2");
+
+            RunOnAxis(settings, z =>
+            {
+                z.MoveToHome();
+                z.MoveMode = AxisMoveMode.Absolute;
+                z.Move(3.0, Unit.MilliMeters);
+                z.MoveMode = AxisMoveMode.Relative;
+                z.Move(1.0, Unit.MilliMeters);
+                Assert.Equal(4.0, z.GetActualPositionInUnit(Unit.MilliMeters), 6);
+            });
+        }
+
+        [Fact]
         public void AbsoluteMoveAfterAFirstMoveReachesItsTargetWithAMotorScaleOtherThanOne()
         {
             ConfigurationSettings settings = MotionTestConfig.Load("Comotion.xml");

@@ -1740,12 +1740,12 @@ namespace Ellalin.Metrology.Motion.Can
                 return;
             }
 
+            // Added here, not in the worker, so a removal that follows at once finds the fault
+            UpdateZStopLimit(false, newFault, Interfaces.Fault.None);
+            this.AddFault(newFault);
             ThreadPool.QueueUserWorkItem(
                 delegate(object state)
                 {
-                    UpdateZStopLimit(false, newFault, Interfaces.Fault.None);
-                    this.AddFault(newFault);
-
                     // work-around to ignoring sync values while homing
                     if (externalEncoder != null)
                     {
@@ -2574,7 +2574,7 @@ namespace Ellalin.Metrology.Motion.Can
                 {
                     // execute the request
                     Sdo sdo = ds402Device.DS301Device.SdoRead(vo.Index, vo.SubIndex, vo.SizeInBytes);
-                    result = BitConverter.ToInt32(sdo.Data, 0);
+                    result = BitConverter.ToInt32(sdo.Data, 0) * (pdoNumber == 3 ? motorPositionScalar : motorVelocityScalar);
                 }
             }
         }
@@ -2916,7 +2916,7 @@ namespace Ellalin.Metrology.Motion.Can
                     if (IsHomed || AllowAbsolutePositionBeforeHome)
                     {
                         destination = distance + CommandedPosition;
-                        if (IsHomed && ((position < PositionLowerLimit) || (position > PositionUpperLimit)))
+                        if (IsHomed && (((destination < PositionLowerLimit) && (distance < 0)) || ((destination > PositionUpperLimit) && (distance > 0))))
                         {
                             throw new ArgumentOutOfRangeException("position", position, "Position must be in range specified by PositionLowerLimit and PositionUpperLimit");
                         }
