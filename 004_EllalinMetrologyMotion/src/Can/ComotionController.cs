@@ -166,6 +166,17 @@ namespace Ellalin.Metrology.Motion.Can
         /// <param name="e">The event's args.</param>
         private void OnErrorAdded(object sender, CanErrorEventArgs e)
         {
+            //Convert error to fault
+            Fault fault = CanErrorConverter.ErrorToFault(e.Error.ErrorCode);
+
+            //We only want to raise an event if the fault has changed
+            bool addedNew;
+            lock (((ICollection)activeFaults).SyncRoot)
+            {
+                addedNew = (activeFaults.Contains(fault) == false);
+                activeFaults.Add(fault);
+            }
+
             //NOTE: We MUST run this in another thread
             // If we don't, we could hang if the calling thread has locked a resource
             ThreadPool.QueueUserWorkItem((state) =>
@@ -175,18 +186,13 @@ namespace Ellalin.Metrology.Motion.Can
                     log.DebugFormat("OnErrorAdded - Error Code: {0}", e.Error.ErrorCode);
                 }
 
-                //Convert error to fault
-                Fault fault = CanErrorConverter.ErrorToFault(e.Error.ErrorCode);
-
-                //We only want to raise an event if the fault has changed
-                bool addedNew;
+                bool stillActive;
                 lock (((ICollection)activeFaults).SyncRoot)
                 {
-                    addedNew = (activeFaults.Contains(fault) == false);
-                    activeFaults.Add(fault);
+                    stillActive = activeFaults.Contains(fault);
                 }
 
-                if (addedNew == true)
+                if (addedNew == true && stillActive == true)
                 {
                     //Raise fault event
                     FaultEventArgs fea = new FaultEventArgs(fault);
@@ -216,6 +222,14 @@ namespace Ellalin.Metrology.Motion.Can
         /// <param name="e">The event's args.</param>
         private void OnErrorRemoved(object sender, CanErrorEventArgs e)
         {
+            //Convert error to fault
+            Fault fault = CanErrorConverter.ErrorToFault(e.Error.ErrorCode);
+
+            lock (((ICollection)activeFaults).SyncRoot)
+            {
+                activeFaults.Remove(fault);
+            }
+
             //NOTE: We MUST run this in another thread
             // If we don't, we could hang if the calling thread has locked a resource
             ThreadPool.QueueUserWorkItem((state) =>
@@ -224,9 +238,6 @@ namespace Ellalin.Metrology.Motion.Can
                 {
                     log.DebugFormat("OnErrorRemoved - Error Code: {0}", e.Error.ErrorCode);
                 }
-
-                //Convert error to fault
-                Fault fault = CanErrorConverter.ErrorToFault(e.Error.ErrorCode);
 
                 if (fault == Interfaces.Fault.EmergencyStop)
                 {
@@ -276,7 +287,6 @@ namespace Ellalin.Metrology.Motion.Can
                 bool removedExisting;
                 lock (((ICollection)activeFaults).SyncRoot)
                 {
-                    activeFaults.Remove(fault);
                     removedExisting = (activeFaults.Contains(fault) == false);
                 }
 
