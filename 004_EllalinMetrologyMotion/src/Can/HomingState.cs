@@ -368,13 +368,7 @@ namespace Ellalin.Metrology.Motion.Can
 
                 if ((e.Controlword & (ushort)Controlword.Halt) == (ushort)Controlword.Halt)
                 {
-                    double position = Double.NaN;
-                    if (this.IsHomed)
-                    {
-                        // The axis became homed 
-                        position = Axis.CommandedPosition;
-                    } 
-                    movedEventArgs = new MovedEventArgs(position, Axis.PositionUnit, true, false);
+                    movedEventArgs = new MovedEventArgs(Double.NaN, Axis.PositionUnit, true, false);
                 }
 
                 // Only need to move to other state if event arguments are not null
@@ -393,6 +387,13 @@ namespace Ellalin.Metrology.Motion.Can
                             string msg = ExceptionFormatter.FormatDescription("Exception setting the moving flag", ex);
                             log.Info(msg, ex);
                         }
+                    }
+
+                    // IsHomed and the position read false and NaN while the axis is moving
+                    if (this.IsHomed)
+                    {
+                        // The axis became homed 
+                        movedEventArgs = new MovedEventArgs(Axis.CommandedPosition, Axis.PositionUnit, true, false);
                     }
 
                     OnAfterMove(movedEventArgs);
