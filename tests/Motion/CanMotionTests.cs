@@ -75,6 +75,23 @@ namespace Ellalin.Metrology.Tests.Motion
         }
 
         [Fact]
+        public void OnlyTheInternalEmergencyCodeClearsTheHomedFlag()
+        {
+            IAxis x = MotionTestConfig.Axis(this.controller, "X");
+            x.MoveToHome();
+            x.MoveMode = AxisMoveMode.Absolute;
+            x.Move(1.0, Unit.MilliMeters);
+            VirtualCanInterface bus = (VirtualCanInterface)this.network.CanInterface;
+
+            // 0x3130 has every bit of 0x3120 set, but is another error.
+            bus.GenerateEmergencyMessage(new CanEmergencyMsg(0x3130, 0x01, new byte[5], 0x30));
+            Assert.True(x.IsHomed);
+
+            bus.GenerateEmergencyMessage(new CanEmergencyMsg(0x3120, 0x01, new byte[5], 0x30));
+            Assert.False(x.IsHomed);
+        }
+
+        [Fact]
         public void JoystickControlModeSwitchReachesThePendentButtonHandler()
         {
             IPendent pendent = this.controller.Pendent;

@@ -1811,10 +1811,10 @@ namespace Ellalin.Metrology.Motion.Can
         /// <param name="e">Event arguments.</param>
         private void ds402Device_EmergencyMessage(object sender, CanEmcyReceivedEventArgs e)
         {
-            // When every bit of 0x3120 is set in the error code, the cached homed flag is cleared,
+            // When the error code is 0x3120, the cached homed flag is cleared,
             // which stops absolute moves and position events until a later homing move sets it
-            // again. Because the test is a mask, codes with extra bits set also match.
-            if ((e.Emergency.ErrorCode & 0x3120) == 0x3120)
+            // again.
+            if (e.Emergency.ErrorCode == 0x3120)
             {
                 this.cachedIsHomed = false;
             }

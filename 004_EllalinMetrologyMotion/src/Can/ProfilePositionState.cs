@@ -115,7 +115,7 @@ namespace Ellalin.Metrology.Motion.Can
         {
             // See: DS301 Communication Profile section
             // Internal emergency condition
-            if ((msg.ErrorCode & 0x3120) == 0x3120)
+            if (msg.ErrorCode == 0x3120)
             {
                 this.homed = false;
             }
