@@ -74,7 +74,7 @@ namespace Ellalin.Metrology.Motion.Can
 			ushort controlWord = Axis.ds402Device.Controlword;
 			byte velocityModeBits = 0x10;
 
-			if ((controlWord & 0x130) != velocityModeBits && !isModeCorrect)
+			if ((controlWord & 0x130) != velocityModeBits || !isModeCorrect)
 			{
 				if (log.IsDebugEnabled)
 					log.Debug("Activate - Axis Label: " + Axis.Label + "Clearing bits 4, 5, and 8 of controlword.");
