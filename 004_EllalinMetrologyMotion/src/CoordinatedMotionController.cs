@@ -138,9 +138,8 @@ namespace Ellalin.Metrology.Motion
         /// </summary>
         public IMotion GetMotion()
         {
-            // Returns a new CanMotion on every call, independent of the base controller and of the
-            // virtual groups.
-            return new Can.CanMotion();
+            // Returns the base controller's motion, independent of the virtual groups.
+            return baseController.GetMotion();
         }
 
         public IMotion GetMotion(string name)
