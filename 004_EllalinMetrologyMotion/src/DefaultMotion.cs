@@ -54,7 +54,8 @@ namespace Ellalin.Metrology.Motion
         private readonly Collection<AxisType> axisTypes;
         /// <summary>
         /// Pending position moves, oldest first. A move is appended before its axes are started and
-        /// removed in MovedCallback. MoveToHome refuses to start while this list is non-empty.
+        /// removed in MovedCallback, or in Move when no axis started. MoveToHome refuses to start
+        /// while this list is non-empty.
         /// </summary>
         private readonly List<StageAsyncResult> moveResults;
         /// <summary>
@@ -492,6 +493,20 @@ namespace Ellalin.Metrology.Motion
                         }
                     }
                 }
+
+                // If no axis started, no callback will arrive, so the move is completed here.
+                bool noneStarted;
+                lock (((ICollection)this.moveResults).SyncRoot)
+                {
+                    noneStarted = asyncResults.TrueForAll(AsyncResultIsNull) && this.moveResults.Remove(stageResult);
+                }
+                if (noneStarted)
+                {
+                    MovedEventArgs movedArgs = new MovedEventArgs(this.SafeGetCommandedPositions(false).AsArray(), GetPositionUnits(), false, true);
+                    stageResult.MoveResult = movedArgs;
+                    stageResult.SyncProcess(true);
+                    this.OnMoved(movedArgs);
+                }
             }
             // Returned at once. Completion comes later through MovedCallback or, on cancel, has
             // already been processed.
@@ -523,6 +538,10 @@ namespace Ellalin.Metrology.Motion
         /// <returns>An IAsyncResult representing this move. If the given object is null, returns null</returns>
         public IAsyncResult Move(StagePosition position, AsyncCallback callback)
         {
+            if (position == null)
+            {
+                return null;
+            }
             // Only indexes that have both an axis and a type are filled. Each target is the
             // matching StagePosition component expressed in that axis's own unit; for example,
             // axisTypes[1] == Y gives values[1] = position.Y in axes[1].PositionUnit.
@@ -669,6 +688,24 @@ namespace Ellalin.Metrology.Motion
                             asyncResults.Add(null);
                         }
                     }
+                }
+
+                // If no axis started, no callback will arrive, so the home is completed here.
+                bool noneStarted;
+                lock (((ICollection)this.moveResults).SyncRoot)
+                {
+                    noneStarted = this.homeResult == stageResult && asyncResults.TrueForAll(AsyncResultIsNull);
+                    if (noneStarted)
+                    {
+                        this.homeResult = null;
+                    }
+                }
+                if (noneStarted)
+                {
+                    MovedEventArgs movedArgs = new MovedEventArgs(this.SafeGetCommandedPositions(false).AsArray(), GetPositionUnits(), false, true);
+                    stageResult.MoveResult = movedArgs;
+                    stageResult.SyncProcess(true);
+                    this.OnMoved(movedArgs);
                 }
             }
 
@@ -956,14 +993,25 @@ namespace Ellalin.Metrology.Motion
             IAxisBase axis = this.axes[index];
             log.DebugFormat("Found async callback - Index {0}; Axis: {1}", index, axis.Label);
 
-            // save the move result
-            moveRes.AddMoveResult(axis, asyncResult.MoveResult);
+            bool finished;
+            StageAsyncResult home = null;
+            lock (((ICollection)this.moveResults).SyncRoot)
+            {
+                // save the move result
+                moveRes.AddMoveResult(axis, asyncResult.MoveResult);
 
-            // remove the async result from the list
-            axisRes[index] = null;
+                // remove the async result from the list
+                axisRes[index] = null;
+                finished = axisRes.TrueForAll(AsyncResultIsNull);
+                if (finished)
+                {
+                    home = this.homeResult;
+                    this.homeResult = null;
+                }
+            }
 
             // move onto the next axis to move
-            if (!axisRes.TrueForAll(AsyncResultIsNull))
+            if (!finished)
             {
                 // Some axis is still pending, so nothing more happens until the last axis reports.
                 return;
@@ -975,13 +1023,12 @@ namespace Ellalin.Metrology.Motion
             int count = 0;
 
             // in the case of a home, make sure to communicate the finish homing to the caller
-            if (this.homeResult != null)
+            if (home != null)
             {
-                // The home is completed with the combined args, and clearing homeResult lets Move
-                // and MoveToHome start new work.
-                this.homeResult.MoveResult = args;
-                this.homeResult.SyncProcess(false);
-                this.homeResult = null;
+                // The home is completed with the combined args; homeResult was cleared above,
+                // which lets Move and MoveToHome start new work.
+                home.MoveResult = args;
+                home.SyncProcess(false);
                 count = 1;
             }
 

@@ -104,6 +104,22 @@ namespace Ellalin.Metrology.Tests.Motion
         }
 
         [Fact]
+        public void DefaultMotionCompletesAHomeOrMoveThatNoAxisStarted()
+        {
+            // The axis's interlock refuses every start, so no axis ever reports back.
+            MockAxis axis = new MockAxis("X");
+            axis.MovingToHome += (sender, e) => { e.Cancel = true; e.Exception = new MotionException("Interlocked"); };
+            axis.MovingToPosition += (sender, e) => { e.Cancel = true; e.Exception = new MotionException("Interlocked"); };
+            DefaultMotion motion = new DefaultMotion(new AxisBaseCollection { axis });
+
+            IAsyncResult home = motion.MoveToHome();
+
+            Assert.True(home.IsCompleted);
+            Assert.True(motion.Move(1.0).IsCompleted);
+            Assert.NotSame(home, motion.MoveToHome());
+        }
+
+        [Fact]
         public void VirtualAxisGroupMoveReachesBaseAxesThroughTheLinearTransform()
         {
             using (IController controller = MotionTestConfig.Build("Virtual.xml"))
