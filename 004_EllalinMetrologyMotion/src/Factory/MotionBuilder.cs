@@ -178,7 +178,7 @@ namespace Ellalin.Metrology.Motion.Factory
                 {
                     var message = ExceptionFormatter.FormatDescription(
                         "Error creating controller", ex);
-                    log.WarnFormat(message, ex);
+                    log.Warn(message, ex);
                 }
                 return null;
             }
