@@ -369,9 +369,10 @@ namespace Ellalin.Metrology.Motion
 		/// <returns>Clone Object.</returns>
 		public IMotion Clone()
 		{
-			// Builds a new stage from this stage's axes through the one-argument constructor, so
-			// the clone's AxisTypes holds default(AxisType) for every axis.
+			// Builds a new stage from this stage's axes through the one-argument constructor, then
+			// gives the clone a copy of this stage's AxisTypes.
 			MockMotion instanceStage = new MockMotion(this.axes);
+			instanceStage.AxisTypes = new Collection<AxisType>(new List<AxisType>(this.AxisTypes));
 			return instanceStage;
 		}
 
@@ -450,6 +451,10 @@ namespace Ellalin.Metrology.Motion
 					IAxisBase axis = this.axes[i];
 					positions[i] = axis.IsHomed ? axis.CommandedPosition : double.NaN;
 					units[i] = axis.PositionUnit;
+				}
+				lock (this.asyncLockObject)
+				{
+					this.asyncResults.Remove(asyncResult);
 				}
 				MovedEventArgs moveResult = new MovedEventArgs(positions, units, e.Cancel, false);
 				this.OnMoved(moveResult);
@@ -582,6 +587,10 @@ namespace Ellalin.Metrology.Motion
 			{
 				// The cancelled branch reports the requested positions, not the current ones,
 				// through Moved and a synchronous completion.
+				lock (this.asyncLockObject)
+				{
+					this.asyncResults.Remove(asyncResult);
+				}
 				MovedEventArgs moveResult = new MovedEventArgs(positions, units, e.Cancel, false);
 				this.OnMoved(moveResult);
 
@@ -965,8 +974,15 @@ namespace Ellalin.Metrology.Motion
 				return;
 			}
 
-			lock (this.movingAxes)
+			MovedEventArgs movedArgs;
+			List<StageAsyncResult> pendingResults;
+			lock (this.movingAxesLock)
 			{
+				if (this.movingAxes == null)
+				{
+					return;
+				}
+
 				int stillCount = 0;
 				// In one pass, marks the sender's slot finished, saving its position, unit and
 				// flags, and counts the slots that are still non-null.
@@ -997,19 +1013,12 @@ namespace Ellalin.Metrology.Motion
 					return;
 				}
 
-				// Raises the combined event with the per-axis positions and units collected above.
-				this.OnMoved(new MovedEventArgs(this.afterMovePositions, this.afterMoveUnits, this.afterMoveAborted, this.afterMoveError));
-
+				// Takes the collected state and the pending results, and resets the per-move state
+				// before raising Moved, so a handler or callback can start the next move.
+				movedArgs = new MovedEventArgs(this.afterMovePositions, this.afterMoveUnits, this.afterMoveAborted, this.afterMoveError);
 				lock (this.asyncLockObject)
 				{
-					foreach (StageAsyncResult result in this.asyncResults)
-					{
-						// Each pending result receives this last axis's event args and is
-						// completed with SyncProcess(false). The list is then emptied for the next
-						// move.
-						result.MoveResult = e;
-						result.SyncProcess(false);
-					}
+					pendingResults = new List<StageAsyncResult>(this.asyncResults);
 					this.asyncResults.Clear();
 				}
 
@@ -1019,6 +1028,19 @@ namespace Ellalin.Metrology.Motion
 				this.afterMoveError = false;
 				this.afterMovePositions = null;
 				this.afterMoveUnits = null;
+			}
+
+			// Raises the combined event with the per-axis positions and units collected above,
+			// outside movingAxesLock, so a handler or callback that waits for the next move does
+			// not block that move's axis events.
+			this.OnMoved(movedArgs);
+
+			foreach (StageAsyncResult result in pendingResults)
+			{
+				// Each pending result receives this last axis's event args and is
+				// completed with SyncProcess(false).
+				result.MoveResult = e;
+				result.SyncProcess(false);
 			}
 		}
 		#endregion //Method

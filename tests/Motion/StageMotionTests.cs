@@ -104,6 +104,59 @@ namespace Ellalin.Metrology.Tests.Motion
         }
 
         [Fact]
+        public void MockMotionCloneMovesTheAxesToAStagePosition()
+        {
+            using (IController controller = MotionTestConfig.Build("Simulated.xml"))
+            {
+                AxisBaseCollection axes = HomedAxes(controller, "X", "Y");
+                IMotion clone = new MockMotion(axes, new[] { AxisType.X, AxisType.Y }).Clone();
+
+                Assert.True(clone.Move(Position(-1.0, 3.0, double.NaN)).AsyncWaitHandle.WaitOne(5000));
+                Assert.Equal(3.0, axes[1].GetActualPositionInUnit(Unit.MilliMeters), 6);
+            }
+        }
+
+        [Fact]
+        public void MockMotionMoveCancelledBeforeItStartsStaysAbortedAfterTheNextMove()
+        {
+            using (IController controller = MotionTestConfig.Build("Simulated.xml"))
+            {
+                AxisBaseCollection axes = HomedAxes(controller, "X", "Y");
+                MockMotion motion = new MockMotion(axes, new[] { AxisType.X, AxisType.Y });
+                EventHandler<MovingToPositionEventArgs> cancel = (sender, e) => e.Cancel = true;
+                motion.MovingToPosition += cancel;
+                StageAsyncResult cancelled = (StageAsyncResult)motion.Move(Position(1.0, 2.0, double.NaN));
+                motion.MovingToPosition -= cancel;
+
+                Assert.True(motion.Move(Position(3.0, 4.0, double.NaN)).AsyncWaitHandle.WaitOne(5000));
+
+                Assert.True(cancelled.MoveResult.MoveAborted);
+            }
+        }
+
+        [Fact]
+        public void MockMotionCallbackCanStartAndAwaitTheNextMove()
+        {
+            using (IController controller = MotionTestConfig.Build("Simulated.xml"))
+            {
+                AxisBaseCollection axes = HomedAxes(controller, "X", "Y");
+                IMotion motion = new MockMotion(axes, new[] { AxisType.X, AxisType.Y });
+                bool nextDone = false;
+                ManualResetEvent calledBack = new ManualResetEvent(false);
+
+                motion.Move(Position(1.0, 1.0, double.NaN), ar =>
+                {
+                    nextDone = motion.Move(Position(2.0, 3.0, double.NaN)).AsyncWaitHandle.WaitOne(5000);
+                    calledBack.Set();
+                });
+
+                Assert.True(calledBack.WaitOne(10000));
+                Assert.True(nextDone);
+                Assert.Equal(3.0, axes[1].GetActualPositionInUnit(Unit.MilliMeters), 6);
+            }
+        }
+
+        [Fact]
         public void DefaultMotionCompletesAHomeOrMoveThatNoAxisStarted()
         {
             // The axis's interlock refuses every start, so no axis ever reports back.
