@@ -98,6 +98,8 @@ namespace Ellalin.Metrology.Motion
         private ReadOnlyCollection<Fault> readonlyFaultList;
 
         private bool isDisposed;
+        private bool isResetting;
+        private bool isShuttingDown;
 
         /// <summary>
         /// Constructs, wires up, and populates data of the Axis object.
@@ -376,6 +378,10 @@ namespace Ellalin.Metrology.Motion
 
                 // The pending result is completed here and evtAfterMove is set, so a blocking Move
                 // returns instead of waiting for a group move that never comes.
+                lock (asyncLockObject)
+                {
+                    asyncResults.Remove(ar);
+                }
                 ar.MoveResult = me;
                 ar.SyncProcess(true);
                 evtAfterMove.Set();
@@ -960,17 +966,35 @@ namespace Ellalin.Metrology.Motion
 
         public void Reset()
         {
-            foreach (IAxis axis in group.Axes)
+            if (isResetting) return;
+            isResetting = true;
+            try
             {
-                axis.Reset();
+                foreach (IAxis axis in group.Axes)
+                {
+                    axis.Reset();
+                }
+            }
+            finally
+            {
+                isResetting = false;
             }
         }
 
         public void Shutdown()
         {
-            foreach(IAxis axis in group.Axes)
+            if (isShuttingDown) return;
+            isShuttingDown = true;
+            try
             {
-                axis.Shutdown();
+                foreach(IAxis axis in group.Axes)
+                {
+                    axis.Shutdown();
+                }
+            }
+            finally
+            {
+                isShuttingDown = false;
             }
             hardwareDeviceState = HardwareDeviceState.Shutdown;
         }

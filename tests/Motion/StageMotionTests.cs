@@ -3,6 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Ellalin.Metrology.Analysis.Interop;
 using Ellalin.Metrology.Common.Settings;
+using Ellalin.Metrology.Instrument.Interfaces.Component;
 using Ellalin.Metrology.Motion;
 using Ellalin.Metrology.Motion.Can;
 using Ellalin.Metrology.Motion.Interfaces;
@@ -217,6 +218,45 @@ namespace Ellalin.Metrology.Tests.Motion
 
                 Assert.True(Task.Run(() => u.MoveToHome()).Wait(5000));
                 Assert.Equal(0.0, x.GetActualPositionInUnit(Unit.MilliMeters), 6);
+            }
+        }
+
+        [Fact]
+        public void VirtualAxisMoveCancelledByAListenerCallsBackOnlyOnce()
+        {
+            using (IController controller = MotionTestConfig.Build("Virtual.xml"))
+            {
+                controller.Initialize();
+                IAxis u = MotionTestConfig.Axis(controller, "U");
+                MotionTestConfig.Axis(controller, "X").MoveToHome();
+                MotionTestConfig.Axis(controller, "Y").MoveToHome();
+                u.MoveMode = AxisMoveMode.Absolute;
+                int calls = 0;
+                EventHandler<MovingToPositionEventArgs> cancel = (sender, e) => e.Cancel = true;
+                u.MovingToPosition += cancel;
+                u.MoveAsync(1.0, r => calls++);
+                u.MovingToPosition -= cancel;
+
+                Assert.True(u.MoveAsync(0.5).AsyncWaitHandle.WaitOne(5000));
+
+                Assert.Equal(1, calls);
+            }
+        }
+
+        [Fact]
+        public void VirtualAxisResetAndShutdownReachTheOtherAxesOfItsGroup()
+        {
+            using (IController controller = MotionTestConfig.Build("Virtual.xml"))
+            {
+                controller.Initialize();
+                IAxis u = MotionTestConfig.Axis(controller, "U");
+                IAxis v = MotionTestConfig.Axis(controller, "V");
+
+                u.Reset();
+                u.Shutdown();
+
+                Assert.Equal(HardwareDeviceState.Shutdown, u.HardwareDeviceState);
+                Assert.Equal(HardwareDeviceState.Shutdown, v.HardwareDeviceState);
             }
         }
     }
