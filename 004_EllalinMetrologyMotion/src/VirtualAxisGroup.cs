@@ -136,7 +136,7 @@ namespace Ellalin.Metrology.Motion
                 targetVelocities[i] = 0.0;
                 targetBaseVelocities[i] = 0.0;
                 lastReportedPositions[i] = Double.NaN;
-                lastReportedPositions[i] = Double.NaN;
+                lastReportedBasePositions[i] = Double.NaN;
                 AxisTypes.Add(AxisType.Invalid);
             }
 
@@ -570,7 +570,7 @@ namespace Ellalin.Metrology.Motion
             // for the reasons described below.
             for (ax = 0; ax < count; ax++)
             {
-                maxBaseVelocity[ax] = this.baseMotion.Axes[ax].Velocity;
+                maxBaseVelocity[ax] = this.baseMotion.Axes[ax].VelocityConverter.ConvertToBaseUnit(this.baseMotion.Axes[ax].Velocity, Unit.MilliMetersPerSecond);
             }
 
             // Scale the move velocities into base velocities.
@@ -788,6 +788,12 @@ namespace Ellalin.Metrology.Motion
 
             if (disposeManaged)
             {
+                foreach (IAxis axis in this.baseMotion.Axes)
+                {
+                    axis.PositionChanged -= this.AxisPositionChanged;
+                    axis.Moved -= this.AxisAfterMove;
+                }
+
                 baseMotion.Dispose();
                 IDisposable dt = this.transform as IDisposable;
                 if (dt != null)

@@ -259,5 +259,26 @@ namespace Ellalin.Metrology.Tests.Motion
                 Assert.Equal(HardwareDeviceState.Shutdown, v.HardwareDeviceState);
             }
         }
+
+        [Fact]
+        public void VirtualAxisGroupKeepsABaseVelocityWhenAVirtualVelocityIsLowered()
+        {
+            ConfigurationSettings settings = MotionTestConfig.Load("Virtual.xml");
+            settings.GetSection("Motion/Controller/BaseControllers/Base/Axes/X").AddKey("PhysicalUnitScalars", "2");
+            settings.GetSection("Motion/Controller/BaseControllers/Base/Axes/Y").AddKey("PhysicalUnitScalars", "2");
+
+            using (IController controller = MotionTestConfig.Build(settings))
+            {
+                controller.Initialize();
+                IAxis u = MotionTestConfig.Axis(controller, "U");
+                IAxis x = MotionTestConfig.Axis(controller, "X");
+                u.Velocity = 1.0;
+                double baseVelocity = x.Velocity;
+
+                u.Velocity = 0.5;
+
+                Assert.Equal(baseVelocity, x.Velocity, 6);
+            }
+        }
     }
 }
