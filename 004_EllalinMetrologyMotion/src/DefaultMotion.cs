@@ -502,10 +502,7 @@ namespace Ellalin.Metrology.Motion
                 }
                 if (noneStarted)
                 {
-                    MovedEventArgs movedArgs = new MovedEventArgs(this.SafeGetCommandedPositions(false).AsArray(), GetPositionUnits(), false, true);
-                    stageResult.MoveResult = movedArgs;
-                    stageResult.SyncProcess(true);
-                    this.OnMoved(movedArgs);
+                    this.CompleteUnstarted(stageResult);
                 }
             }
             // Returned at once. Completion comes later through MovedCallback or, on cancel, has
@@ -702,10 +699,7 @@ namespace Ellalin.Metrology.Motion
                 }
                 if (noneStarted)
                 {
-                    MovedEventArgs movedArgs = new MovedEventArgs(this.SafeGetCommandedPositions(false).AsArray(), GetPositionUnits(), false, true);
-                    stageResult.MoveResult = movedArgs;
-                    stageResult.SyncProcess(true);
-                    this.OnMoved(movedArgs);
+                    this.CompleteUnstarted(stageResult);
                 }
             }
 
@@ -883,6 +877,17 @@ namespace Ellalin.Metrology.Motion
             {
                 MovingToHome(this, e);
             }
+        }
+
+        /// <summary>
+        /// Completes a move or home that no axis started, since no axis callback will arrive for it.
+        /// </summary>
+        private void CompleteUnstarted(StageAsyncResult stageResult)
+        {
+            MovedEventArgs movedArgs = new MovedEventArgs(this.SafeGetCommandedPositions(false).AsArray(), GetPositionUnits(), false, true);
+            stageResult.MoveResult = movedArgs;
+            stageResult.SyncProcess(true);
+            this.OnMoved(movedArgs);
         }
 
         /// <summary>
