@@ -1,8 +1,7 @@
 /*
- * Managed containers and reference holders the wrappers name and no file of the first commit
- * holds: the one-dimensional double array and the 3-D point array handed to the statistics and
- * fits, the region info list, and the base that lets storage objects hand out one wrapper per
- * native object.
+ * Managed containers and reference holders the wrappers name: the one-dimensional double array
+ * and the 3-D point array handed to the statistics and fits, the region info list, and the base
+ * that lets storage objects hand out one wrapper per native object.
  */
 using System;
 using System.Collections;

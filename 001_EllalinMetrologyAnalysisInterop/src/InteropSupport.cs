@@ -1,5 +1,5 @@
 /*
- * Managed support types the wrappers name and no file of the first commit holds: the one-time
+ * Managed support types the wrappers name: the one-time
  * interop start-up, the exceptions built from native statuses, the unit event arguments and the
  * invalid-unit exception, the scanning-logic selectors the converters are built with, and the
  * logger hook.

@@ -155,7 +155,7 @@ namespace Ellalin.Metrology.Analysis.Core
                 Native.Clear(Native.StatusOf(f));
                 if (!Native.HasState<ConvolveKind>(f)) { Native.NotPresent(f); return; }
                 var c = (ConvolveFilter*)f;
-                if ((int)c->RadialFilterType != 1 || (int)c->KernelShape != 0) { Native.NotPresent(f); return; }
+                if ((int)c->RadialFilterType != 1 || c->KernelShape != 0) { Native.NotPresent(f); return; }
                 try { Imaging.Box(m, c->KernelWidth, c->KernelHeight, c->AvgBad); }
                 catch (Exception e) { Native.SetError(f, 22, e.Message); }
             }

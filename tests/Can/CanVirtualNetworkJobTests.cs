@@ -43,7 +43,7 @@ namespace Ellalin.Metrology.Tests.Can
                 Assert.IsType<DTObjectiveTurret>(network.GetCanNode("ObjectiveTurret"));
                 Assert.IsType<DMStepperDriver>(network.GetCanNode("Stepper"));
                 Assert.IsType<EllalinBridgeRampNode>(network.GetCanNode("BridgeRampNode"));
-                Assert.IsType<DS401Device>(network.GetCanNode((byte)0x25));
+                Assert.IsType<DS401Device>(network.GetCanNode(0x25));
                 Assert.All(network.Nodes.Cast<CanNode>(), n => Assert.True(n.IsInitialized, n.DeviceIdString));
             }
             finally

@@ -1,6 +1,6 @@
 /*
  * Motion contract (Ellalin.Metrology.Motion.Interfaces): looks localized strings up by key in the
- * named resources of the motion assembly. The first commit ships no resources, so a missing table
+ * named resources of the motion assembly. The assembly ships no resources, so a missing table
  * or key gives back the key itself.
  */
 using System;
