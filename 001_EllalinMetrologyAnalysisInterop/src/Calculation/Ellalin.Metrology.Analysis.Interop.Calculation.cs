@@ -236,7 +236,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation {
                 // On the success path the memory now belongs to the initialized object and must
                 // not be deleted here, or the field would point at freed memory.
                 if (fail) {
-                    Module1.delete((void*)memory);
+                    Module1.delete(memory);
                 }
             }
             // Assigned only after the try block completes, so a constructor that throws never
@@ -265,7 +265,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation {
             if (current != null) { 
                 target = current;
                 Module1.eoc(target);
-                Module1.delete((void*)target);
+                Module1.delete(target);
                 iso = null;
             }
         }
@@ -283,7 +283,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation {
                 if (current != null) { 
                     target = current;
                     Module1.eoc(target);
-                    Module1.delete((void*)target);
+                    Module1.delete(target);
                     iso = null;
                 }
             }
@@ -331,7 +331,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation {
             }
             finally {
                 if (fail) {
-                    Module1.delete((void*)memory);
+                    Module1.delete(memory);
                 }
             }
             iso = created;
@@ -347,7 +347,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation {
             if (current != null) { 
                 target = current;
                 Module1.eou(target);
-                Module1.delete((void*)target);
+                Module1.delete(target);
                 iso = null;
             }
         }
@@ -363,7 +363,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation {
                 if (current != null) { 
                     target = current;
                     Module1.eou(target);
-                    Module1.delete((void*)target);
+                    Module1.delete(target);
                     iso = null;
                 }
             }
@@ -494,7 +494,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation {
             if (current != null) { 
                 target = current;
                 Module1.fue(target);
-                Module1.delete((void*)target);
+                Module1.delete(target);
                 sa = null;
             }
         }
@@ -521,7 +521,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation {
             }
             finally {
                 if (fail) {
-                    Module1.delete((void*)memory);
+                    Module1.delete(memory);
                 }
             }
             sa = created;
@@ -539,7 +539,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation {
                 if (current != null) { 
                     target = current;
                     Module1.fue(target);
-                    Module1.delete((void*)target);
+                    Module1.delete(target);
                     sa = null;
                 }
             }
@@ -573,7 +573,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation {
             if (current != null) { 
                 target = current;
                 Module1.ftb(target);
-                Module1.delete((void*)target);
+                Module1.delete(target);
                 p = null;
             }
         }
@@ -595,7 +595,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation {
             }
             finally {
                 if (fail) {
-                    Module1.delete((void*)memory);
+                    Module1.delete(memory);
                 }
             }
             p = created;
@@ -613,7 +613,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation {
                 if (current != null) { 
                     target = current;
                     Module1.ftb(target);
-                    Module1.delete((void*)target);
+                    Module1.delete(target);
                     p = null;
                 }
             }
@@ -686,7 +686,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation {
             }
             finally {
                 if (fail) {
-                    Module1.delete((void*)memory);
+                    Module1.delete(memory);
                 }
             }
             autocorrelation = created;
@@ -700,7 +700,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation {
             Ellalin.Metrology.Analysis.Core.Calculation.Autocorrelation* current = autocorrelation;
             if(current != null) {
                 Module1.fwu(current);
-                Module1.delete((void*)current);
+                Module1.delete(current);
             }
             autocorrelation = null;
         }
@@ -737,7 +737,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation {
                 Ellalin.Metrology.Analysis.Core.Calculation.Autocorrelation* current = autocorrelation;
                 if(current != null) {
                     Module1.fwu(current);
-                    Module1.delete((void*)current);
+                    Module1.delete(current);
                 }
                 autocorrelation = null;
             }
@@ -787,7 +787,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation {
             }
             finally {
                 if (fail) {
-                    Module1.delete((void*)memory);
+                    Module1.delete(memory);
                 }
             }
             al = created;
@@ -797,7 +797,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation {
             Ellalin.Metrology.Analysis.Core.Calculation.AutocorrelationLength* current = al;
             if(current != null) {
                 Module1.gbn(current);
-                Module1.delete((void*)current);
+                Module1.delete(current);
             }
             al = null;
         }
@@ -831,7 +831,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation {
                 Ellalin.Metrology.Analysis.Core.Calculation.AutocorrelationLength* current = al;
                 if(current != null) {
                     Module1.gbn(current);
-                    Module1.delete((void*)current);
+                    Module1.delete(current);
                 }
                 al = null;
             }
@@ -862,7 +862,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation {
             Ellalin.Metrology.Analysis.Core.Calculation.CenterFinder* current = center;
             if(current != null) {
                 Module1.fwj(current);
-                Module1.delete((void*)current);
+                Module1.delete(current);
             }
             center = null;
         }
@@ -889,7 +889,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation {
             }
             finally {
                 if (fail) {
-                    Module1.delete((void*)memory);
+                    Module1.delete(memory);
                 }
             }
             center = created;
@@ -925,7 +925,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation {
                 Ellalin.Metrology.Analysis.Core.Calculation.CenterFinder* current = center;
                 if(current != null) {
                     Module1.fwj(current);
-                    Module1.delete((void*)current);
+                    Module1.delete(current);
                 }
                 center = null;
             }

@@ -44,7 +44,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Fringe
       if (coreFv != null)
       {
         Module1.gba(coreFv);
-        Module1.delete((void*)coreFv);
+        Module1.delete(coreFv);
       }
       this.fv = (Core.Calculation.Fringe.FringeVisibility*)0;
       
@@ -68,7 +68,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Fringe
       if (coreFv != null)
       {
         Module1.gba(coreFv);
-        Module1.delete((void*)coreFv);
+        Module1.delete(coreFv);
       }
       this.fv = (Core.Calculation.Fringe.FringeVisibility*)0;
     }
@@ -119,7 +119,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Fringe
         if (coreFv != null)
         {
           Module1.gba(coreFv);
-          Module1.delete((void*)coreFv);
+          Module1.delete(coreFv);
         }
         this.fv = (Core.Calculation.Fringe.FringeVisibility*)0;
         

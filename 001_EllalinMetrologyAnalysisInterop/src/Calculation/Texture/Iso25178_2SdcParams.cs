@@ -106,7 +106,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Texture
         {
           if (!constructed)
           {
-            Module1.delete((void*)allocated);
+            Module1.delete(allocated);
           }
         }
         // vols is assigned only here, so a failed gan call leaves the object with no native block.
@@ -124,7 +124,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Texture
         if (coreVols != null)
         {
           Module1.gao(coreVols);
-          Module1.delete((void*)coreVols);
+          Module1.delete(coreVols);
         }
         this.vols = (Core.Calculation.Texture.Iso25178_2SdcParams.CaliperedVolumesType*)0;
       }
@@ -144,7 +144,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Texture
         if (coreVols != null)
         {
           Module1.gao(coreVols);
-          Module1.delete((void*)coreVols);
+          Module1.delete(coreVols);
         }
         this.vols = (Core.Calculation.Texture.Iso25178_2SdcParams.CaliperedVolumesType*)0;
       }
@@ -164,7 +164,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Texture
           if (coreVols != null)
           {
             Module1.gao(coreVols);
-            Module1.delete((void*)coreVols);
+            Module1.delete(coreVols);
           }
           this.vols = (Core.Calculation.Texture.Iso25178_2SdcParams.CaliperedVolumesType*)0;
         }
@@ -250,7 +250,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Texture
         {
           if (!constructed)
           {
-            Module1.delete((void*)allocated);
+            Module1.delete(allocated);
           }
         }
         this.vols = created;
@@ -267,7 +267,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Texture
         if (coreVols != null)
         {
           Module1.gaq(coreVols);
-          Module1.delete((void*)coreVols);
+          Module1.delete(coreVols);
         }
         this.vols = (Core.Calculation.Texture.Iso25178_2SdcParams.InspectedVolumesType*)0;
       }
@@ -289,7 +289,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Texture
         if (coreVols != null)
         {
           Module1.gaq(coreVols);
-          Module1.delete((void*)coreVols);
+          Module1.delete(coreVols);
         }
         this.vols = (Core.Calculation.Texture.Iso25178_2SdcParams.InspectedVolumesType*)0;
       }
@@ -309,7 +309,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Texture
           if (coreVols != null)
           {
             Module1.gaq(coreVols);
-            Module1.delete((void*)coreVols);
+            Module1.delete(coreVols);
           }
           this.vols = (Core.Calculation.Texture.Iso25178_2SdcParams.InspectedVolumesType*)0;
         }
@@ -404,7 +404,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Texture
         {
           if (!constructed)
           {
-            Module1.delete((void*)allocated);
+            Module1.delete(allocated);
           }
         }
         this.vals = created;
@@ -420,7 +420,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Texture
         if (coreVals != null)
         {
           Module1.gas(coreVals);
-          Module1.delete((void*)coreVals);
+          Module1.delete(coreVals);
         }
         this.vals = (Core.Calculation.Texture.Iso25178_2SdcParams.SxpType*)0;
       }
@@ -441,7 +441,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Texture
         if (coreVals != null)
         {
           Module1.gas(coreVals);
-          Module1.delete((void*)coreVals);
+          Module1.delete(coreVals);
         }
         this.vals = (Core.Calculation.Texture.Iso25178_2SdcParams.SxpType*)0;
       }
@@ -460,7 +460,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Texture
           if (coreVals != null)
           {
             Module1.gas(coreVals);
-            Module1.delete((void*)coreVals);
+            Module1.delete(coreVals);
           }
           this.vals = (Core.Calculation.Texture.Iso25178_2SdcParams.SxpType*)0;
         }

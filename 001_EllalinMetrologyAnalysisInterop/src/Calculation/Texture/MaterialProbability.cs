@@ -30,7 +30,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Texture
         public unsafe MaterialProbability()
         {
             Core.Calculation.Texture.MatProb* tmpmp =
-            (Core.Calculation.Texture.MatProb *)(System.IntPtr)System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof(Core.Calculation.Texture.MatProb));
+            (Core.Calculation.Texture.MatProb *)System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof(Core.Calculation.Texture.MatProb));
 
             try
             {

@@ -142,7 +142,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Texture
         {
           if (!constructed)
           {
-            Module1.delete((void*)allocated);
+            Module1.delete(allocated);
           }
         }
         this.coreObj = created;
@@ -159,7 +159,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Texture
         if (curve != null)
         {
           Module1.fxo(curve);
-          Module1.delete((void*)curve);
+          Module1.delete(curve);
         }
         this.coreObj = (Core.Calculation.Texture.MaterialRatio.MaterialRatioCurve*)0;
       }
@@ -179,7 +179,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Texture
         if (curve != null)
         {
           Module1.fxo(curve);
-          Module1.delete((void*)curve);
+          Module1.delete(curve);
         }
         this.coreObj = (Core.Calculation.Texture.MaterialRatio.MaterialRatioCurve*)0;
       }
@@ -200,7 +200,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Texture
           if (curve != null)
           {
             Module1.fxo(curve);
-            Module1.delete((void*)curve);
+            Module1.delete(curve);
           }
           this.coreObj = (Core.Calculation.Texture.MaterialRatio.MaterialRatioCurve*)0;
         }

@@ -28,7 +28,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Texture
         public unsafe TextureAspectRatio()
         {
             Core.Calculation.Texture.TextureAspectRatio* tartmp =            
-            (Core.Calculation.Texture.TextureAspectRatio*)(System.IntPtr)System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof (Core.Calculation.Texture.TextureAspectRatio));
+            (Core.Calculation.Texture.TextureAspectRatio*)System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof (Core.Calculation.Texture.TextureAspectRatio));
 
            try
             { 

@@ -36,7 +36,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.WaterSegmentation
         public unsafe Iso25178()
         {
             Core.Calculation.WaterSegmentation.Iso25178 * isotmp =
-            (Core.Calculation.WaterSegmentation.Iso25178*)(System.IntPtr)System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof(Core.Calculation.WaterSegmentation.Iso25178));
+            (Core.Calculation.WaterSegmentation.Iso25178*)System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof(Core.Calculation.WaterSegmentation.Iso25178));
             try
             {
                 if (isotmp != null)
