@@ -240,7 +240,7 @@ namespace Ellalin.Metrology.Analysis.Interop
         /// </summary>
         private void DeleteFunction()
         {
-            NativeMethods.delete((void*)fofxy);
+            NativeMethods.delete(fofxy);
             fofxy = null;
         }
 
@@ -252,7 +252,7 @@ namespace Ellalin.Metrology.Analysis.Interop
         {
             if (a)
             {
-                NativeMethods.delete((void*)fofxy);
+                NativeMethods.delete(fofxy);
                 fofxy = null;
             }
         }

@@ -103,10 +103,10 @@ namespace Ellalin.Metrology.Analysis.Interop.Filtering
 		/// <param name="bandMat"> Band pass filtered matrix</param>
 		virtual public unsafe void Extract(IntWindow2D matrix, IntWindow2D lowMat, IntWindow2D highMat, IntWindow2D bandMat)
 		{
-			if ( null == (Window2D) matrix )	throw new System.NullReferenceException( "matrix reference is null" );
-			if ( null == (Window2D) lowMat )	throw new System.NullReferenceException( "matrix reference is null" );
-			if ( null == (Window2D) highMat ) throw new System.NullReferenceException( "matrix reference is null" );
-			if ( null == (Window2D) bandMat ) throw new System.NullReferenceException( "matrix reference is null" );
+			if ( null == matrix )	throw new System.NullReferenceException( "matrix reference is null" );
+			if ( null == lowMat )	throw new System.NullReferenceException( "matrix reference is null" );
+			if ( null == highMat ) throw new System.NullReferenceException( "matrix reference is null" );
+			if ( null == bandMat ) throw new System.NullReferenceException( "matrix reference is null" );
 			CheckNull();
 			coreFilter->Extract( matrix.GetInternalWin(), lowMat.GetInternalWin(), highMat.GetInternalWin(), bandMat.GetInternalWin());
 			CheckError();
@@ -121,10 +121,10 @@ namespace Ellalin.Metrology.Analysis.Interop.Filtering
 		/// <param name="bandMat">Band pass filtered matrix</param>
 		virtual public unsafe void Extract( DoubleWindow2D matrix, DoubleWindow2D lowMat, DoubleWindow2D highMat, DoubleWindow2D bandMat)
 		{
-			if ( null == (Window2D) matrix )	throw new System.NullReferenceException( "matrix reference is null" );
-			if ( null == (Window2D) lowMat )	throw new System.NullReferenceException( "matrix reference is null" );
-			if ( null == (Window2D) highMat ) throw new System.NullReferenceException( "matrix reference is null" );
-			if ( null == (Window2D) bandMat ) throw new System.NullReferenceException( "matrix reference is null" );
+			if ( null == matrix )	throw new System.NullReferenceException( "matrix reference is null" );
+			if ( null == lowMat )	throw new System.NullReferenceException( "matrix reference is null" );
+			if ( null == highMat ) throw new System.NullReferenceException( "matrix reference is null" );
+			if ( null == bandMat ) throw new System.NullReferenceException( "matrix reference is null" );
 			CheckNull();
 			coreFilter->Extract( matrix.GetInternalWin(), lowMat.GetInternalWin(), highMat.GetInternalWin(), bandMat.GetInternalWin());
 			CheckError();

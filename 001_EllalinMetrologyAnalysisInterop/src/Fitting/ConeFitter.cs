@@ -47,7 +47,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
             {
                 if (this.fitter == null)
                     throw new System.ObjectDisposedException("SphereFitter has already been disposed.");
-                NativeMethods.SetConeX(fitter, ((UnitNumber)value).GetInternal());
+                NativeMethods.SetConeX(fitter, value.GetInternal());
             }
         }
         /// <summary>Measured approximate y coordinate of the apex of the cone.</summary>
@@ -63,7 +63,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
             {
                 if (this.fitter == null)
                     throw new System.ObjectDisposedException("SphereFitter has already been disposed.");
-                NativeMethods.SetConeY(fitter, ((UnitNumber)value).GetInternal());
+                NativeMethods.SetConeY(fitter, value.GetInternal());
             }
         }
         /// <summary>Measured approximate z coordinate of the apex of the cone.</summary>
@@ -79,7 +79,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
             {
                 if (this.fitter == null)
                     throw new System.ObjectDisposedException("SphereFitter has already been disposed.");
-                NativeMethods.SetConeZ(fitter, ((UnitNumber)value).GetInternal());
+                NativeMethods.SetConeZ(fitter, value.GetInternal());
             }
         }
         /// <summary>Angle of x axis of cone from optic axis.</summary>
@@ -95,7 +95,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
             {
                 if (this.fitter == null)
                     throw new System.ObjectDisposedException("SphereFitter has already been disposed.");
-                NativeMethods.SetConeAlpha(fitter, ((UnitNumber)value).GetInternal());
+                NativeMethods.SetConeAlpha(fitter, value.GetInternal());
             }
         }
         /// <summary>Angle of z axis of cone from optic axis.</summary>
@@ -111,7 +111,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
             {
                 if (this.fitter == null)
                     throw new System.ObjectDisposedException("SphereFitter has already been disposed.");
-                NativeMethods.SetConeBeta(fitter, ((UnitNumber)value).GetInternal());
+                NativeMethods.SetConeBeta(fitter, value.GetInternal());
             }
         }
         /// <summary>Angle of y axis of cone from optic axis.</summary>
@@ -127,7 +127,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
             {
                 if (this.fitter == null)
                     throw new System.ObjectDisposedException("SphereFitter has already been disposed.");
-                NativeMethods.SetConeGamma(fitter, ((UnitNumber)value).GetInternal());
+                NativeMethods.SetConeGamma(fitter, value.GetInternal());
             }
         }
         #endregion

@@ -65,7 +65,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
                 throw new ObjectDisposedException("Polyfitter has already been disposed.");
             }
             BindingFcns.PolyFitterVari_SetCoefficientWindow(fitterVari, refXY.X, refXY.Y);
-            FitMatrix((DoubleWindow2D)matrix1);
+            FitMatrix(matrix1);
         }
 
         public unsafe void FitPoints(Point3DArray points, Point2D refXY)

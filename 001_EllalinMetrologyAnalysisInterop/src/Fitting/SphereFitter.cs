@@ -46,7 +46,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
             {
                 if (this.fitter == null)
                     throw new System.ObjectDisposedException("SphereFitter has already been disposed.");
-                NativeMethods.SetSphereX(fitter, ((UnitNumber)value).GetInternal());
+                NativeMethods.SetSphereX(fitter, value.GetInternal());
             }
         }
         /// <summary>The y coordinate of the center of the sphere.</summary>
@@ -62,7 +62,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
             {
                 if (this.fitter == null)
                     throw new System.ObjectDisposedException("SphereFitter has already been disposed.");
-                NativeMethods.SetSphereY(fitter, ((UnitNumber)value).GetInternal());
+                NativeMethods.SetSphereY(fitter, value.GetInternal());
             }
         }
         /// <summary>The z coordinate of the center of the sphere.</summary>
@@ -78,7 +78,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
             {
                 if (this.fitter == null)
                     throw new System.ObjectDisposedException("SphereFitter has already been disposed.");
-                NativeMethods.SetSphereZ(fitter, ((UnitNumber)value).GetInternal());
+                NativeMethods.SetSphereZ(fitter, value.GetInternal());
             }
         }
         /// <summary>The radius of the sphere.</summary>
@@ -88,7 +88,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
             {
                 if (fitter == null)
                     throw new System.ObjectDisposedException("SphereFitter has already been disposed.");
-                NativeMethods.SetSphereR(fitter, ((UnitNumber)value).GetInternal());
+                NativeMethods.SetSphereR(fitter, value.GetInternal());
             }
         }
 

@@ -14,7 +14,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
 {
     public unsafe partial class ZernikeStandardFitter
     {
-        public ZernikeStandardFitter() : this(Module1.@new((ulong)sizeof(NativeZernikeStandardFitter)))
+        public ZernikeStandardFitter() : this(Module1.@new(sizeof(NativeZernikeStandardFitter)))
         {
         }
 
