@@ -23,7 +23,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Regions
 
         public virtual int Add(string value) 
         {
-            return str.Add((String)value);
+            return str.Add(value);
         }
 
         public void Clear()

@@ -54,7 +54,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Storage
 			coreObj.AcquisitionReadParameters* ptr = this.core;
 			if (ptr != null)
 			{
-				NativeMethods.Delete((void*)ptr);
+				NativeMethods.Delete(ptr);
 				this.core = null;
 			}
 		}
@@ -64,7 +64,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Storage
 			coreObj.AcquisitionReadParameters* ptr = this.core;
 			if (ptr != null)
 			{
-				NativeMethods.Delete((void*)ptr);
+				NativeMethods.Delete(ptr);
 				this.core = null;
 			}
 		}

@@ -45,7 +45,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Storage
 			coreObj.AcquisitionSaveParameters* ptr = this.core;
 			if (ptr != null)
 			{
-				NativeMethods.Delete((void*)ptr);
+				NativeMethods.Delete(ptr);
 				this.core = null;
 			}
 		}
@@ -55,7 +55,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Storage
 			coreObj.AcquisitionSaveParameters* ptr = this.core;
 			if (ptr != null)
 			{
-				NativeMethods.Delete((void*)ptr);
+				NativeMethods.Delete(ptr);
 				this.core = null;
 			}
 		}
