@@ -14,18 +14,18 @@ internal partial class Module1
 {
 	internal static unsafe global::std._Exception_ptr* Assign(global::std._Exception_ptr* instance, global::std._Exception_ptr* _Rhs)
 	{
-		__ExceptionPtrCopy((void*)instance, (void*)_Rhs);
+		__ExceptionPtrCopy(instance, _Rhs);
 		return instance;
 	}
 
 	internal static unsafe char* wmemmove(char* _S1, char* _S2, ulong _N)
 	{
-		return (char*)memmove((void*)_S1, (void*)_S2, _N * 2ul);
+		return (char*)memmove(_S1, _S2, _N * 2ul);
 	}
 
 	internal static unsafe char* MoveChars(char* _First1, char* _First2, ulong _Count)
 	{
-		return (char*)memmove((void*)_First1, (void*)_First2, _Count * 2ul);
+		return (char*)memmove(_First1, _First2, _Count * 2ul);
 	}
 
 	internal static unsafe void AssignChar(char* _Left, char* _Right)
@@ -98,7 +98,7 @@ internal partial class Module1
 
 	internal static unsafe void Deallocate(global::std.db* instance, char* _Ptr, ulong __unnamed001)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal static unsafe ulong MaxSize(global::std.ca* instance)
@@ -117,7 +117,7 @@ internal partial class Module1
 
 	internal static unsafe sbyte* MoveBytes(sbyte* _First1, sbyte* _First2, ulong _Count)
 	{
-		return (sbyte*)memmove((void*)_First1, (void*)_First2, _Count);
+		return (sbyte*)memmove(_First1, _First2, _Count);
 	}
 
 	internal static unsafe void AssignByte(sbyte* _Left, sbyte* _Right)
@@ -213,12 +213,12 @@ internal partial class Module1
 
 	internal static unsafe bool IsInvalid(double* val)
 	{
-		return *checked((double*)val) >= 1.7976931348623157E+308;
+		return *val >= 1.7976931348623157E+308;
 	}
 
 	internal static unsafe bool IsValid(double* val)
 	{
-		return *checked((double*)val) < 1.7976931348623157E+308;
+		return *val < 1.7976931348623157E+308;
 	}
 
 	internal static int InvalidInt()
@@ -228,12 +228,12 @@ internal partial class Module1
 
 	internal static unsafe bool IsInvalid(int* val)
 	{
-		return *checked((int*)val) >= 2147483640;
+		return *val >= 2147483640;
 	}
 
 	internal static unsafe bool IsValid(int* val)
 	{
-		return *checked((int*)val) < 2147483640;
+		return *val < 2147483640;
 	}
 
 	internal static unsafe void RegisterCleanup1()
@@ -542,7 +542,7 @@ internal partial class Module1
 
 	internal static unsafe double SetValue(global::std.jy* instance, double* _Right)
 	{
-		double result = *checked((double*)_Right);
+		double result = *_Right;
 		*checked((double*)instance) = result;
 		return result;
 	}

@@ -23,8 +23,8 @@ namespace Ellalin.Metrology.Analysis.Interop
 
         public unsafe fa(ZMA.Core.fo* rawPtr)
         {
-            data = (IntPtr)Module1.euz(rawPtr);
-			rows = (IntPtr)Module1.eva(rawPtr);
+            data = Module1.euz(rawPtr);
+			rows = Module1.eva(rawPtr);
 			width = Module1.evc(rawPtr);
 			height = Module1.evb(rawPtr);
 			size = Module1.evd(rawPtr);

@@ -24,8 +24,8 @@ namespace Ellalin.Metrology.Analysis.Interop
 
         public unsafe fb(ZMA.Core.fp* rawPtr)
         {
-            data = (IntPtr)Module1.eve(rawPtr);
-			rows = (IntPtr)Module1.evf(rawPtr);
+            data = Module1.eve(rawPtr);
+			rows = Module1.evf(rawPtr);
 			width = Module1.evh(rawPtr);
 			height = Module1.evg(rawPtr);
 			size = Module1.evi(rawPtr);
