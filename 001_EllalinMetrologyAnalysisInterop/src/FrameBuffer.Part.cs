@@ -12,7 +12,7 @@ namespace Ellalin.Metrology.Analysis.Interop
     public unsafe partial class FrameBuffer
     {
         /// <summary>An empty buffer.</summary>
-        public FrameBuffer() : base((Window2D)null)
+        public FrameBuffer() : base(null)
         {
             frameBuffer = (Core.FrameBuffer*)Native.Alloc(sizeof(Core.FrameBuffer));
             SetInternalWindow2D(&frameBuffer->Win);

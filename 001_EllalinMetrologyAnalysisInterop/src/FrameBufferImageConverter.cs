@@ -159,7 +159,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             {
                 parameters = new ImageScalingParameters(Ellalin.Metrology.Analysis.Core.FrameBufferImageConverter.interop.GetImageScalingParameters(converter));
             };;
-            parameters.SetFixedValues((uint)high, (uint)low);
+            parameters.SetFixedValues(high, low);
         }
         public UInt16 ContrastStretchFixedHigh
         {

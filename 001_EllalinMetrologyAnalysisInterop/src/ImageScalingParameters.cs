@@ -104,7 +104,7 @@ namespace Ellalin.Metrology.Analysis.Interop
 			get
 			{
 				UInt32 colorRef = ImageScalingParametersmanaged.GetSaturationColor(this.parameters);
-				return System.Drawing.Color.FromArgb((Int32)(Byte)colorRef, (Int32)(Byte)((UInt16)colorRef >> 8), (Int32)(Byte)(colorRef >> 16));
+				return System.Drawing.Color.FromArgb((Byte)colorRef, (Byte)((UInt16)colorRef >> 8), (Byte)(colorRef >> 16));
 			}
 			set
 			{
@@ -137,7 +137,7 @@ namespace Ellalin.Metrology.Analysis.Interop
 
 		public unsafe void CalculateScale(IntWindow2D matrix)
 		{
-			if ((Window2D)matrix == (Window2D)null)
+			if (matrix == null)
 			{
 				throw new ObjectDisposedException("matrix has already been disposed.");
 			}
@@ -146,7 +146,7 @@ namespace Ellalin.Metrology.Analysis.Interop
 
 		public unsafe void CalculateScale(DoubleWindow2D matrix)
 		{
-			if ((Window2D)matrix == (Window2D)null)
+			if (matrix == null)
 			{
 				throw new ObjectDisposedException("matrix has already been disposed.");
 			}

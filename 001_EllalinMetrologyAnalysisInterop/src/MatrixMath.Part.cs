@@ -11,7 +11,7 @@ namespace Ellalin.Metrology.Analysis.Interop
         /// <summary>result = matrix x vector; matrix has Width columns (vector length) and Height rows (result length).</summary>
         public static void Multiply(DoubleMatrix2D matrix, double[] vector, double[] result)
         {
-            if (((Window2D)matrix) == null) throw new ObjectDisposedException("lMatrix argument is null");
+            if (matrix == null) throw new ObjectDisposedException("lMatrix argument is null");
             if (vector == null) throw new ArgumentNullException("vector");
             if (result == null) throw new ArgumentNullException("result");
             if (vector.Length != matrix.Width || result.Length != matrix.Height)

@@ -15,7 +15,7 @@ namespace Ellalin.Metrology.Analysis.Interop
         /// <param name="scalefactor"></param>
         public unsafe static void Multiply(IntMatrix2D lMatrix, double scalefactor)
         {
-            if (((Window2D)lMatrix) == null)
+            if (lMatrix == null)
                 throw new ObjectDisposedException("lMatrix argument is null");
 
             Boolean ok = Module1.exm(lMatrix.GetInternalMat(), scalefactor);
@@ -32,11 +32,11 @@ namespace Ellalin.Metrology.Analysis.Interop
         /// <param name="result"></param>
         public unsafe static void Multiply(DoubleMatrix2D lMatrix, DoubleMatrix2D rMatrix, DoubleMatrix2D result)
         {
-            if (((Window2D)lMatrix) == null)
+            if (lMatrix == null)
                 throw new ObjectDisposedException("lMatrix argument is null");
-            if (((Window2D)rMatrix) == null)
+            if (rMatrix == null)
                 throw new ObjectDisposedException("rMatrix argument is null");
-            if (((Window2D)result) == null)
+            if (result == null)
                 throw new ObjectDisposedException("result argument is null");
 
             Boolean ok = Module1.exm(lMatrix.GetInternalMat(), rMatrix.GetInternalMat(), result.GetInternalMat());

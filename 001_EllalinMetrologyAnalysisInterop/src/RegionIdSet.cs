@@ -69,7 +69,7 @@ namespace Ellalin.Metrology.Analysis.Interop
         /// <param name="context"></param>
         [SecurityPermissionAttribute(SecurityAction.LinkDemand, UnmanagedCode = true)]
         protected RegionIdSet(SerializationInfo info, StreamingContext context)
-            : base((Window2D)null)
+            : base(null)
         {
             this.regionIDSet = null;
             bool sucessful_init = false;
