@@ -70,8 +70,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             // (254,254,254), and i is left at 255 for the saturation entry.
             do
             {
-                var color = Color.FromArgb(i, i, i);
-                colors.Entries[i] = color;
+                colors.Entries[i] = Color.FromArgb(i, i, i);
                 ++i;
             }
             while ((!((i > 254))));
@@ -81,10 +80,9 @@ namespace Ellalin.Metrology.Analysis.Interop
             {
                 parameters = new ImageScalingParameters(Ellalin.Metrology.Analysis.Core.FrameBufferImageConverter.interop.GetImageScalingParameters(converter));
             };;
-            var saturationColor = parameters.SaturationColor;
             // Index 255 holds the saturation colour rather than white, so pixels with byte value
             // 255 are drawn in that colour.
-            colors.Entries[i] = saturationColor;
+            colors.Entries[i] = parameters.SaturationColor;
             bmp.Palette = colors;
             return bmp;
         }

@@ -209,8 +209,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             // (128,128,128) and 255 shows white.
             do
             {
-                var color = Color.FromArgb(i, i, i);
-                colors.Entries[i] = color;
+                colors.Entries[i] = Color.FromArgb(i, i, i);
                 ++i;
             }
             while ((!((i > 255))));
@@ -276,8 +275,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             int i = 0;
             do
             {
-                var color = Color.FromArgb(i, i, i);
-                colors.Entries[i] = color;
+                colors.Entries[i] = Color.FromArgb(i, i, i);
                 ++i;
             }
             while ((!((i > 255))));

@@ -33,8 +33,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             {
                 if (fitter == null)
                     throw new ObjectDisposedException("ModeFitter has already been disposed.");
-                double x = Ellalin.Metrology.Analysis.Core.Functions.ModeReferencePoint_SearchX1(fitter);
-                return x;
+                return Ellalin.Metrology.Analysis.Core.Functions.ModeReferencePoint_SearchX1(fitter);
             }
         }
 
@@ -44,8 +43,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             {
                 if (fitter == null)
                     throw new ObjectDisposedException("ModeFitter has already been disposed.");
-                double y = Ellalin.Metrology.Analysis.Core.Functions.ModeReferencePoint_SearchY1(fitter);
-                return y;
+                return Ellalin.Metrology.Analysis.Core.Functions.ModeReferencePoint_SearchY1(fitter);
             }
         }
 
@@ -55,8 +53,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             {
                 if (fitter == null)
                     throw new ObjectDisposedException("ModeFitter has already been disposed.");
-                double count = Ellalin.Metrology.Analysis.Core.Functions.ModeFit_Count(fitter);
-                return count;
+                return Ellalin.Metrology.Analysis.Core.Functions.ModeFit_Count(fitter);
             }
         }
 
@@ -66,8 +63,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             {
                 if (fitter == null)
                     throw new ObjectDisposedException("ModeFitter has already been disposed.");
-                double coef = Ellalin.Metrology.Analysis.Core.Functions.ModeFit_XCoef(fitter);
-                return coef;
+                return Ellalin.Metrology.Analysis.Core.Functions.ModeFit_XCoef(fitter);
             }
 
             set
@@ -85,8 +81,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             {
                 if (fitter == null)
                     throw new ObjectDisposedException("ModeFitter has already been disposed.");
-                double coef = Ellalin.Metrology.Analysis.Core.Functions.ModeFit_YCoef(fitter);
-                return coef;
+                return Ellalin.Metrology.Analysis.Core.Functions.ModeFit_YCoef(fitter);
             }
 
             set
@@ -104,8 +99,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             {
                 if (fitter == null)
                     throw new ObjectDisposedException("ModeFitter has already been disposed.");
-                double coef = Ellalin.Metrology.Analysis.Core.Functions.ModeFit_OffsetCoef(fitter);
-                return coef;
+                return Ellalin.Metrology.Analysis.Core.Functions.ModeFit_OffsetCoef(fitter);
             }
 
             set
@@ -122,8 +116,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             {
                 if (fitter == null)
                     throw new ObjectDisposedException("ModeFitter has already been disposed.");
-                int numBins = Ellalin.Metrology.Analysis.Core.Functions.ModeFit_NumberOfBins(fitter);
-                return numBins;
+                return Ellalin.Metrology.Analysis.Core.Functions.ModeFit_NumberOfBins(fitter);
             }
             set
             {
@@ -139,8 +132,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             {
                 if (fitter == null)
                     throw new ObjectDisposedException("ModeFitter has already been disposed.");
-                int size = Ellalin.Metrology.Analysis.Core.Functions.ModeFit_SlopeFilterSize(fitter);
-                return size;
+                return Ellalin.Metrology.Analysis.Core.Functions.ModeFit_SlopeFilterSize(fitter);
             }
             set
             {
@@ -156,8 +148,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             {
                 if (fitter == null)
                     throw new ObjectDisposedException("ModeFitter has already been disposed.");
-                int size = Ellalin.Metrology.Analysis.Core.Functions.ModeFit_PeakFilterSize(fitter);
-                return size;
+                return Ellalin.Metrology.Analysis.Core.Functions.ModeFit_PeakFilterSize(fitter);
             }
 
             set

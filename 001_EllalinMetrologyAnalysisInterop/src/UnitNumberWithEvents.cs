@@ -79,8 +79,7 @@ namespace Ellalin.Metrology.Analysis.Interop
 			}
 			UnitNumber unitNumber = new UnitNumber(value, unitConverter);
 			this.unitNumber = unitNumber;
-			Unit baseUnit = unitNumber.BaseUnit;
-			this.unit = baseUnit;
+			this.unit = unitNumber.BaseUnit;
 			UnitManager unitManager = this.unitNumber.UnitMngr;
 			// The stored converter comes from the unit manager, not from unitConverter, and is
 			// disposed with this object; the caller's unitConverter is not kept in a field here.

@@ -68,8 +68,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation
             }
             // The valley check is the only one that does not set the flag; it is combined with the
             // flag directly to form the result.
-            bool tmp = MF_API.SURFACE_STATS_API.nearlyEqual(valley, MF_API.SURFACE_STATS_API.sub_valley(s), tolerance) && !result;
-            return tmp;
+            return MF_API.SURFACE_STATS_API.nearlyEqual(valley, MF_API.SURFACE_STATS_API.sub_valley(s), tolerance) && !result;
         }
         /// <summary>
         /// Instance form; it always ends by throwing.

@@ -879,8 +879,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
             {
                 throw new System.ObjectDisposedException("ZernikeStandardFitter has already been disposed.");
             }
-            int result = NativeMethods.GetFitN(ft);
-            return result;
+            return NativeMethods.GetFitN(ft);
         }
 
         /// <summary>
@@ -894,8 +893,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Fitting
             {
                 throw new System.ObjectDisposedException("ZernikeStandardFitter has already been disposed.");
             }
-            int result = NativeMethods.GetFitM(ft);
-            return result;
+            return NativeMethods.GetFitM(ft);
         }
         /// <summary>
         /// Get the cozernike coefficient index from a Zernike normalization index and Azimuthal-Order-Fit

@@ -455,23 +455,20 @@ namespace Ellalin.Metrology.Analysis.Interop.Regions
             {
                 if (this.points.Count != (obj as FreeFormShape).points.Count)
                 {
-                    result = false;
-                    return result;
+                    return false;
                 }
                 int i = 0;
                 while (i < this.points.Count)
                 {
-                    Point2D value = this.points[i];
-                    Point2D value2 = (obj as FreeFormShape).points[i];
-                    if (!object.Equals(value.X, value2.X))
+                    Point2D point = this.points[i];
+                    Point2D otherPoint = (obj as FreeFormShape).points[i];
+                    if (!object.Equals(point.X, otherPoint.X))
                     {
-                        result = false;
-                        return result;
+                        return false;
                     }
-                    if (!object.Equals(value.Y, value2.Y))
+                    if (!object.Equals(point.Y, otherPoint.Y))
                     {
-                        result = false;
-                        return result;
+                        return false;
                     }
                     i++;
                 }
