@@ -125,9 +125,9 @@ namespace Ellalin.Metrology.Analysis.Interop.Filtering
 			if ( vector.XUnitMngr.GetInternal()->Category != UnitCategory.Lateral ) throw new AnalysisLibException( "Filtering must have a valid lateral converter which can converter to microns.", 20 );
 			LateralConverter length = (LateralConverter) UnitConverter.MakeConverter(vector.XUnitMngr.GetInternal()->manager);
 			if ( !length.IsUnitValid( Unit.MicroMeters )) throw new AnalysisLibException( "Filtering must have a valid lateral converter which can converter to microns.", 20 );
-			Double xResumide = (length.LateralRes * 1000000);
+			Double pixelSize = (length.LateralRes * 1000000);
 			
-			splineFilter->PixelSize = xResumide;
+			splineFilter->PixelSize = pixelSize;
 			splineFilter->Filter( vector.GetInternal() );
 			
 			if ( splineFilter->IsError ) throw splineFilter->GetFilterException();
@@ -138,9 +138,9 @@ namespace Ellalin.Metrology.Analysis.Interop.Filtering
 			if ( vector.XUnitMngr.GetInternal()->Category != UnitCategory.Lateral ) throw new AnalysisLibException( "Filtering must have a valid lateral converter which can converter to microns.", 20 );
 			LateralConverter length = (LateralConverter) UnitConverter.MakeConverter(vector.XUnitMngr.GetInternal()->manager);
 			if ( !length.IsUnitValid( Unit.MicroMeters )) throw new AnalysisLibException( "Filtering must have a valid lateral converter which can converter to microns.", 20 );
-			Double xResumide = (length.LateralRes * 1000000);
+			Double pixelSize = (length.LateralRes * 1000000);
 			
-			splineFilter->PixelSize = xResumide;
+			splineFilter->PixelSize = pixelSize;
 			splineFilter->Extract( vector.GetInternal(), lowArray.GetInternal(), highArray.GetInternal(), bandArray.GetInternal() );
 			
 			if ( splineFilter->IsError ) throw splineFilter->GetFilterException();
@@ -152,9 +152,9 @@ namespace Ellalin.Metrology.Analysis.Interop.Filtering
 			if ( vector.XUnitMngr.GetInternal()->Category != UnitCategory.Lateral ) throw new AnalysisLibException( "Filtering must have a valid lateral converter which can converter to microns.", 20 );
 			LateralConverter length = (LateralConverter) UnitConverter.MakeConverter(vector.XUnitMngr.GetInternal()->manager);
 			if ( !length.IsUnitValid( Unit.MicroMeters )) throw new AnalysisLibException( "Filtering must have a valid lateral converter which can converter to microns.", 20 );
-			Double xResumide = (length.LateralRes * 1000000);
+			Double pixelSize = (length.LateralRes * 1000000);
 			
-			splineFilter->PixelSize = xResumide;
+			splineFilter->PixelSize = pixelSize;
 			splineFilter->Extract( vector.GetInternal(), lowArray.GetInternal(), highArray.GetInternal()  );
 			
 			if ( splineFilter->IsError ) throw splineFilter->GetFilterException();

@@ -75,9 +75,9 @@ namespace Ellalin.Metrology.Analysis.Interop.Spectrometry
         {
             // The UnitNumber from Rms is formatted first and disposed afterwards, so the string is
             // taken while its native value is still alive.
-            UnitNumber retVal = Rms;
-            string result = retVal.ToString();
-            if (retVal != null) retVal.Dispose();
+            UnitNumber rmsNumber = Rms;
+            string result = rmsNumber.ToString();
+            if (rmsNumber != null) rmsNumber.Dispose();
             return result;
         }
         /// <summary>
