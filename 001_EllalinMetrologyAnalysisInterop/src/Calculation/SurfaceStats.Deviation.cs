@@ -1,5 +1,5 @@
 /*
- * The missing half of SurfaceStats: Dispose(bool) frees it once and clears the pointer; the
+ * The deviation half of SurfaceStats: Dispose(bool) frees it once and clears the pointer; the
  * constructor allocates the native object, which the release half frees; the largest deviation of
  * the computed statistics from expected ones, and the computed statistics as text.
  */

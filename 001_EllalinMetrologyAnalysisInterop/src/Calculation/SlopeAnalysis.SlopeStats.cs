@@ -1,5 +1,5 @@
 /*
- * The missing half of SlopeAnalysis: Dispose(bool) frees it once and clears the pointer; the
+ * The slope statistics half of SlopeAnalysis: Dispose(bool) frees it once and clears the pointer; the
  * constructor allocates the native object, which the release half frees; after each slope
  * calculation the peak-to-valley and sum statistics of the slope matrix are computed into the
  * public result objects.

@@ -1,15 +1,15 @@
 /*
- * The missing half of Median: Dispose(bool) frees it once and clears the pointer; the constructor
- * allocates the native object, which the release half frees.
+ * The lifetime half of VolumeStats: Dispose(bool) frees it once and clears the pointer; the
+ * constructor allocates the native object, which the release half frees.
  */
 using System;
 using Ellalin.Metrology.Analysis.Core.Calculation;
 
 namespace Ellalin.Metrology.Analysis.Interop.Calculation
 {
-    public unsafe partial class Median
+    public unsafe partial class VolumeStats
     {
-        ~Median()
+        ~VolumeStats()
         {
             Dispose(false);
         }
@@ -24,9 +24,9 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation
             }
         }
 
-        public Median()
+        public VolumeStats()
         {
-            stats = (Ellalin.Metrology.Analysis.Core.Calculation.Median*)Module1.@new((ulong)sizeof(Ellalin.Metrology.Analysis.Core.Calculation.Median));
+            stats = (Ellalin.Metrology.Analysis.Core.Calculation.VolumeStats*)Module1.@new((ulong)sizeof(Ellalin.Metrology.Analysis.Core.Calculation.VolumeStats));
         }
     }
 }

@@ -1,5 +1,5 @@
 /*
- * The missing half of Tilt: Dispose(bool) frees it once and clears the pointer; the constructor
+ * The fit half of Tilt: Dispose(bool) frees it once and clears the pointer; the constructor
  * allocates the native object, which the release half frees; the tilt fit runs in the native
  * analysis core; the status it leaves is checked like every other calculation, warnings only
  * throwing when doThrow is set.

@@ -1,15 +1,15 @@
 /*
- * The missing half of VolumeStats: Dispose(bool) frees it once and clears the pointer; the
+ * The lifetime half of SizeStats: Dispose(bool) frees it once and clears the pointer; the
  * constructor allocates the native object, which the release half frees.
  */
 using System;
-using Ellalin.Metrology.Analysis.Core.Calculation;
+using System.Linq;
 
 namespace Ellalin.Metrology.Analysis.Interop.Calculation
 {
-    public unsafe partial class VolumeStats
+    public unsafe partial class SizeStats
     {
-        ~VolumeStats()
+        ~SizeStats()
         {
             Dispose(false);
         }
@@ -24,9 +24,9 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation
             }
         }
 
-        public VolumeStats()
+        public SizeStats()
         {
-            stats = (Ellalin.Metrology.Analysis.Core.Calculation.VolumeStats*)Module1.@new((ulong)sizeof(Ellalin.Metrology.Analysis.Core.Calculation.VolumeStats));
+            stats = (Core.Calculation.SizeStats*)Module1.@new((ulong)sizeof(Core.Calculation.SizeStats));
         }
     }
 }

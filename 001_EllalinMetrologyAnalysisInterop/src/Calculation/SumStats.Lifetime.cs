@@ -1,5 +1,5 @@
 /*
- * The missing half of PeakValleyStats: Dispose(bool) frees it once and clears the pointer; the
+ * The lifetime half of SumStats: Dispose(bool) frees it once and clears the pointer; the
  * constructor allocates the native object, which the release half frees; every member first checks
  * that the native object is alive and carries no error left by an earlier call.
  */
@@ -9,9 +9,9 @@ using System.Runtime.InteropServices;
 
 namespace Ellalin.Metrology.Analysis.Interop.Calculation
 {
-    public unsafe partial class PeakValleyStats
+    public unsafe partial class SumStats
     {
-        ~PeakValleyStats()
+        ~SumStats()
         {
             Dispose(false);
         }
@@ -26,14 +26,14 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation
             }
         }
 
-        public PeakValleyStats()
+        public SumStats()
         {
-            stats = (Ellalin.Metrology.Analysis.Core.Calculation.PeakValleyStats*)Module1.@new((ulong)sizeof(Ellalin.Metrology.Analysis.Core.Calculation.PeakValleyStats));
+            stats = (Ellalin.Metrology.Analysis.Core.Calculation.SumStats*)Module1.@new((ulong)sizeof(Ellalin.Metrology.Analysis.Core.Calculation.SumStats));
         }
 
         private void CheckNullAndStatusError()
         {
-            if (this.stats == null) throw new ObjectDisposedException("PeakValleyStats has already been disposed.");
+            if (this.stats == null) throw new ObjectDisposedException("SumStats has already been disposed.");
         }
     }
 }

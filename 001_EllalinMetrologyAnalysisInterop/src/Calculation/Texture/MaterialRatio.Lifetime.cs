@@ -1,14 +1,14 @@
 /*
- * The missing half of Iso13565_2: Dispose(bool) frees it once and clears the pointer; the
+ * The lifetime half of MaterialRatio: Dispose(bool) frees it once and clears the pointer; the
  * constructor allocates the native object, which the release half frees.
  */
 using System;
 
 namespace Ellalin.Metrology.Analysis.Interop.Calculation.Texture
 {
-    public unsafe partial class Iso13565_2
+    public unsafe partial class MaterialRatio
     {
-        ~Iso13565_2()
+        ~MaterialRatio()
         {
             Dispose(false);
         }
@@ -23,9 +23,9 @@ namespace Ellalin.Metrology.Analysis.Interop.Calculation.Texture
             }
         }
 
-        public Iso13565_2()
+        public MaterialRatio()
         {
-            afc = (Core.Calculation.Texture.Iso13565_2*)Module1.@new((ulong)sizeof(Core.Calculation.Texture.Iso13565_2));
+            afc = (Core.Calculation.Texture.MaterialRatio*)Module1.@new((ulong)sizeof(Core.Calculation.Texture.MaterialRatio));
         }
     }
 }

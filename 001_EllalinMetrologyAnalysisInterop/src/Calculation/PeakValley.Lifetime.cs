@@ -1,5 +1,5 @@
 /*
- * The missing half of PeakValley: the constructor allocates the native object, which the release
+ * The lifetime half of PeakValley: the constructor allocates the native object, which the release
  * half frees; both paths free the native calculation object once.
  */
 using System;
