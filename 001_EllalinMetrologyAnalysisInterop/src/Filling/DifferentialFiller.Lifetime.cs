@@ -1,5 +1,5 @@
 /*
- * The missing half of StapleFiller: Dispose(bool) frees it once and clears the pointer; the
+ * The lifetime half of DifferentialFiller: Dispose(bool) frees it once and clears the pointer; the
  * constructor allocates the native object, which the release half frees.
  */
 using System;
@@ -10,26 +10,26 @@ using System.Security.Permissions;
 
 namespace Ellalin.Metrology.Analysis.Interop.Filling
 {
-    public unsafe partial class StapleFiller
+    public unsafe partial class DifferentialFiller
     {
-        ~StapleFiller()
+        ~DifferentialFiller()
         {
             Dispose(false);
         }
 
         protected virtual void Dispose(bool disposing)
         {
-            void* native = stapleFiller;
-            stapleFiller = null;
+            void* native = differentialFiller;
+            differentialFiller = null;
             if (native != null)
             {
                 Module1.delete(native);
             }
         }
 
-        public StapleFiller()
+        public DifferentialFiller()
         {
-            stapleFiller = (Ellalin.Metrology.Analysis.Core.Filling.StapleFiller*)Module1.@new((ulong)sizeof(Ellalin.Metrology.Analysis.Core.Filling.StapleFiller));
+            differentialFiller = (Ellalin.Metrology.Analysis.Core.Filling.DifferentialFiller*)Module1.@new((ulong)sizeof(Ellalin.Metrology.Analysis.Core.Filling.DifferentialFiller));
         }
     }
 }

@@ -1,5 +1,5 @@
 /*
- * The missing half of Trimmer: Dispose(bool) frees it once and clears the pointer; the constructor
+ * The lifetime half of Fft1D: Dispose(bool) frees it once and clears the pointer; the constructor
  * allocates the native object, which the release half frees.
  */
 using System;
@@ -10,26 +10,26 @@ using System.Security.Permissions;
 
 namespace Ellalin.Metrology.Analysis.Interop
 {
-    public unsafe partial class Trimmer
+    public unsafe partial class Fft1D
     {
-        ~Trimmer()
+        ~Fft1D()
         {
             Dispose(false);
         }
 
         protected virtual void Dispose(bool disposing)
         {
-            void* native = trim;
-            trim = null;
+            void* native = fft1d;
+            fft1d = null;
             if (native != null)
             {
                 Module1.delete(native);
             }
         }
 
-        public Trimmer()
+        public Fft1D()
         {
-            trim = (Ellalin.Metrology.Analysis.Core.Trimmer*)Module1.@new((ulong)sizeof(Ellalin.Metrology.Analysis.Core.Trimmer));
+            fft1d = (Ellalin.Metrology.Analysis.Core.Fft1D*)Module1.@new((ulong)sizeof(Ellalin.Metrology.Analysis.Core.Fft1D));
         }
     }
 }

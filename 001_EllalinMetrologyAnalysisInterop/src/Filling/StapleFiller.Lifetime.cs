@@ -1,5 +1,5 @@
 /*
- * The missing half of DifferentialFiller: Dispose(bool) frees it once and clears the pointer; the
+ * The lifetime half of StapleFiller: Dispose(bool) frees it once and clears the pointer; the
  * constructor allocates the native object, which the release half frees.
  */
 using System;
@@ -10,26 +10,26 @@ using System.Security.Permissions;
 
 namespace Ellalin.Metrology.Analysis.Interop.Filling
 {
-    public unsafe partial class DifferentialFiller
+    public unsafe partial class StapleFiller
     {
-        ~DifferentialFiller()
+        ~StapleFiller()
         {
             Dispose(false);
         }
 
         protected virtual void Dispose(bool disposing)
         {
-            void* native = differentialFiller;
-            differentialFiller = null;
+            void* native = stapleFiller;
+            stapleFiller = null;
             if (native != null)
             {
                 Module1.delete(native);
             }
         }
 
-        public DifferentialFiller()
+        public StapleFiller()
         {
-            differentialFiller = (Ellalin.Metrology.Analysis.Core.Filling.DifferentialFiller*)Module1.@new((ulong)sizeof(Ellalin.Metrology.Analysis.Core.Filling.DifferentialFiller));
+            stapleFiller = (Ellalin.Metrology.Analysis.Core.Filling.StapleFiller*)Module1.@new((ulong)sizeof(Ellalin.Metrology.Analysis.Core.Filling.StapleFiller));
         }
     }
 }

@@ -1,5 +1,5 @@
 /*
- * The missing half of EdgeSizeRemover: Dispose(bool) frees it once and clears the pointer; the
+ * The lifetime half of Derivative: Dispose(bool) frees it once and clears the pointer; the
  * constructor allocates the native object, which the release half frees.
  */
 using System;
@@ -8,28 +8,28 @@ using System.Windows.Forms;
 using System.Runtime.ExceptionServices;
 using System.Security.Permissions;
 
-namespace Ellalin.Metrology.Analysis.Interop
+namespace Ellalin.Metrology.Analysis.Interop.Differentiation
 {
-    public unsafe partial class EdgeSizeRemover
+    public unsafe partial class Derivative
     {
-        ~EdgeSizeRemover()
+        ~Derivative()
         {
             Dispose(false);
         }
 
         protected virtual void Dispose(bool disposing)
         {
-            void* native = fremove;
-            fremove = null;
+            void* native = filter;
+            filter = null;
             if (native != null)
             {
                 Module1.delete(native);
             }
         }
 
-        public EdgeSizeRemover()
+        public Derivative()
         {
-            fremove = (Ellalin.Metrology.Analysis.Core.EdgeSizeRemover*)Module1.@new((ulong)sizeof(Ellalin.Metrology.Analysis.Core.EdgeSizeRemover));
+            filter = (Ellalin.Metrology.Analysis.Core.Differentiation.Derivative*)Module1.@new((ulong)sizeof(Ellalin.Metrology.Analysis.Core.Differentiation.Derivative));
         }
     }
 }
