@@ -1,5 +1,5 @@
 /*
- * The missing half of DynaPhaseSignalElement: which signal data the native element holds; the
+ * The signal half of DynaPhaseSignalElement: which signal data the native element holds; the
  * native storage core is not present, so it holds none; it wraps its native element as a
  * DataElement.
  */

@@ -1,5 +1,5 @@
 /*
- * The missing half of FrameBufferLoader: Dispose(bool) frees it once and clears the pointer;
+ * The load half of FrameBufferLoader: Dispose(bool) frees it once and clears the pointer;
  * LoadFromFile reads through the native core; the constructor allocates the native object, which
  * the release half frees.
  */
