@@ -1,5 +1,5 @@
 /*
- * The missing half of PolyFitter: the constructor allocates the native object; the polynomial
+ * The fit type half of PolyFitter: the constructor allocates the native object; the polynomial
  * surface fitted and generated (piston, plane, sphere or cylinder).
  */
 using System;

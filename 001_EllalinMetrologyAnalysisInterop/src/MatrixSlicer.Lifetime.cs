@@ -1,32 +1,33 @@
 /*
- * The missing half of MatrixOperator: Dispose(bool) frees it once and clears the pointer; the
+ * The lifetime half of MatrixSlicer: Dispose(bool) frees it once and clears the pointer; the
  * constructor allocates the native object, which the release half frees.
  */
 using System;
+using System.Linq;
 using Ellalin.Metrology.Analysis.Core;
 
 namespace Ellalin.Metrology.Analysis.Interop
 {
-    public unsafe partial class MatrixOperator
+    public unsafe partial class MatrixSlicer
     {
-        ~MatrixOperator()
+        ~MatrixSlicer()
         {
             Dispose(false);
         }
 
         protected virtual void Dispose(bool disposing)
         {
-            void* native = op;
-            op = null;
+            void* native = slicer;
+            slicer = null;
             if (native != null)
             {
                 Module1.delete(native);
             }
         }
 
-        public MatrixOperator()
+        public MatrixSlicer()
         {
-            op = (Core.MatrixOperator*)Module1.@new((ulong)sizeof(Core.MatrixOperator));
+            slicer = (Core.MatrixSlicer*)Module1.@new((ulong)sizeof(Core.MatrixSlicer));
         }
     }
 }

@@ -1,5 +1,5 @@
 /*
- * The missing half of MatrixAverager: Dispose(bool) frees it once and clears the pointer; the
+ * The lifetime half of MatrixOperator: Dispose(bool) frees it once and clears the pointer; the
  * constructor allocates the native object, which the release half frees.
  */
 using System;
@@ -7,26 +7,26 @@ using Ellalin.Metrology.Analysis.Core;
 
 namespace Ellalin.Metrology.Analysis.Interop
 {
-    public unsafe partial class MatrixAverager
+    public unsafe partial class MatrixOperator
     {
-        ~MatrixAverager()
+        ~MatrixOperator()
         {
             Dispose(false);
         }
 
         protected virtual void Dispose(bool disposing)
         {
-            void* native = averager;
-            averager = null;
+            void* native = op;
+            op = null;
             if (native != null)
             {
                 Module1.delete(native);
             }
         }
 
-        public MatrixAverager()
+        public MatrixOperator()
         {
-            averager = (Core.MatrixAverager*)Module1.@new((ulong)sizeof(Core.MatrixAverager));
+            op = (Core.MatrixOperator*)Module1.@new((ulong)sizeof(Core.MatrixOperator));
         }
     }
 }

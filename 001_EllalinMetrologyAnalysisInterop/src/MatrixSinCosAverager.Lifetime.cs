@@ -1,5 +1,5 @@
 /*
- * The missing half of MatrixSinCosAverager: Dispose(bool) frees it once and clears the pointer;
+ * The lifetime half of MatrixSinCosAverager: Dispose(bool) frees it once and clears the pointer;
  * the constructor allocates the native object, which the release half frees.
  */
 using System;

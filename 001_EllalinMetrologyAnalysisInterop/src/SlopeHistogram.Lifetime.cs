@@ -1,33 +1,31 @@
 /*
- * The missing half of MatrixSlicer: Dispose(bool) frees it once and clears the pointer; the
+ * The lifetime half of SlopeHistogram: Dispose(bool) frees it once and clears the pointer; the
  * constructor allocates the native object, which the release half frees.
  */
 using System;
-using System.Linq;
-using Ellalin.Metrology.Analysis.Core;
 
 namespace Ellalin.Metrology.Analysis.Interop
 {
-    public unsafe partial class MatrixSlicer
+    public unsafe partial class SlopeHistogram
     {
-        ~MatrixSlicer()
+        ~SlopeHistogram()
         {
             Dispose(false);
         }
 
         protected virtual void Dispose(bool disposing)
         {
-            void* native = slicer;
-            slicer = null;
+            void* native = slopeHist;
+            slopeHist = null;
             if (native != null)
             {
                 Module1.delete(native);
             }
         }
 
-        public MatrixSlicer()
+        public SlopeHistogram()
         {
-            slicer = (Core.MatrixSlicer*)Module1.@new((ulong)sizeof(Core.MatrixSlicer));
+            slopeHist = (Core.SlopeHistogram*)Module1.@new((ulong)sizeof(Core.SlopeHistogram));
         }
     }
 }

@@ -1,31 +1,32 @@
 /*
- * The missing half of MatrixClip: Dispose(bool) frees it once and clears the pointer; the
+ * The lifetime half of MatrixAverager: Dispose(bool) frees it once and clears the pointer; the
  * constructor allocates the native object, which the release half frees.
  */
 using System;
+using Ellalin.Metrology.Analysis.Core;
 
 namespace Ellalin.Metrology.Analysis.Interop
 {
-    public unsafe partial class MatrixClip
+    public unsafe partial class MatrixAverager
     {
-        ~MatrixClip()
+        ~MatrixAverager()
         {
             Dispose(false);
         }
 
         protected virtual void Dispose(bool disposing)
         {
-            void* native = clip;
-            clip = null;
+            void* native = averager;
+            averager = null;
             if (native != null)
             {
                 Module1.delete(native);
             }
         }
 
-        public MatrixClip()
+        public MatrixAverager()
         {
-            clip = (Core.Clipper*)Module1.@new((ulong)sizeof(Core.Clipper));
+            averager = (Core.MatrixAverager*)Module1.@new((ulong)sizeof(Core.MatrixAverager));
         }
     }
 }

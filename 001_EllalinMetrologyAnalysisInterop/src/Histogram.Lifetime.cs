@@ -1,16 +1,16 @@
 /*
- * The missing half of Histogram2D: Dispose(bool) frees it once and clears the pointer; the
+ * The lifetime half of Histogram: Dispose(bool) frees it once and clears the pointer; the
  * constructor allocates the native object, which the release half frees.
  */
 using System;
-using System.Linq;
 using Ellalin.Metrology.Analysis.Core;
+using Ellalin.Metrology.Analysis.Interop.Filtering;
 
 namespace Ellalin.Metrology.Analysis.Interop
 {
-    public unsafe partial class Histogram2D
+    public unsafe partial class Histogram
     {
-        ~Histogram2D()
+        ~Histogram()
         {
             Dispose(false);
         }
@@ -25,9 +25,9 @@ namespace Ellalin.Metrology.Analysis.Interop
             }
         }
 
-        public Histogram2D()
+        public Histogram()
         {
-            histogram = (Core.Histogram2D*)Module1.@new((ulong)sizeof(Core.Histogram2D));
+            histogram = (Core.Histogram*)Module1.@new((ulong)sizeof(Core.Histogram));
         }
     }
 }

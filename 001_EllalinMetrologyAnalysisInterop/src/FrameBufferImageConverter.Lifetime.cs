@@ -1,5 +1,5 @@
 /*
- * The missing half of FrameBufferImageConverter: Dispose(bool) frees it once and clears the
+ * The lifetime half of FrameBufferImageConverter: Dispose(bool) frees it once and clears the
  * pointer; the constructor allocates the native object, which the release half frees.
  */
 using System;

@@ -1,14 +1,14 @@
 /*
- * The missing half of SpikeClipper: Dispose(bool) frees it once and clears the pointer; the
+ * The lifetime half of MatrixClip: Dispose(bool) frees it once and clears the pointer; the
  * constructor allocates the native object, which the release half frees.
  */
 using System;
 
 namespace Ellalin.Metrology.Analysis.Interop
 {
-    public unsafe partial class SpikeClipper
+    public unsafe partial class MatrixClip
     {
-        ~SpikeClipper()
+        ~MatrixClip()
         {
             Dispose(false);
         }
@@ -23,9 +23,9 @@ namespace Ellalin.Metrology.Analysis.Interop
             }
         }
 
-        public SpikeClipper()
+        public MatrixClip()
         {
-            clip = (Core.SpikeClipper*)Module1.@new((ulong)sizeof(Core.SpikeClipper));
+            clip = (Core.Clipper*)Module1.@new((ulong)sizeof(Core.Clipper));
         }
     }
 }

@@ -1,5 +1,5 @@
 /*
- * The missing half of RegionStatsProcesser: the managed region record is disposed with the
+ * The lifetime half of RegionStatsProcesser: the managed region record is disposed with the
  * processor, and the native processor is freed once; the constructor allocates the native object,
  * which the release half frees.
  */

@@ -1,31 +1,31 @@
 /*
- * The missing half of SlopeHistogram: Dispose(bool) frees it once and clears the pointer; the
+ * The lifetime half of SpikeClipper: Dispose(bool) frees it once and clears the pointer; the
  * constructor allocates the native object, which the release half frees.
  */
 using System;
 
 namespace Ellalin.Metrology.Analysis.Interop
 {
-    public unsafe partial class SlopeHistogram
+    public unsafe partial class SpikeClipper
     {
-        ~SlopeHistogram()
+        ~SpikeClipper()
         {
             Dispose(false);
         }
 
         protected virtual void Dispose(bool disposing)
         {
-            void* native = slopeHist;
-            slopeHist = null;
+            void* native = clip;
+            clip = null;
             if (native != null)
             {
                 Module1.delete(native);
             }
         }
 
-        public SlopeHistogram()
+        public SpikeClipper()
         {
-            slopeHist = (Core.SlopeHistogram*)Module1.@new((ulong)sizeof(Core.SlopeHistogram));
+            clip = (Core.SpikeClipper*)Module1.@new((ulong)sizeof(Core.SpikeClipper));
         }
     }
 }
