@@ -122,9 +122,9 @@ namespace Ellalin.Metrology.Analysis.Interop.Filtering
 
 		public override unsafe void Filter( DoubleArray vector )
 		{
-			if ( vector.XUnitMngr.GetInternal()->Category != UnitCategory.Lateral ) throw new AnalysisLibException( "Filtering must have a valid lateral converter which can converter to microns.", 20 );
+			if ( vector.XUnitMngr.GetInternal()->Category != UnitCategory.Lateral ) throw new AnalysisLibException( "Filtering must have a valid lateral converter which can converter to microns.", (uint)AnalysisErrorCode.BadParam );
 			LateralConverter length = (LateralConverter) UnitConverter.MakeConverter(vector.XUnitMngr.GetInternal()->manager);
-			if ( !length.IsUnitValid( Unit.MicroMeters )) throw new AnalysisLibException( "Filtering must have a valid lateral converter which can converter to microns.", 20 );
+			if ( !length.IsUnitValid( Unit.MicroMeters )) throw new AnalysisLibException( "Filtering must have a valid lateral converter which can converter to microns.", (uint)AnalysisErrorCode.BadParam );
 			Double pixelSize = (length.LateralRes * 1000000);
 			
 			splineFilter->PixelSize = pixelSize;
@@ -135,9 +135,9 @@ namespace Ellalin.Metrology.Analysis.Interop.Filtering
 
 		virtual public unsafe void Extract( DoubleArray vector, DoubleArray lowArray, DoubleArray highArray, DoubleArray bandArray )
 		{
-			if ( vector.XUnitMngr.GetInternal()->Category != UnitCategory.Lateral ) throw new AnalysisLibException( "Filtering must have a valid lateral converter which can converter to microns.", 20 );
+			if ( vector.XUnitMngr.GetInternal()->Category != UnitCategory.Lateral ) throw new AnalysisLibException( "Filtering must have a valid lateral converter which can converter to microns.", (uint)AnalysisErrorCode.BadParam );
 			LateralConverter length = (LateralConverter) UnitConverter.MakeConverter(vector.XUnitMngr.GetInternal()->manager);
-			if ( !length.IsUnitValid( Unit.MicroMeters )) throw new AnalysisLibException( "Filtering must have a valid lateral converter which can converter to microns.", 20 );
+			if ( !length.IsUnitValid( Unit.MicroMeters )) throw new AnalysisLibException( "Filtering must have a valid lateral converter which can converter to microns.", (uint)AnalysisErrorCode.BadParam );
 			Double pixelSize = (length.LateralRes * 1000000);
 			
 			splineFilter->PixelSize = pixelSize;
@@ -149,9 +149,9 @@ namespace Ellalin.Metrology.Analysis.Interop.Filtering
 
 		virtual public unsafe void Extract( DoubleArray vector, DoubleArray lowArray, DoubleArray highArray )
 		{
-			if ( vector.XUnitMngr.GetInternal()->Category != UnitCategory.Lateral ) throw new AnalysisLibException( "Filtering must have a valid lateral converter which can converter to microns.", 20 );
+			if ( vector.XUnitMngr.GetInternal()->Category != UnitCategory.Lateral ) throw new AnalysisLibException( "Filtering must have a valid lateral converter which can converter to microns.", (uint)AnalysisErrorCode.BadParam );
 			LateralConverter length = (LateralConverter) UnitConverter.MakeConverter(vector.XUnitMngr.GetInternal()->manager);
-			if ( !length.IsUnitValid( Unit.MicroMeters )) throw new AnalysisLibException( "Filtering must have a valid lateral converter which can converter to microns.", 20 );
+			if ( !length.IsUnitValid( Unit.MicroMeters )) throw new AnalysisLibException( "Filtering must have a valid lateral converter which can converter to microns.", (uint)AnalysisErrorCode.BadParam );
 			Double pixelSize = (length.LateralRes * 1000000);
 			
 			splineFilter->PixelSize = pixelSize;
