@@ -202,20 +202,20 @@ namespace Ellalin.Metrology.Analysis.Interop
 			}
 			Unit unit = this.unit;
 			UnitConverter unitConverter = this.converter;
-			double value2;
+			double valueInDisplayUnit;
 			if (double.IsNaN(value))
 			{
-				value2 = value;
+				valueInDisplayUnit = value;
 			}
 			else if (inUnit == unit)
 			{
-				value2 = value;
+				valueInDisplayUnit = value;
 			}
 			else
 			{
-				value2 = unitConverter.ConvertFromBaseUnit(unitConverter.ConvertToBaseUnit(value, inUnit), unit);
+				valueInDisplayUnit = unitConverter.ConvertFromBaseUnit(unitConverter.ConvertToBaseUnit(value, inUnit), unit);
 			}
-			this.SetValue(value2);
+			this.SetValue(valueInDisplayUnit);
 		}
 
 		/// <summary>
@@ -224,15 +224,14 @@ namespace Ellalin.Metrology.Analysis.Interop
 		/// </summary>
 		public void SetValue(double value)
 		{
-			double value2 = this.GetValue();
+			double oldValue = this.GetValue();
 			// Treats empty-to-empty as unchanged. Without this check, NaN != NaN would be true and
 			// clearing an empty value would raise Changed.
-			if (double.IsNaN(value2) && double.IsNaN(value))
+			if (double.IsNaN(oldValue) && double.IsNaN(value))
 			{
 				return;
 			}
-			bool flag = value2 != value;
-			if (flag)
+			if (oldValue != value)
 			{
 				// An empty value is stored without a unit because NaN needs no conversion.
 				if (double.IsNaN(value))
@@ -244,7 +243,7 @@ namespace Ellalin.Metrology.Analysis.Interop
 					this.unitNumber.SetValue(value, this.unit);
 				}
 				Unit unit = this.unit;
-				UnitNumberEventArgs e = new UnitNumberEventArgs(value2, value, unit);
+				UnitNumberEventArgs e = new UnitNumberEventArgs(oldValue, value, unit);
 				this.OnChanged(e);
 			}
 		}
@@ -286,26 +285,26 @@ namespace Ellalin.Metrology.Analysis.Interop
 				Unit unit = this.unit;
 				if (unit != value)
 				{
-					double value2 = this.GetValue();
-					Unit baseUnit = this.unit;
+					double oldValue = this.GetValue();
+					Unit oldUnit = this.unit;
 					UnitConverter unitConverter = this.converter;
 					double newValue;
-					if (double.IsNaN(value2))
+					if (double.IsNaN(oldValue))
 					{
-						newValue = value2;
+						newValue = oldValue;
 					}
-					else if (baseUnit == value)
+					else if (oldUnit == value)
 					{
-						newValue = value2;
+						newValue = oldValue;
 					}
 					else
 					{
-						newValue = unitConverter.ConvertFromBaseUnit(unitConverter.ConvertToBaseUnit(value2, baseUnit), value);
+						newValue = unitConverter.ConvertFromBaseUnit(unitConverter.ConvertToBaseUnit(oldValue, oldUnit), value);
 					}
 					// The field is set before the event fires, so handlers that call GetValue
 					// already see the new unit.
 					this.unit = value;
-					UnitNumberEventArgs e = new UnitNumberEventArgs(value2, newValue, baseUnit, value);
+					UnitNumberEventArgs e = new UnitNumberEventArgs(oldValue, newValue, oldUnit, value);
 					this.OnChanged(e);
 				}
 			}
@@ -329,37 +328,36 @@ namespace Ellalin.Metrology.Analysis.Interop
 			{
 				throw new InvalidUnitException(newUnit, this.unitNumber.UnitMngr.ValidUnits);
 			}
-			double value2 = this.GetValue();
+			double oldValue = this.GetValue();
 			Unit unit = this.unit;
 			// Returns early when the value is empty before and after and the unit is unchanged;
 			// the NaN comparison below cannot detect this case.
-			if (double.IsNaN(value2) && double.IsNaN(value) && unit == newUnit)
+			if (double.IsNaN(oldValue) && double.IsNaN(value) && unit == newUnit)
 			{
 				return;
 			}
 			Unit unit2 = this.unit;
 			UnitConverter unitConverter = this.converter;
-			double value3;
+			double oldValueInNewUnit;
 			// Converts the current value into newUnit so it can be compared with the requested
 			// value in the same unit.
-			if (double.IsNaN(value2))
+			if (double.IsNaN(oldValue))
 			{
-				value3 = value2;
+				oldValueInNewUnit = oldValue;
 			}
 			else if (unit2 == newUnit)
 			{
-				value3 = value2;
+				oldValueInNewUnit = oldValue;
 			}
 			else
 			{
-				value3 = unitConverter.ConvertFromBaseUnit(unitConverter.ConvertToBaseUnit(value2, unit2), newUnit);
+				oldValueInNewUnit = unitConverter.ConvertFromBaseUnit(unitConverter.ConvertToBaseUnit(oldValue, unit2), newUnit);
 			}
-			bool flag = value3 != value;
-			// Example: the current value is 5 in unit A and the call is (5, A), so value3 is 5 and
+			// Example: the current value is 5 in unit A and the call is (5, A), so oldValueInNewUnit is 5 and
 			// the units match; nothing happens. If the same quantity is given in another unit, the
 			// values can compare equal, but the unit changed, so the value is still stored and
 			// reported.
-			if (flag || unit != newUnit)
+			if (oldValueInNewUnit != value || unit != newUnit)
 			{
 				if (double.IsNaN(value))
 				{
@@ -372,7 +370,7 @@ namespace Ellalin.Metrology.Analysis.Interop
 				this.unit = newUnit;
 				// The event carries the old value in the old unit and the new value as given in
 				// newUnit.
-				UnitNumberEventArgs e = new UnitNumberEventArgs(value2, value, unit, newUnit);
+				UnitNumberEventArgs e = new UnitNumberEventArgs(oldValue, value, unit, newUnit);
 				this.OnChanged(e);
 			}
 		}
@@ -415,30 +413,27 @@ namespace Ellalin.Metrology.Analysis.Interop
 		{
 			UnitNumberWithEvents.AddSubtractErrorCheck(op1, op2, result);
 			Unit unit = result.unit;
-			double value = op1.GetValue(unit);
-			double value2 = op2.GetValue(unit);
-			bool flag = double.IsNaN(value) && double.IsNaN(value2);
-			if (flag)
+			double op1Value = op1.GetValue(unit);
+			double op2Value = op2.GetValue(unit);
+			if (double.IsNaN(op1Value) && double.IsNaN(op2Value))
 			{
 				result.SetValue(UnitNumberWithEvents.EmptyValue);
 			}
 			else
 			{
-				bool flag2 = double.IsNaN(value);
-				if (flag2)
+				if (double.IsNaN(op1Value))
 				{
-					result.SetValue(value2);
+					result.SetValue(op2Value);
 				}
 				else
 				{
-					bool flag3 = double.IsNaN(value2);
-					if (flag3)
+					if (double.IsNaN(op2Value))
 					{
-						result.SetValue(value);
+						result.SetValue(op1Value);
 					}
 					else
 					{
-						result.SetValue(value2 + value);
+						result.SetValue(op2Value + op1Value);
 					}
 				}
 			}
@@ -477,32 +472,29 @@ namespace Ellalin.Metrology.Analysis.Interop
 		{
 			UnitNumberWithEvents.AddSubtractErrorCheck(op1, op2, result);
 			Unit unit = result.unit;
-			double value = op1.GetValue(unit);
-			double value2 = op2.GetValue(unit);
-			bool flag = double.IsNaN(value) && double.IsNaN(value2);
-			if (flag)
+			double op1Value = op1.GetValue(unit);
+			double op2Value = op2.GetValue(unit);
+			if (double.IsNaN(op1Value) && double.IsNaN(op2Value))
 			{
 				result.SetValue(UnitNumberWithEvents.EmptyValue);
 			}
 			else
 			{
-				bool flag2 = double.IsNaN(value);
-				if (flag2)
+				if (double.IsNaN(op1Value))
 				{
 					// An empty first operand yields the negated second one, so empty minus 2 gives
 					// -2.
-					result.SetValue(value2 * -1.0);
+					result.SetValue(op2Value * -1.0);
 				}
 				else
 				{
-					bool flag3 = double.IsNaN(value2);
-					if (flag3)
+					if (double.IsNaN(op2Value))
 					{
-						result.SetValue(value);
+						result.SetValue(op1Value);
 					}
 					else
 					{
-						result.SetValue(value - value2);
+						result.SetValue(op1Value - op2Value);
 					}
 				}
 			}
@@ -652,12 +644,11 @@ namespace Ellalin.Metrology.Analysis.Interop
 			Unit unit = result.unit;
 			// Both operands are read before result is written, so result may also be an operand,
 			// as the instance overloads do with this.
-			double value = op1.GetValue(unit);
-			double value2 = op2.GetValue(unit);
-			bool flag = !double.IsNaN(value) && !double.IsNaN(value2);
-			if (flag)
+			double op1Value = op1.GetValue(unit);
+			double op2Value = op2.GetValue(unit);
+			if (!double.IsNaN(op1Value) && !double.IsNaN(op2Value))
 			{
-				result.SetValue(value2 + value);
+				result.SetValue(op2Value + op1Value);
 			}
 			else
 			{
@@ -688,12 +679,11 @@ namespace Ellalin.Metrology.Analysis.Interop
 		{
 			UnitNumberWithEvents.AddSubtractErrorCheck(op1, op2, result);
 			Unit unit = result.unit;
-			double value = op1.GetValue(unit);
-			double value2 = op2.GetValue(unit);
-			bool flag = !double.IsNaN(value) && !double.IsNaN(value2);
-			if (flag)
+			double op1Value = op1.GetValue(unit);
+			double op2Value = op2.GetValue(unit);
+			if (!double.IsNaN(op1Value) && !double.IsNaN(op2Value))
 			{
-				result.SetValue(value - value2);
+				result.SetValue(op1Value - op2Value);
 			}
 			else
 			{
