@@ -216,9 +216,9 @@ namespace Ellalin.Metrology.Analysis.Interop
 
         // IDisposable members
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool just_danglin_all_level_like_a_disco_ball)
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (just_danglin_all_level_like_a_disco_ball)
+            if (disposing)
             {
                 try 
                 {

@@ -77,9 +77,9 @@ namespace Ellalin.Metrology.Analysis.Interop
 
 
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool throwman)
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (throwman)
+            if (disposing)
             {
                 try
                 {

@@ -97,11 +97,11 @@ namespace Ellalin.Metrology.Analysis.Interop {
         /// handlers within it.
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool a)
+        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
             // With true the managed objects are disposed first; both branches release the record
             // and fire the owner callback.
-            if (a)
+            if (disposing)
             {
                 DisposeManagedObjects();
             }
@@ -356,10 +356,10 @@ namespace Ellalin.Metrology.Analysis.Interop {
         /// handlers within it.
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool a) {
+        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing) {
 			// With true, the managed objects are disposed; with false, the internal native-side
 			// object is released.
-			if (a) {
+			if (disposing) {
 				DisposeManagedObjects();
 			} else {
                 DisposeInternalObject();

@@ -245,12 +245,12 @@ namespace Ellalin.Metrology.Analysis.Interop
         }
 
         /// <summary>
-        /// Only when a is true is the native function deleted and the field cleared; when a is
+        /// Only when disposing is true is the native function deleted and the field cleared; when disposing is
         /// false nothing is released.
         /// </summary>
-        protected virtual void Dispose(bool a)
+        protected virtual void Dispose(bool disposing)
         {
-            if (a)
+            if (disposing)
             {
                 NativeMethods.delete(fofxy);
                 fofxy = null;
@@ -778,11 +778,11 @@ namespace Ellalin.Metrology.Analysis.Interop
         /// blocks only in methods marked with this attribute.
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose(bool a)
+        protected virtual void Dispose(bool disposing)
         {
-            // If a is true, as the public Dispose passes, Destroy runs. Otherwise, which is the
+            // If disposing is true, as the public Dispose passes, Destroy runs. Otherwise, which is the
             // value the standard pattern passes from a finalizer, FinalizeNative runs.
-            if (a)
+            if (disposing)
             {
                 Destroy();
             }
