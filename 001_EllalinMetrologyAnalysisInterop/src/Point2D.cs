@@ -98,11 +98,11 @@ namespace Ellalin.Metrology.Analysis.Interop
             double sinVal = Math.Sin(angle);
             double cosVal = Math.Cos(angle);
             double centerX = center.x;
-            double tmpX = this.x - centerX;
+            double offsetX = this.x - centerX;
             double centerY = center.y;
-            double tmpY = this.y - centerY;
-            return (new Point2D((tmpX * cosVal) - (tmpY * sinVal) + centerX,
-                          tmpY * cosVal + tmpX * sinVal + centerY));
+            double offsetY = this.y - centerY;
+            return (new Point2D((offsetX * cosVal) - (offsetY * sinVal) + centerX,
+                          offsetY * cosVal + offsetX * sinVal + centerY));
         }
 
         ///<summary>

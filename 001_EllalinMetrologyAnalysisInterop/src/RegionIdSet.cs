@@ -72,7 +72,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             : base(null)
         {
             this.regionIDSet = null;
-            bool sucessful_init = false;
+            bool successful_init = false;
            
             try
             {
@@ -91,7 +91,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             }            
             finally
             {
-                if (!sucessful_init)
+                if (!successful_init)
                     base.Dispose(true);
             }            
         }        
