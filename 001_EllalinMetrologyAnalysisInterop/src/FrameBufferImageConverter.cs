@@ -63,7 +63,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 bmp.UnlockBits(bData);
                 if (!written)
                     bmp.Dispose();
-            };;
+            }
             var colors = bmp.Palette;
             int i = 0;
             // The loop stops once i passes 254. Indices 0 to 254 become grays from black to
@@ -73,13 +73,13 @@ namespace Ellalin.Metrology.Analysis.Interop
                 colors.Entries[i] = Color.FromArgb(i, i, i);
                 ++i;
             }
-            while ((!((i > 254))));
+            while (!(i > 254));
             // The saturation colour comes from the cached parameters, which are created here if no
             // scaling member has run yet.
             if (parameters == null)
             {
                 parameters = new ImageScalingParameters(Ellalin.Metrology.Analysis.Core.FrameBufferImageConverter.interop.GetImageScalingParameters(converter));
-            };;
+            }
             // Index 255 holds the saturation colour rather than white, so pixels with byte value
             // 255 are drawn in that colour.
             colors.Entries[i] = parameters.SaturationColor;
@@ -93,7 +93,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 if (parameters == null)
                 {
                     parameters = new ImageScalingParameters(Ellalin.Metrology.Analysis.Core.FrameBufferImageConverter.interop.GetImageScalingParameters(converter));
-                };;
+                }
                 return parameters;
             }
         }
@@ -104,7 +104,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 if (parameters == null)
                 {
                     parameters = new ImageScalingParameters(Ellalin.Metrology.Analysis.Core.FrameBufferImageConverter.interop.GetImageScalingParameters(converter));
-                };;
+                }
                 return parameters.ScaleMode;
             }
             set
@@ -112,7 +112,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 if (parameters == null)
                 {
                     parameters = new ImageScalingParameters(Ellalin.Metrology.Analysis.Core.FrameBufferImageConverter.interop.GetImageScalingParameters(converter));
-                };;
+                }
                 parameters.ScaleMode = value;
             }
         }
@@ -121,7 +121,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             if (parameters == null)
             {
                 parameters = new ImageScalingParameters(Ellalin.Metrology.Analysis.Core.FrameBufferImageConverter.interop.GetImageScalingParameters(converter));
-            };;
+            }
             parameters.SetPercentValues(high, low);
             if (!converter->GetLastError().Success())
                 throw converter->GetLastError().CreateException();
@@ -133,7 +133,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 if (parameters == null)
                 {
                     parameters = new ImageScalingParameters(Ellalin.Metrology.Analysis.Core.FrameBufferImageConverter.interop.GetImageScalingParameters(converter));
-                };;
+                }
                 return parameters.PercentHigh;
             }
         }
@@ -144,7 +144,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 if (parameters == null)
                 {
                     parameters = new ImageScalingParameters(Ellalin.Metrology.Analysis.Core.FrameBufferImageConverter.interop.GetImageScalingParameters(converter));
-                };;
+                }
                 return parameters.PercentLow;
             }
         }
@@ -156,7 +156,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             if (parameters == null)
             {
                 parameters = new ImageScalingParameters(Ellalin.Metrology.Analysis.Core.FrameBufferImageConverter.interop.GetImageScalingParameters(converter));
-            };;
+            }
             parameters.SetFixedValues(high, low);
         }
         public UInt16 ContrastStretchFixedHigh
@@ -166,7 +166,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 if (parameters == null)
                 {
                     parameters = new ImageScalingParameters(Ellalin.Metrology.Analysis.Core.FrameBufferImageConverter.interop.GetImageScalingParameters(converter));
-                };;
+                }
                 // Only the low 16 bits of the stored bound are kept. A stored 70000 reads back as
                 // 70000 & 0xFFFF = 4464, while values up to 65535 come back unchanged.
                 return (UInt16)((uint)parameters.FixedHigh & 0xFFFFu);
@@ -179,7 +179,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 if (parameters == null)
                 {
                     parameters = new ImageScalingParameters(Ellalin.Metrology.Analysis.Core.FrameBufferImageConverter.interop.GetImageScalingParameters(converter));
-                };;
+                }
                 return (UInt16)((uint)parameters.FixedLow & 0xFFFFu);
             }
         }
@@ -194,7 +194,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 if (parameters == null)
                 {
                     parameters = new ImageScalingParameters(Ellalin.Metrology.Analysis.Core.FrameBufferImageConverter.interop.GetImageScalingParameters(converter));
-                };;
+                }
                 return parameters.SaturationColor;
             }
             set
@@ -202,7 +202,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 if (parameters == null)
                 {
                     parameters = new ImageScalingParameters(Ellalin.Metrology.Analysis.Core.FrameBufferImageConverter.interop.GetImageScalingParameters(converter));
-                };;
+                }
                 parameters.SaturationColor = value;
             }
         }

@@ -42,7 +42,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             // The matrix's own window must compare <= to the requested window under Window2D's
             // operator. Otherwise the call is refused before any memory is written, and the
             // message shows both windows.
-            if ((!((matrix.Window() <= window))))
+            if (!(matrix.Window() <= window))
                 throw new InvalidOperationException(string.Format("Window must be >= window of matrix window Window: {0}  Matrix Window {1}", window, matrix.Window()));
             // Native failure is only visible through the converter's stored error, so the check
             // below is what turns it into a managed exception.
@@ -74,7 +74,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 throw new ObjectDisposedException("matrix has already been disposed.");
             if (converter == null)
                 throw new ObjectDisposedException("MatrixImageConverter has already been disposed.");
-            if ((!((matrix.Window() <= window))))
+            if (!(matrix.Window() <= window))
                 throw new InvalidOperationException(string.Format("Window must be >= window of matrix window Window: {0}  Matrix Window {1}", window, matrix.Window()));
             Ellalin.Metrology.Analysis.Core.interop.SetImageData8(converter, matrix.GetInternalWin(), window.GetInternalWindow2D(), data.ToPointer(), stride);
             if (!converter->GetLastError().Success())
@@ -102,7 +102,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 throw new ObjectDisposedException("matrix has already been disposed.");
             if (converter == null)
                 throw new ObjectDisposedException("MatrixImageConverter has already been disposed.");
-            if ((!((matrix.Window() <= window))))
+            if (!(matrix.Window() <= window))
                 throw new InvalidOperationException(string.Format("Window must be >= window of matrix window Window: {0}  Matrix Window {1}", window, matrix.Window()));
             Ellalin.Metrology.Analysis.Core.interop.SetImageData32(converter, matrix.GetInternalWin(), window.GetInternalWindow2D(), data.ToPointer(), stride);
             if (!converter->GetLastError().Success())
@@ -126,7 +126,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 throw new ObjectDisposedException("matrix has already been disposed.");
             if (converter == null)
                 throw new ObjectDisposedException("MatrixImageConverter has already been disposed.");
-            if ((!((matrix.Window() <= window))))
+            if (!(matrix.Window() <= window))
                 throw new InvalidOperationException(string.Format("Window must be >= window of matrix window Window: {0}  Matrix Window {1}", window, matrix.Window()));
             Ellalin.Metrology.Analysis.Core.interop.SetImageData32(converter, matrix.GetInternalWin(), window.GetInternalWindow2D(), data.ToPointer(), stride);
             if (!converter->GetLastError().Success())
@@ -154,7 +154,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 throw new ObjectDisposedException("matrix has already been disposed.");
             if (converter == null)
                 throw new ObjectDisposedException("MatrixImageConverter has already been disposed.");
-            if ((!((matrix.Window() <= window))))
+            if (!(matrix.Window() <= window))
                 throw new InvalidOperationException(string.Format("Window must be >= window of matrix window Window: {0}  Matrix Window {1}", window, matrix.Window()));
             int width = window.Width;
             int height = window.Height;
@@ -187,7 +187,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 {
                     scan0 = bData.Scan0;
                     SetImageData8(matrix, scan0, bData.Stride);
-                };;
+                }
                 if (!converter->GetLastError().Success())
                     throw converter->GetLastError().CreateException();
                 written = true;
@@ -199,7 +199,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 bmp.UnlockBits(bData);
                 if (!written)
                     bmp.Dispose();
-            };;
+            }
             // Palette returns a copy, so the entries are edited on that copy and assigned back
             // below. Without the assignment the bitmap keeps its default palette.
             var colors = bmp.Palette;
@@ -212,7 +212,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 colors.Entries[i] = Color.FromArgb(i, i, i);
                 ++i;
             }
-            while ((!((i > 255))));
+            while (!(i > 255));
             bmp.Palette = colors;
             return bmp;
         }
@@ -235,7 +235,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 throw new ObjectDisposedException("matrix has already been disposed.");
             if (converter == null)
                 throw new ObjectDisposedException("MatrixImageConverter has already been disposed.");
-            if ((!((matrix.Window() <= window))))
+            if (!(matrix.Window() <= window))
                 throw new InvalidOperationException(string.Format("Window must be >= window of matrix window Window: {0}  Matrix Window {1}", window, matrix.Window()));
             int width = window.Width;
             int height = window.Height;
@@ -260,7 +260,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 {
                     scan0 = bData.Scan0;
                     SetImageData8(matrix, scan0, bData.Stride);
-                };;
+                }
                 if (!converter->GetLastError().Success())
                     throw converter->GetLastError().CreateException();
                 written = true;
@@ -270,7 +270,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 bmp.UnlockBits(bData);
                 if (!written)
                     bmp.Dispose();
-            };;
+            }
             var colors = bmp.Palette;
             int i = 0;
             do
@@ -278,7 +278,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 colors.Entries[i] = Color.FromArgb(i, i, i);
                 ++i;
             }
-            while ((!((i > 255))));
+            while (!(i > 255));
             bmp.Palette = colors;
             return bmp;
         }
@@ -298,7 +298,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 throw new ObjectDisposedException("matrix has already been disposed.");
             if (converter == null)
                 throw new ObjectDisposedException("MatrixImageConverter has already been disposed.");
-            if ((!((matrix.Window() <= window))))
+            if (!(matrix.Window() <= window))
                 throw new InvalidOperationException(string.Format("Window must be >= window of matrix window Window: {0}  Matrix Window {1}", window, matrix.Window()));
             int width = window.Width;
             int height = window.Height;
@@ -328,7 +328,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 bmp.UnlockBits(bData);
                 if (!written)
                     bmp.Dispose();
-            };;
+            }
             return bmp;
         }
         public Bitmap CreateBitmap32(DoubleWindow2D matrix)
@@ -346,7 +346,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 if (parameters == null)
                 {
                     parameters = new ImageScalingParameters(Ellalin.Metrology.Analysis.Core.MatrixImageConverter.interop.GetImageScalingParameters(converter));
-                };;
+                }
                 return parameters;
             }
         }
@@ -361,7 +361,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 if (parameters == null)
                 {
                     parameters = new ImageScalingParameters(Ellalin.Metrology.Analysis.Core.MatrixImageConverter.interop.GetImageScalingParameters(converter));
-                };;
+                }
                 return parameters.ScaleMode;
             }
             set
@@ -369,7 +369,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 if (parameters == null)
                 {
                     parameters = new ImageScalingParameters(Ellalin.Metrology.Analysis.Core.MatrixImageConverter.interop.GetImageScalingParameters(converter));
-                };;
+                }
                 parameters.ScaleMode = value;
             }
         }
@@ -382,7 +382,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             if (parameters == null)
             {
                 parameters = new ImageScalingParameters(Ellalin.Metrology.Analysis.Core.MatrixImageConverter.interop.GetImageScalingParameters(converter));
-            };;
+            }
             parameters.SetPercentValues(high, low);
             if (!converter->GetLastError().Success())
                 throw converter->GetLastError().CreateException();
@@ -398,7 +398,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 if (parameters == null)
                 {
                     parameters = new ImageScalingParameters(Ellalin.Metrology.Analysis.Core.MatrixImageConverter.interop.GetImageScalingParameters(converter));
-                };;
+                }
                 return parameters.PercentHigh;
             }
         }
@@ -409,7 +409,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 if (parameters == null)
                 {
                     parameters = new ImageScalingParameters(Ellalin.Metrology.Analysis.Core.MatrixImageConverter.interop.GetImageScalingParameters(converter));
-                };;
+                }
                 return parameters.PercentLow;
             }
         }
@@ -421,7 +421,7 @@ namespace Ellalin.Metrology.Analysis.Interop
             if (parameters == null)
             {
                 parameters = new ImageScalingParameters(Ellalin.Metrology.Analysis.Core.MatrixImageConverter.interop.GetImageScalingParameters(converter));
-            };;
+            }
             parameters.SetFixedValues(high, low);
         }
         public double ContrastStretchFixedHigh
@@ -431,7 +431,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 if (parameters == null)
                 {
                     parameters = new ImageScalingParameters(Ellalin.Metrology.Analysis.Core.MatrixImageConverter.interop.GetImageScalingParameters(converter));
-                };;
+                }
                 return parameters.FixedHigh;
             }
         }
@@ -442,7 +442,7 @@ namespace Ellalin.Metrology.Analysis.Interop
                 if (parameters == null)
                 {
                     parameters = new ImageScalingParameters(Ellalin.Metrology.Analysis.Core.MatrixImageConverter.interop.GetImageScalingParameters(converter));
-                };;
+                }
                 return parameters.FixedLow;
             }
         }

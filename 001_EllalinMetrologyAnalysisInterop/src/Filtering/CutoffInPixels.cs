@@ -38,7 +38,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Filtering
                 // so a failed construction does not keep the native memory.
                 Ellalin.Metrology.Analysis.Core.interop.Delete(NativePtr);
                 throw;
-            };;
+            }
             var t = cutoffInPixels;
             if (!t->GetLastError().Success())
             {
@@ -62,7 +62,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Filtering
             {
                 Ellalin.Metrology.Analysis.Core.interop.Delete(NativePtr);
                 throw;
-            };;
+            }
             var t = cutoffInPixels;
             if (!t->GetLastError().Success())
             {
@@ -111,7 +111,7 @@ namespace Ellalin.Metrology.Analysis.Interop.Filtering
             else
             {
                 ReleaseOnFinalize();
-            };;
+            }
         }
         public void Dispose()
         {
