@@ -937,7 +937,7 @@ namespace Ellalin.Metrology.Can.Configuration {
 
         case DictionaryEntryDataType.Integer16:
           if (0 == string.Compare(formatString, "x", true)) {
-            return ToString((int)BitConverter.ToInt16(value, 0));
+            return ToString(BitConverter.ToInt16(value, 0));
           }
           else {
             return BitConverter.ToInt16(value, 0).ToString();
@@ -1087,7 +1087,7 @@ namespace Ellalin.Metrology.Can.Configuration {
           return BitConverter.GetBytes(ParseInt64(value));
 
         case DictionaryEntryDataType.Integer8:
-          return new byte[] { BitConverter.GetBytes((short)ParseSByte(value))[0] };
+          return new byte[] { BitConverter.GetBytes(ParseSByte(value))[0] };
 
         case DictionaryEntryDataType.Unsigned16:
 

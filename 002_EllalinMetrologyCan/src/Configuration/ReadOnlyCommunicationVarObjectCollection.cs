@@ -99,7 +99,7 @@ namespace Ellalin.Metrology.Can.Configuration
         /// <param name="arrayIndex">Index of the array.</param>
         public void CopyTo(CommunicationVarObject[] array, int arrayIndex)
         {
-            InnerList.CopyTo((Array)array, arrayIndex);
+            InnerList.CopyTo(array, arrayIndex);
         }
 
         public CommunicationVarObject this[int index]

@@ -100,7 +100,7 @@ namespace Ellalin.Metrology.Can.Configuration
 		[CLSCompliant(false)]
 		public VarObject GetVarObjectByIndex(ushort index, byte subIndex)
 		{
-			return GetVarObjectByIndex((int)index, (int)subIndex);
+			return GetVarObjectByIndex(index, (int)subIndex);
 		}
 
 		public VarObject GetVarObjectByIndex(int index, int subIndex)

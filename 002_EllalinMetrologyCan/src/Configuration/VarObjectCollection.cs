@@ -129,7 +129,7 @@ namespace Ellalin.Metrology.Can.Configuration
         [CLSCompliant(false)]
         public VarObject GetVarObjectByDictionaryIndex(UInt16 index, byte subIndex)
         {
-            return GetVarObjectByDictionaryIndex((int)index, (int)subIndex);
+            return GetVarObjectByDictionaryIndex(index, (int)subIndex);
         }
 
         public VarObject GetVarObjectByDictionaryIndex(int index, int subIndex)
