@@ -764,7 +764,7 @@ namespace Ellalin.Metrology.Can.DS301
             // The ushort and byte are widened to int for the collection lookup, so no value is
             // lost. If nothing is found, the null result is caught by validation in the next
             // overload.
-            CommunicationVarObject communicationVarObj = cvCol.GetCommunicationObjectByIndex((int)index, (int)subIndex);
+            CommunicationVarObject communicationVarObj = cvCol.GetCommunicationObjectByIndex(index, subIndex);
 
             return this.GetDeviceDictionarySByte(communicationVarObj);
         }
@@ -837,7 +837,7 @@ namespace Ellalin.Metrology.Can.DS301
         protected short GetDeviceDictionaryInt16(ushort index, byte subIndex)
         {
             ReadOnlyCommunicationVarObjectCollection cvCol = this.Dictionary.CommunicationVarObjects;
-            CommunicationVarObject communicationVarObj = cvCol.GetCommunicationObjectByIndex((int)index, (int)subIndex);
+            CommunicationVarObject communicationVarObj = cvCol.GetCommunicationObjectByIndex(index, subIndex);
 
             return this.GetDeviceDictionaryInt16(communicationVarObj);
         }
@@ -908,7 +908,7 @@ namespace Ellalin.Metrology.Can.DS301
         protected int GetDeviceDictionaryInt32(ushort index, byte subIndex)
         {
             ReadOnlyCommunicationVarObjectCollection cvCol = this.Dictionary.CommunicationVarObjects;
-            CommunicationVarObject communicationVarObj = cvCol.GetCommunicationObjectByIndex((int)index, (int)subIndex);
+            CommunicationVarObject communicationVarObj = cvCol.GetCommunicationObjectByIndex(index, subIndex);
 
             return this.GetDeviceDictionaryInt32(communicationVarObj);
         }
@@ -979,7 +979,7 @@ namespace Ellalin.Metrology.Can.DS301
         protected byte GetDeviceDictionaryByte(ushort index, byte subIndex)
         {
             ReadOnlyCommunicationVarObjectCollection cvCol = this.Dictionary.CommunicationVarObjects;
-            CommunicationVarObject communicationVarObj = cvCol.GetCommunicationObjectByIndex((int)index, (int)subIndex);
+            CommunicationVarObject communicationVarObj = cvCol.GetCommunicationObjectByIndex(index, subIndex);
 
             return this.GetDeviceDictionaryByte(communicationVarObj);
         }
@@ -1047,7 +1047,7 @@ namespace Ellalin.Metrology.Can.DS301
         protected ushort GetDeviceDictionaryUInt16(ushort index, byte subIndex)
         {
             ReadOnlyCommunicationVarObjectCollection cvCol = this.Dictionary.CommunicationVarObjects;
-            CommunicationVarObject communicationVarObj = cvCol.GetCommunicationObjectByIndex((int)index, (int)subIndex);
+            CommunicationVarObject communicationVarObj = cvCol.GetCommunicationObjectByIndex(index, subIndex);
 
             return this.GetDeviceDictionaryUInt16(communicationVarObj);
         }
@@ -1119,7 +1119,7 @@ namespace Ellalin.Metrology.Can.DS301
         protected uint GetDeviceDictionaryUInt32(ushort index, byte subIndex)
         {
             ReadOnlyCommunicationVarObjectCollection cvCol = this.Dictionary.CommunicationVarObjects;
-            CommunicationVarObject communicationVarObj = cvCol.GetCommunicationObjectByIndex((int)index, (int)subIndex);
+            CommunicationVarObject communicationVarObj = cvCol.GetCommunicationObjectByIndex(index, subIndex);
 
             return this.GetDeviceDictionaryUInt32(communicationVarObj);
         }
@@ -1187,7 +1187,7 @@ namespace Ellalin.Metrology.Can.DS301
         protected ulong GetDeviceDictionaryUInt48(ushort index, byte subIndex)
         {
             ReadOnlyCommunicationVarObjectCollection cvCol = this.Dictionary.CommunicationVarObjects;
-            CommunicationVarObject communicationVarObj = cvCol.GetCommunicationObjectByIndex((int)index, (int)subIndex);
+            CommunicationVarObject communicationVarObj = cvCol.GetCommunicationObjectByIndex(index, subIndex);
 
             return this.GetDeviceDictionaryUInt48(communicationVarObj);
         }
@@ -1290,7 +1290,7 @@ namespace Ellalin.Metrology.Can.DS301
         protected float GetDeviceDictionarySingle(ushort index, byte subIndex)
         {
             ReadOnlyCommunicationVarObjectCollection cvCol = this.Dictionary.CommunicationVarObjects;
-            CommunicationVarObject communicationVarObj = cvCol.GetCommunicationObjectByIndex((int)index, (int)subIndex);
+            CommunicationVarObject communicationVarObj = cvCol.GetCommunicationObjectByIndex(index, subIndex);
 
             return this.GetDeviceDictionarySingle(communicationVarObj);
         }
@@ -1389,7 +1389,7 @@ namespace Ellalin.Metrology.Can.DS301
         protected byte[] GetDeviceDictionaryOctetString(ushort index, byte subIndex)
         {
             ReadOnlyCommunicationVarObjectCollection cvCol = this.Dictionary.CommunicationVarObjects;
-            CommunicationVarObject communicationVarObj = cvCol.GetCommunicationObjectByIndex((int)index, (int)subIndex);
+            CommunicationVarObject communicationVarObj = cvCol.GetCommunicationObjectByIndex(index, subIndex);
             // Widens the index pair for the lookup, then goes through the object overload, which
             // does the validation and trimming.
             byte[] eds = this.GetDeviceDictionaryOctetString(communicationVarObj);
@@ -1444,7 +1444,7 @@ namespace Ellalin.Metrology.Can.DS301
             ReadOnlyCommunicationVarObjectCollection cvCol = this.Dictionary.CommunicationVarObjects;
             // No null check is made on index; its index and subindex are widened to int for the
             // lookup.
-            CommunicationVarObject communicationVarObj = cvCol.GetCommunicationObjectByIndex((int)index.Index, (int)index.SubIndex);
+            CommunicationVarObject communicationVarObj = cvCol.GetCommunicationObjectByIndex(index.Index, index.SubIndex);
 
             return this.GetDeviceDictionaryByteArray(communicationVarObj, maxEntrySize);
         }
@@ -1619,7 +1619,7 @@ namespace Ellalin.Metrology.Can.DS301
         {
             // A null CanIndex is rejected before the lookup with ArgumentNullException naming
             // index. A lookup that finds nothing is passed on and rejected by the object overload.
-            if ((CanIndex)null != index)
+            if (null != index)
             {
                 CommunicationVarObject communicationVarObj = this.Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(index);
                 this.SetDeviceDictionaryValue(communicationVarObj, value);
@@ -1692,7 +1692,7 @@ namespace Ellalin.Metrology.Can.DS301
         [CLSCompliant(false)]
         protected void SetDeviceDictionaryValue(CanIndex index, short value)
         {
-            if ((CanIndex)null != index)
+            if (null != index)
             {
                 CommunicationVarObject communicationVarObj = this.Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(index);
                 this.SetDeviceDictionaryValue(communicationVarObj, value);
@@ -1759,7 +1759,7 @@ namespace Ellalin.Metrology.Can.DS301
         [CLSCompliant(false)]
         protected void SetDeviceDictionaryValue(CanIndex index, int value)
         {
-            if ((CanIndex)null != index)
+            if (null != index)
             {
                 CommunicationVarObject communicationVarObj = this.Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(index);
                 this.SetDeviceDictionaryValue(communicationVarObj, value);
@@ -1823,7 +1823,7 @@ namespace Ellalin.Metrology.Can.DS301
         [CLSCompliant(false)]  
         protected void SetDeviceDictionaryValue(CanIndex index, byte value)
         {
-            if ((CanIndex)null != index)
+            if (null != index)
             {
                 CommunicationVarObject communicationVarObj = this.Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(index);
                 this.SetDeviceDictionaryValue(communicationVarObj, value);
@@ -1890,7 +1890,7 @@ namespace Ellalin.Metrology.Can.DS301
         [CLSCompliant(false)]
         protected void SetDeviceDictionaryValue(CanIndex index, ushort value)
         {
-            if ((CanIndex)null != index)
+            if (null != index)
             {
                 CommunicationVarObject communicationVarObj = this.Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(index);
                 this.SetDeviceDictionaryValue(communicationVarObj, value);
@@ -1955,7 +1955,7 @@ namespace Ellalin.Metrology.Can.DS301
         [CLSCompliant(false)]
         protected void SetDeviceDictionaryValue(CanIndex index, uint value)
         {
-            if ((CanIndex)null != index)
+            if (null != index)
             {
                 CommunicationVarObject communicationVarObj = this.Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(index);
                 this.SetDeviceDictionaryValue(communicationVarObj, value);
@@ -2020,7 +2020,7 @@ namespace Ellalin.Metrology.Can.DS301
         [CLSCompliant(false)]
         protected void SetDeviceDictionaryValue(CanIndex index, float value)
         {
-            if ((CanIndex)null != index)
+            if (null != index)
             {
                 CommunicationVarObject communicationVarObj = this.Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(index);
                 this.SetDeviceDictionaryValue(communicationVarObj, value);
@@ -2108,7 +2108,7 @@ namespace Ellalin.Metrology.Can.DS301
             // Unlike the typed CanIndex overloads, there is no null check on index before its
             // fields are read; the looked-up object is passed on without type or access
             // validation.
-            CommunicationVarObject communicationVarObj = cvCol.GetCommunicationObjectByIndex((int)index.Index, (int)index.SubIndex);
+            CommunicationVarObject communicationVarObj = cvCol.GetCommunicationObjectByIndex(index.Index, index.SubIndex);
   
             this.SetDeviceDictionaryValue(communicationVarObj, value);
         }

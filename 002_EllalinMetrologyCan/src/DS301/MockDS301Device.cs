@@ -40,7 +40,7 @@ namespace Ellalin.Metrology.Can.DS301 {
 			this.communicationProfile = cp;
 
 			MockDS301ProgrammingProfile pp = new MockDS301ProgrammingProfile();
-			pp.Initialize((IDS301Device)this);
+			pp.Initialize(this);
 			this.programmingProfile = pp;
 		}
 
@@ -69,7 +69,7 @@ namespace Ellalin.Metrology.Can.DS301 {
 			this.communicationProfile = cp;
 
 			MockDS301ProgrammingProfile pp = new MockDS301ProgrammingProfile();
-			pp.Initialize((IDS301Device)this);
+			pp.Initialize(this);
 			this.programmingProfile = pp;
 
 		}

@@ -33,7 +33,7 @@ namespace Ellalin.Metrology.Can.DS301
 			{
 				case ProgrammingProfileFeature.VerifyConfiguration:
 					{
-						if (Dictionary[(ushort)0x1020] is ArrayObject)
+						if (Dictionary[0x1020] is ArrayObject)
 						{
 							isSupported = true;
 						}

@@ -243,7 +243,7 @@ namespace Ellalin.Metrology.Can.DS301
         {
             get
             {
-                var obj = (VarObject)Dictionary[PredefinedObjectIndex.DeviceType, 0];
+                var obj = Dictionary[PredefinedObjectIndex.DeviceType, 0];
                 return new DeviceType(DictionaryEntryConverter.ParseUInt32(obj.ParameterValue));
             }
         }
@@ -571,7 +571,7 @@ namespace Ellalin.Metrology.Can.DS301
         {
             if(IsStoreParametersSupported)
             {
-                var sub = (VarObject) storeParametersArray.GetRecord((byte) type);
+                var sub = storeParametersArray.GetRecord((byte) type);
                 if (sub != null)
                 {
                     return true;
@@ -675,7 +675,7 @@ namespace Ellalin.Metrology.Can.DS301
         {
             if (IsRestoreDefaultParametersSupported)
             {
-                var sub = (VarObject)restoreDefaultParametersArray.GetRecord((byte)type);
+                var sub = restoreDefaultParametersArray.GetRecord((byte)type);
                 if (sub != null)
                 {
                     return true;
