@@ -289,7 +289,7 @@ namespace Ellalin.Metrology.Can.DS401
                 DigitalInputFeatures.GlobalInterrupt)
             {
                 DictionaryObject dictionaryObject = profileObjects[DigitalInputGlobalInterruptProfileIndex];
-                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[(int)dictionaryObject.Index];
+                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[dictionaryObject.Index];
                 byte enableValue = (byte)(enableGlobalInterrupt ? 1 : 0);
                 SetDeviceDictionaryValue(communicationVarObject, enableValue);
             }
@@ -311,7 +311,7 @@ namespace Ellalin.Metrology.Can.DS401
                 DigitalInputFeatures.GlobalInterrupt)
             {
                 DictionaryObject dictionaryObject = profileObjects[DigitalInputGlobalInterruptProfileIndex];
-                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[(int)dictionaryObject.Index];
+                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[dictionaryObject.Index];
                 byte enableValue = GetDeviceDictionaryByte(communicationVarObject);
                 if (enableValue != 0)
                 {
@@ -352,7 +352,7 @@ namespace Ellalin.Metrology.Can.DS401
                 throw new ArgumentOutOfRangeException("channel", channel, "The specified digital input channel index is not supported by the device configuration.");
             }
             VarObject varObject = arrayObject.SubElements[channel];
-            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
+            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(varObject.Index, varObject.SubIndex);
             byte input = GetDeviceDictionaryByte(communicationVarObject);
             OnDigitalInput8Changed(new DigitalInput8ChangedEventArgs(channel, input));
             return input;
@@ -384,7 +384,7 @@ namespace Ellalin.Metrology.Can.DS401
                 throw new ArgumentOutOfRangeException("channel", channel, "The specified digital input channel index is not supported by the device configuration.");
             }
             VarObject varObject = arrayObject.SubElements[channel];
-            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
+            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(varObject.Index, varObject.SubIndex);
             UInt16 input = GetDeviceDictionaryUInt16(communicationVarObject);
             return input;
         }
@@ -415,7 +415,7 @@ namespace Ellalin.Metrology.Can.DS401
                 throw new ArgumentOutOfRangeException("channel", channel, "The specified digital input channel index is not supported by the device configuration.");
             }
             VarObject varObject = arrayObject.SubElements[channel];
-            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
+            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(varObject.Index, varObject.SubIndex);
             UInt32 input = GetDeviceDictionaryUInt32(communicationVarObject);
             return input;
         }
@@ -446,7 +446,7 @@ namespace Ellalin.Metrology.Can.DS401
                 throw new ArgumentOutOfRangeException("channel", channel, "The specified digital output channel index is not supported by the device configuration.");
             }
             VarObject varObject = arrayObject.SubElements[channel];
-            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
+            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(varObject.Index, varObject.SubIndex);
             byte output = GetDeviceDictionaryByte(communicationVarObject);
             return output;
         }
@@ -477,7 +477,7 @@ namespace Ellalin.Metrology.Can.DS401
                 throw new ArgumentOutOfRangeException("channel", channel, "The specified digital output channel index is not supported by the device configuration."); 
             }
             VarObject varObject = arrayObject.SubElements[channel];
-            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
+            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(varObject.Index, varObject.SubIndex);
             SetDeviceDictionaryValue(communicationVarObject, value);
         }
 
@@ -507,7 +507,7 @@ namespace Ellalin.Metrology.Can.DS401
                 throw new ArgumentOutOfRangeException("channel", channel, "The specified digital output channel index is not supported by the device configuration."); 
             }
             VarObject varObject = arrayObject.SubElements[channel];
-            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
+            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(varObject.Index, varObject.SubIndex);
             UInt16 output = GetDeviceDictionaryUInt16(communicationVarObject);
             return output;
         }
@@ -538,7 +538,7 @@ namespace Ellalin.Metrology.Can.DS401
                 throw new ArgumentOutOfRangeException("channel", channel, "The specified digital output channel index is not supported by the device configuration."); 
             }
             VarObject varObject = arrayObject.SubElements[channel];
-            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
+            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(varObject.Index, varObject.SubIndex);
             SetDeviceDictionaryValue(communicationVarObject, value);
         }
 
@@ -568,7 +568,7 @@ namespace Ellalin.Metrology.Can.DS401
                 throw new ArgumentOutOfRangeException("channel", channel, "The specified digital output channel index is not supported by the device configuration."); 
             }
             VarObject varObject = arrayObject.SubElements[channel];
-            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
+            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(varObject.Index, varObject.SubIndex);
             UInt32 output = GetDeviceDictionaryUInt32(communicationVarObject);
             return output;
         }
@@ -599,7 +599,7 @@ namespace Ellalin.Metrology.Can.DS401
                 throw new ArgumentOutOfRangeException("channel", channel, "The specified digital output channel index is not supported by the device configuration."); 
             }
             VarObject varObject = arrayObject.SubElements[channel];
-            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
+            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(varObject.Index, varObject.SubIndex);
             SetDeviceDictionaryValue(communicationVarObject, value);
         }
 
@@ -629,7 +629,7 @@ namespace Ellalin.Metrology.Can.DS401
                 throw new ArgumentOutOfRangeException("channel", channel, "The specified analog input channel index is not supported by the device configuration.");
             }
             VarObject varObject = arrayObject.SubElements[channel];
-            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
+            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(varObject.Index, varObject.SubIndex);
             SByte input = GetDeviceDictionarySByte(communicationVarObject);
             return input;
         }
@@ -660,7 +660,7 @@ namespace Ellalin.Metrology.Can.DS401
                 throw new ArgumentOutOfRangeException("channel", channel, "The specified analog input channel index is not supported by the device configuration.");
             }
             VarObject varObject = arrayObject.SubElements[channel];
-            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
+            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(varObject.Index, varObject.SubIndex);
             Int16 input = GetDeviceDictionaryInt16(communicationVarObject);
             OnAnalogInput16Changed(new AnalogInput16ChangedEventArgs(channel, input));
             return input;
@@ -692,7 +692,7 @@ namespace Ellalin.Metrology.Can.DS401
                 throw new ArgumentOutOfRangeException("channel", channel, "The specified analog input channel index is not supported by the device configuration.");
             }
             VarObject varObject = arrayObject.SubElements[channel];
-            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
+            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(varObject.Index, varObject.SubIndex);
             Int32 input = GetDeviceDictionaryInt32(communicationVarObject);
             return input;
         }
@@ -723,7 +723,7 @@ namespace Ellalin.Metrology.Can.DS401
                 throw new ArgumentOutOfRangeException("channel", channel, "The specified analog input channel index is not supported by the device configuration.");
             }
             VarObject varObject = arrayObject.SubElements[channel];
-            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
+            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(varObject.Index, varObject.SubIndex);
             Single input = GetDeviceDictionarySingle(communicationVarObject);
             return input;
         }
@@ -740,7 +740,7 @@ namespace Ellalin.Metrology.Can.DS401
                 AnalogInputFeatures.OffsetFloat)
             {
                 DictionaryObject dictionaryObject = profileObjects[AnalogInputOffsetFloatProfileIndex];
-                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[(int)dictionaryObject.Index];
+                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[dictionaryObject.Index];
                 SetDeviceDictionaryValue(communicationVarObject, offset);
             }
             else
@@ -762,7 +762,7 @@ namespace Ellalin.Metrology.Can.DS401
                 AnalogInputFeatures.OffsetFloat)
             {
                 DictionaryObject dictionaryObject = profileObjects[AnalogInputOffsetFloatProfileIndex];
-                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[(int)dictionaryObject.Index];
+                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[dictionaryObject.Index];
                 float offset = GetDeviceDictionarySingle(communicationVarObject);
                 return offset;
             }
@@ -785,7 +785,7 @@ namespace Ellalin.Metrology.Can.DS401
                 AnalogInputFeatures.OffsetInteger)
             {
                 DictionaryObject dictionaryObject = profileObjects[AnalogInputOffsetIntegerProfileIndex];
-                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[(int)dictionaryObject.Index];
+                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[dictionaryObject.Index];
                 SetDeviceDictionaryValue(communicationVarObject, offset);
             }
             else
@@ -807,7 +807,7 @@ namespace Ellalin.Metrology.Can.DS401
                 AnalogInputFeatures.OffsetInteger)
             {
                 DictionaryObject dictionaryObject = profileObjects[AnalogInputOffsetIntegerProfileIndex];
-                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[(int)dictionaryObject.Index];
+                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[dictionaryObject.Index];
                 int offset = GetDeviceDictionaryInt32(communicationVarObject);
                 return offset;
             }
@@ -830,7 +830,7 @@ namespace Ellalin.Metrology.Can.DS401
                 AnalogInputFeatures.ScalingFloat)
             {
                 DictionaryObject dictionaryObject = profileObjects[AnalogInputScalingFloatProfileIndex];
-                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[(int)dictionaryObject.Index];
+                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[dictionaryObject.Index];
                 SetDeviceDictionaryValue(communicationVarObject, scaling);
             }
             else
@@ -852,7 +852,7 @@ namespace Ellalin.Metrology.Can.DS401
                 AnalogInputFeatures.ScalingFloat)
             {
                 DictionaryObject dictionaryObject = profileObjects[AnalogInputScalingFloatProfileIndex];
-                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[(int)dictionaryObject.Index];
+                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[dictionaryObject.Index];
                 float scaling = GetDeviceDictionarySingle(communicationVarObject);
                 return scaling;
             }
@@ -875,7 +875,7 @@ namespace Ellalin.Metrology.Can.DS401
                 AnalogInputFeatures.ScalingInteger)
             {
                 DictionaryObject dictionaryObject = profileObjects[AnalogInputScalingIntegerProfileIndex];
-                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[(int)dictionaryObject.Index];
+                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[dictionaryObject.Index];
                 SetDeviceDictionaryValue(communicationVarObject, scaling);
             }
             else
@@ -897,7 +897,7 @@ namespace Ellalin.Metrology.Can.DS401
                 AnalogInputFeatures.ScalingInteger)
             {
                 DictionaryObject dictionaryObject = profileObjects[AnalogInputScalingIntegerProfileIndex];
-                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[(int)dictionaryObject.Index];
+                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[dictionaryObject.Index];
                 int scaling = GetDeviceDictionaryInt32(communicationVarObject);
                 return scaling;
             }
@@ -920,7 +920,7 @@ namespace Ellalin.Metrology.Can.DS401
                 AnalogInputFeatures.SIUnit)
             {
                 DictionaryObject dictionaryObject = profileObjects[AnalogInputSIUnitProfileIndex];
-                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[(int)dictionaryObject.Index];
+                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[dictionaryObject.Index];
                 byte readOnlyBits = 0xFF;
                 int existingValue = GetDeviceDictionaryInt32(communicationVarObject);
                 int bitsToSendToDevice = existingValue & readOnlyBits;
@@ -946,7 +946,7 @@ namespace Ellalin.Metrology.Can.DS401
                 AnalogInputFeatures.SIUnit)
             {
                 DictionaryObject dictionaryObject = profileObjects[AnalogInputSIUnitProfileIndex];
-                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[(int)dictionaryObject.Index];
+                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[dictionaryObject.Index];
                 int value = GetDeviceDictionaryInt32(communicationVarObject);
                 return new SIUnit(value); 
             }
@@ -983,7 +983,7 @@ namespace Ellalin.Metrology.Can.DS401
                 throw new ArgumentOutOfRangeException("channel", channel, "The specified analog output channel index is not supported by the device configuration.");
             }
             VarObject varObject = arrayObject.SubElements[channel];
-            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
+            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(varObject.Index, varObject.SubIndex);
             SByte output = GetDeviceDictionarySByte(communicationVarObject);
             return output;
         }
@@ -1014,7 +1014,7 @@ namespace Ellalin.Metrology.Can.DS401
                 throw new ArgumentOutOfRangeException("channel", channel, "The specified analog output channel index is not supported by the device configuration.");
             }
             VarObject varObject = arrayObject.SubElements[channel];
-            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
+            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(varObject.Index, varObject.SubIndex);
             SetDeviceDictionaryValue(communicationVarObject, value);
         }
 
@@ -1044,7 +1044,7 @@ namespace Ellalin.Metrology.Can.DS401
                 throw new ArgumentOutOfRangeException("channel", channel, "The specified analog output channel index is not supported by the device configuration."); 
             }
             VarObject varObject = arrayObject.SubElements[channel];
-            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
+            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(varObject.Index, varObject.SubIndex);
             Int16 output = GetDeviceDictionaryInt16(communicationVarObject);
             return output;
         }
@@ -1075,7 +1075,7 @@ namespace Ellalin.Metrology.Can.DS401
                 throw new ArgumentOutOfRangeException("channel", channel, "The specified analog output channel index is not supported by the device configuration."); 
             }
             VarObject varObject = arrayObject.SubElements[channel];
-            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
+            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(varObject.Index, varObject.SubIndex);
             SetDeviceDictionaryValue(communicationVarObject, value);
         }
 
@@ -1105,7 +1105,7 @@ namespace Ellalin.Metrology.Can.DS401
                 throw new ArgumentOutOfRangeException("channel", channel, "The specified analog output channel index is not supported by the device configuration."); 
             }
             VarObject varObject = arrayObject.SubElements[channel];
-            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
+            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(varObject.Index, varObject.SubIndex);
             Int32 output = GetDeviceDictionaryInt32(communicationVarObject);
             return output;
         }
@@ -1136,7 +1136,7 @@ namespace Ellalin.Metrology.Can.DS401
                 throw new ArgumentOutOfRangeException("channel", channel, "The specified analog output channel index is not supported by the device configuration."); 
             }
             VarObject varObject = arrayObject.SubElements[channel];
-            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
+            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(varObject.Index, varObject.SubIndex);
             SetDeviceDictionaryValue(communicationVarObject, value);
         }
 
@@ -1166,7 +1166,7 @@ namespace Ellalin.Metrology.Can.DS401
                 throw new ArgumentOutOfRangeException("channel", channel, "The specified analog output channel index is not supported by the device configuration.");
             }
             VarObject varObject = arrayObject.SubElements[channel];
-            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
+            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(varObject.Index, varObject.SubIndex);
             Single output = GetDeviceDictionarySingle(communicationVarObject);
             return output;
         }
@@ -1197,7 +1197,7 @@ namespace Ellalin.Metrology.Can.DS401
                 throw new ArgumentOutOfRangeException("channel", channel, "The specified analog output channel index is not supported by the device configuration."); 
             }
             VarObject varObject = arrayObject.SubElements[channel];
-            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
+            CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(varObject.Index, varObject.SubIndex);
             SetDeviceDictionaryValue(communicationVarObject, value);
         }
 
@@ -1213,7 +1213,7 @@ namespace Ellalin.Metrology.Can.DS401
                 AnalogOutputFeatures.OffsetFloat)
             {
                 DictionaryObject dictionaryObject = profileObjects[AnalogOutputOffsetFloatProfileIndex];
-                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[(int)dictionaryObject.Index];
+                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[dictionaryObject.Index];
                 SetDeviceDictionaryValue(communicationVarObject, offset);
             }
             else
@@ -1235,7 +1235,7 @@ namespace Ellalin.Metrology.Can.DS401
                 AnalogOutputFeatures.OffsetFloat)
             {
                 DictionaryObject dictionaryObject = profileObjects[AnalogOutputOffsetFloatProfileIndex];
-                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[(int)dictionaryObject.Index];
+                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[dictionaryObject.Index];
                 float offset = GetDeviceDictionarySingle(communicationVarObject);
                 return offset;
             }
@@ -1258,7 +1258,7 @@ namespace Ellalin.Metrology.Can.DS401
                 AnalogOutputFeatures.OffsetInteger)
             {
                 DictionaryObject dictionaryObject = profileObjects[AnalogOutputOffsetIntegerProfileIndex];
-                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[(int)dictionaryObject.Index];
+                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[dictionaryObject.Index];
                 SetDeviceDictionaryValue(communicationVarObject, offset);
             }
             else
@@ -1280,7 +1280,7 @@ namespace Ellalin.Metrology.Can.DS401
                 AnalogOutputFeatures.OffsetInteger)
             {
                 DictionaryObject dictionaryObject = profileObjects[AnalogOutputOffsetIntegerProfileIndex];
-                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[(int)dictionaryObject.Index];
+                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[dictionaryObject.Index];
                 int offset = GetDeviceDictionaryInt32(communicationVarObject);
                 return offset;
             }
@@ -1303,7 +1303,7 @@ namespace Ellalin.Metrology.Can.DS401
                 AnalogOutputFeatures.ScalingFloat)
             {
                 DictionaryObject dictionaryObject = profileObjects[AnalogOutputScalingFloatProfileIndex];
-                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[(int)dictionaryObject.Index];
+                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[dictionaryObject.Index];
                 SetDeviceDictionaryValue(communicationVarObject, scaling);
             }
             else
@@ -1325,7 +1325,7 @@ namespace Ellalin.Metrology.Can.DS401
                 AnalogOutputFeatures.ScalingFloat)
             {
                 DictionaryObject dictionaryObject = profileObjects[AnalogOutputScalingFloatProfileIndex];
-                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[(int)dictionaryObject.Index];
+                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[dictionaryObject.Index];
                 float scaling = GetDeviceDictionarySingle(communicationVarObject);
                 return scaling;
             }
@@ -1348,7 +1348,7 @@ namespace Ellalin.Metrology.Can.DS401
                 AnalogOutputFeatures.ScalingInteger)
             {
                 DictionaryObject dictionaryObject = profileObjects[AnalogOutputScalingIntegerProfileIndex];
-                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[(int)dictionaryObject.Index];
+                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[dictionaryObject.Index];
                 SetDeviceDictionaryValue(communicationVarObject, scaling);
             }
             else
@@ -1370,7 +1370,7 @@ namespace Ellalin.Metrology.Can.DS401
                 AnalogOutputFeatures.ScalingInteger)
             {
                 DictionaryObject dictionaryObject = profileObjects[AnalogOutputScalingIntegerProfileIndex];
-                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[(int)dictionaryObject.Index];
+                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[dictionaryObject.Index];
                 int scaling = GetDeviceDictionaryInt32(communicationVarObject);
                 return scaling;
             }
@@ -1393,7 +1393,7 @@ namespace Ellalin.Metrology.Can.DS401
                 AnalogOutputFeatures.SIUnit)
             {
                 DictionaryObject dictionaryObject = profileObjects[AnalogOutputSIUnitProfileIndex];
-                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[(int)dictionaryObject.Index];
+                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[dictionaryObject.Index];
                 byte readOnlyBits = 0xFF;
                 int existingValue = GetDeviceDictionaryInt32(communicationVarObject);
                 int bitsToSendToDevice = existingValue & readOnlyBits;
@@ -1419,7 +1419,7 @@ namespace Ellalin.Metrology.Can.DS401
                 AnalogOutputFeatures.SIUnit)
             {
                 DictionaryObject dictionaryObject = profileObjects[AnalogOutputSIUnitProfileIndex];
-                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[(int)dictionaryObject.Index];
+                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects[dictionaryObject.Index];
                 int value = GetDeviceDictionaryInt32(communicationVarObject);
                 return new SIUnit(value);
             }
@@ -1825,7 +1825,7 @@ namespace Ellalin.Metrology.Can.DS401
             {
                 if (pdoMap.IsEnabled)
                 {
-                    this.RegisterPdoWithDataProcessorFramework(new Pdo(pdoMap.CobId, (byte)0));
+                    this.RegisterPdoWithDataProcessorFramework(new Pdo(pdoMap.CobId, 0));
                 }
             }
         }
@@ -2265,7 +2265,7 @@ namespace Ellalin.Metrology.Can.DS401
             if (arrayObject != null)
             {
                 VarObject varObject = arrayObject.SubElements[index];
-                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex((int)varObject.Index, (int)varObject.SubIndex);
+                CommunicationVarObject communicationVarObject = Dictionary.CommunicationVarObjects.GetCommunicationObjectByIndex(varObject.Index, varObject.SubIndex);
                 if (!communicationVarObject.IsTransmitPdoMapped)
                 {
                     DigitalInputRead8(index);
