@@ -1956,7 +1956,7 @@ namespace Ellalin.Metrology.Can.DS402
             currentModeOfOperation = ModesOfOperation.Unknown;
             currentStatusword = 0;
             currentControlword = 0;
-            currentErrorRegister = (EmcyErrorRegister)0;
+            currentErrorRegister = 0;
             currentManufacturerStatusRegister = 0;
             currentPositionDemandValue = int.MaxValue;
             currentPositionErrorValue = int.MaxValue;

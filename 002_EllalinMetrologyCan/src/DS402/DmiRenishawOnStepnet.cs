@@ -60,7 +60,7 @@ namespace Ellalin.Metrology.Can.DS402
             Thread.Sleep(100);
             SetDeviceDictionaryValue(RenishawResetIndex, value);
             Thread.Sleep(1000);
-            SetDeviceDictionaryValue(RenishawPositionIndex, (Int32)0);
+            SetDeviceDictionaryValue(RenishawPositionIndex, 0);
             base.ResetImplementation();
         }
 
