@@ -280,7 +280,7 @@ namespace Ellalin.Metrology.Can.Device
             sw.Start();
             this.ClearAllDataProcessorSignals();
             this.RequestAllTransmitPDOs();
-            var wasProcessd = this.WaitAllPdoDataProcessed((int)Joystick.TtimeoutResetWaitForNotBusy);
+            var wasProcessd = this.WaitAllPdoDataProcessed(Joystick.TtimeoutResetWaitForNotBusy);
             if (log.IsDebugEnabled)
             {
                 log.DebugFormat("MakeDeviceStateCurrent WaitAllPdoDataProcessed returned - {1}, waited for - {0} msec.", wasProcessd, sw.ElapsedMilliseconds);

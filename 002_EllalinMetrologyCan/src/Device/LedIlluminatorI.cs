@@ -491,7 +491,7 @@ namespace Ellalin.Metrology.Can.Device
         [CLSCompliant(false)]
         public uint GetMaxAverageCurrentLimit()
         {
-            return (uint)GetDeviceDictionaryUInt16(LedMaxAvgCurrentLimitRegisterIndex);
+            return GetDeviceDictionaryUInt16(LedMaxAvgCurrentLimitRegisterIndex);
         }
 
         /// <summary>
@@ -500,7 +500,7 @@ namespace Ellalin.Metrology.Can.Device
         [CLSCompliant(false)]
         public uint GetMaxPeakCurrentLimit()
         {
-            return (uint)GetDeviceDictionaryUInt16(LedMaxPeakCurrentLimitRegisterIndex);
+            return GetDeviceDictionaryUInt16(LedMaxPeakCurrentLimitRegisterIndex);
         }
 
         /// <summary>
@@ -509,7 +509,7 @@ namespace Ellalin.Metrology.Can.Device
         [CLSCompliant(false)]
         public uint GetMaxForwardVoltageLimit()
         {
-            return (uint)GetDeviceDictionaryUInt16(LedMaxForwardVoltageLimitRegisterIndex);
+            return GetDeviceDictionaryUInt16(LedMaxForwardVoltageLimitRegisterIndex);
         }
 
         /// <summary>
@@ -518,7 +518,7 @@ namespace Ellalin.Metrology.Can.Device
         [CLSCompliant(false)]
         public uint GetPeakCurrent()
         {
-            return (uint)GetDeviceDictionaryUInt16(LedPeakCurrentRegisterIndex);
+            return GetDeviceDictionaryUInt16(LedPeakCurrentRegisterIndex);
         }
 
         /// <summary>
@@ -527,7 +527,7 @@ namespace Ellalin.Metrology.Can.Device
         [CLSCompliant(false)]
         public uint GetAverageCurrent()
         {
-            return (uint)GetDeviceDictionaryUInt16(LedAvgCurrentRegisterIndex);
+            return GetDeviceDictionaryUInt16(LedAvgCurrentRegisterIndex);
         }
 
         /// <summary>
@@ -536,13 +536,13 @@ namespace Ellalin.Metrology.Can.Device
         [CLSCompliant(false)]
         public uint GetForwardVoltage()
         {
-            return (uint)GetDeviceDictionaryUInt16(LedForwardVoltageRegisterIndex);
+            return GetDeviceDictionaryUInt16(LedForwardVoltageRegisterIndex);
         }
 
         [CLSCompliant(false)]
         public uint GetExtVinVoltage()
         {
-            return (uint)GetDeviceDictionaryUInt16(LedExtVinVoltageRegisterIndex);
+            return GetDeviceDictionaryUInt16(LedExtVinVoltageRegisterIndex);
         }
 
         /// <summary>

@@ -339,7 +339,7 @@ namespace Ellalin.Metrology.Can.Device
         public float GetLightLevelPercent()
         {
             int level = GetLightLevel();
-            return ((float)(level - MinIntensityValue) / (float)(MaxIntensityValue - MinIntensityValue)) * 100;
+            return ((level - MinIntensityValue) / (float)(MaxIntensityValue - MinIntensityValue)) * 100;
         }
 
         public void SetLightLevelPercent(float percent)

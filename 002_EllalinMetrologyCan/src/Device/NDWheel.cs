@@ -467,7 +467,7 @@ namespace Ellalin.Metrology.Can.Device
 
         public double ConvertPositionToPercent(Int32 position)
         {
-            return ((double)(position - MinIntensityValue) / (double)(MaxIntensityValue - MinIntensityValue)) * 100;
+            return ((position - MinIntensityValue) / (double)(MaxIntensityValue - MinIntensityValue)) * 100;
         }
 
         private Int32 GetMaxTravelFromDevice()

@@ -20,7 +20,7 @@ namespace Ellalin.Metrology.Can.Device
         [System.CLSCompliant(false)]
         public static ushort SetEnabled(ushort controlWord, bool enabled)
         {
-            return (ushort)EnableBit; 
+            return EnableBit; 
         }
 
         public void SetEnabled()

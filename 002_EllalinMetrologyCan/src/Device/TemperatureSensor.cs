@@ -76,7 +76,7 @@ namespace Ellalin.Metrology.Can.Device
             }
 
             ClearStateVariables();
-            processValueArrayObject = Dictionary.ArrayObjects[(int)ProcessValueArrayIndex.Index];
+            processValueArrayObject = Dictionary.ArrayObjects[ProcessValueArrayIndex.Index];
             if (processValueArrayObject != null)
             {
                 numberOfSensors = DictionaryEntryConverter.ParseByte(processValueArrayObject.SubElements[0].ParameterValue);

@@ -266,7 +266,7 @@ namespace Ellalin.Metrology.Can.Device
 
             bool resetSelectedRamp = true;
 
-            productCode = (uint)(productCode / 100);
+            productCode = productCode / 100;
             const uint smallAperture = 6450121;  //HQP301-6128-XL Small Aperture
             if (productCode == smallAperture)
             {
@@ -274,7 +274,7 @@ namespace Ellalin.Metrology.Can.Device
                                     (minorRevision <= ResetSelectedRampMinorRevisionEnd));
             }
 
-            bool skip = !resetSelectedRamp && ((long)rampIndex == selectedRamp);
+            bool skip = !resetSelectedRamp && (rampIndex == selectedRamp);
             if (!skip)
             {
                 SetSelectedRampRegister(rampIndex);

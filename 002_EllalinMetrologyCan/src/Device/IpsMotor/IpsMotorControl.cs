@@ -79,7 +79,7 @@ namespace Ellalin.Metrology.Can.Device.IpsMotor
         {
             // Always 0x0001, whatever arguments are passed; the result is the same word that
             // SetProfilePositionMode() stores.
-            return (ushort)(IpsMotorControl.EnableBit);
+            return IpsMotorControl.EnableBit;
         }
 
         /// <summary>
@@ -103,7 +103,7 @@ namespace Ellalin.Metrology.Can.Device.IpsMotor
         {
             // 0x0001 | 0x0002 gives 3, the same as EnableBit | DirectionBit, which is the value
             // ProfileVelocityMode tests for.
-            return (ushort)(0x0001 | 0x0002);
+            return 0x0001 | 0x0002;
         }
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace Ellalin.Metrology.Can.Device.IpsMotor
         {
             // 0x0004 | 0x0002 gives 6; the enable bit stays clear, which keeps this word apart
             // from both profile modes.
-            return (ushort)(BrakeBit | DirectionBit);
+            return BrakeBit | DirectionBit;
         }
 
         /// <summary>
