@@ -104,7 +104,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
         [CLSCompliant(false)]
         public static UInt16 SetTriggerEnabled(UInt16 configuration, bool enabled)
         {
-            BitVector32 tempBV = new BitVector32((int)configuration);
+            BitVector32 tempBV = new BitVector32(configuration);
             // True sets the bits of the mask and false clears them; all other bits are kept. For
             // example, configuration 0x0010 with true gives 0x0110.
             tempBV[TriggerEnableBit] = enabled;
@@ -121,7 +121,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
         [CLSCompliant(false)]
         public static UInt16 SetPiDigitalBit(UInt16 configuration, bool enabled)
         {
-            BitVector32 tempBV = new BitVector32((int)configuration);
+            BitVector32 tempBV = new BitVector32(configuration);
             tempBV[PiDigitalEnableBit] = enabled;
             return Convert.ToUInt16(tempBV.Data);
         }
@@ -134,7 +134,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
         [CLSCompliant(false)]
         public static UInt16 SetTriggerReset(UInt16 configuration, bool value)
         {
-            BitVector32 tempBV = new BitVector32((int)configuration);
+            BitVector32 tempBV = new BitVector32(configuration);
             tempBV[TriggerResetBit] = value;
             return Convert.ToUInt16(tempBV.Data);
         }
@@ -147,7 +147,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
         [CLSCompliant(false)]
         public static UInt16 SetConfigurationBit(UInt16 configuration, int bit, bool value)
         {
-            BitVector32 tempBV = new BitVector32((int)configuration);
+            BitVector32 tempBV = new BitVector32(configuration);
             // Here bit is a mask, not an index, so a constant such as CanPort2Bit can be passed. A
             // mask with several bits sets or clears all of them, and a mask above 0xFFFF set to
             // true makes the conversion below throw OverflowException.

@@ -424,11 +424,11 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
                 if (Dictionary.RecordObjects[RampStructureBaseRegisterIndex.Index + rampcounter] == null)
                     break;
 
-                VerifyCommunicationVarObject(RampStatusBaseRegisterIndex.Index + rampcounter, (int)RampStatusBaseRegisterIndex.SubIndex);
-                VerifyCommunicationVarObject(RampTriggerBaseRegisterIndex.Index + rampcounter, (int)RampTriggerBaseRegisterIndex.SubIndex);
-                VerifyCommunicationVarObject(RampSizeBaseRegisterIndex.Index + rampcounter, (int)RampSizeBaseRegisterIndex.SubIndex);
-                VerifyCommunicationVarObject(RampRateBaseRegisterIndex.Index + rampcounter, (int)RampRateBaseRegisterIndex.SubIndex);
-                VerifyCommunicationVarObject(RampBufferBaseRegisterIndex.Index + rampcounter, (int)RampBufferBaseRegisterIndex.SubIndex);
+                VerifyCommunicationVarObject(RampStatusBaseRegisterIndex.Index + rampcounter, RampStatusBaseRegisterIndex.SubIndex);
+                VerifyCommunicationVarObject(RampTriggerBaseRegisterIndex.Index + rampcounter, RampTriggerBaseRegisterIndex.SubIndex);
+                VerifyCommunicationVarObject(RampSizeBaseRegisterIndex.Index + rampcounter, RampSizeBaseRegisterIndex.SubIndex);
+                VerifyCommunicationVarObject(RampRateBaseRegisterIndex.Index + rampcounter, RampRateBaseRegisterIndex.SubIndex);
+                VerifyCommunicationVarObject(RampBufferBaseRegisterIndex.Index + rampcounter, RampBufferBaseRegisterIndex.SubIndex);
 
                 this.numberRampSlots++;
             }

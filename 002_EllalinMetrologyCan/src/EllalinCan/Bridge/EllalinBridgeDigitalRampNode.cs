@@ -217,7 +217,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
             {
                 if (pm.IsEnabled == true)
                 {
-                    RegisterPdoWithDataProcessorFramework(new Pdo(pm.CobId, (byte)0));
+                    RegisterPdoWithDataProcessorFramework(new Pdo(pm.CobId, 0));
                 }
             }
         }

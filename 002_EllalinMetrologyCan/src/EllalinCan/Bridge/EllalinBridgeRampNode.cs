@@ -133,11 +133,11 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
                 {
                     break;
                 }
-                VerifyCommunicationVarObject((int)(RampStatusBaseRegisterIndex.Index + i), (int)RampStatusBaseRegisterIndex.SubIndex);
-                VerifyCommunicationVarObject((int)(RampTriggerBaseRegisterIndex.Index + i), (int)RampTriggerBaseRegisterIndex.SubIndex);
-                VerifyCommunicationVarObject((int)(RampSizeBaseRegisterIndex.Index + i), (int)RampSizeBaseRegisterIndex.SubIndex);
-                VerifyCommunicationVarObject((int)(RampRateBaseRegisterIndex.Index + i), (int)RampRateBaseRegisterIndex.SubIndex);
-                VerifyCommunicationVarObject((int)(RampBufferBaseRegisterIndex.Index + i), (int)RampBufferBaseRegisterIndex.SubIndex);
+                VerifyCommunicationVarObject(RampStatusBaseRegisterIndex.Index + i, RampStatusBaseRegisterIndex.SubIndex);
+                VerifyCommunicationVarObject(RampTriggerBaseRegisterIndex.Index + i, RampTriggerBaseRegisterIndex.SubIndex);
+                VerifyCommunicationVarObject(RampSizeBaseRegisterIndex.Index + i, RampSizeBaseRegisterIndex.SubIndex);
+                VerifyCommunicationVarObject(RampRateBaseRegisterIndex.Index + i, RampRateBaseRegisterIndex.SubIndex);
+                VerifyCommunicationVarObject(RampBufferBaseRegisterIndex.Index + i, RampBufferBaseRegisterIndex.SubIndex);
                 numberRampSlots++;
             }
             VerifyCommunicationVarObject(VsyncPeriodRegisterIndex);
@@ -479,7 +479,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
         [CLSCompliant(false)]
         public float GetVsyncFrequency()
         {
-            double period = 1000000.0 / (double)GetDeviceDictionaryUInt32(VsyncPeriodRegisterIndex);
+            double period = 1000000.0 / GetDeviceDictionaryUInt32(VsyncPeriodRegisterIndex);
             return Convert.ToSingle(period);
         }
 

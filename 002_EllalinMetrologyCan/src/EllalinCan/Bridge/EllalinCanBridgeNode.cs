@@ -22,61 +22,61 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge {
         EllalinCanBridgeNode :
         CanNode {
         private static readonly CanIndex VsyncPeriodRegisterIndex =
-            new CanIndex((ushort)0x2007, 0, true, vnVsyncPeriodToken);
+            new CanIndex(0x2007, 0, true, vnVsyncPeriodToken);
 
         private static readonly CanIndex PowfocStartPositionRegisterIndex =
-            new CanIndex((ushort)0x2009, 1, true, vnPowfocStartPosition);
+            new CanIndex(0x2009, 1, true, vnPowfocStartPosition);
 
         private static readonly CanIndex PowfocMaxVelocityRegisterIndex =
-            new CanIndex((ushort)0x2009, 2, true, vnPowfocMaxVelocity);
+            new CanIndex(0x2009, 2, true, vnPowfocMaxVelocity);
 
         private static readonly CanIndex PowfocMaxTravelRegisterIndex =
-            new CanIndex((ushort)0x2009, 3, true, vnPowfocMaxTravel);
+            new CanIndex(0x2009, 3, true, vnPowfocMaxTravel);
 
         private static readonly CanIndex BridgeStatusRegisterIndex =
-            new CanIndex((ushort)0x2010, 1, true, vnBridgeStatus);
+            new CanIndex(0x2010, 1, true, vnBridgeStatus);
 
         private static readonly CanIndex BridgeConfigurationRegisterIndex =
-            new CanIndex((ushort)0x2010, 2, true, vnBridgeConfig);
+            new CanIndex(0x2010, 2, true, vnBridgeConfig);
 
         private static readonly CanIndex BridgeVersionRegisterIndex =
-            new CanIndex((ushort)0x2010, 3, true, vnBridgeVersionToken);
+            new CanIndex(0x2010, 3, true, vnBridgeVersionToken);
 
         private static readonly CanIndex BridgeRevisionRegisterIndex =
-            new CanIndex((ushort)0x2010, 4, true, vnBridgeRevisionToken);
+            new CanIndex(0x2010, 4, true, vnBridgeRevisionToken);
 
         private static readonly CanIndex TriggerFrameRegisterIndex =
-            new CanIndex((ushort)0x2010, 5, true, vnBridgeTriggerFrame);
+            new CanIndex(0x2010, 5, true, vnBridgeTriggerFrame);
 
         private static readonly CanIndex SyncGeneratorRegisterIndex =
-            new CanIndex((ushort)0x2030, 0, true, vnSyncGenerator);
+            new CanIndex(0x2030, 0, true, vnSyncGenerator);
 
         private static readonly CanIndex PowerSupplyLowLimit12VRegisterIndex =
-            new CanIndex((ushort)0x2100, 1, true, vn12VSupplyLowLimit);
+            new CanIndex(0x2100, 1, true, vn12VSupplyLowLimit);
 
         private static readonly CanIndex PowerSupplyHighLimit12VRegisterIndex =
-            new CanIndex((ushort)0x2100, 2, true, vn12VSupplyHighLimit);
+            new CanIndex(0x2100, 2, true, vn12VSupplyHighLimit);
 
         private static readonly CanIndex BridgeCurrentLimitRegisterIndex =
-            new CanIndex((ushort)0x2100, 3, true, vnBridgeCurrentLimit);
+            new CanIndex(0x2100, 3, true, vnBridgeCurrentLimit);
 
         private static readonly CanIndex IntCanBusCurrentLimitRegisterIndex =
-            new CanIndex((ushort)0x2100, 4, true, vnIntCanBusCurrentLimit);
+            new CanIndex(0x2100, 4, true, vnIntCanBusCurrentLimit);
 
         private static readonly CanIndex ExtCanBusCurrentLimitRegisterIndex =
-            new CanIndex((ushort)0x2100, 5, true, vnExtCanBusCurrentLimit);
+            new CanIndex(0x2100, 5, true, vnExtCanBusCurrentLimit);
 
         private static readonly CanIndex AnalogInput16BaseIndex =
-            new CanIndex((ushort)0x6401, 0, true, vnAnalogInput16);
+            new CanIndex(0x6401, 0, true, vnAnalogInput16);
 
         private static readonly CanIndex DigitalInput8BaseIndex =
-            new CanIndex((ushort)0x6000, 0, true, vnDigitalInput8);
+            new CanIndex(0x6000, 0, true, vnDigitalInput8);
 
         private static readonly CanIndex DigitalOutput8BaseIndex =
-            new CanIndex((ushort)0x6200, 0, true, vnDigitalOutput8);
+            new CanIndex(0x6200, 0, true, vnDigitalOutput8);
 
         private static readonly CanIndex DigitalOutput1BaseIndex =
-            new CanIndex((ushort)0x6220, 0, true, vnDigitalOutput1);
+            new CanIndex(0x6220, 0, true, vnDigitalOutput1);
 
         private const string vnVsyncPeriodToken = "Vsync Period";
         private const string vnPowfocStartPosition = "POWFOC Starting Position";
@@ -162,7 +162,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge {
         protected override void VerifyDeviceConfiguration() {
             VerifyCommunicationVarObject(VsyncPeriodRegisterIndex);
             VerifyCommunicationVarObject(PowfocStartPositionRegisterIndex);
-            VerifyCommunicationVarObject((int)PowfocMaxVelocityRegisterIndex.Index);
+            VerifyCommunicationVarObject(PowfocMaxVelocityRegisterIndex.Index);
             VerifyCommunicationVarObject(PowfocMaxTravelRegisterIndex);
             VerifyCommunicationVarObject(BridgeStatusRegisterIndex);
             VerifyCommunicationVarObject(BridgeConfigurationRegisterIndex);
@@ -188,7 +188,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge {
                 for (int i = 1; // skip the 0'th element
                     i < digitalInArray.SubNumber; i++) {
                     VerifyCommunicationVarObject(
-                        (int)EllalinCanBridgeNode.DigitalInput8BaseIndex.Index,
+                        EllalinCanBridgeNode.DigitalInput8BaseIndex.Index,
                         EllalinCanBridgeNode.DigitalInput8BaseIndex.SubIndex + i);
                 }
             }
@@ -197,7 +197,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge {
                 for (int i = 1; // skip the 0'th element
                     i < digitalOutArray.SubNumber; i++) {
                     VerifyCommunicationVarObject(
-                        (int)EllalinCanBridgeNode.DigitalOutput8BaseIndex.Index,
+                        EllalinCanBridgeNode.DigitalOutput8BaseIndex.Index,
                         EllalinCanBridgeNode.DigitalOutput8BaseIndex.SubIndex + i);
                 }
             }
@@ -206,7 +206,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge {
                 for (int i = 1; // skip the 0'th element
                     i < analogInArray.SubNumber; i++) {
                     VerifyCommunicationVarObject(
-                        (int)EllalinCanBridgeNode.AnalogInput16BaseIndex.Index,
+                        EllalinCanBridgeNode.AnalogInput16BaseIndex.Index,
                         EllalinCanBridgeNode.AnalogInput16BaseIndex.SubIndex + i);
                 }
             }

@@ -792,8 +792,8 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
 
         #region Private Constants
 
-        private const uint SaveParameterSignature = ((uint)'e' << 24) | ((uint)'v' << 16) | ((uint)'a' << 8) | (uint)'s';    // 'save'
-        private const uint RestoreParameterSignature = ((uint)'d' << 24) | ((uint)'a' << 16) | ((uint)'o' << 8) | (uint)'l';    // 'load'
+        private const uint SaveParameterSignature = ((uint)'e' << 24) | ((uint)'v' << 16) | ((uint)'a' << 8) | 's';    // 'save'
+        private const uint RestoreParameterSignature = ((uint)'d' << 24) | ((uint)'a' << 16) | ((uint)'o' << 8) | 'l';    // 'load'
 
         #endregion // Private Constants
 
