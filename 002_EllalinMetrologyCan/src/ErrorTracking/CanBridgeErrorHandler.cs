@@ -24,7 +24,7 @@ namespace Ellalin.Metrology.Can.ErrorTracking
             {
                 int bridgeStatus = message.ManufacturerErrorField[2];
                 int errorRegister = (message.ManufacturerErrorField[3] + (message.ManufacturerErrorField[4] << 8));
-                switch ((uint)message.ErrorCode)
+                switch (message.ErrorCode)
                 {
                     case CanEmergencyMsg.ErrorCode12ExtSrcCurrent:
                         CreateBridgeStatusError(message, ErrorCode.CBridgeExternalCurrentSourceExceedsMaxError, "The current source on the external 12V power supply exceeeds 2A", 0x01);
@@ -68,7 +68,7 @@ namespace Ellalin.Metrology.Can.ErrorTracking
         {
             try
             {
-                uint statusRegister = (uint)Node.CommunicationProfile.ManufacturerStatusRegister;
+                uint statusRegister = Node.CommunicationProfile.ManufacturerStatusRegister;
                 byte[] registerBytes = BitConverter.GetBytes(statusRegister);
                 int bridgeRegister = registerBytes[1];
                 int errorRegister = (registerBytes[2] + (registerBytes[3] << 8));

@@ -33,7 +33,7 @@ namespace Ellalin.Metrology.Can.ErrorTracking
             if (message != null)
             {
                 int errorRegister = (message.ManufacturerErrorField[4] << 8) + message.ManufacturerErrorField[3];
-                ErrorCode errorCode = (ErrorCode)0;
+                ErrorCode errorCode = 0;
                 string errorMessage = string.Empty;
                 int bitIndex = 15;
 

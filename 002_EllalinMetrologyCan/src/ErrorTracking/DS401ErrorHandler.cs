@@ -16,43 +16,43 @@ namespace Ellalin.Metrology.Can.ErrorTracking
             if (message != null)
             {
                 String displayMessage = String.Empty;
-                ErrorCode errorCode = (ErrorCode)0;
+                ErrorCode errorCode = 0;
 
-                switch ((uint)message.ErrorCode)
+                switch (message.ErrorCode)
                 {
-                    case (uint)CanEmergencyMsg.ErrorCode12VOutputCurrentHigh:
+                    case CanEmergencyMsg.ErrorCode12VOutputCurrentHigh:
                         errorCode = ErrorCode.DS401OutputCurrentHigh;
                         displayMessage = "The current at the outputs is too high (overload).";
                         break;
-                    case (uint)CanEmergencyMsg.ErrorCode12VShortToGround:
+                    case CanEmergencyMsg.ErrorCode12VShortToGround:
                         errorCode = ErrorCode.DS401ShortCircuit;
                         displayMessage = "There is a short circuit at the outputs.";
                         break;
-                    case (uint)CanEmergencyMsg.ErrorCode12VLoadDump:
+                    case CanEmergencyMsg.ErrorCode12VLoadDump:
                         errorCode = ErrorCode.DS401LoadDump;
                         displayMessage = "There is a load dump at the outputs.";
                         break;
-                    case (uint)CanEmergencyMsg.ErrorCode12VInputVoltageHigh:
+                    case CanEmergencyMsg.ErrorCode12VInputVoltageHigh:
                         errorCode = ErrorCode.DS401InputVoltageHigh;
                         displayMessage = "The voltage at the inputs is too high.";
                         break;
-                    case (uint)CanEmergencyMsg.ErrorCode12VInputVoltageLow:
+                    case CanEmergencyMsg.ErrorCode12VInputVoltageLow:
                         errorCode = ErrorCode.DS401InputVoltageLow;
                         displayMessage = "The voltage at the inputs is too low.";
                         break;
-                    case (uint)CanEmergencyMsg.ErrorCode12VInternalVoltageHigh:
+                    case CanEmergencyMsg.ErrorCode12VInternalVoltageHigh:
                         errorCode = ErrorCode.DS401InternalVoltageHigh;
                         displayMessage = "The internal voltage is too high.";
                         break;
-                    case (uint)CanEmergencyMsg.ErrorCode12VInternalVoltageLow:
+                    case CanEmergencyMsg.ErrorCode12VInternalVoltageLow:
                         errorCode = ErrorCode.DS401InternalVoltageLow;
                         displayMessage = "The internal voltage is too low.";
                         break;
-                    case (uint)CanEmergencyMsg.ErrorCode12VOutputVoltageHigh:
+                    case CanEmergencyMsg.ErrorCode12VOutputVoltageHigh:
                         errorCode = ErrorCode.DS401OutputVoltageHigh;
                         displayMessage = "The voltage at the outputs is too high.";
                         break;
-                    case (uint)CanEmergencyMsg.ErrorCode12VOutputVoltageLow:
+                    case CanEmergencyMsg.ErrorCode12VOutputVoltageLow:
                         errorCode = ErrorCode.DS401OutputVoltageLow;
                         displayMessage = "The voltage at the outputs is too low.";
                         break;

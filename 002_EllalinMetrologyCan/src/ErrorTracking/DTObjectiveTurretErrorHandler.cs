@@ -46,7 +46,7 @@ namespace Ellalin.Metrology.Can.ErrorTracking {
 			// There is no specification for the object turret module on how the
 			// the manufacturer-specific error codes are organized so this will
 			// implement the common content as defined by the specification.
-			int errorRegister = (int) message.ManufacturerErrorField[4];
+			int errorRegister = message.ManufacturerErrorField[4];
 
 			// this assumes all of the bits are mapped in a consistent manner as the
 			// laser source.

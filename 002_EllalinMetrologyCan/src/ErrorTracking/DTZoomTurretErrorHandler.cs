@@ -23,10 +23,10 @@ namespace Ellalin.Metrology.Can.ErrorTracking
             {
                 int errorRegister = message.ManufacturerErrorField[3];
                 int errorBitNumber = 5;
-                ErrorCode errorCode = (ErrorCode)0;
+                ErrorCode errorCode = 0;
                 String displayMessage = String.Empty;
 
-                switch ((uint)message.ErrorCode)
+                switch (message.ErrorCode)
                 {
                     case CanEmergencyMsg.ErrorCode12TripUnder:
                         errorCode = ErrorCode.DTZoomUndervoltage1;
@@ -67,7 +67,7 @@ namespace Ellalin.Metrology.Can.ErrorTracking
         {
             try
             {
-                uint statusRegister = (uint)Node.CommunicationProfile.ManufacturerStatusRegister;
+                uint statusRegister = Node.CommunicationProfile.ManufacturerStatusRegister;
                 byte[] registerBytes = BitConverter.GetBytes(statusRegister);
                 ClearErrors(registerBytes[3]);
                 base.UpdateErrorStatus();
