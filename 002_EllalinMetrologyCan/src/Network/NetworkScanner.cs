@@ -315,7 +315,7 @@ namespace Ellalin.Metrology.Can.Network {
 			// For example, with NumberOfMappedObjects = 2, sub-indexes 0 to 2 stay readable and 3
 			// and above are skipped. When no PdoMap is found, nothing is skipped.
 			if( SkipUnusedPdoMappingObjects && ObjectDictionary.IsPdoMapRecordIndex(v.Index) ) {
-				PdoMap pdoMap = od.GetPdoMap((int)v.Index);
+				PdoMap pdoMap = od.GetPdoMap(v.Index);
 				if( !ReferenceEquals(pdoMap, null) && (v.SubIndex > pdoMap.NumberOfMappedObjects) )
 					result = false;
 			}
@@ -417,7 +417,7 @@ namespace Ellalin.Metrology.Can.Network {
 				for( int i = 0; i < rangeSize; i++ ) {
 					switch( i ) {
 						case 0:
-							highestSubIndex += (ulong)sdoIndex.Data[i];
+							highestSubIndex += sdoIndex.Data[i];
 							break;
 						case 1:
 							highestSubIndex += (ulong)sdoIndex.Data[i] << 8;

@@ -75,25 +75,25 @@ namespace Ellalin.Metrology.Can.Network.Virtual
         #region Private/Protected Static Properties
 
         private static readonly CanIndex CanIndexMotor2ControlWord = new CanIndex(
-            (ushort) 0x2020,
+            0x2020,
             0,
             true,
             Motor2ControlWordDisplayName);
 
         private static readonly CanIndex CanIndexMotor2StatusWord = new CanIndex(
-            (ushort) 0x2021,
+            0x2021,
             0,
             true,
             Motor2StatusWordDisplayName);
 
         private static readonly CanIndex CanIndexMotor2Current = new CanIndex(
-            (ushort) 0x2034,
+            0x2034,
             0,
             true,
             Motor2CurrentDispalyName);
 
         private static readonly CanIndex CanIndexMotor2TorqueModePosition = new CanIndex(
-            (ushort) 0x2047,
+            0x2047,
             0,
             true,
             Motor2TorqueModePositionDisplayName);

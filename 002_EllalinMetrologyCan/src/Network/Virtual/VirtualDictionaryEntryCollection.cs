@@ -12,7 +12,7 @@ namespace Ellalin.Metrology.Can.Network.Virtual
         /// <summary>
         /// Intantiates a new instance of the VirtualDictionaryEntryCollection class.
         /// </summary>
-        public VirtualDictionaryEntryCollection() : base((IEqualityComparer<DictionaryIndex>)null, 0)
+        public VirtualDictionaryEntryCollection() : base(null, 0)
         { 
         }
 
