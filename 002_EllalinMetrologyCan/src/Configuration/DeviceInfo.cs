@@ -68,8 +68,7 @@ namespace Ellalin.Metrology.Can.Configuration
         {
             get 
             {
-                ushort majorNum = (ushort)((RevisionNumber & 0xFFFF0000) >> 16);
-                return majorNum; 
+                return (ushort)((RevisionNumber & 0xFFFF0000) >> 16);
             }
         }
 
@@ -77,8 +76,7 @@ namespace Ellalin.Metrology.Can.Configuration
         {
             get 
             {
-                ushort minorNum = (ushort)(RevisionNumber & 0x0000FFFF);
-                return minorNum; 
+                return (ushort)(RevisionNumber & 0x0000FFFF);
             }
         }
 

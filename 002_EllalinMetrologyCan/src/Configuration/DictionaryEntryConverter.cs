@@ -240,8 +240,7 @@ namespace Ellalin.Metrology.Can.Configuration {
       //for this type, we do not allow user to specify value
       //as hex
       CheckValue(value);
-      float convertedValue = float.Parse(value);
-      return convertedValue;
+      return float.Parse(value);
     }
 
     /// <summary>
@@ -832,8 +831,7 @@ namespace Ellalin.Metrology.Can.Configuration {
     /// Canonical string representation of the integer value.
     /// </returns>
     public static string ToString(int value) {
-      string returnValue = string.Format("0x{0}", value.ToString("X"));
-      return returnValue;
+      return string.Format("0x{0}", value.ToString("X"));
     }
 
     /// <summary>
@@ -845,8 +843,7 @@ namespace Ellalin.Metrology.Can.Configuration {
     /// Canonical string representation of the integer value.
     /// </returns>
     public static string ToString(byte value) {
-      string returnValue = string.Format("0x{0}", value.ToString("X"));
-      return returnValue;
+      return string.Format("0x{0}", value.ToString("X"));
     }
 
     /// <summary>
@@ -859,8 +856,7 @@ namespace Ellalin.Metrology.Can.Configuration {
     /// </returns>
     [CLSCompliant(false)]
     public static string ToString(ushort value) {
-      string returnValue = string.Format("0x{0}", value.ToString("X"));
-      return returnValue;
+      return string.Format("0x{0}", value.ToString("X"));
     }
 
     /// <summary>
@@ -873,8 +869,7 @@ namespace Ellalin.Metrology.Can.Configuration {
     /// </returns>
     [CLSCompliant(false)]
     public static string ToString(uint value) {
-      string returnValue = string.Format("0x{0}", value.ToString("X"));
-      return returnValue;
+      return string.Format("0x{0}", value.ToString("X"));
     }
 
     /// <summary>
@@ -887,8 +882,7 @@ namespace Ellalin.Metrology.Can.Configuration {
     /// </returns>
     [CLSCompliant(false)]
     public static string ToString(ulong value) {
-      string returnValue = string.Format("0x{0}", value.ToString("X"));
-      return returnValue;
+      return string.Format("0x{0}", value.ToString("X"));
     }
 
     /// <summary>
@@ -901,8 +895,7 @@ namespace Ellalin.Metrology.Can.Configuration {
     /// </returns>
     [CLSCompliant(false)]
     public static string ToString(long value) {
-      string returnValue = string.Format("0x{0}", value.ToString("X"));
-      return returnValue;
+      return string.Format("0x{0}", value.ToString("X"));
     }
 
     /// <summary>
@@ -1306,8 +1299,7 @@ namespace Ellalin.Metrology.Can.Configuration {
           return BitConverter.ToInt64(value, 0);
 
         case DictionaryEntryDataType.Integer8:
-          sbyte signedByteValue = (sbyte)value[0];
-          return signedByteValue;
+          return (sbyte)value[0];
 
         case DictionaryEntryDataType.Unsigned16:
           return BitConverter.ToUInt16(value, 0);

@@ -38,8 +38,7 @@ namespace Ellalin.Metrology.Can.Configuration
 
         public override PropertyDescriptorCollection GetProperties(ITypeDescriptorContext context, object value, Attribute[] attributes)
         {
-            PropertyDescriptorCollection propertyDescriptors = TypeDescriptor.GetProperties(typeof(FileInfo), attributes);
-            return propertyDescriptors;
+            return TypeDescriptor.GetProperties(typeof(FileInfo), attributes);
         }
 
         public override bool GetPropertiesSupported(ITypeDescriptorContext context)

@@ -18,9 +18,7 @@ namespace Ellalin.Metrology.Can.Configuration
         /// </returns>
         public override System.ComponentModel.PropertyDescriptorCollection GetProperties(ITypeDescriptorContext context, object value, Attribute[] attributes)
         {
-            PropertyDescriptorCollection returnPropDescCol =
-                TypeDescriptor.GetProperties(typeof(ObjectDictionary), attributes);
-            return returnPropDescCol;
+            return TypeDescriptor.GetProperties(typeof(ObjectDictionary), attributes);
         }
 
         public override bool GetPropertiesSupported(ITypeDescriptorContext context)

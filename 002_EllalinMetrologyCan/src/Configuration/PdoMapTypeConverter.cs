@@ -61,8 +61,7 @@ namespace Ellalin.Metrology.Can.Configuration
         /// <returns></returns>
         public override System.ComponentModel.PropertyDescriptorCollection GetProperties(ITypeDescriptorContext context, object value, Attribute[] attributes)
         {
-            PropertyDescriptorCollection pdc = TypeDescriptor.GetProperties(typeof(PdoMap), attributes);
-            return pdc;
+            return TypeDescriptor.GetProperties(typeof(PdoMap), attributes);
         }
 
         /// <summary>

@@ -49,8 +49,7 @@ namespace Ellalin.Metrology.Can.Configuration
                 typeof(PdoTransmissionType), attributes);
             // supports TransmissionMode and SyncMultiplier properties.
             string[] ary = { "TransmissionMode", "SyncMultiplier" };
-            PropertyDescriptorCollection pdcNew = pdc.Sort(ary);
-            return pdcNew;
+            return pdc.Sort(ary);
         }
 
         /// <summary> Gets a value indicating whether this object supports properties.</summary>

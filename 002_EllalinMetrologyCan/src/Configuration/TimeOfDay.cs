@@ -104,15 +104,13 @@ namespace Ellalin.Metrology.Can.Configuration
             // Only the low two bytes are kept, so days round-trips through the byte constructor
             // only within 0 to 65535.
             byte[] daysBytes = BitConverter.GetBytes(days);
-            byte[] temp = new byte[] { 
+            return new byte[] { 
                 millisecondBytes[0], 
                 millisecondBytes[1], 
                 millisecondBytes[2], 
                 millisecondBytes[3], 
                 daysBytes[0],
                 daysBytes[1]  };
-
-            return temp;
         }
 
 
