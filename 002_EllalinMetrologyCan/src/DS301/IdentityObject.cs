@@ -97,8 +97,7 @@ namespace Ellalin.Metrology.Can.DS301
         {
             get
             {
-                ushort majorNum = (ushort)((RevisionNumber & 0xFFFF0000) >> 16);
-                return majorNum;
+                return (ushort)((RevisionNumber & 0xFFFF0000) >> 16);
             }
         }
 
@@ -107,8 +106,7 @@ namespace Ellalin.Metrology.Can.DS301
         {
             get
             {
-                ushort minorNum = (ushort)(RevisionNumber & 0x0000FFFF);
-                return minorNum;
+                return (ushort)(RevisionNumber & 0x0000FFFF);
             }
         }
          

@@ -105,8 +105,7 @@ namespace Ellalin.Metrology.Can.DS301 {
 						if (varObj.ParameterValue != null && varObj.ParameterValue.Contains("0x"))
 							format = "X";
 
-						string sobuf = DictionaryEntryConverter.ToString((DictionaryEntryDataType)varObj.DataType, sdo.Data, format);
-						varObj.ParameterValue = sobuf;
+						varObj.ParameterValue = DictionaryEntryConverter.ToString((DictionaryEntryDataType)varObj.DataType, sdo.Data, format);
 					} catch { }
 				}
 			}

@@ -274,8 +274,7 @@ namespace Ellalin.Metrology.Can.DS301
 
                 var sdo = new Sdo(NodeId, PredefinedObjectIndex.ManufacturerStatusRegister, 0, 4);
                 ds301Device.SdoRead(sdo);
-                var value = BitConverter.ToUInt32(sdo.Data, 0);
-                return value;
+                return BitConverter.ToUInt32(sdo.Data, 0);
             }
         }
 
@@ -333,8 +332,7 @@ namespace Ellalin.Metrology.Can.DS301
 
                 var sdo = new Sdo(NodeId, PredefinedObjectIndex.CobIdSync, 0, 4);
                 ds301Device.SdoRead(sdo);
-                UInt32 value = BitConverter.ToUInt32(sdo.Data, 0);
-                return value;
+                return BitConverter.ToUInt32(sdo.Data, 0);
             }
             
             set
@@ -366,8 +364,7 @@ namespace Ellalin.Metrology.Can.DS301
 
                 var sdo = new Sdo(NodeId, PredefinedObjectIndex.CommunicationCyclePeriod, 0, 4);
                 ds301Device.SdoRead(sdo);
-                var value = BitConverter.ToUInt32(sdo.Data, 0);
-                return value;
+                return BitConverter.ToUInt32(sdo.Data, 0);
             }
 
             set 
@@ -399,8 +396,7 @@ namespace Ellalin.Metrology.Can.DS301
 
                 var sdo = new Sdo(NodeId, PredefinedObjectIndex.SynchronousWindowLength, 0, 4);
                 ds301Device.SdoRead(sdo);
-                var value = BitConverter.ToUInt32(sdo.Data, 0);
-                return value;
+                return BitConverter.ToUInt32(sdo.Data, 0);
             }
 
             set 
@@ -530,8 +526,7 @@ namespace Ellalin.Metrology.Can.DS301
 
                 var sdo = new Sdo(NodeId, PredefinedObjectIndex.LifetimeFactor, 0, 1);
                 ds301Device.SdoRead(sdo);
-                byte value = sdo.Data[0];
-                return value;
+                return sdo.Data[0];
             }
 
             set 
