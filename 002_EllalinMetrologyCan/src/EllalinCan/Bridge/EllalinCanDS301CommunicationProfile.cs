@@ -96,8 +96,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
 
                 Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.ManufacturerStatusRegister, 0, 4);
                 ds301Device.SdoRead(sdo);
-                uint value = BitConverter.ToUInt32(sdo.Data, 0);
-                return value;
+                return BitConverter.ToUInt32(sdo.Data, 0);
             }
         }
 
@@ -155,8 +154,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
 
                 Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.CobIdSync, 0, 4);
                 ds301Device.SdoRead(sdo);
-                uint value = BitConverter.ToUInt32(sdo.Data, 0);
-                return value;
+                return BitConverter.ToUInt32(sdo.Data, 0);
             }
             set 
             {
@@ -182,8 +180,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
                     throw NewCpFeatureNotSupportedException("Communication Cycle Period");
                 Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.CommunicationCyclePeriod, 0, 4);
                 ds301Device.SdoRead(sdo);
-                uint value = BitConverter.ToUInt32(sdo.Data, 0);
-                return value;
+                return BitConverter.ToUInt32(sdo.Data, 0);
             }
             set 
             {
@@ -209,8 +206,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
                     throw NewCpFeatureNotSupportedException("Synchronous Window Length");
                 Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.SynchronousWindowLength, 0, 4);
                 ds301Device.SdoRead(sdo);
-                uint value = BitConverter.ToUInt32(sdo.Data, 0);
-                return value;
+                return BitConverter.ToUInt32(sdo.Data, 0);
             }
             set
             {
@@ -319,8 +315,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
                     throw NewCpFeatureNotSupportedException("Life Time");
                 Sdo sdo = new Sdo(NodeId, PredefinedObjectIndex.LifetimeFactor, 0, 1);
                 ds301Device.SdoRead(sdo);
-                byte value = sdo.Data[0];
-                return value;
+                return sdo.Data[0];
             }
             set 
             {

@@ -26,12 +26,10 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
 
         public override string ToString()
         {
-            var s = String.Format("EllalinResult: {0}, AbortCode: {1}, Size: {2}",
+            return String.Format("EllalinResult: {0}, AbortCode: {1}, Size: {2}",
                 ellalinResultcode,
                 sdoAbortcode,
                 size);
-
-            return s;
         }
 
         /// <summary>
