@@ -807,8 +807,7 @@ namespace Ellalin.Metrology.Can.Device {
 				int j = 0;
 				for( int i = 0; i < sdo.Data.Length; i += 4 ) {
 					SwapBytes( sdo.Data, i, 4 );
-					Int32 val = BitConverter.ToInt32( sdo.Data, i );
-					captureBuffer[ j ] = val;
+					captureBuffer[ j ] = BitConverter.ToInt32( sdo.Data, i );
 					j++;
 				}
 			}

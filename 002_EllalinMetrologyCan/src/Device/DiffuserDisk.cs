@@ -123,8 +123,7 @@ namespace Ellalin.Metrology.Can.Device
 
         public DiffuserDiskMode GetDifferDiskMode()
         {
-            DiffuserDiskMode mode = (DiffuserDiskMode)this.Motor1ModeOfOperation;
-            return mode;
+            return (DiffuserDiskMode)this.Motor1ModeOfOperation;
         }
 
         public DiffuserDiskMode ModeOfOperation

@@ -132,8 +132,7 @@ namespace Ellalin.Metrology.Can.Device
         public double GetCurrentTemperature()
         {
             int temp = unchecked((short)this.GetDeviceDictionaryUInt16(ProcessValueRegisterIndex));
-            double dtemp = Convert.ToDouble(temp) / 10.0;
-            return dtemp;
+            return Convert.ToDouble(temp) / 10.0;
         }
 
         protected override void VerifyDeviceConfiguration()

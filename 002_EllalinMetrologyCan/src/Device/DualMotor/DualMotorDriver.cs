@@ -613,8 +613,7 @@ namespace Ellalin.Metrology.Can.Device.DualMotor
         protected Motor1StatusWord GetMotor1StatusWordFromDevice()
         {
             var data = GetDeviceDictionaryByte(CanIndexMotor1StatusWord);
-            var sample = new Motor1StatusWord(data);
-            return sample;
+            return new Motor1StatusWord(data);
         }
 
         /// <summary>
@@ -624,8 +623,7 @@ namespace Ellalin.Metrology.Can.Device.DualMotor
         protected Motor1ControlWord GetMotor1ControlWordFromDevice()
         {
             var data = GetDeviceDictionaryByte(CanIndexMotor1ControlWord);
-            var sample = new Motor1ControlWord(data);
-            return sample;
+            return new Motor1ControlWord(data);
         }
 
         /// <summary>
@@ -726,8 +724,7 @@ namespace Ellalin.Metrology.Can.Device.DualMotor
         /// </summary>
         protected int GetMotor1TorqueModePositionFromDevice()
         {
-            var data = GetDeviceDictionaryByte(CanIndexMotor1TorqueModePosition);
-            return data;
+            return GetDeviceDictionaryByte(CanIndexMotor1TorqueModePosition);
         }
 
         /// <summary>
@@ -771,8 +768,7 @@ namespace Ellalin.Metrology.Can.Device.DualMotor
         protected Motor2StatusWord GetMotor2StatusWordFromDevice()
         {
             var data = GetDeviceDictionaryByte(CanIndexMotor2StatusWord);
-            var sample = new Motor2StatusWord(data);
-            return sample;
+            return new Motor2StatusWord(data);
         }
 
         /// <summary>
@@ -781,8 +777,7 @@ namespace Ellalin.Metrology.Can.Device.DualMotor
         protected Motor2ControlWord GetMotor2ControlWordFromDevice()
         {
             var data = GetDeviceDictionaryByte(CanIndexMotor2ControlWord);
-            var sample = new Motor2ControlWord(data);
-            return sample;
+            return new Motor2ControlWord(data);
         }
 
         /// <summary>
@@ -808,8 +803,7 @@ namespace Ellalin.Metrology.Can.Device.DualMotor
         public Motor2ModesOfOperation GetMotor2ModeOfOperationFromDevice()
         {
             var data = GetDeviceDictionaryByte(CanIndexMotor2ModesOfOperation);
-            Motor2ModesOfOperation mode = (Motor2ModesOfOperation)data;
-            return mode;
+            return (Motor2ModesOfOperation)data;
         }
 
         /// <summary>
@@ -859,8 +853,7 @@ namespace Ellalin.Metrology.Can.Device.DualMotor
         /// </summary>
         protected int GetMotor2TorqueModePositionFromDevice()
         {
-            var data = GetDeviceDictionaryByte(CanIndexMotor2TorqueModePosition);
-            return data;
+            return GetDeviceDictionaryByte(CanIndexMotor2TorqueModePosition);
         }
 
         /// <summary>
