@@ -177,8 +177,7 @@ namespace Ellalin.Metrology.Can.Network
                     if (vo != null)
                     {
                         NetworkScanner ns = new NetworkScanner();
-                        bool retVal = ns.VarDifferenceScan(node, vo);
-                        return retVal;
+                        return ns.VarDifferenceScan(node, vo);
                     }
                 }
             }
@@ -599,8 +598,7 @@ namespace Ellalin.Metrology.Can.Network
                 }
                 else
                 {
-                    byte[] b = new byte[1];
-                    data = b;
+                    data = new byte[1];
                 }
 
                 try

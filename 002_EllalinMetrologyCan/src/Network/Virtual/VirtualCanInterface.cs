@@ -756,8 +756,7 @@ namespace Ellalin.Metrology.Can.Network.Virtual
 		/// <returns>An empty array; the virtual interface does not enumerate nodes.</returns>
 		public NodeSearchResult[] EnumerateNodes()
 		{
-			NodeSearchResult[] result = new NodeSearchResult[0];
-			return result;
+			return new NodeSearchResult[0];
 		}
 
 		/// <summary>

@@ -58,8 +58,7 @@ namespace Ellalin.Metrology.Can.Network.Virtual
                 if (dictionaryObject.ParameterValue != null &&
                     dictionaryObject.ParameterValue.Length > 0)
                 {
-                    byte[] x = DictionaryEntryConverter.GetBytes((DictionaryEntryDataType)dictObject.DataType, dictObject.ParameterValue);
-                    dictionaryValue = x;
+                    dictionaryValue = DictionaryEntryConverter.GetBytes((DictionaryEntryDataType)dictObject.DataType, dictObject.ParameterValue);
                 }
             }
             catch (Exception ex)
