@@ -29,9 +29,8 @@ namespace Ellalin.Metrology.Can.Dcf
             {
                 throw new InvalidOperationException("filename is invalid");
             }
-            DcfReader x = new DcfReader(fileName);
-            DeviceConfiguration configuration = x.Read();
-            return configuration;
+            DcfReader reader = new DcfReader(fileName);
+            return reader.Read();
         }
 
         #endregion

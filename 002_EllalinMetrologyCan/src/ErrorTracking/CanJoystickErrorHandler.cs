@@ -70,8 +70,7 @@ namespace Ellalin.Metrology.Can.ErrorTracking
 				string retryText = null;
 				string continueText = null;
 				string stopText = null;
-				uint ecode = message.ErrorCode;
-				switch (ecode)
+				switch (message.ErrorCode)
 				{
 					case 0x3201:
 						code = ErrorCode.JoystickUnderVoltageError;
