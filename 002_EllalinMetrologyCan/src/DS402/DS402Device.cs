@@ -885,14 +885,14 @@ namespace Ellalin.Metrology.Can.DS402
                 {
                     log.Debug("IDString: " + DeviceIdString + " IsHomed");
                 }
-                ModesOfOperation currentMoo = ModesOfOperationDisplay;
+                ModesOfOperation currentMode = ModesOfOperationDisplay;
 
                 SetModeOfOperation(ModesOfOperation.HomingMode);
 
                 UInt16 statusWord = Statusword;
-                if (currentMoo != ModesOfOperation.Unknown)
+                if (currentMode != ModesOfOperation.Unknown)
                 {
-                    SetModeOfOperation(currentMoo);
+                    SetModeOfOperation(currentMode);
                 }
 
                 bool selectedMode = ((statusWord & 0x400) == 0x400);
@@ -910,8 +910,8 @@ namespace Ellalin.Metrology.Can.DS402
         {
             get
             {
-                ModesOfOperation currentMoo = ModesOfOperationDisplay;
-                if (currentMoo != ModesOfOperation.HomingMode)
+                ModesOfOperation currentMode = ModesOfOperationDisplay;
+                if (currentMode != ModesOfOperation.HomingMode)
                 {
                     return false;
                 }
@@ -933,16 +933,16 @@ namespace Ellalin.Metrology.Can.DS402
         {
             get
             {
-                ModesOfOperation currentMoo = ModesOfOperationDisplay;
+                ModesOfOperation currentMode = ModesOfOperationDisplay;
                 UInt16 statusWord = Statusword;
 
-                if (currentMoo == ModesOfOperation.HomingMode ||
-                    currentMoo == ModesOfOperation.ProfilePositionMode)
+                if (currentMode == ModesOfOperation.HomingMode ||
+                    currentMode == ModesOfOperation.ProfilePositionMode)
                 {
                     return ((statusWord & 0x0400) != 0x0400);
                 }
 
-                if (currentMoo == ModesOfOperation.ProfileVelocityMode)
+                if (currentMode == ModesOfOperation.ProfileVelocityMode)
                 {
                     return ((statusWord & 0x1000) == 0x1000);
                 }

@@ -57,7 +57,7 @@ namespace Ellalin.Metrology.Can.Device
         private const string WriteJoystickEnableRegister = "Joystick Control";
 
         private const int TimeoutResetWaitForBusy = 1000;
-        private const int TtimeoutResetWaitForNotBusy = 1000;
+        private const int TimeoutResetWaitForNotBusy = 1000;
 
         private const int InitialErrorClearDelay = 500;
 
@@ -280,10 +280,10 @@ namespace Ellalin.Metrology.Can.Device
             sw.Start();
             this.ClearAllDataProcessorSignals();
             this.RequestAllTransmitPDOs();
-            var wasProcessd = this.WaitAllPdoDataProcessed(Joystick.TtimeoutResetWaitForNotBusy);
+            var wasProcessed = this.WaitAllPdoDataProcessed(Joystick.TimeoutResetWaitForNotBusy);
             if (log.IsDebugEnabled)
             {
-                log.DebugFormat("MakeDeviceStateCurrent WaitAllPdoDataProcessed returned - {1}, waited for - {0} msec.", wasProcessd, sw.ElapsedMilliseconds);
+                log.DebugFormat("MakeDeviceStateCurrent WaitAllPdoDataProcessed returned - {1}, waited for - {0} msec.", wasProcessed, sw.ElapsedMilliseconds);
             }
 
             ushort joystickEnable = this.GetDeviceDictionaryUInt16(0x2000, 10);
@@ -1008,7 +1008,7 @@ namespace Ellalin.Metrology.Can.Device
                     }
                     else
                     {
-                        waitInterval = Joystick.TtimeoutResetWaitForNotBusy;
+                        waitInterval = Joystick.TimeoutResetWaitForNotBusy;
                         signaled = this.busyToNotBusyTransition[axis].WaitOne(waitInterval, false);
                         if (!signaled)
                         {

@@ -21,7 +21,7 @@ namespace Ellalin.Metrology.Can.Device
         public const int DefaultMoveTimeout = 20000;
         private const int DefaultHomeTimeout = 15000;
         private static CanIndex LlcTargetPercentRegisterIndex = new CanIndex(0x2028, 0x00, true, ndwLlcTargetPctParameterName2);
-        private static CanIndex LlcMaxTracvelRegisterIndex = new CanIndex(0x2029, 0x01, true, ndwLlcMaxTravelParameterName2);
+        private static CanIndex LlcMaxTravelRegisterIndex = new CanIndex(0x2029, 0x01, true, ndwLlcMaxTravelParameterName2);
 
         /// <summary>
         /// Parameter name in the dcf used to retreieve the target light level percent
@@ -169,7 +169,7 @@ namespace Ellalin.Metrology.Can.Device
             base.VerifyDeviceConfiguration();
 
             this.VerifyCommunicationVarObject(LlcTargetPercentRegisterIndex);
-            this.VerifyCommunicationVarObject(LlcMaxTracvelRegisterIndex);
+            this.VerifyCommunicationVarObject(LlcMaxTravelRegisterIndex);
         }
 
         public override void MakeDeviceStateCurrent()
@@ -472,7 +472,7 @@ namespace Ellalin.Metrology.Can.Device
 
         private Int32 GetMaxTravelFromDevice()
         {
-            return GetDeviceDictionaryInt16(LlcMaxTracvelRegisterIndex);     
+            return GetDeviceDictionaryInt16(LlcMaxTravelRegisterIndex);     
         }
 
         #region Move

@@ -575,9 +575,9 @@ namespace Ellalin.Metrology.Can.Device.DualMotor
         {
             if (e.Channel == 1)
             {
-                if (_ditialInput8_1 != e.Input)
+                if (_digitalInput8_1 != e.Input)
                 {
-                    _ditialInput8_1 = e.Input;
+                    _digitalInput8_1 = e.Input;
                     if (DigitalInput8Changed != null)
                     {
                         DigitalInput8Changed(this, e);
@@ -586,9 +586,9 @@ namespace Ellalin.Metrology.Can.Device.DualMotor
             }
             else if (e.Channel == 2)
             {
-                if (_ditialInput8_2 != e.Input)
+                if (_digitalInput8_2 != e.Input)
                 {
-                    _ditialInput8_2 = e.Input;
+                    _digitalInput8_2 = e.Input;
                     if (DigitalInput8Changed != null)
                     {
                         DigitalInput8Changed(this, e);
@@ -1095,7 +1095,7 @@ namespace Ellalin.Metrology.Can.Device.DualMotor
                 {
                     OnDigitalInput8Changed(new DigitalInput8ChangedEventArgs(1, DigitalInputRead8(1)));
                 }
-                return _ditialInput8_1;
+                return _digitalInput8_1;
             }
         }
 
@@ -1107,7 +1107,7 @@ namespace Ellalin.Metrology.Can.Device.DualMotor
                 {
                     OnDigitalInput8Changed(new DigitalInput8ChangedEventArgs(2, DigitalInputRead8(2)));
                 }
-                return _ditialInput8_2;
+                return _digitalInput8_2;
             }
         }
         #endregion
@@ -1190,8 +1190,8 @@ namespace Ellalin.Metrology.Can.Device.DualMotor
         private Motor2ModesOfOperation _motor2ModeOfOperation;
         private int _motor2TorqueModePosition;
         
-        private byte _ditialInput8_1;
-        private byte _ditialInput8_2;
+        private byte _digitalInput8_1;
+        private byte _digitalInput8_2;
         
         private bool motor1StatusWordPdoMapped;
         private bool motor1ControlWordPdoMapped;
