@@ -126,22 +126,22 @@ namespace Ellalin.Metrology.Can.Network
             // them.  We want to come back to them later after the node has been completly
             // setup.
             //
-            List<string> excludedProperies = new List<string>();
-            excludedProperies.Add("Type");
-            excludedProperies.Add("CustomType");
-            excludedProperies.Add("ConfigureOnInitialize");
-            excludedProperies.Add("SleepModeSupported");
-            excludedProperies.Add("ProfileNumber");
-            excludedProperies.Add("CanNodeType");
-            excludedProperies.Add("DCF");
-            excludedProperies.Add("DS301Type");
-            excludedProperies.Add("CustomType");
-            excludedProperies.Add("NodeId");
+            List<string> excludedProperties = new List<string>();
+            excludedProperties.Add("Type");
+            excludedProperties.Add("CustomType");
+            excludedProperties.Add("ConfigureOnInitialize");
+            excludedProperties.Add("SleepModeSupported");
+            excludedProperties.Add("ProfileNumber");
+            excludedProperties.Add("CanNodeType");
+            excludedProperties.Add("DCF");
+            excludedProperties.Add("DS301Type");
+            excludedProperties.Add("CustomType");
+            excludedProperties.Add("NodeId");
 
-            DynamicConfiguration.Configure(nodeSection, node, excludedProperies);
+            DynamicConfiguration.Configure(nodeSection, node, excludedProperties);
 
             ConfigurationSection paramSection = nodeSection.GetSection("Parameters");
-            DynamicConfiguration.Configure(paramSection, node, excludedProperies);
+            DynamicConfiguration.Configure(paramSection, node, excludedProperties);
         }
 
         #endregion

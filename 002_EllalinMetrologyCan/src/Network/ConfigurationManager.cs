@@ -647,16 +647,16 @@ namespace Ellalin.Metrology.Can.Network
             if (CheckPdoRecordConfiguration(pdoMapRecord))
             {
                 int num = 0;
-                string num1 = pdoMapRecord.SubElements[0].ParameterValue;
+                string numText = pdoMapRecord.SubElements[0].ParameterValue;
 
-                if (num1.ToLower(CultureInfo.InvariantCulture).StartsWith("0x", StringComparison.Ordinal))
+                if (numText.ToLower(CultureInfo.InvariantCulture).StartsWith("0x", StringComparison.Ordinal))
                 {
-                    string str = num1.Substring(2);
+                    string str = numText.Substring(2);
                     Int32.TryParse(str, NumberStyles.HexNumber, NumberFormatInfo.InvariantInfo, out num);
                 }
                 else
                 {
-                    Int32.TryParse(num1, out num);
+                    Int32.TryParse(numText, out num);
                 }
 
                 for (Byte i = 1; i <= num; i++)

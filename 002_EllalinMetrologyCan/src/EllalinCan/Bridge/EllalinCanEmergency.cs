@@ -11,7 +11,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
         #region Fields
 
         private BridgeErrorEventType errorType;
-        private BridgeErrorCode brigeError;
+        private BridgeErrorCode bridgeError;
         private CanEmergencyMsg emergencyMessage;
 
         #endregion
@@ -22,7 +22,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
         public EllalinCanEmergency(BridgeErrorEventType errType, BridgeErrorCode bridgeError, CanEmergencyMsg emcyMsg)
         {
             this.errorType = errType;
-            this.brigeError = bridgeError;
+            this.bridgeError = bridgeError;
             this.emergencyMessage = emcyMsg;
         }
 
@@ -39,7 +39,7 @@ namespace Ellalin.Metrology.Can.EllalinCan.Bridge
         /// <summary>Gets the BridgeError of the EllalinCanEmergency</summary>
         public BridgeErrorCode BridgeError
         {
-            get { return this.brigeError; }
+            get { return this.bridgeError; }
         }
 
         /// <summary>Gets the CAN EMCY Message of the EllalinCanEmergency</summary>

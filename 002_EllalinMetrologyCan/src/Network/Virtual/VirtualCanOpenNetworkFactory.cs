@@ -298,7 +298,7 @@ namespace Ellalin.Metrology.Can.Network.Virtual
             List<string> excludedProperties = new List<string>();
             excludedProperties.Add("Type");
 
-            ActivationFactory<INodeSimulator> nodeSimulatorFactogy = GetNodeSimulatorFactory();
+            ActivationFactory<INodeSimulator> nodeSimulatorFactory = GetNodeSimulatorFactory();
 
             ConfigurationSection nodeSimsSection = networkSection.GetSection("Node Simulators");
             if (nodeSimsSection != null)
@@ -309,7 +309,7 @@ namespace Ellalin.Metrology.Can.Network.Virtual
                     INodeSimulator nodeSim;
                     try
                     {
-                        nodeSim = MakeNodeSimulator(childSection, nodeSimulatorFactogy);
+                        nodeSim = MakeNodeSimulator(childSection, nodeSimulatorFactory);
                     }
                     catch (Exception ex)
                     {
