@@ -55,11 +55,11 @@ namespace Ellalin.Metrology.Can.DS301
 
         private void SetCommunicationObjects()
         {
-            predefinedErrorFieldArray = Dictionary.GetArrayObject(0x1003);
-            storeParametersArray = Dictionary.GetArrayObject(0x1010);
-            restoreDefaultParametersArray = Dictionary.GetArrayObject(0x1011);
-            consumerHeartbeatTimeArray = Dictionary.GetArrayObject(0x1016);
-            identityObjectRecord = Dictionary.GetRecordObject(0x1018);
+            predefinedErrorFieldArray = Dictionary.GetArrayObject(PredefinedObjectIndex.PredefinedErrorField);
+            storeParametersArray = Dictionary.GetArrayObject(PredefinedObjectIndex.StoreParameters);
+            restoreDefaultParametersArray = Dictionary.GetArrayObject(PredefinedObjectIndex.RestoreDefaultParameters);
+            consumerHeartbeatTimeArray = Dictionary.GetArrayObject(PredefinedObjectIndex.ConsumerHeartbeatTime);
+            identityObjectRecord = Dictionary.GetRecordObject(PredefinedObjectIndex.Identity);
             
             if (identityObjectRecord == null)
             {

@@ -124,11 +124,11 @@ namespace Ellalin.Metrology.Can.DS402
         }
 
         private static readonly CanIndex ErrorRegisterBaseIndex =
-            new CanIndex(0x1001, 0, true, true, Mode.Common);
+            new CanIndex(PredefinedObjectIndex.ErrorRegister, 0, true, true, Mode.Common);
         private static readonly CanIndex ManufacturerStatusRegisterBaseIndex =
-            new CanIndex(0x1002, 0, true, true, Mode.Common);
+            new CanIndex(PredefinedObjectIndex.ManufacturerStatusRegister, 0, true, true, Mode.Common);
         private static readonly CanIndex ProducerHeartbeatTimeBaseIndex =
-            new CanIndex(0x1017, 0, false, true, Mode.Common);
+            new CanIndex(PredefinedObjectIndex.ProducerHeartbeatTime, 0, false, true, Mode.Common);
         private static readonly CanIndex AbortConnectionOptionCodeBaseIndex =
             new CanIndex(0x6007, 0, false, false, Mode.Common);
         private static readonly CanIndex ErrorCodeBaseIndex =

@@ -36,7 +36,7 @@ namespace Ellalin.Metrology.Can.Device {
 		private static readonly ILog log = LogManager.GetLogger( typeof( CanCoder ) );
 
 		// Returns the value of the bit filed in CANcoder that indicates the address bus status (Index 0x1002, [sub-index] 00)
-		private static readonly CanIndex ManufacturerStatusRegisterIndex = new CanIndex( 0x1002,
+		private static readonly CanIndex ManufacturerStatusRegisterIndex = new CanIndex( PredefinedObjectIndex.ManufacturerStatusRegister,
 			0, true, ManufacturerStatusRegisterDisplayName );
 
 		// Setting the according bit to 1 will start a capture process (Index 0x2001, [sub-index] 00)

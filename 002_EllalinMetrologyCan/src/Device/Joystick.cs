@@ -310,7 +310,7 @@ namespace Ellalin.Metrology.Can.Device
         protected override void VerifyDeviceConfiguration()
         {
             this.VerifyCommunicationVarObject(Joystick.WriteJoystickEnableRegister);
-            this.VerifyCommunicationVarObject(0x1002, 0);
+            this.VerifyCommunicationVarObject(PredefinedObjectIndex.ManufacturerStatusRegister, 0);
         }
 
         protected override void RegisterPdoEvents()
@@ -2204,7 +2204,7 @@ namespace Ellalin.Metrology.Can.Device
             {
                 var ddl = this.outer.Dictionary.CommunicationVarObjects;
 
-                this.cvoManufacturerStatusRegister = ddl.GetCommunicationObjectByIndex(0x1002, 0);
+                this.cvoManufacturerStatusRegister = ddl.GetCommunicationObjectByIndex(PredefinedObjectIndex.ManufacturerStatusRegister, 0);
                 foreach (CommunicationVarObject cvo in ddl)
                 {
                     if (string.Compare(cvo.Name, Joystick.WriteJoystickEnableRegister, true) == 0)

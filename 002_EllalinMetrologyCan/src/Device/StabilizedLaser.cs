@@ -21,7 +21,7 @@ namespace Ellalin.Metrology.Can.Device
         readonly static CanIndex CanIndexStatusWord = new CanIndex(0x2000, 0, true, "Status Register");
         readonly static CanIndex CanIndexLaserSerialNumber = new CanIndex(0x2012, 1, true, "Laser Serial Number");
         readonly static CanIndex CanIndexLaserHours = new CanIndex(0x2012, 2, true, "Laser Operating Hours");
-        readonly static CanIndex CanIndexManufacturerStatus = new CanIndex(0x1002, 0, true, "Manufacturer Status Register");
+        readonly static CanIndex CanIndexManufacturerStatus = new CanIndex(PredefinedObjectIndex.ManufacturerStatusRegister, 0, true, "Manufacturer Status Register");
         #endregion Index Constants
         #region Display Name Constants
         private const string DisplayNameManufacturerStatus = "Manufacturer Status Register";

@@ -708,7 +708,7 @@ namespace Ellalin.Metrology.Can.Network
             {
                 ret = false;
             }
-            else if (v.Index == 0x1010 || v.Index == 0x1011)
+            else if (v.Index == PredefinedObjectIndex.StoreParameters || v.Index == PredefinedObjectIndex.RestoreDefaultParameters)
             {
                 ret = false;
             }
