@@ -478,7 +478,7 @@ namespace Ellalin.Metrology.Can.Configuration
         [CLSCompliant(false)]
         public static bool IsPdoRecordIndex(ushort index)
         {
-            if ((index >= 0x1400) && (index < 0x1A00 + (2 * 256)))
+            if ((index >= ReceivePdoCommunicationObjectStartIndex) && (index < TransmitPdoMappingObjectStartIndex + (2 * 256)))
             {
                 return true;
             }
@@ -508,7 +508,7 @@ namespace Ellalin.Metrology.Can.Configuration
         [CLSCompliant(false)]
         public static bool IsRPdoCommunicationRecordIndex(ushort index)
         {
-            if ((index >= 0x1400) && (index < 0x1600))
+            if ((index >= ReceivePdoCommunicationObjectStartIndex) && (index < ReceivePdoMappingObjectStartIndex))
             {
                 return true;
             }
@@ -523,7 +523,7 @@ namespace Ellalin.Metrology.Can.Configuration
         [CLSCompliant(false)]
         public static bool IsTPdoCommunicationRecordIndex(ushort index)
         {
-            const int firstTPDOCommunicationRecordIndex = 0x1800;
+            const int firstTPDOCommunicationRecordIndex = TransmitPdoCommunicationObjectStartIndex;
             const int lastTPDOCommunicationRecordIndex = firstTPDOCommunicationRecordIndex + 512 - 1;
 
             if ((index >= firstTPDOCommunicationRecordIndex) && (index <= lastTPDOCommunicationRecordIndex))
@@ -556,7 +556,7 @@ namespace Ellalin.Metrology.Can.Configuration
         [CLSCompliant(false)]
         public static bool IsRPdoMapRecordIndex(ushort index)
         {
-            if ((index >= 0x1600) && (index < 0x1800))
+            if ((index >= ReceivePdoMappingObjectStartIndex) && (index < TransmitPdoCommunicationObjectStartIndex))
             {
                 return true;
             }
@@ -571,7 +571,7 @@ namespace Ellalin.Metrology.Can.Configuration
         [CLSCompliant(false)]
         public static bool IsTPdoMapRecordIndex(ushort index)
         {
-            const int firstTPDOMappingRecordIndex = 0x1A00;
+            const int firstTPDOMappingRecordIndex = TransmitPdoMappingObjectStartIndex;
             const int lastTPDOMappingRecordIndex = firstTPDOMappingRecordIndex + 512 - 1;
 
             if ((index >= firstTPDOMappingRecordIndex) && (index <= lastTPDOMappingRecordIndex))
@@ -783,11 +783,11 @@ namespace Ellalin.Metrology.Can.Configuration
             uint communicationObjectStartIndex;
             if (type == PdoType.Transmission)
             {
-                communicationObjectStartIndex = 0x1800;
+                communicationObjectStartIndex = TransmitPdoCommunicationObjectStartIndex;
             }
             else
             {
-                communicationObjectStartIndex = 0x1400;
+                communicationObjectStartIndex = ReceivePdoCommunicationObjectStartIndex;
             }
             uint communicationObjectEndIndex = communicationObjectStartIndex + 0x200 - 1;
 
