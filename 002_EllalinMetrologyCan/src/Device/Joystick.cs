@@ -303,7 +303,7 @@ namespace Ellalin.Metrology.Can.Device
             for (var axis = Joystick.MinAxisIndex; axis <= Joystick.MaxAxisIndex; axis++)
             {
                 this.GetAxisStatus(axis, true, false);
-                this.currentAxisMoveProfiles[axis] = (AxisMoveProfile)0xFF;
+                this.currentAxisMoveProfiles[axis] = (AxisMoveProfile)AxisMoveProfileBogusValue;
             }
         }
 

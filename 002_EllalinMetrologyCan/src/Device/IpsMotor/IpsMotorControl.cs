@@ -103,7 +103,7 @@ namespace Ellalin.Metrology.Can.Device.IpsMotor
         {
             // 0x0001 | 0x0002 gives 3, the same as EnableBit | DirectionBit, which is the value
             // ProfileVelocityMode tests for.
-            return 0x0001 | 0x0002;
+            return EnableBit | DirectionBit;
         }
 
         /// <summary>
@@ -113,7 +113,7 @@ namespace Ellalin.Metrology.Can.Device.IpsMotor
         {
             // Stores 3, clearing all other bits, so only ProfileVelocityMode reports true
             // afterwards.
-            this.controlWord = new BitVector32(0x0001 | 0x0002);
+            this.controlWord = new BitVector32(EnableBit | DirectionBit);
         }
 
         /// <summary>
@@ -135,7 +135,7 @@ namespace Ellalin.Metrology.Can.Device.IpsMotor
         public void SetHome()
         {
             // Stores 6, the same value as BrakeBit | DirectionBit, so Homing then reports true.
-            this.controlWord = new BitVector32(0x0004 | 0x0002);
+            this.controlWord = new BitVector32(BrakeBit | DirectionBit);
         }
 
         /// <summary>
