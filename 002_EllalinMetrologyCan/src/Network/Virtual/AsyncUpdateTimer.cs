@@ -42,7 +42,7 @@ namespace Ellalin.Metrology.Can.Network.Virtual
                     {
                         break;
                     }
-                    OnAysncUpdateOccured(System.EventArgs.Empty);
+                    OnAsyncUpdateOccured(System.EventArgs.Empty);
                     // The sleep comes after the notification, so the first update fires as soon as
                     // the interval turns positive. The gap between updates is the interval plus
                     // the time the handlers take.
@@ -74,15 +74,15 @@ namespace Ellalin.Metrology.Can.Network.Virtual
             }
         }
 
-        private void OnAysncUpdateOccured(EventArgs e)
+        private void OnAsyncUpdateOccured(EventArgs e)
         {
-            if (ee != null)
+            if (asyncUpdateOccured != null)
             {
-                ee(this, e);
+                asyncUpdateOccured(this, e);
             }
         }
 
-        private EventHandler ee;
+        private EventHandler asyncUpdateOccured;
         /// <summary>
         /// Event-based notification of an elapsed update interval.
         /// </summary>
@@ -94,13 +94,13 @@ namespace Ellalin.Metrology.Can.Network.Virtual
                 EventHandler newHandler;
                 do
                 {
-                    prevHandler = this.ee;
+                    prevHandler = this.asyncUpdateOccured;
                     // Retries the combine until no other thread has replaced the handler field
                     // between the read and the compare-exchange. Concurrent subscribers therefore
                     // do not overwrite each other.
                     newHandler = (EventHandler)Delegate.Combine(prevHandler, value);
                 }
-                while (System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.ee, newHandler, prevHandler) != prevHandler);
+                while (System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.asyncUpdateOccured, newHandler, prevHandler) != prevHandler);
             }
             remove
             {
@@ -108,10 +108,10 @@ namespace Ellalin.Metrology.Can.Network.Virtual
                 EventHandler newHandler;
                 do
                 {
-                    prevHandler = this.ee;
+                    prevHandler = this.asyncUpdateOccured;
                     newHandler = (EventHandler)Delegate.Remove(prevHandler, value);
                 }
-                while (System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.ee, newHandler, prevHandler) != prevHandler);
+                while (System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.asyncUpdateOccured, newHandler, prevHandler) != prevHandler);
             }
         }
 

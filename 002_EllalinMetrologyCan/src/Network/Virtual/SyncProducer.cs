@@ -89,13 +89,13 @@ namespace Ellalin.Metrology.Can.Network.Virtual
 
         private void OnSyncOccured(EventArgs e)
         {
-            if (ed != null)
+            if (syncProduced != null)
             {
-                ed(this, e);
+                syncProduced(this, e);
             }
         }
 
-        private EventHandler ed;
+        private EventHandler syncProduced;
         /// <summary>
         /// Event-based notification of a produced SYNC-object.
         /// </summary>
@@ -107,12 +107,12 @@ namespace Ellalin.Metrology.Can.Network.Virtual
                 EventHandler newHandler;
                 do
                 {
-                    prevHandler = this.ed;
+                    prevHandler = this.syncProduced;
                     // Lock-free add: the combined delegate is swapped in only if the field still
                     // holds the delegate read above; otherwise the loop rereads and tries again.
                     newHandler = (EventHandler)Delegate.Combine(prevHandler, value);
                 }
-                while (System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.ed, newHandler, prevHandler) != prevHandler);
+                while (System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.syncProduced, newHandler, prevHandler) != prevHandler);
             }
             remove
             {
@@ -120,10 +120,10 @@ namespace Ellalin.Metrology.Can.Network.Virtual
                 EventHandler newHandler;
                 do
                 {
-                    prevHandler = this.ed;
+                    prevHandler = this.syncProduced;
                     newHandler = (EventHandler)Delegate.Remove(prevHandler, value);
                 }
-                while (System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.ed, newHandler, prevHandler) != prevHandler);
+                while (System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.syncProduced, newHandler, prevHandler) != prevHandler);
             }
         }
 
