@@ -128,8 +128,7 @@ namespace Ellalin.Metrology.Can.Device
             {
                 if (!modeRegister.IsEnabled.Equals(value))
                 {
-                    var tempRegister = LedControlRegister.SetEnabled(modeRegister.Register, value);
-                    SetModeRegister(tempRegister);
+                    SetModeRegister(LedControlRegister.SetEnabled(modeRegister.Register, value));
                 }
             }
 
@@ -148,8 +147,7 @@ namespace Ellalin.Metrology.Can.Device
 			{
                 if (!modeRegister.ModeOfOperation.Equals(value))
                 {
-                    var tempRegister = LedControlRegister.SetModeOfOperation(modeRegister.Register, value);
-                    SetModeRegister(tempRegister);
+                    SetModeRegister(LedControlRegister.SetModeOfOperation(modeRegister.Register, value));
                 }
 			}
 
@@ -168,8 +166,7 @@ namespace Ellalin.Metrology.Can.Device
 			{
                 if (!modeRegister.IsPwmPhaseLocked.Equals(value))
                 {
-                    var tempRegister = LedControlRegister.SetPhaseLocked(modeRegister.Register, value);
-                    SetModeRegister(tempRegister);
+                    SetModeRegister(LedControlRegister.SetPhaseLocked(modeRegister.Register, value));
                 }
 			}
 
@@ -188,8 +185,7 @@ namespace Ellalin.Metrology.Can.Device
 			{
                 if (!modeRegister.PhaseLockSignal.Equals(value))
                 {
-                    var tempRegister = LedControlRegister.SetPhaseLockSignal(modeRegister.Register, value);
-                    SetModeRegister(tempRegister);
+                    SetModeRegister(LedControlRegister.SetPhaseLockSignal(modeRegister.Register, value));
                 }
 			}
 
@@ -208,8 +204,7 @@ namespace Ellalin.Metrology.Can.Device
             {
                 if (!modeRegister.PhaseLockEdge.Equals(value))
                 {
-                    var tempRegister = LedControlRegister.SetPhaseLockEdge(modeRegister.Register, value);
-                    SetModeRegister(tempRegister);
+                    SetModeRegister(LedControlRegister.SetPhaseLockEdge(modeRegister.Register, value));
                 }
             }
 
@@ -228,8 +223,7 @@ namespace Ellalin.Metrology.Can.Device
 			{
                 if (!modeRegister.IsExternalVinControlEnabled.Equals(value))
                 {
-                    var tempRegister = LedControlRegister.SetExternalVinControlEnabled(modeRegister.Register, value);
-                    SetModeRegister(tempRegister);
+                    SetModeRegister(LedControlRegister.SetExternalVinControlEnabled(modeRegister.Register, value));
                 }
 			}
 
@@ -248,8 +242,7 @@ namespace Ellalin.Metrology.Can.Device
 			{
 				if (IsPulseIntegrationSupported && !modeRegister.IsPulseIntegrated.Equals(value))
 				{
-					var tempRegister = LedControlRegister.SetPulseIntegrationEnabled(modeRegister.Register, value);
-                    SetModeRegister(tempRegister);
+                    SetModeRegister(LedControlRegister.SetPulseIntegrationEnabled(modeRegister.Register, value));
 				}
 			}
 
@@ -284,8 +277,7 @@ namespace Ellalin.Metrology.Can.Device
 			{
 				if (IsPulseWidthSupported && !modeRegister.IsPulseWidthModeEnabled.Equals(value))
 				{
-					var tempRegister = LedControlRegister.SetPulseWidthModeEnabled(modeRegister.Register, value);
-                    SetModeRegister(tempRegister);
+                    SetModeRegister(LedControlRegister.SetPulseWidthModeEnabled(modeRegister.Register, value));
 				}
 			}
 		}
