@@ -678,8 +678,7 @@ namespace Ellalin.Metrology.Can.DS402
                 if (commVarObj != null)
                 {
                     string paramValue = commVarObj.ParameterValue;
-                    bool ret = DictionaryEntryConverter.TryParseInt32(paramValue, out result);
-                    if (!ret)
+                    if (!DictionaryEntryConverter.TryParseInt32(paramValue, out result))
                     {
                         if (log.IsDebugEnabled)
                         {
@@ -703,8 +702,7 @@ namespace Ellalin.Metrology.Can.DS402
                 if (commVarObj != null)
                 {
                     string paramValue = commVarObj.ParameterValue;
-                    bool ret = DictionaryEntryConverter.TryParseInt32(paramValue, out result);
-                    if (!ret)
+                    if (!DictionaryEntryConverter.TryParseInt32(paramValue, out result))
                     {
                         if (log.IsDebugEnabled)
                         {
@@ -728,8 +726,7 @@ namespace Ellalin.Metrology.Can.DS402
                 if (commVarObj != null)
                 {
                     string paramValue = commVarObj.ParameterValue;
-                    bool ret = DictionaryEntryConverter.TryParseInt32(paramValue, out result);
-                    if (!ret)
+                    if (!DictionaryEntryConverter.TryParseInt32(paramValue, out result))
                     {
                         if (log.IsDebugEnabled)
                         {
@@ -1006,8 +1003,7 @@ namespace Ellalin.Metrology.Can.DS402
                 if (commVarObj != null)
                 {
                     string paramValue = commVarObj.ParameterValue;
-                    bool ret = DictionaryEntryConverter.TryParseInt32(paramValue, out result);
-                    if (!ret)
+                    if (!DictionaryEntryConverter.TryParseInt32(paramValue, out result))
                     {
                         if (log.IsDebugEnabled)
                         {
@@ -1032,8 +1028,7 @@ namespace Ellalin.Metrology.Can.DS402
                 if (commVarObj != null)
                 {
                     string paramValue = commVarObj.ParameterValue;
-                    bool ret = DictionaryEntryConverter.TryParseInt32(paramValue, out result);
-                    if (!ret)
+                    if (!DictionaryEntryConverter.TryParseInt32(paramValue, out result))
                     {
                         if (log.IsDebugEnabled)
                         {
@@ -1058,8 +1053,7 @@ namespace Ellalin.Metrology.Can.DS402
                 if (commVarObj != null)
                 {
                     string paramValue = commVarObj.ParameterValue;
-                    bool ret = DictionaryEntryConverter.TryParseInt32(paramValue, out result);
-                    if (!ret)
+                    if (!DictionaryEntryConverter.TryParseInt32(paramValue, out result))
                     {
                         if (log.IsDebugEnabled)
                         {
@@ -1492,8 +1486,7 @@ namespace Ellalin.Metrology.Can.DS402
                     else
                     {
                         UInt32 i;
-                        bool ret = DictionaryEntryConverter.TryParseUInt32(commVarObj.ParameterValue, out i);
-                        if(!ret)
+                        if(!DictionaryEntryConverter.TryParseUInt32(commVarObj.ParameterValue, out i))
                         {
                             i = GetDeviceDictionaryUInt32(commVarObj);
                         }
