@@ -109,7 +109,7 @@ namespace Ellalin.Metrology.Hardware
 
                 foreach (ICamera camera in AcquisitionSystem.Cameras)
                 {
-                    Devices.Add((IHardwareDevice)camera);
+                    Devices.Add(camera);
                 }
 
                 foreach (IAcquisitionSystemExtension extension in AcquisitionSystem.SystemExtensions)

@@ -828,14 +828,14 @@ namespace Ellalin.Metrology.Hardware
                 string typeName = filterSection.GetValue<string>("CustomType");
                 if (!String.IsNullOrEmpty(typeName))
                 {
-                    filterController = (IFilterController)activationFactory.MakeType(typeName, new object[] { filterSection, hardwareInformation, devices });
+                    filterController = activationFactory.MakeType(typeName, new object[] { filterSection, hardwareInformation, devices });
                 }
             }
             else
             {
                 try
                 {
-                    filterController = (IFilterController)activationFactory.Make(controllerType, new object[] { filterSection, hardwareInformation, devices });
+                    filterController = activationFactory.Make(controllerType, new object[] { filterSection, hardwareInformation, devices });
                 }
                 catch (ActivationFactoryException afe)
                 {
@@ -902,14 +902,14 @@ namespace Ellalin.Metrology.Hardware
                 string typeName = fieldStopSection.GetValue<string>("CustomType");
                 if (!String.IsNullOrEmpty(typeName))
                 {
-                    fieldStopController = (IFieldStopController)activationFactory.MakeType(typeName, new object[] { fieldStopSection, hardwareInformation, devices });
+                    fieldStopController = activationFactory.MakeType(typeName, new object[] { fieldStopSection, hardwareInformation, devices });
                 }
             }
             else
             {
                 try
                 {
-                    fieldStopController = (IFieldStopController)activationFactory.Make(controllerType, new object[] { fieldStopSection, hardwareInformation, devices });
+                    fieldStopController = activationFactory.Make(controllerType, new object[] { fieldStopSection, hardwareInformation, devices });
                 }
                 catch (ActivationFactoryException afe)
                 {
@@ -976,14 +976,14 @@ namespace Ellalin.Metrology.Hardware
                 string typeName = apertureSection.GetValue<string>("CustomType");
                 if (!String.IsNullOrEmpty(typeName))
                 {
-                    apertureController = (IApertureController)activationFactory.MakeType(typeName, new object[] { apertureSection, hardwareInformation, devices });
+                    apertureController = activationFactory.MakeType(typeName, new object[] { apertureSection, hardwareInformation, devices });
                 }
             }
             else
             {
                 try
                 {
-                    apertureController = (IApertureController)activationFactory.Make(controllerType, new object[] { apertureSection, hardwareInformation, devices });
+                    apertureController = activationFactory.Make(controllerType, new object[] { apertureSection, hardwareInformation, devices });
                 }
                 catch (ActivationFactoryException afe)
                 {

@@ -130,7 +130,7 @@ namespace Ellalin.Metrology.Hardware.Can
 				if (EllalinCanBridge.Instance.IsConnected)
 				{
 					var buffer = new byte[1];
-					EllalinCanBridge.Instance.SdoRead(new Sdo((byte) DigitalOutputNodeId, DigitalOutputRegisterIndex,
+					EllalinCanBridge.Instance.SdoRead(new Sdo(DigitalOutputNodeId, DigitalOutputRegisterIndex,
 					                                       DigitalOutputRegisterSubIndex, buffer));
 					value = buffer[0];
 				}
@@ -150,7 +150,7 @@ namespace Ellalin.Metrology.Hardware.Can
 				// if not set, it is assumed it is daisy chained, that way the I/O command can get to the digital I/O box.
 				if (EllalinCanBridge.Instance.IsConnected)
 				{
-					EllalinCanBridge.Instance.SdoWrite(new Sdo((byte) DigitalOutputNodeId, DigitalOutputRegisterIndex,
+					EllalinCanBridge.Instance.SdoWrite(new Sdo(DigitalOutputNodeId, DigitalOutputRegisterIndex,
 					                                        DigitalOutputRegisterSubIndex, new[] {value}));
 				}
 			}

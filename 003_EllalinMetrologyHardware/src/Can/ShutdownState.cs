@@ -117,7 +117,7 @@ namespace Ellalin.Metrology.Hardware.Can
         {
             if (!ReferenceEquals(null, this.Hardware.MotionController))
             {
-                ((IDisposable)this.Hardware.MotionController).Dispose();
+                this.Hardware.MotionController.Dispose();
             }
         }
 
@@ -161,7 +161,7 @@ namespace Ellalin.Metrology.Hardware.Can
             if (this.Hardware.CanNetwork != null)
             {
                 this.Hardware.CanNetwork.Disconnect();
-                ((HardwareDevice)this.Hardware.CanNetwork).Shutdown();
+                this.Hardware.CanNetwork.Shutdown();
             }
         }
 

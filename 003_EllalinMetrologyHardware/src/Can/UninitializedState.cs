@@ -116,7 +116,7 @@ namespace Ellalin.Metrology.Hardware.Can
                 this.Hardware.AcquisitionSystem.Initialize();
                 CameraCollection cameras = this.Hardware.AcquisitionSystem.Cameras;
                 foreach (Camera camera in cameras)
-                    this.Hardware.Devices.Add(camera as IHardwareDevice);
+                    this.Hardware.Devices.Add(camera);
 
                 // call extension initialize
                 foreach (IAcquisitionSystemExtension extension in this.Hardware.AcquisitionSystem.SystemExtensions)

@@ -34,7 +34,7 @@ namespace Ellalin.Metrology.Hardware.FrameGrabbing
                     }
                     else
                     {
-                        return (double)0;
+                        return 0;
                     }
                 }
             }

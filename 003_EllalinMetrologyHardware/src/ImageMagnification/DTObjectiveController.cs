@@ -264,7 +264,7 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
 
             foreach( DTObjectivePosition position in objectiveTable.Positions )
             {
-                newCollection.Add( position as ObjectivePosition );
+                newCollection.Add( position );
             }
 
             this.readOnlyObjectiveList = new ReadOnlyObjectivePositionCollection( newCollection );

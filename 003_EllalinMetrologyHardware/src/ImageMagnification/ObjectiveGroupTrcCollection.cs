@@ -137,7 +137,7 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
                 (index > destination.Count)))
             {
                 throw new System.ArgumentOutOfRangeException("index",
-                    (object)index, " index is not a valid index in the source");
+                    index, " index is not a valid index in the source");
             }
             for (int i = 0; i < this.Count; i++)
             {

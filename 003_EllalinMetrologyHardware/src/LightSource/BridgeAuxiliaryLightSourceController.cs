@@ -104,8 +104,8 @@ namespace Ellalin.Metrology.Hardware.LightSource
             {
                 byte[] data = new byte[1];
                 EllalinCanBridge.Instance.SdoRead(
-                    new Sdo((byte)DigitalOutputNodeId, (ushort)DigitalOutputRegisterIndex,
-                    (byte)DigitalOutputRegisterSubIndex, data));
+                    new Sdo(DigitalOutputNodeId, DigitalOutputRegisterIndex,
+                    DigitalOutputRegisterSubIndex, data));
 
                 value = data[0];
             }
@@ -127,8 +127,8 @@ namespace Ellalin.Metrology.Hardware.LightSource
                 byte[] data = new byte[1];
                 data[0] = value;
                 EllalinCanBridge.Instance.SdoWrite(
-                    new Sdo((byte)DigitalOutputNodeId, (ushort)DigitalOutputRegisterIndex, 
-                    (byte)DigitalOutputRegisterSubIndex, data));
+                    new Sdo(DigitalOutputNodeId, DigitalOutputRegisterIndex, 
+                    DigitalOutputRegisterSubIndex, data));
 
                 digitalRegister = value;
             }
