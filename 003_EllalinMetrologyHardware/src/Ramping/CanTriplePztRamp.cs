@@ -284,7 +284,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
             }
             set
             {
-                tripleGain[0] = (double)value / (double)this.RampGain;
+                tripleGain[0] = value / (double)this.RampGain;
             }
         }
         [CLSCompliant(false)]
@@ -297,7 +297,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
             }
             set
             {
-                tripleGain[1] = (double)value / (double)this.RampGain;
+                tripleGain[1] = value / (double)this.RampGain;
             }
         }
         [CLSCompliant(false)]
@@ -310,7 +310,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
             }
             set
             {
-                tripleGain[2] = (double)value / (double)this.RampGain;
+                tripleGain[2] = value / (double)this.RampGain;
             }
         }
         // The gain values that are set by the ramp editor.

@@ -282,7 +282,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
       }
 
       this.SampleClockFrequency =
-          ((double)this.CameraRate / (double)this.Buckets)
+          ((double)this.CameraRate / this.Buckets)
         * ((double)this.RampSize * HalfCyclesPerBucket);
       this.TriggerStartAddress = this.RampSize * HalfCyclesPerBucket;
 

@@ -185,8 +185,8 @@ namespace Ellalin.Metrology.Hardware.Ramping
             offsetAddress = i - 1;
 
             // calculate time until DAC offset occurs
-            double y1 = (double)rampData[offsetAddress];
-            double y0 = (double)rampData[i];
+            double y1 = rampData[offsetAddress];
+            double y0 = rampData[i];
             timeUntilOffset = offsetAddress + ((y1 - offset) * (i - offsetAddress) / (y1 - y0));
             timeUntilOffset = (timeUntilOffset / (1000.0 * rampClockRate)) - timeUntilFrame;
             return timeUntilOffset;

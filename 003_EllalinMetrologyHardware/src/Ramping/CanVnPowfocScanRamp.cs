@@ -284,7 +284,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
                 int a = this.TriggerStartAddress + (int) ((1.0 + scanLength / ScanLength) * (this.TriggerEndAddress - this.TriggerStartAddress) / 2.0);
 
                 // Copy and scale the ramp before pulling off the part to be compressed 
-                double gainFraction = (double) (ramp[this.TriggerStartAddress] - DacOffset) / (double) (ramp[b] - DacOffset);
+                double gainFraction = (ramp[this.TriggerStartAddress] - DacOffset) / (double) (ramp[b] - DacOffset);
                 for( int index = 0; index < rampFile.TriggerStartAddress; ++index )
                 {
                     newRamp[index] = Convert.ToUInt16((int) ((ramp[index] - DacOffset) / gainFraction) + DacOffset);
@@ -292,7 +292,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
        
                 // Compress the ramp trigger window
                 int g = RampSize - this.TriggerEndAddress;
-                double newDetectorSampleGain = (double) (TriggerEndAddress + g - TriggerStartAddress) / (double) (a + g - b);
+                double newDetectorSampleGain = (TriggerEndAddress + g - TriggerStartAddress) / (double) (a + g - b);
                 double totalInterval = 0.0;
                 double remainderInterval = (newDetectorSampleGain - (int) newDetectorSampleGain);
 

@@ -112,10 +112,10 @@ public class FtpsiRampSpecification : IRampSpecification {
         // integer value, then XORs the sum with Buckets; Velocity does not enter. For Buckets 4,
         // Acceleration 2.9, TuningRange 10.5 and a shape converting to 1: 4 ^ (2 + 4 + 10 + 1) = 4
         // ^ 17 = 21.
-        return ((int) (Buckets ^ ((int) Acceleration 
+        return (Buckets ^ ((int) Acceleration 
                      + System.Convert.ToInt32(Buckets)
                      + (int) TuningRange
-                     + (int) Shape )));
+                     + (int) Shape ));
     }
     #endregion Methods
     #region IRampSpecification Members

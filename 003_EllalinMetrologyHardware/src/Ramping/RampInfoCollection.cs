@@ -208,7 +208,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
                  (index > destination.Count)))
             {
                 throw new System.ArgumentOutOfRangeException("index", 
-                    (object)index, " index is not a valid index in the source");
+                    index, " index is not a valid index in the source");
             }
             for (int i = 0; i < this.Count; i++)
             {
@@ -227,7 +227,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
                  (index > destination.Count)))
             {
                 throw new System.ArgumentOutOfRangeException("index", 
-                    (object)index, " index is not a valid index in the source");
+                    index, " index is not a valid index in the source");
             }
             for (int i = 0; i < this.Count; i++)
             {
