@@ -275,9 +275,7 @@ namespace Ellalin.Metrology.Hardware
 		private static string GetExePath()
 		{
 			//Get the folder of the Executing File.
-			string filePath = System.IO.Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory);
-
-			return filePath;
+			return System.IO.Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory);
 		}
 
 		private bool allowExeSearchPath;

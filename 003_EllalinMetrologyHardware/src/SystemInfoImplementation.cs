@@ -314,8 +314,7 @@ namespace Ellalin.Metrology.Hardware
             }
             if (schema == null)
             {
-                var vr = new ValidationResult {IsValid = false, ErrorMessage = @"Error reading schema from resource file."};
-                return vr;
+                return new ValidationResult {IsValid = false, ErrorMessage = @"Error reading schema from resource file."};
             }
 
             schemaSet.Add(schema);

@@ -151,8 +151,7 @@ namespace Ellalin.Metrology.Hardware.PressureSensor
                 }
 
             }
-            PressureSensorManager pressMan = new PressureSensorManager(systemSensor, sensors);
-            return pressMan;
+            return new PressureSensorManager(systemSensor, sensors);
         }
 
         /// <summary>

@@ -125,9 +125,8 @@ namespace Ellalin.Metrology.Hardware.Ramping {
         }
 
         private double ConvertVelocityToBase(double velocity, Unit unit) {
-            double velDouble = velocity;
             using (UnitNumber velNum = new UnitNumber(this.axis.VelocityConverter)) {
-                velNum.SetValue(velDouble, unit);
+                velNum.SetValue(velocity, unit);
                 return velNum.GetValue(this.axis.VelocityUnit);
             }
         }

@@ -158,9 +158,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
 		/// <param name="throwException">Throw an exception when the ramp does not match the section.</param>
 		public bool DoesRampMatchSection(AxisRampSection rampSection, bool throwException)
 		{
-			bool retval = true;
-
-			return retval;
+			return true;
 		}
 
 		/// <summary>
