@@ -22,7 +22,7 @@ namespace Ellalin.Metrology.Hardware.Can
 		private const byte AlignViewRegisterBit = 1;
 
 
-		private EllalinCanBridgeNode brideNode;
+		private EllalinCanBridgeNode bridgeNode;
 		private IAcquisitionSystem acquisitionSystem;
 		private string viewId;
 		private string alignId;
@@ -120,9 +120,9 @@ namespace Ellalin.Metrology.Hardware.Can
 		private byte ReadDigitalOutput8()
 		{
 			byte value = 0;
-			if (brideNode != null)
+			if (bridgeNode != null)
 			{
-				value = brideNode.DigitalOutputRead8();
+				value = bridgeNode.DigitalOutputRead8();
 			}
 			else
 			{
@@ -141,9 +141,9 @@ namespace Ellalin.Metrology.Hardware.Can
 
 		private void WriteDigitalOutput8(byte value)
 		{
-			if (brideNode != null)
+			if (bridgeNode != null)
 			{
-				brideNode.DigitalOutputWrite8(value);
+				bridgeNode.DigitalOutputWrite8(value);
 			}
 			else
 			{
@@ -278,7 +278,7 @@ namespace Ellalin.Metrology.Hardware.Can
 			acquisitionSystem = system;
 			VerifyAndSetDeviceIds(system);
 			RegisterCameraEvents(acquisitionSystem, true);
-			brideNode = GetBridgeNode(NetworkReference, devices);
+			bridgeNode = GetBridgeNode(NetworkReference, devices);
 		}
 
 		/// <summary>

@@ -36,7 +36,7 @@ namespace Ellalin.Metrology.Hardware.Can
         /// </summary>
         private const int TriggerResetRegisterSubIndex = 0x2;
 
-        private EllalinCanBridgeNode brideNode;
+        private EllalinCanBridgeNode bridgeNode;
         public CanTriggerController(ConfigurationSection configuration, HardwareDeviceCollection devices)
         {
             SetDeviceReference(configuration, devices);
@@ -44,7 +44,7 @@ namespace Ellalin.Metrology.Hardware.Can
 
         /// <summary>
         /// This will return a reference to the device that needs to be triggered
-        /// When Zx connects a Soro through a Bridge, the brideNode is used for triggering
+        /// When Zx connects a Soro through a Bridge, the bridgeNode is used for triggering
         /// in ZX and Master MTX Soro you do not need a Bridge node
         /// </summary>
         /// <param name="configuration">The configSection of "4001" in either Threshold.config or Threshold8bit.Config</param>
@@ -62,7 +62,7 @@ namespace Ellalin.Metrology.Hardware.Can
             }
             if (configSection != null)
             {
-                brideNode = GetCanBridgeNode(configSection, devices);
+                bridgeNode = GetCanBridgeNode(configSection, devices);
             }
         }
 
@@ -78,7 +78,7 @@ namespace Ellalin.Metrology.Hardware.Can
         {
             string networkId = triggerSection.GetValue("NetworkReference");
             CanOpenNetwork network = devices[networkId] as CanOpenNetwork;
-            EllalinCanBridgeNode brideNode = null;
+            EllalinCanBridgeNode bridgeNode = null;
             if (network != null)
             {
                 CanNodeCollection nodes = network.Nodes;
@@ -86,12 +86,12 @@ namespace Ellalin.Metrology.Hardware.Can
                 {
                     if (node is EllalinCanBridgeNode)
                     {
-                        brideNode = node as EllalinCanBridgeNode;
+                        bridgeNode = node as EllalinCanBridgeNode;
                         break;
                     }
                 }
             }
-            return brideNode;
+            return bridgeNode;
         }
 
         /// <summary>
@@ -99,9 +99,9 @@ namespace Ellalin.Metrology.Hardware.Can
         /// </summary>
         public void DisableTrigger()
         {
-            if (brideNode != null)
+            if (bridgeNode != null)
             {
-                brideNode.SetTriggerFrame(0x0000);
+                bridgeNode.SetTriggerFrame(0x0000);
             }
             else
             {
@@ -118,9 +118,9 @@ namespace Ellalin.Metrology.Hardware.Can
         /// </summary>
         public void EnableTrigger()
         {
-            if (brideNode != null)
+            if (bridgeNode != null)
             {
-                brideNode.ResetTrigger();
+                bridgeNode.ResetTrigger();
             }
             else
             {

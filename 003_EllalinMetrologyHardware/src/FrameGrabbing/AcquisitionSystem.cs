@@ -43,8 +43,8 @@ public class AcquisitionSystem : InfiniteLifetimeMbrObject, IAcquisitionSystem, 
         // SetConfigurationPaths assigns them.
         cameras = new CameraCollection();
         frameGrabbers = new FrameGrabberCollection();
-        acquistionManagers = new List<AcqController>();
-        acquistionSystemPaths = new List<AcquisitionModulePathInfo>();
+        acquisitionManagers = new List<AcqController>();
+        acquisitionSystemPaths = new List<AcquisitionModulePathInfo>();
         extensions = new Collection<IAcquisitionSystemExtension>();
         }
 
@@ -108,7 +108,7 @@ public class AcquisitionSystem : InfiniteLifetimeMbrObject, IAcquisitionSystem, 
         // InitializeImplementation passes full paths to AcqController.
         pathInfo.DllFileName = dllFileName;
         pathInfo.ConfigFileName = configFileName;
-        acquistionSystemPaths.Add(pathInfo);
+        acquisitionSystemPaths.Add(pathInfo);
         }
 
     ///<summary>
@@ -150,7 +150,7 @@ public class AcquisitionSystem : InfiniteLifetimeMbrObject, IAcquisitionSystem, 
             // The default entry is queued directly, without the path resolution that AddModule
             // performs.
             AcquisitionModulePathInfo pathInfo = new AcquisitionModulePathInfo("mpacq.dll", "mpacq.ini");
-            acquistionSystemPaths.Add(pathInfo);
+            acquisitionSystemPaths.Add(pathInfo);
             }
         }
 
@@ -218,9 +218,9 @@ public class AcquisitionSystem : InfiniteLifetimeMbrObject, IAcquisitionSystem, 
         // Only the controller of the first queued module is returned. The result is null before
         // Initialize and after Shutdown, because the list is then empty.
         AcqController manager = null;
-        if (acquistionManagers.Count > 0)
+        if (acquisitionManagers.Count > 0)
             {
-            manager = acquistionManagers[0];
+            manager = acquisitionManagers[0];
             }
 		return manager;
 		}
@@ -256,23 +256,23 @@ public class AcquisitionSystem : InfiniteLifetimeMbrObject, IAcquisitionSystem, 
         // The guard skips building the formatted message when debug logging is off.
         if (log.IsDebugEnabled)
 			{
-			log.DebugFormat("Initializing Acquisition System, dll count {0}", acquistionSystemPaths.Count);
+			log.DebugFormat("Initializing Acquisition System, dll count {0}", acquisitionSystemPaths.Count);
 			}
 
         // Releasing first keeps a repeated Initialize from holding controllers created by an
         // earlier call.
         ReleaseDevices();
         // current UI assumes there is an acquisition system even if it can not access the hardware.
-        if (acquistionSystemPaths.Count == 0)
+        if (acquisitionSystemPaths.Count == 0)
             {
             AcquisitionModulePathInfo pathInfo = new AcquisitionModulePathInfo("mpacq.dll", "mpacq.ini");
-            acquistionSystemPaths.Add(pathInfo);
+            acquisitionSystemPaths.Add(pathInfo);
             }
 
         // Modules are initialized in queue order. If a controller's Initialize throws, the loop
         // stops, so later modules get no controller and that controller is never added to the
         // list.
-        foreach (AcquisitionModulePathInfo modulePaths in acquistionSystemPaths)
+        foreach (AcquisitionModulePathInfo modulePaths in acquisitionSystemPaths)
             {
             if (log.IsInfoEnabled)
                 {
@@ -285,7 +285,7 @@ public class AcquisitionSystem : InfiniteLifetimeMbrObject, IAcquisitionSystem, 
 
             AcqController acquireController = new AcqController();
             acquireController.Initialize(modulePaths.ConfigurationPath, modulePaths.DevPath, modulePaths.DllFileName, modulePaths.ConfigFileName);
-            acquistionManagers.Add(acquireController);
+            acquisitionManagers.Add(acquireController);
 
             // Devices are enumerated right after each controller is initialized, so grabbers and
             // cameras are collected in module order.
@@ -298,14 +298,14 @@ public class AcquisitionSystem : InfiniteLifetimeMbrObject, IAcquisitionSystem, 
     ///</summary>
     private void ShutdownImplementation()
         {
-        if (acquistionManagers != null)
+        if (acquisitionManagers != null)
             {
             ReleaseDevices();
             }
 
         // Emptying the queue means modules must be added again before the next Initialize.
         // Otherwise only the default module is used.
-        acquistionSystemPaths.Clear();
+        acquisitionSystemPaths.Clear();
         }
 
     ///<summary>
@@ -320,11 +320,11 @@ public class AcquisitionSystem : InfiniteLifetimeMbrObject, IAcquisitionSystem, 
             camera.Opening -= new EventHandler(camera_Opening);
             camera.LiveReader.Stop();
             }
-        foreach (AcqController acquireController in acquistionManagers)
+        foreach (AcqController acquireController in acquisitionManagers)
             {
             acquireController.Dispose();
             }
-        acquistionManagers.Clear();
+        acquisitionManagers.Clear();
         cameras.Clear();
         frameGrabbers.Clear();
         }
@@ -530,8 +530,8 @@ public class AcquisitionSystem : InfiniteLifetimeMbrObject, IAcquisitionSystem, 
             // reports IsLoaded. For example, two controllers with the second not loaded give
             // false, and zero controllers also give false.
             bool isInitialized = true;
-            int initCnt = acquistionManagers.Count;
-            foreach (var acqManager in acquistionManagers)
+            int initCnt = acquisitionManagers.Count;
+            foreach (var acqManager in acquisitionManagers)
                 {
                 if (!acqManager.IsLoaded)
                     {
@@ -555,11 +555,11 @@ public class AcquisitionSystem : InfiniteLifetimeMbrObject, IAcquisitionSystem, 
     /// Holds one controller per initialized module, in module order. GetImageAcquisitionManager
     /// returns the entry at index zero.
     /// </summary>
-    private List<AcqController> acquistionManagers;
+    private List<AcqController> acquisitionManagers;
     /// <summary>
     /// Holds the modules queued for Initialize. Shutdown empties it.
     /// </summary>
-    private List<AcquisitionModulePathInfo> acquistionSystemPaths;
+    private List<AcquisitionModulePathInfo> acquisitionSystemPaths;
     private string configurationPath;
 	private string devPath;
 
