@@ -158,10 +158,10 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
             {
                 if (currentZoom is null && IsInitialized)
                 {
-                    GpiEncodedZoomPosition temp = new GpiEncodedZoomPosition(new ZoomInfo());
-                    temp.MotorPosition = ActualMotorPosition;
-                    temp.Zoom.SystemMagnification = GetMagnificationForMotorPosition(ActualMotorPosition);
-                    return temp;
+                    GpiEncodedZoomPosition position = new GpiEncodedZoomPosition(new ZoomInfo());
+                    position.MotorPosition = ActualMotorPosition;
+                    position.Zoom.SystemMagnification = GetMagnificationForMotorPosition(ActualMotorPosition);
+                    return position;
                 }
                 return currentZoom;
             }
@@ -709,20 +709,20 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
                     XmlNode maxWand = root.SelectSingleNode("UpperWandLimit");
                     XmlNode oneX = root.SelectSingleNode("OneXPosition");
 
-                    XmlNode calibratePositioNode = root.SelectSingleNode("CalibratedPositions");
+                    XmlNode calibratedPositionsNode = root.SelectSingleNode("CalibratedPositions");
 
-                    if (calibratePositioNode != null)
+                    if (calibratedPositionsNode != null)
                     {
                         calibrationPoints.Reset();
                         List<Point3D> myList = new List<Point3D>();
 
-                        int temp1;
-                        double temp2;
-                        foreach (XmlNode node in calibratePositioNode.SelectNodes("Position"))
+                        int motorCounts;
+                        double magnification;
+                        foreach (XmlNode node in calibratedPositionsNode.SelectNodes("Position"))
                         {
-                            temp1 = Convert.ToInt32(node.Attributes["MotorCounts"].Value);
-                            temp2 = Convert.ToDouble(node.Attributes["Mag"].Value);
-                            myList.Add(new Point3D(temp1, 0, temp2));
+                            motorCounts = Convert.ToInt32(node.Attributes["MotorCounts"].Value);
+                            magnification = Convert.ToDouble(node.Attributes["Mag"].Value);
+                            myList.Add(new Point3D(motorCounts, 0, magnification));
                         }
                         calibrationPoints.Resize(myList.Count);
                         calibrationPoints.Raw = myList.ToArray();
@@ -731,15 +731,15 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
                     Int32.TryParse(min.InnerText, out lowerProgramLimit);
                     Int32.TryParse(max.InnerText, out upperProgramLimit);
 
-                    int temp;
+                    int wandLimit;
 
-                    if (Int32.TryParse(minWand.InnerText, out temp))
+                    if (Int32.TryParse(minWand.InnerText, out wandLimit))
                     {
-                        encodedZoom.SetLowerSoftwareLimit(temp);
+                        encodedZoom.SetLowerSoftwareLimit(wandLimit);
                     }
-                    if (Int32.TryParse(maxWand.InnerText, out temp))
+                    if (Int32.TryParse(maxWand.InnerText, out wandLimit))
                     {
-                        encodedZoom.SetUpperSoftwareLimit(temp);
+                        encodedZoom.SetUpperSoftwareLimit(wandLimit);
                     }
                     Int32.TryParse(oneX.InnerText, out oneXPosition);
                 }

@@ -310,11 +310,11 @@ namespace Ellalin.Metrology.Hardware.Ramping
       /// Fill the data buffer with one cosine period ...
       for (int i = 0; i < this.RampSize; ++i)
       {
-        double tmpy;
+        double amplitude;
         ushort newValue;
 
-        tmpy = Math.Pow(2, 13);
-        newValue = (ushort)(tmpy - (tmpy * (Math.Sin(Math.PI / 2 + (2 * Math.PI * i) / (this.RampSize - 1)))));
+        amplitude = Math.Pow(2, 13);
+        newValue = (ushort)(amplitude - (amplitude * (Math.Sin(Math.PI / 2 + (2 * Math.PI * i) / (this.RampSize - 1)))));
 
         data[i] = newValue;
       }

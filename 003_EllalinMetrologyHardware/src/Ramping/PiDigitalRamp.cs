@@ -112,12 +112,12 @@ namespace Ellalin.Metrology.Hardware.Ramping
 
         private void SetFileName(string name)
         {
-            int unsigned;
+            int slotNumber;
             bool isInt = false;
 
-            if (int.TryParse(name, out unsigned) && unsigned >= 0)
+            if (int.TryParse(name, out slotNumber) && slotNumber >= 0)
             {
-                fileNameAsSlotNum = unsigned;
+                fileNameAsSlotNum = slotNumber;
                 isInt = true;
             }
 

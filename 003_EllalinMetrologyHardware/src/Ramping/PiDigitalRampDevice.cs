@@ -130,16 +130,16 @@ namespace Ellalin.Metrology.Hardware.Ramping
 
             canNetworkId = networkId;
             CanNodeCollection nodes = collection.GetCanNodes(nodeId);
-            EllalinBridgeDigitalRampNode ret = null;
+            EllalinBridgeDigitalRampNode rampNode = null;
             foreach (CanNode node in nodes)
             {
                 if (node is EllalinBridgeDigitalRampNode)
                 {
-                    ret = node as EllalinBridgeDigitalRampNode;
+                    rampNode = node as EllalinBridgeDigitalRampNode;
                 }
             }
 
-            return ret;
+            return rampNode;
         }
 
         void SetDeviceRamp()
@@ -272,12 +272,12 @@ namespace Ellalin.Metrology.Hardware.Ramping
             const int waitTimeSegmentSize = 50;
 
             int timeWaited = 0;
-            bool ret = false;
+            bool ready = false;
             do
             {                
                 if (digitalRampNode.RampInitializationOrRunComplete())
                 {
-                    ret = true;
+                    ready = true;
                     break;
                 }
 
@@ -289,10 +289,10 @@ namespace Ellalin.Metrology.Hardware.Ramping
            
             if (log.IsTraceEnabled)
             {
-              log.TraceFormat("Completed PI digital ramp device WaitUntilReady({0}) in {1} ms.", ret, timeWaited.ToString());
+              log.TraceFormat("Completed PI digital ramp device WaitUntilReady({0}) in {1} ms.", ready, timeWaited.ToString());
             }
 
-            return ret;
+            return ready;
         }
 
         public void Start()
