@@ -1061,7 +1061,7 @@ namespace Ellalin.Metrology.Hardware
             {
                 upsMonitor = new UpsMonitor();
                 upsMonitor.UpsDevice = upsDevice;
-                int pollingInterval = upsSection.GetValue<int>("PollingInterval", 1000);
+                int pollingInterval = upsSection.GetValue<int>("PollingInterval", UpsMonitor.DefaultPollingInterval);
                 upsMonitor.PollingInterval = pollingInterval;
             }
 
