@@ -47,7 +47,7 @@ namespace Ellalin.Metrology.Hardware
         {
             InitializeCanNetwork();
             InitializeAcquisitionSystem();
-            IntializeMotionController();
+            InitializeMotionController();
             InitializeRampManager();
             InitializeLightSources();
             InitializeZoomController();
@@ -120,7 +120,7 @@ namespace Ellalin.Metrology.Hardware
         }
 
 
-        private void IntializeMotionController()
+        private void InitializeMotionController()
         {
             if (!Object.ReferenceEquals(null, MotionController))
             {

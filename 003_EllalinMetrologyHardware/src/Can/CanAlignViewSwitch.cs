@@ -161,7 +161,7 @@ namespace Ellalin.Metrology.Hardware.Can
 			try
 			{
 				byte value = ReadDigitalOutput8();
-				byte orignalValue = value;
+				byte originalValue = value;
 				if (mode == AlignViewMode.View)
 				{
 					value = (byte) (value & ~AlignViewRegisterBit); // clear
@@ -171,7 +171,7 @@ namespace Ellalin.Metrology.Hardware.Can
 					value = (byte) (value | AlignViewRegisterBit); // set
 				}
 				// make sure other I/O is not changed.
-				if (value != orignalValue)
+				if (value != originalValue)
 				{
 					WriteDigitalOutput8(value);
 				}

@@ -55,7 +55,7 @@ namespace Ellalin.Metrology.Hardware.Can
         {
             InitializeCanNetwork();
             InitializeAcquisitionSystem();
-            IntializeMotionController();
+            InitializeMotionController();
             InitializeRampManager();
             // set power mode operational on bridge nodes and wait for power supplies to start
             CanNodeCollection canNodes = this.Hardware.CanNetwork.GetCanNodes(127);
@@ -126,7 +126,7 @@ namespace Ellalin.Metrology.Hardware.Can
             }
         }
 
-        private void IntializeMotionController()
+        private void InitializeMotionController()
         {
             if (!object.ReferenceEquals(null, this.Hardware.MotionController))
                 this.Hardware.MotionController.Initialize();

@@ -60,8 +60,8 @@ namespace Ellalin.Metrology.Hardware.IntensityMonitor
 				object[] attributes = implType.GetCustomAttributes( true );
 				foreach ( object attributeObject in attributes )
 				{
-					ActivationFactoryAttribute activationFactoryAttibute = attributeObject as ActivationFactoryAttribute;
-					if ( activationFactoryAttibute != null && activationFactoryAttibute.MatchesKey(activationKey) )
+					ActivationFactoryAttribute activationFactoryAttribute = attributeObject as ActivationFactoryAttribute;
+					if ( activationFactoryAttribute != null && activationFactoryAttribute.MatchesKey(activationKey) )
 					{
 						controller = MakeController(implType, configSection, devices);
 						break;  // inner foreach();

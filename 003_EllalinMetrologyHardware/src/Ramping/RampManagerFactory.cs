@@ -31,8 +31,8 @@ namespace Ellalin.Metrology.Hardware.Ramping
 
             xmlDoc.Load(fileName);
 
-            XmlNodeList rampDevicelNodes = xmlDoc.GetElementsByTagName("RampDevice");
-            foreach (XmlNode rampDeviceNode in rampDevicelNodes)
+            XmlNodeList rampDeviceNodes = xmlDoc.GetElementsByTagName("RampDevice");
+            foreach (XmlNode rampDeviceNode in rampDeviceNodes)
             {
                 // make the Ramp Device Configurations.
                 RampDeviceSectionBase rampDeviceConfigSection = RampDeviceSectionFactory.MakeRampDeviceSection(hardwareInformation, rampDeviceNode);
