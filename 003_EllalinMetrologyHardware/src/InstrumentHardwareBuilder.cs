@@ -481,7 +481,7 @@ namespace Ellalin.Metrology.Hardware
 
             ConfigurationSection rampSection = config.GetSection("Ramp");
 
-            RampManager rampManger = null;
+            RampManager rampManager = null;
             if (!object.ReferenceEquals(null, rampSection))
             {
                 // If there is a ramp configuration file use it.
@@ -491,9 +491,9 @@ namespace Ellalin.Metrology.Hardware
 
                 rampConfigFile = configFile.GetConfigurationFileFullPath();
 
-                rampManger = RampManagerFactory.MakeRampManager(rampConfigFile, hardwareInformation, devices);
+                rampManager = RampManagerFactory.MakeRampManager(rampConfigFile, hardwareInformation, devices);
 
-                foreach (IRampDevice rampDevice in rampManger.RampDevices)
+                foreach (IRampDevice rampDevice in rampManager.RampDevices)
                 {
                     devices.Add(rampDevice);
                 }
@@ -504,7 +504,7 @@ namespace Ellalin.Metrology.Hardware
                 }
             }
 
-            return rampManger;
+            return rampManager;
         }
 
         #endregion

@@ -24,7 +24,7 @@ namespace Ellalin.Metrology.Hardware.LightSource
 
         #region Fields
 
-        private EllalinCanBridgeNode brideNode;
+        private EllalinCanBridgeNode bridgeNode;
 
         byte digitalRegister;
 
@@ -55,7 +55,7 @@ namespace Ellalin.Metrology.Hardware.LightSource
             if (deviceDefaultObjective == 0)
                 throw new ArgumentException("Configuration contains invalid reference to bridge node.");
 
-            brideNode = GetBridgeNode(networkId, devices);
+            bridgeNode = GetBridgeNode(networkId, devices);
         }
 
         #endregion
@@ -96,9 +96,9 @@ namespace Ellalin.Metrology.Hardware.LightSource
         {
             byte value = 0;
 
-            if (!object.ReferenceEquals(brideNode, null))
+            if (!object.ReferenceEquals(bridgeNode, null))
             {
-                value = brideNode.DigitalOutputRead8();
+                value = bridgeNode.DigitalOutputRead8();
             }
             else if (EllalinCanBridge.Instance.IsConnected)
             {
@@ -117,9 +117,9 @@ namespace Ellalin.Metrology.Hardware.LightSource
 
         void WriteDigitalOutput8(byte value)
         {
-            if (!object.ReferenceEquals(brideNode, null))
+            if (!object.ReferenceEquals(bridgeNode, null))
             {
-                brideNode.DigitalOutputWrite8(value);
+                bridgeNode.DigitalOutputWrite8(value);
                 digitalRegister = value;
             }
             else if (EllalinCanBridge.Instance.IsConnected)
@@ -156,7 +156,7 @@ namespace Ellalin.Metrology.Hardware.LightSource
         {
             get
             {
-                return brideNode;
+                return bridgeNode;
             }
         }
 
