@@ -136,11 +136,9 @@ namespace Ellalin.Metrology.Motion.Can
             {
                 // Each axis is initialized before its own coordinate systems, one axis at a time.
                 axis.Initialize();
-                // Every coordinate system must also be an IHardwareDevice; otherwise the cast
-                // throws InvalidCastException and isInitialized stays false.
                 foreach (var cs in axis.CoordinateSystems)
                 {
-                    ((IHardwareDevice)cs).Initialize();
+                    cs.Initialize();
                 }
             }
 

@@ -198,9 +198,9 @@ namespace Ellalin.Metrology.Motion.Can
                     // device is an IAxis, iaxis stays null and the mapping is skipped below.
                     foreach (IHardwareDevice device in devices)
                     {
-                        if (((IHardwareDevice)device).DeviceId == axisIdentifier)
+                        if (device.DeviceId == axisIdentifier)
                         {
-                            iaxis = ((IHardwareDevice)device) as IAxis;
+                            iaxis = device as IAxis;
                             if (iaxis != null)
                             {
                                 break;

@@ -413,7 +413,7 @@ namespace Ellalin.Metrology.Motion.Can
         {
             get
             {
-                var bits = (ushort)DeviceState.OperationEnabled;
+                var bits = DeviceState.OperationEnabled;
                 return ds402Device.State == bits;
             }
             set
@@ -649,7 +649,7 @@ namespace Ellalin.Metrology.Motion.Can
             if (!this.IsInitialized)
             {
                 // if the device is not ready to switch on do not continue
-                if (ds402Device.State == (ushort)DeviceState.NotReadyToSwitchOn)
+                if (ds402Device.State == DeviceState.NotReadyToSwitchOn)
                 {
                     if (log.IsWarnEnabled)
                     {

@@ -95,7 +95,7 @@ namespace Ellalin.Metrology.Motion.Can
             }
 
             Axis.ChangeState(Axis.ProfilePositionState);
-            Axis.Move((double)position);
+            Axis.Move(position);
         }
 
         internal override IAsyncResult MoveAsync(int position, AsyncCallback callback)
@@ -106,7 +106,7 @@ namespace Ellalin.Metrology.Motion.Can
             }
 
             Axis.ChangeState(Axis.ProfilePositionState);
-            return Axis.MoveAsync((double)position, callback);
+            return Axis.MoveAsync(position, callback);
         }
 
         internal override void MoveAtVelocity(int velocity)
@@ -117,7 +117,7 @@ namespace Ellalin.Metrology.Motion.Can
             }
 
             Axis.ChangeState(Axis.ProfileVelocityState);            
-            Axis.MoveAtVelocity((double)velocity);
+            Axis.MoveAtVelocity(velocity);
         }
 
         internal override void MoveToHome()

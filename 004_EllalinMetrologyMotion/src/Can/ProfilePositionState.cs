@@ -68,7 +68,7 @@ namespace Ellalin.Metrology.Motion.Can
             if (this.Axis.ds402Device.State != 0x27)
             {
                 this.Axis.ds402Device.SetControlword(
-                   (ushort)0x000F);
+                   0x000F);
             }
 
             this.Axis.ds402Device.StatuswordChanged +=
@@ -248,7 +248,7 @@ namespace Ellalin.Metrology.Motion.Can
             }
 
             Axis.ChangeState(this.Axis.ProfileVelocityState);
-            this.Axis.MoveAtVelocity((double)velocity);
+            this.Axis.MoveAtVelocity(velocity);
         }
 
         internal override void MoveToHome()
