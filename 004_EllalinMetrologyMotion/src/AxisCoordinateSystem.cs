@@ -1444,7 +1444,7 @@ namespace Ellalin.Metrology.Motion
 
             // Both hardware checks depend on the directly wrapped device being initialized and are
             // skipped when it is not.
-            if (((IHardwareDevice)this.axis).IsInitialized)
+            if (this.axis.IsInitialized)
             {
                 //Test against the axis hardware range.
                 Double axisRange = PositionUpperLimit - PositionLowerLimit;
@@ -1484,7 +1484,7 @@ namespace Ellalin.Metrology.Motion
             maxPos = maxPosition;
             invertPositions = invert;
 
-            if (((IHardwareDevice)this.axis).IsInitialized)
+            if (this.axis.IsInitialized)
             {
                 // Example: zero 50, no inversion, equal units, min -20 and max 20 map to 30 and 70
                 // in axis units. These lie inside axis limits 0 and 100, so the range is accepted.

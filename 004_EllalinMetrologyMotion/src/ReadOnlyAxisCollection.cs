@@ -43,7 +43,7 @@ namespace Ellalin.Metrology.Motion {
     public IAxis this[string axisLabel] {
       get {
         foreach (IAxis axis in Items) {
-          if (((IAxisBase)axis).Label == axisLabel) {
+          if (axis.Label == axisLabel) {
             return axis;
           }
         }

@@ -795,7 +795,7 @@ namespace Ellalin.Metrology.Motion
                 }
 
                 baseMotion.Dispose();
-                IDisposable dt = this.transform as IDisposable;
+                IDisposable dt = this.transform;
                 if (dt != null)
                 {
                     dt.Dispose();
