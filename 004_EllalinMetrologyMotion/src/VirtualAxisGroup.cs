@@ -608,8 +608,7 @@ namespace Ellalin.Metrology.Motion
             for (int i = 0; i < velocities.Length; i++)
             {
                 var baseAxis = this.baseMotion.Axes[i];
-                var axisAcceleration = baseAxis.VelocityConverter.ConvertFromBaseUnit(maxBaseVelocity[i], Unit.MilliMetersPerSecond);
-                baseAxis.Velocity = axisAcceleration;
+                baseAxis.Velocity = baseAxis.VelocityConverter.ConvertFromBaseUnit(maxBaseVelocity[i], Unit.MilliMetersPerSecond);
             }
         }
 

@@ -31,9 +31,7 @@ namespace Ellalin.Metrology.Motion.Can
                 log.Debug("MakeController()");
             }
 
-            IController returnValue = new CanMotionController();
-
-            return returnValue;
+            return new CanMotionController();
         }
 
         public static IController MakeController(int axisCount)

@@ -467,8 +467,7 @@ namespace Ellalin.Metrology.Motion.Can
                 {
                     throw new ArgumentOutOfRangeException("value", value, "value is less then or equal to zero or greater then MaxVelocity");
                 }
-                uint val = (uint)(value / motorVelocityScalar);
-                ds402Device.ProfileVelocity = val;
+                ds402Device.ProfileVelocity = (uint)(value / motorVelocityScalar);
 
                 moveVelocity = value;
             }
