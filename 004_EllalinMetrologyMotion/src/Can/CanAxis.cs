@@ -76,7 +76,7 @@ namespace Ellalin.Metrology.Motion.Can
         /// </summary>
         private bool cachedIsHomed;
         private double defaultVelocity;
-        private double defautlAcceleration;
+        private double defaultAcceleration;
         /// <summary>
         /// Backing flag for IsMoving. Changes go through the property setter, so Moving or
         /// NotMoving is raised once per transition.
@@ -1012,8 +1012,8 @@ namespace Ellalin.Metrology.Motion.Can
         /// </summary>
         public double DefaultAcceleration
         {
-            get { return this.defautlAcceleration; }
-            set { this.defautlAcceleration = value; }
+            get { return this.defaultAcceleration; }
+            set { this.defaultAcceleration = value; }
         }
 
         /// <summary>

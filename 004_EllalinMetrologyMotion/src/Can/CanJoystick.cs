@@ -35,7 +35,7 @@ namespace Ellalin.Metrology.Motion.Can
         /// <summary>
         /// control initialized flag
         /// </summary>
-        private bool isInitialize;
+        private bool isInitialized;
 
         /// <summary>
         /// control enable flag
@@ -244,7 +244,7 @@ namespace Ellalin.Metrology.Motion.Can
         {
             get
             {
-                return this.isInitialize;
+                return this.isInitialized;
             }
         }
 
@@ -310,7 +310,7 @@ namespace Ellalin.Metrology.Motion.Can
             this.CreateAxes();
             // The flag is set before the buttons are initialized, so code reached from a button's
             // Initialize sees this joystick as initialized.
-            this.isInitialize = true;
+            this.isInitialized = true;
             foreach (IJoystickButton button in this.buttons)
             {
                 // Each button is initialized after all buttons and axes exist.
