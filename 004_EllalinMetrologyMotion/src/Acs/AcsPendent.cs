@@ -101,10 +101,10 @@ if (log.IsDebugEnabled) log.DebugFormat("Waiting for \"{0}(0)\" to be done: {1}"
 if (log.IsDebugEnabled) log.Debug("Reading \"" + function + "(1)\"");
                     // Element 1 holds one bit per axis that did not switch, and bit n maps to
                     // axes[n].
-                    int didNotEachEnableOrDisable = AcsChannelUtils.ReadInt32(channel, function, 1);
+                    int notSwitchedAxisBits = AcsChannelUtils.ReadInt32(channel, function, 1);
 
                     string enableOrDisable = value ? "Enable" : "Disable";
-                    if (didNotEachEnableOrDisable == 0)
+                    if (notSwitchedAxisBits == 0)
                     {
                         // All axes successfully enabled or disabled.
 if (log.IsDebugEnabled) log.Debug(enableOrDisable + " all joysticks successful");
@@ -118,15 +118,15 @@ if (log.IsDebugEnabled) log.Debug(enableOrDisable + " all joysticks successful")
                     else
                     {
                         // Malfunction. 
-if (log.IsDebugEnabled) log.DebugFormat("{0} all joysticks failed: axes=0x{1}", enableOrDisable, didNotEachEnableOrDisable.ToString("X"));
+if (log.IsDebugEnabled) log.DebugFormat("{0} all joysticks failed: axes=0x{1}", enableOrDisable, notSwitchedAxisBits.ToString("X"));
 
                         PendentAxisCollection axesMoving = new PendentAxisCollection();
                         // Example: a result of 0x5 (binary 101) adds axes[0] and axes[2]. The loop
                         // stops once shifting leaves no set bits.
                         int axisBit = 0;
-                        for (; didNotEachEnableOrDisable != 0; didNotEachEnableOrDisable >>= 1)
+                        for (; notSwitchedAxisBits != 0; notSwitchedAxisBits >>= 1)
                         {
-                            if ((didNotEachEnableOrDisable & 1) == 1)
+                            if ((notSwitchedAxisBits & 1) == 1)
                             {
 if (log.IsDebugEnabled) log.DebugFormat("Axis #{0} is moving", axisBit.ToString(CultureInfo.CurrentCulture));
                                 axesMoving.Add(axes[axisBit]);

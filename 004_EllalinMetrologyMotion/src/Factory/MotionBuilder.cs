@@ -34,21 +34,21 @@ namespace Ellalin.Metrology.Motion.Factory
             factories.Add(MotionFactoryType.EllalinCan, factory);
             factories.Add(factory.GetType().AssemblyQualifiedName, factory);
 
-            var factory1 = new AcsMotionFactory();
-            factories.Add(MotionFactoryType.EllalinAcs, factory1);
-            factories.Add(factory1.GetType().AssemblyQualifiedName, factory1);
+            var acsFactory = new AcsMotionFactory();
+            factories.Add(MotionFactoryType.EllalinAcs, acsFactory);
+            factories.Add(acsFactory.GetType().AssemblyQualifiedName, acsFactory);
 
-            var factory2 = new CoordinatedMotionFactory();
-            factories.Add(MotionFactoryType.EllalinVirtual, factory2);
-            factories.Add(factory2.GetType().AssemblyQualifiedName, factory2);
+            var coordinatedFactory = new CoordinatedMotionFactory();
+            factories.Add(MotionFactoryType.EllalinVirtual, coordinatedFactory);
+            factories.Add(coordinatedFactory.GetType().AssemblyQualifiedName, coordinatedFactory);
 
-            var factory3 = new MockMotionFactory();
-            factories.Add(MotionFactoryType.EllalinSimulated, factory3);
-            factories.Add(factory3.GetType().AssemblyQualifiedName, factory3);
+            var mockFactory = new MockMotionFactory();
+            factories.Add(MotionFactoryType.EllalinSimulated, mockFactory);
+            factories.Add(mockFactory.GetType().AssemblyQualifiedName, mockFactory);
 
-            var factory4 = new ComotionFactory();
-            factories.Add(MotionFactoryType.EllalinComotion, factory4);
-            factories.Add(factory4.GetType().AssemblyQualifiedName, factory4);
+            var comotionFactory = new ComotionFactory();
+            factories.Add(MotionFactoryType.EllalinComotion, comotionFactory);
+            factories.Add(comotionFactory.GetType().AssemblyQualifiedName, comotionFactory);
         }
 
         public IController BuildController(string fileName,
