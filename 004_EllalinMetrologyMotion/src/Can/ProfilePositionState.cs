@@ -65,7 +65,7 @@ namespace Ellalin.Metrology.Motion.Can
             }
 
             // Make sure device is in the right state.
-            if (this.Axis.ds402Device.State != 0x27)
+            if (this.Axis.ds402Device.State != DeviceState.OperationEnabled)
             {
                 this.Axis.ds402Device.SetControlword(
                    0x000F);
