@@ -710,8 +710,7 @@ namespace Ellalin.Metrology.Motion.Acs {
                 bool result = false;
                 if (SupportsErrorMapping) {
                     try {
-                        int val = ReadInt32("ERROR_MAPPING_ENABLED", axis);
-                        result = val != 0;
+                        result = ReadInt32("ERROR_MAPPING_ENABLED", axis) != 0;
                     } catch (Exception e) {
                         if (log.IsWarnEnabled && configSupportsErrorMapping) {
                             string msg = ExceptionFormatter.FormatDescription(
@@ -763,8 +762,7 @@ namespace Ellalin.Metrology.Motion.Acs {
                 bool result = false;
                 if (SupportsErrorMapping) {
                     try {
-                        int val = ReadInt32("ERROR_MAPPING_ACTIVE", axis);
-                        result = val != 0;
+                        result = ReadInt32("ERROR_MAPPING_ACTIVE", axis) != 0;
                     } catch (Exception e) {
                         if (log.IsWarnEnabled && configSupportsErrorMapping) {
                             string msg = ExceptionFormatter.FormatDescription(

@@ -413,8 +413,7 @@ namespace Ellalin.Metrology.Motion.Can
         {
             get
             {
-                var bits = DeviceState.OperationEnabled;
-                return ds402Device.State == bits;
+                return ds402Device.State == DeviceState.OperationEnabled;
             }
             set
             {

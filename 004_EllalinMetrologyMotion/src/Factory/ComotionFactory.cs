@@ -90,8 +90,7 @@ namespace Ellalin.Metrology.Motion.Factory
                 log.Debug("CreateCoordinateSystem(Section section, IController controller, HardwareDeviceCollection devices)");
             }
 
-            IMotionFactory tempIMotionFactory = new CanMotionFactory();
-            return tempIMotionFactory.CreatePendent(section, controller, devices);
+            return new CanMotionFactory().CreatePendent(section, controller, devices);
         }
     }
 }
