@@ -982,8 +982,8 @@ namespace Ellalin.Metrology.Motion.Can
                 while (true)
                 {
                     EventHandler<MovingToPositionEventArgs> temp = slot;
-                    EventHandler<MovingToPositionEventArgs> val2 = (EventHandler<MovingToPositionEventArgs>)Delegate.Combine(temp, value);
-                    slot = Interlocked.CompareExchange<EventHandler<MovingToPositionEventArgs>>(ref this.movingToPosition, val2, temp);
+                    EventHandler<MovingToPositionEventArgs> newValue = (EventHandler<MovingToPositionEventArgs>)Delegate.Combine(temp, value);
+                    slot = Interlocked.CompareExchange<EventHandler<MovingToPositionEventArgs>>(ref this.movingToPosition, newValue, temp);
                     if (ReferenceEquals(slot, temp))
                     {
                         break;
@@ -1000,8 +1000,8 @@ namespace Ellalin.Metrology.Motion.Can
                 while (true)
                 {
                     EventHandler<MovingToPositionEventArgs> temp = slot;
-                    EventHandler<MovingToPositionEventArgs> val2 = (EventHandler<MovingToPositionEventArgs>)Delegate.Remove(temp, value);
-                    slot = Interlocked.CompareExchange<EventHandler<MovingToPositionEventArgs>>(ref this.movingToPosition, val2, temp);
+                    EventHandler<MovingToPositionEventArgs> newValue = (EventHandler<MovingToPositionEventArgs>)Delegate.Remove(temp, value);
+                    slot = Interlocked.CompareExchange<EventHandler<MovingToPositionEventArgs>>(ref this.movingToPosition, newValue, temp);
                     if (ReferenceEquals(slot, temp))
                     {
                         break;
@@ -1025,8 +1025,8 @@ namespace Ellalin.Metrology.Motion.Can
                 while (true)
                 {
                     EventHandler<MovingToHomeEventArgs> temp = slot;
-                    EventHandler<MovingToHomeEventArgs> val2 = (EventHandler<MovingToHomeEventArgs>)Delegate.Combine(temp, value);
-                    slot = Interlocked.CompareExchange<EventHandler<MovingToHomeEventArgs>>(ref this.movingToHome, val2, temp);
+                    EventHandler<MovingToHomeEventArgs> newValue = (EventHandler<MovingToHomeEventArgs>)Delegate.Combine(temp, value);
+                    slot = Interlocked.CompareExchange<EventHandler<MovingToHomeEventArgs>>(ref this.movingToHome, newValue, temp);
                     if (ReferenceEquals(slot, temp))
                     {
                         break;
@@ -1043,8 +1043,8 @@ namespace Ellalin.Metrology.Motion.Can
                 while (true)
                 {
                     EventHandler<MovingToHomeEventArgs> temp = slot;
-                    EventHandler<MovingToHomeEventArgs> val2 = (EventHandler<MovingToHomeEventArgs>)Delegate.Remove(temp, value);
-                    slot = Interlocked.CompareExchange<EventHandler<MovingToHomeEventArgs>>(ref this.movingToHome, val2, temp);
+                    EventHandler<MovingToHomeEventArgs> newValue = (EventHandler<MovingToHomeEventArgs>)Delegate.Remove(temp, value);
+                    slot = Interlocked.CompareExchange<EventHandler<MovingToHomeEventArgs>>(ref this.movingToHome, newValue, temp);
                     if (ReferenceEquals(slot, temp))
                     {
                         break;
@@ -1068,8 +1068,8 @@ namespace Ellalin.Metrology.Motion.Can
                 while (true)
                 {
                     EventHandler<MovedEventArgs> temp = slot;
-                    EventHandler<MovedEventArgs> val2 = (EventHandler<MovedEventArgs>)Delegate.Combine(temp, value);
-                    slot = Interlocked.CompareExchange<EventHandler<MovedEventArgs>>(ref this.moved, val2, temp);
+                    EventHandler<MovedEventArgs> newValue = (EventHandler<MovedEventArgs>)Delegate.Combine(temp, value);
+                    slot = Interlocked.CompareExchange<EventHandler<MovedEventArgs>>(ref this.moved, newValue, temp);
                     if (ReferenceEquals(slot, temp))
                     {
                         break;
@@ -1085,8 +1085,8 @@ namespace Ellalin.Metrology.Motion.Can
                 while (true)
                 {
                     EventHandler<MovedEventArgs> temp = slot;
-                    EventHandler<MovedEventArgs> val2 = (EventHandler<MovedEventArgs>)Delegate.Remove(temp, value);
-                    slot = Interlocked.CompareExchange<EventHandler<MovedEventArgs>>(ref this.moved, val2, temp);
+                    EventHandler<MovedEventArgs> newValue = (EventHandler<MovedEventArgs>)Delegate.Remove(temp, value);
+                    slot = Interlocked.CompareExchange<EventHandler<MovedEventArgs>>(ref this.moved, newValue, temp);
                     if (ReferenceEquals(slot, temp))
                     {
                         break;
