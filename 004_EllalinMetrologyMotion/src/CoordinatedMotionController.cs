@@ -46,9 +46,9 @@ namespace Ellalin.Metrology.Motion
 
             // Only the first child section is used, because the break ends the loop after one
             // controller; any further base controllers in the configuration are ignored.
-            foreach (ConfigurationSection conigSection in baseContSection.Sections)
+            foreach (ConfigurationSection controllerSection in baseContSection.Sections)
             {
-                IController controller = b.CreateController(conigSection, devices);
+                IController controller = b.CreateController(controllerSection, devices);
                 foreach (IAxis axis in controller.Axes)
                 {
                     axes.Add(axis);

@@ -385,7 +385,7 @@ namespace Ellalin.Metrology.Motion.Factory
                 throw new ArgumentNullException("devices");
             }
 
-            List<IJoystick> axisPendents = new List<IJoystick>();
+            List<IJoystick> joystickList = new List<IJoystick>();
 
             // Try for joysticks on this CAN network
             int joystickNumber = 1;
@@ -425,7 +425,7 @@ namespace Ellalin.Metrology.Motion.Factory
                     CanJoystick canJoystick = new CanJoystick(joystick);
 
                     // Add it to the collection
-                    axisPendents.Add(canJoystick);
+                    joystickList.Add(canJoystick);
                 }
 
                 // Prepare to construct next object
@@ -434,9 +434,9 @@ namespace Ellalin.Metrology.Motion.Factory
 
             bool configEnabledOnInitialize = section.GetValue(EnabledOnInitialize, true);
 
-            IJoystick[] joysticks = new IJoystick[axisPendents.Count];
+            IJoystick[] joysticks = new IJoystick[joystickList.Count];
 
-            axisPendents.CopyTo(joysticks);
+            joystickList.CopyTo(joysticks);
 
             CanPendent axisPendent = new CanPendent(joysticks, configEnabledOnInitialize, devices);
 
