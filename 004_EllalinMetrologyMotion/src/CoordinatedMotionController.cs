@@ -35,7 +35,7 @@ namespace Ellalin.Metrology.Motion
         {
             // One builder serves every section below, turning a configuration section and the
             // hardware devices into a concrete controller.
-            var b = new MotionBuilder();
+            var builder = new MotionBuilder();
 
             ConfigurationSection baseContSection = section.GetSection("BaseControllers");
 
@@ -48,7 +48,7 @@ namespace Ellalin.Metrology.Motion
             // controller; any further base controllers in the configuration are ignored.
             foreach (ConfigurationSection controllerSection in baseContSection.Sections)
             {
-                IController controller = b.CreateController(controllerSection, devices);
+                IController controller = builder.CreateController(controllerSection, devices);
                 foreach (IAxis axis in controller.Axes)
                 {
                     axes.Add(axis);
