@@ -1,5 +1,6 @@
 using System;
 using Ellalin.Metrology.Analysis.Interop;
+using Ellalin.Metrology.Analysis.Interop.Connect;
 using Ellalin.Metrology.Analysis.Interop.Regions;
 using Xunit;
 
@@ -22,6 +23,12 @@ namespace Ellalin.Metrology.Tests.AnalysisInterop
                 Assert.False(triangle.Equals(square));
                 Assert.False(square.Equals(triangle));
             }
+        }
+
+        [Fact]
+        public void SimpleConnectAlgorithmIsToldApartFromTheNoiseTolerantOne()
+        {
+            Assert.NotEqual(ConnectAlgorithm.NoiseTolerant, ConnectAlgorithm.Simple);
         }
     }
 }

@@ -15,6 +15,6 @@ namespace Ellalin.Metrology.Analysis.Interop.Connect
         NoiseTolerant = 0,
 	
         /// The traditional, flawed simple region connect algorithm.
-        Simple = 0,
+        Simple = 1,
     }
 }
