@@ -92,6 +92,14 @@ namespace Ellalin.Metrology.Analysis.Interop
         }
 
         ///<summary>
+        ///Equal Interop::Line2D objects give the same hash code.
+        ///</summary>
+        public override int GetHashCode()
+        {
+            return start.GetHashCode() * 31 + end.GetHashCode();
+        }
+
+        ///<summary>
         ///Returns if the given Interop::Line2D is EQUALS this Interop::Line2D
         ///</summary>
 

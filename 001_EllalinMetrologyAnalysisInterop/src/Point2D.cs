@@ -181,6 +181,14 @@ namespace Ellalin.Metrology.Analysis.Interop
         }
 
         ///<summary>
+        ///Equal Interop::Point2D objects give the same hash code.
+        ///</summary>
+        public override int GetHashCode()
+        {
+            return x.GetHashCode() * 31 + y.GetHashCode();
+        }
+
+        ///<summary>
         ///Returns if the given Interop::Point2D is EQUALS this Interop::Point2D
         ///</summary>
 

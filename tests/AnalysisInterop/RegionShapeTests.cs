@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Ellalin.Metrology.Analysis.Interop;
 using Ellalin.Metrology.Analysis.Interop.Connect;
 using Ellalin.Metrology.Analysis.Interop.Regions;
@@ -23,6 +24,13 @@ namespace Ellalin.Metrology.Tests.AnalysisInterop
                 Assert.False(triangle.Equals(square));
                 Assert.False(square.Equals(triangle));
             }
+        }
+
+        [Fact]
+        public void EqualLinesFindEachOtherAsKeys()
+        {
+            var lines = new HashSet<Line2D> { new Line2D(new Point2D(0.0, 0.0), new Point2D(4.0, 3.0)) };
+            Assert.Contains(new Line2D(new Point2D(0.0, 0.0), new Point2D(4.0, 3.0)), lines);
         }
 
         [Fact]
