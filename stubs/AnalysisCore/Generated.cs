@@ -1302,14 +1302,6 @@ unsafe partial class WolfPruning
 }
 namespace Ellalin.Metrology.Analysis.Interop
 {
-unsafe partial class FitBase
-{
-    /* FitBase.cs:802 */ public static void releaseManagedResources() { Native.NotPresent(); }
-    /* FitBase.cs:808 */ public static void releaseUnmanagedResources() { Native.NotPresent(); }
-}
-}
-namespace Ellalin.Metrology.Analysis.Interop
-{
 static unsafe partial class MF_API
 {
     public static unsafe partial class PV_STATS_API

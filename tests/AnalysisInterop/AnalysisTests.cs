@@ -59,6 +59,20 @@ namespace Ellalin.Metrology.Tests.AnalysisInterop
         }
 
         [Fact]
+        public void DisposedFittersReleaseTheirNativeFitter()
+        {
+            using (var points = new Point3DArray())
+            {
+                points.Insert(points.Size, 0.0, 0.0, 1.0);
+                foreach (FitBase fitter in new FitBase[] { new ConeFitter(), new SphereFitter(), new CylinderFitter() })
+                {
+                    fitter.Dispose();
+                    Assert.Throws<ObjectDisposedException>(() => fitter.FitPoints(points));
+                }
+            }
+        }
+
+        [Fact]
         public void SurfaceStatsAndMedianLeaveMissingDataOut()
         {
             using (var m = new DoubleMatrix2D(3, 1))
