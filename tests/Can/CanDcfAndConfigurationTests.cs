@@ -1,10 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Ellalin.Metrology.Can.Configuration;
 using Ellalin.Metrology.Can.Dcf;
 using Ellalin.Metrology.Can.Device;
 using Ellalin.Metrology.Can.DS301;
+using Ellalin.Metrology.Can.DS401;
 using Ellalin.Metrology.Can.Network;
 using Ellalin.Metrology.Can.Network.Virtual;
 using Ellalin.Metrology.Common.Factory;
@@ -20,6 +22,36 @@ namespace Ellalin.Metrology.Tests.Can
         private static string SampleDcf(string name)
         {
             return Path.Combine(Path.Combine(Path.GetDirectoryName(CanTestNetwork.ConfigPath), "Dcf"), name);
+        }
+
+        /// <summary>
+        /// Runs a test on the sample virtual network, connected and initialized, whose node with the given
+        /// sample DCF reads an edited copy of it instead; configText follows that node's DCF key in place of
+        /// oldConfigText.
+        /// </summary>
+        private static void OnNetworkWithEditedDcf(string dcfName, Func<string, string> edit,
+            string oldConfigText, string configText, Action<VirtualCanOpenNetwork> test)
+        {
+            string dcf = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".dcf");
+            VirtualCanOpenNetwork network = null;
+            try
+            {
+                File.WriteAllText(dcf, edit(File.ReadAllText(SampleDcf(dcfName))));
+                network = (VirtualCanOpenNetwork)CanTestNetwork.Make(CanTestNetwork.NetworkSection(CanTestNetwork.VirtualConfig,
+                    "value=\"" + dcfName + "\"/>" + oldConfigText, "value=\"" + dcf + "\"/>" + configText));
+                network.Connect();
+                network.Initialize();
+                test(network);
+            }
+            finally
+            {
+                if (network != null)
+                {
+                    network.Disconnect();
+                    ((VirtualCanInterface)network.CanInterface).Dispose();
+                }
+                File.Delete(dcf);
+            }
         }
 
         [Fact]
@@ -98,6 +130,24 @@ namespace Ellalin.Metrology.Tests.Can
                 DictionaryEntryConverter.GetBytes(DictionaryEntryDataType.Integer40, "-3")));
             Assert.Equal(-4L, (long)DictionaryEntryConverter.ConvertToObject(DictionaryEntryDataType.Integer56,
                 DictionaryEntryConverter.GetBytes(DictionaryEntryDataType.Integer56, "-4")));
+        }
+
+        [Fact]
+        public void DS401WithAnInteger8AnalogInput_ReadsANegativeInput()
+        {
+            OnNetworkWithEditedDcf("DS401Device.dcf", dcf => dcf
+                .Replace("SupportedObjects=8\n", "SupportedObjects=9\n").Replace("8=0x1600\n", "8=0x1600\n9=0x6400\n")
+                .Replace("[Comments]",
+                    "[6400]\nParameterName=Read Analog Input 8 Bit\nObjectType=0x8\nSubNumber=2\n\n" +
+                    "[6400sub0]\nParameterName=Highest sub-index supported\nObjectType=0x7\nDataType=0x0005\nAccessType=ro\nDefaultValue=1\nPDOMapping=0\n\n" +
+                    "[6400sub1]\nParameterName=Read Analog Input 8 Bit 1\nObjectType=0x7\nDataType=0x0002\nAccessType=ro\nDefaultValue=0\nPDOMapping=1\n\n[Comments]"),
+                "", "", network =>
+                {
+                    DS401Device io = (DS401Device)network.GetCanNode("DS401");
+                    io.SdoWrite(0x6400, 1, new byte[] { 0xF6 });
+
+                    Assert.Equal(-10, io.AnalogInputRead8(1));
+                });
         }
 
         [Fact]

@@ -784,10 +784,10 @@ namespace Ellalin.Metrology.Can.DS301
             ValidateReadCommunicationVarObject(communicationObject, DictionaryEntryDataType.Integer8, "GetDeviceDictionarySByte");
 
             // The request size is the entry's dictionary Size rather than a fixed 1, and the value
-            // is taken from the first reply byte.
+            // is taken from the first reply byte as its two's-complement bits.
             Sdo sdo = this.ds301Device.SdoRead(communicationObject.Index, communicationObject.SubIndex, communicationObject.Size);
 
-            return System.Convert.ToSByte(sdo.Data[0]);
+            return unchecked((sbyte)sdo.Data[0]);
         }
 
         /// <summary>
