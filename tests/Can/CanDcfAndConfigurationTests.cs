@@ -151,6 +151,34 @@ namespace Ellalin.Metrology.Tests.Can
         }
 
         [Fact]
+        public void DS401AsSecondModuleOfAMultipleDeviceModule_RaisesInputChangesFromItsPdo()
+        {
+            // module 1: the device type marks a multiple device module and every profile index lies 0x800 higher
+            OnNetworkWithEditedDcf("DS401Device.dcf", dcf => dcf
+                .Replace("DefaultValue=0x000F0191", "DefaultValue=0x0FFF0191")
+                .Replace("=0x60", "=0x68").Replace("[60", "[68")
+                .Replace("=0x62", "=0x6A").Replace("[62", "[6A")
+                .Replace("=0x64", "=0x6C").Replace("[64", "[6C"),
+                "", "<Key name=\"ProfileNumber\" value=\"1\"/>", network =>
+                {
+                    DS401Device io = (DS401Device)network.GetCanNode("DS401");
+                    ManualResetEvent changed = new ManualResetEvent(false);
+                    io.DigitalInput8Changed += (s, e) =>
+                    {
+                        if (e.Channel == 1 && e.Input == 0x04)
+                        {
+                            changed.Set();
+                        }
+                    };
+
+                    io.SdoWrite(0x6800, 1, new byte[] { 0x04 });
+
+                    Assert.True(changed.WaitOne(5000));
+                    Assert.Equal(0x04, io.DigitalInputRead8(1));
+                });
+        }
+
+        [Fact]
         public void NetworkFactory_SkipsANodeWhoseDcfIsMissing()
         {
             VirtualCanOpenNetwork network = (VirtualCanOpenNetwork)CanTestNetwork.Make(CanTestNetwork.NetworkSection(

@@ -1636,11 +1636,11 @@ namespace Ellalin.Metrology.Can.DS401
                     PdoVarObjectCollection pdoVarObjectCollection = pdoMap.PdoVarObjects;
                     foreach (var pdoVarObject in pdoVarObjectCollection)
                     {
-                        if (DigitalInput8ProfileIndex == pdoVarObject.MappedObject.Index)
+                        if (DigitalInput8ProfileIndex + MultipleDeviceProfileIndexOffset == pdoVarObject.MappedObject.Index)
                         {
                             pdoDataProcessor = new PdoDataProcessor(pdoVarObject, OnReceiveDigitalInput8);
                         }
-                        if (AnalogInput16ProfileIndex == pdoVarObject.MappedObject.Index)
+                        if (AnalogInput16ProfileIndex + MultipleDeviceProfileIndexOffset == pdoVarObject.MappedObject.Index)
                         {
                             pdoDataProcessor = new PdoDataProcessor(pdoVarObject, OnReceiveAnalogInput16);
                         }
