@@ -100,6 +100,26 @@ namespace Ellalin.Metrology.Tests.Can
         }
 
         [Fact]
+        public void Dcf_WithoutAManufacturerObjectList_IsRead()
+        {
+            string text = File.ReadAllText(SampleDcf("DS401Device.dcf"));
+            string dcf = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".dcf");
+            try
+            {
+                // the list is optional in a device file; this node has no manufacturer objects
+                File.WriteAllText(dcf, text.Replace("[ManufacturerObjects]\nSupportedObjects=0\n\n", ""));
+
+                DeviceConfiguration configuration = new IniFileDeviceConfigurationSupplier(dcf).GetDeviceConfiguration();
+
+                Assert.Contains(configuration.Dictionary.VarObjects.Cast<VarObject>(), v => v.Index == 0x6401);
+            }
+            finally
+            {
+                File.Delete(dcf);
+            }
+        }
+
+        [Fact]
         public void Dcf_PdoMappingWithADummyEntry_KeepsItsBitsInThePdoLayout()
         {
             string text = File.ReadAllText(SampleDcf("DS401Device.dcf"));

@@ -85,6 +85,10 @@ namespace Ellalin.Metrology.Can.Dcf
 
             if (secSuppObjects == null)
             {
+                if (category != DictionaryObjectCategory.Mandatory)
+                {
+                    return new SupportedObject[0]; // optional and manufacturer lists may be absent
+                }
                 string msg = string.Format("Section [{0}] not found.", header);
                 OnDcfValidationEvent(msg, header, DcfValidationError.MandatorySectionMissing);
                 return new SupportedObject[0]; // check for mandatory section
