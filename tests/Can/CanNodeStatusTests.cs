@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using Ellalin.Metrology.Can.Device;
 using Ellalin.Metrology.Can.DS301;
 using Ellalin.Metrology.Can.DS401;
@@ -31,6 +32,35 @@ namespace Ellalin.Metrology.Tests.Can
             {
                 Assert.False(bit.Value);
                 Assert.True(bit.LowWaitHandle.WaitOne(0));
+            }
+        }
+
+        [Fact]
+        public void ZoomTurret_ReportingAPositionNoMoveTargets_RaisesPositionChanged()
+        {
+            DTZoomTurret zoom = this.fixture.Node<DTZoomTurret>("ZoomTurret");
+            byte actual = zoom.SdoRead(0x2012, 0, 1).Data[0];
+            byte passed = (byte)(actual == 3 ? 2 : 3);
+            ManualResetEvent changed = new ManualResetEvent(false);
+            EventHandler<TurretPositionChangedEventArgs> handler = (s, e) =>
+            {
+                if (e.Position == passed)
+                {
+                    changed.Set();
+                }
+            };
+            zoom.PositionChanged += handler;
+            try
+            {
+                // the turret reports a position it passes, as while homing or jogging
+                zoom.SdoWrite(0x2012, 0, new byte[] { passed });
+
+                Assert.True(changed.WaitOne(5000));
+            }
+            finally
+            {
+                zoom.PositionChanged -= handler;
+                zoom.SdoWrite(0x2012, 0, new byte[] { actual });
             }
         }
 

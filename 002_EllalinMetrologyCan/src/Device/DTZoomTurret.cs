@@ -357,12 +357,12 @@ namespace Ellalin.Metrology.Can.Device
 
                     ClearTargetPosition();
 
-                    if (PositionChanged != null)
-                    {
-                        PositionChanged(this, e);
-                    }
-
                     OnTargetPositionReached(EventArgs.Empty);
+                }
+
+                if (PositionChanged != null)
+                {
+                    PositionChanged(this, e);
                 }
             }
         }
