@@ -199,6 +199,34 @@ namespace Ellalin.Metrology.Tests.Can
         }
 
         [Fact]
+        public void NDWheelTargetInAReceivePdo_MovesTheSimulatedWheel()
+        {
+            // the wheel takes its LLC target percent (0x2028) also from receive PDO 1
+            OnNetworkWithEditedDcf("NDWheel.dcf", dcf => dcf
+                .Replace("5=0x1A01\n", "5=0x1A01\n6=0x1400\n7=0x1600\n").Replace("SupportedObjects=5\n1=0x6000", "SupportedObjects=7\n1=0x6000")
+                .Replace("[Comments]",
+                    "[1400]\nParameterName=Receive PDO 1 Communication Parameter\nObjectType=0x9\nSubNumber=3\n\n" +
+                    "[1400sub0]\nParameterName=Highest sub-index supported\nObjectType=0x7\nDataType=0x0005\nAccessType=ro\nDefaultValue=2\nPDOMapping=0\n\n" +
+                    "[1400sub1]\nParameterName=COB-ID used by PDO\nObjectType=0x7\nDataType=0x0007\nAccessType=rw\nDefaultValue=0x213\nPDOMapping=0\n\n" +
+                    "[1400sub2]\nParameterName=Transmission Type\nObjectType=0x7\nDataType=0x0005\nAccessType=rw\nDefaultValue=255\nPDOMapping=0\n\n" +
+                    "[1600]\nParameterName=Receive PDO 1 Mapping Parameter\nObjectType=0x9\nSubNumber=2\n\n" +
+                    "[1600sub0]\nParameterName=Highest sub-index supported\nObjectType=0x7\nDataType=0x0005\nAccessType=ro\nDefaultValue=1\nPDOMapping=0\n\n" +
+                    "[1600sub1]\nParameterName=PDO Mapping Entry 1\nObjectType=0x7\nDataType=0x0007\nAccessType=rw\nDefaultValue=0x20280010\nPDOMapping=0\n\n[Comments]"),
+                "", "", network =>
+                {
+                    NDWheel wheel = (NDWheel)network.GetCanNode("NDWheel");
+                    ManualResetEvent moved = new ManualResetEvent(false);
+                    wheel.MoveComplete += (s, e) => moved.Set();
+
+                    Pdo rpdo = new Pdo(0x200u + wheel.NodeId, 2);
+                    rpdo.Data = BitConverter.GetBytes((ushort)wheel.ConvertPercentToPosition(30));
+                    wheel.TransmitPdo(rpdo);
+
+                    Assert.True(moved.WaitOne(5000));
+                });
+        }
+
+        [Fact]
         public void NetworkFactory_SkipsANodeWhoseDcfIsMissing()
         {
             VirtualCanOpenNetwork network = (VirtualCanOpenNetwork)CanTestNetwork.Make(CanTestNetwork.NetworkSection(

@@ -272,7 +272,9 @@ namespace Ellalin.Metrology.Can.Network.Virtual {
 						CanIndex canIndex = new CanIndex(
 							varObject.MappedObject.Index, varObject.MappedObject.SubIndex, true, string.Empty);
 						if (canIndex == CanIndexMotor2LlcTargetPercent){
-							PdoDataProcessor.ExtractDataFromPdo(varObject, pdo.Data);
+							byte[] data = PdoDataProcessor.ExtractDataFromPdo(varObject, pdo.Data);
+							StartMove((ushort)DictionaryEntryConverter.ConvertToObject(
+								DictionaryEntryDataType.Unsigned16, data));
 						}
 					}
 				}
