@@ -61,9 +61,8 @@ namespace Ellalin.Metrology.Can.Device
 
         public bool IsEnabled
         {
-            // True only when the word is exactly EnableBit; a word with any other bit also set,
-            // such as 0x0003, reads as not enabled.
-            get { return ControlWord == EnableBit; }
+            // True when EnableBit is set, whatever the other bits of the word.
+            get { return (ControlWord & EnableBit) == EnableBit; }
         }
 
         [System.CLSCompliant(false)]
