@@ -20,7 +20,7 @@ namespace Ellalin.Metrology.Can.Device
         [System.CLSCompliant(false)]
         public static ushort SetEnabled(ushort controlWord, bool enabled)
         {
-            return EnableBit; 
+            return (ushort)(enabled ? controlWord | EnableBit : controlWord & ~EnableBit);
         }
 
         public void SetEnabled()
