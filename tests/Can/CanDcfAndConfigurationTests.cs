@@ -227,6 +227,23 @@ namespace Ellalin.Metrology.Tests.Can
         }
 
         [Fact]
+        public void UCanTemperatureSensor_LimitsInTenthsOfADegree_HoldATemperatureBetweenThem()
+        {
+            // the process value and its limits are in tenths of a degree: 23.5 lies between 10 and 40
+            OnNetworkWithEditedDcf("TemperatureSensor.dcf", dcf => dcf.Substring(0, dcf.IndexOf("[7130]")) +
+                    "[7130]\nParameterName=1. AI Input PV\nObjectType=0x7\nDataType=0x0006\nAccessType=ro\n" +
+                    "LowLimit=100\nHighLimit=400\nDefaultValue=235\nPDOMapping=1\n\n[Comments]\nLines=0\n",
+                "\n          <Key name=\"CanNodeType\" value=\"TemperatureSensor\"/>", "<Key name=\"CanNodeType\" value=\"UCanTempSensor\"/>",
+                network =>
+                {
+                    UCanTemperatureSensor sensor = (UCanTemperatureSensor)network.GetCanNode("TempSensor");
+
+                    Assert.Equal(23.5, sensor.Temperature, 3);
+                    Assert.True(sensor.IsTemperatureInLimits);
+                });
+        }
+
+        [Fact]
         public void NetworkFactory_SkipsANodeWhoseDcfIsMissing()
         {
             VirtualCanOpenNetwork network = (VirtualCanOpenNetwork)CanTestNetwork.Make(CanTestNetwork.NetworkSection(

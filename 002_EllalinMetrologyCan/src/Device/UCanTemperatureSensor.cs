@@ -93,9 +93,9 @@ namespace Ellalin.Metrology.Can.Device
 
                 short outSh;
                 DictionaryEntryConverter.TryParseInt16(varObject.LowLimit, out outSh, short.MinValue);
-                this.minTemperature = outSh;
+                this.minTemperature = outSh / 10.0;
                 DictionaryEntryConverter.TryParseInt16(varObject.HighLimit, out outSh, short.MaxValue);
-                this.maxTemperature = outSh;
+                this.maxTemperature = outSh / 10.0;
 
                 this.ClearAllDataProcessorSignals();
 
