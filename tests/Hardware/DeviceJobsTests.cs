@@ -133,6 +133,26 @@ namespace Ellalin.Metrology.Tests.Hardware
         }
 
         [Fact]
+        public void ReadsTheEncodedZoomPositionsItWrote()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                GpiEncodedZoomPositionList list = new GpiEncodedZoomPositionList();
+                list.Positions.Add(new GpiEncodedZoomPosition(new ZoomInfo { NominalMagnification = 2, SystemMagnification = 2.05 }) { MotorPosition = 1200 });
+                list.Write(file);
+
+                GpiEncodedZoomPosition read = (GpiEncodedZoomPosition)new GpiEncodedZoomPositionList(file).Positions.Single();
+                Assert.Equal(1200, read.MotorPosition);
+                Assert.Equal(2.05, read.SystemMagnification);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void SetsAndReadsTheLightLevelOfEachSource()
         {
             LightSource led = hardware.LightSources["Led"];

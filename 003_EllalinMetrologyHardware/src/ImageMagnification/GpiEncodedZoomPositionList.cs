@@ -57,13 +57,13 @@ namespace Ellalin.Metrology.Hardware.ImageMagnification
       XmlElement xmlSettings = CreateSettingsNode(doc);
       doc.DocumentElement.AppendChild(xmlSettings);
 
-      XmlElement xmlPositions = doc.CreateElement("ZoomPositions");
+      XmlElement xmlPositions = doc.CreateElement("StandardPositions");
       doc.DocumentElement.AppendChild(xmlPositions);
 
       foreach (ZoomPosition position in positions)
       {
         XmlElement xmlElement = position.ToXmlElement(doc);
-        doc.DocumentElement["ZoomPositions"].AppendChild(xmlElement);
+        doc.DocumentElement["StandardPositions"].AppendChild(xmlElement);
       }
 
       doc.Save(fileName);
