@@ -187,6 +187,32 @@ namespace Ellalin.Metrology.Tests.Hardware
         }
 
         [Fact]
+        public void EnablingTheMatchingMovesTheLedToTheRawLevelAndTellsRawLevelListeners()
+        {
+            ILightLevelController level = hardware.LightSources["Led"].LightLevelController;
+            LightLevelMatchingController matcher = level.LightLevelMatcher;
+            double newLevel = level.LightLevel == 40 ? 60 : 40;
+            int rawChanges = 0;
+            EventHandler counter = (s, e) => rawChanges++;
+            matcher.RawLightLevelChanged += counter;
+            try
+            {
+                level.LightLevel = newLevel;
+                Assert.Equal(1, rawChanges);
+
+                matcher.Gain = 2;
+                matcher.Offset = 5;
+                matcher.IsEnabled = true;
+                Assert.Equal(newLevel / 2 - 5, ((LedLlc)level.HardwareDevice).GetLightLevelPercent(), 1);
+            }
+            finally
+            {
+                matcher.RawLightLevelChanged -= counter;
+                matcher.IsEnabled = false;
+            }
+        }
+
+        [Fact]
         public void RunsAScanRampOnTheAxisRampDevice()
         {
             IRampDevice device = hardware.RampManager.RampDevices["ZRamp"];

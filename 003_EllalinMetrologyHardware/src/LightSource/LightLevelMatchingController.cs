@@ -132,8 +132,8 @@ namespace Ellalin.Metrology.Hardware.LightSource
             if (EnabledChanged != null)
             {
                 EnabledChanged(this, new EventArgs());
-                OnRawLightLevelChanged();
             }
+            OnRawLightLevelChanged();
         }
 
         private void OnGainChanged()
@@ -141,8 +141,8 @@ namespace Ellalin.Metrology.Hardware.LightSource
             if (GainChanged != null)
             {
                 GainChanged(this, new EventArgs());
-                OnRawLightLevelChanged();
             }
+            OnRawLightLevelChanged();
         }
 
         private void OnOffsetChanged()
@@ -150,8 +150,8 @@ namespace Ellalin.Metrology.Hardware.LightSource
             if (OffsetChanged != null)
             {
                 OffsetChanged(this, new EventArgs());
-                OnRawLightLevelChanged();
             }
+            OnRawLightLevelChanged();
         }
 
         private void OnRequestedLightLevelChanged()
@@ -159,8 +159,8 @@ namespace Ellalin.Metrology.Hardware.LightSource
             if (RequestedLightLevelChanged != null)
             {
                 RequestedLightLevelChanged(this, new EventArgs());
-                OnRawLightLevelChanged();
             }
+            OnRawLightLevelChanged();
         }
 
         private void OnRawLightLevelChanged()
