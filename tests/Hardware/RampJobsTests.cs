@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Threading;
+using System.Xml.Serialization;
 using Ellalin.Metrology.Analysis.Interop;
 using Ellalin.Metrology.Can.Device;
 using Ellalin.Metrology.Can.EllalinCan.Bridge;
@@ -137,6 +138,32 @@ namespace Ellalin.Metrology.Tests.Hardware
             Assert.Equal(10, derived.ScanLength);
             Assert.Equal(1u, node.GetSelectedRamp());
             Assert.Equal((float)(derived.SampleClockFrequency * 1000), node.GetRampRate(1));
+        }
+
+        [Fact]
+        public void VnPowfocRampStoreReadsBackTheRampSettingsItSaved()
+        {
+            RampManager manager = MakeRampManager(
+                "<RampDevice DeviceId=\"V\" DeviceType=\"VnPowfoc\"><ConfigDirectory>Instrument/Ramps</ConfigDirectory>"
+                + "<RampStore xsi:type=\"CanVnPowfocRampStoreSection\" StoreType=\"VnPowfoc\"><Ramp RT=\"Scanning\" FN=\"VnPowfocScan.xml\">"
+                + "<Comment ST=\"Swli\" SL=\"20\" CR=\"60\" FPF=\"0.75\" RS=\"1\" SC=\"1\"/>"
+                + "<Derived ST=\"Btw2\" SL=\"10\" CR=\"60\" FPF=\"1.25\" RS=\"1\" SC=\"1\" OM=\"50\" HD=\"True\"/></Ramp></RampStore>"
+                + "<RampConfig><Scanning><PositiveSlopeRampDirection>Upward</PositiveSlopeRampDirection></Scanning></RampConfig>"
+                + "<NetworkId>CAN</NetworkId><NodeId>35</NodeId></RampDevice>");
+            CanVnPowfocRampDevice device = (CanVnPowfocRampDevice)manager.RampDevices["V"];
+            XmlSerializer serializer = new XmlSerializer(typeof(CanVnPowfocRampStoreSection));
+            StringWriter saved = new StringWriter();
+            serializer.Serialize(saved, device.RampStore.ToRampStoreSection());
+
+            RampStoreSectionBase section = (RampStoreSectionBase)serializer.Deserialize(new StringReader(saved.ToString()));
+            RampCollection ramps = new CanVnPowfocRampStore("Instrument/Ramps", hardware.HardwareInformation.ConfigurationPath, section, device.Configuration).GetRamps();
+            CanVnPowfocScanRamp template = (CanVnPowfocScanRamp)ramps[0];
+            CanVnPowfocScanRamp derived = (CanVnPowfocScanRamp)ramps[1];
+
+            Assert.Equal(0.75, template.ScanRate.FringesPerFrame, 6);
+            Assert.Equal(1.25, derived.ScanRate.FringesPerFrame, 6);
+            Assert.True(derived.IsHidden);
+            Assert.Equal(50, derived.ObjectiveMagnification, 6);
         }
 
         [Fact]

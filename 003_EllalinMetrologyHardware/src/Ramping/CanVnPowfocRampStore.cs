@@ -348,6 +348,7 @@ namespace Ellalin.Metrology.Hardware.Ramping
 				if (canVnPowfocRamp is CanVnPowfocScanRamp)
 				{
 					rampStoreSection.RampFiles[i].Comment.ScanRampType = ((CanVnPowfocScanRamp)canVnPowfocRamp).ScanRampType;
+					rampStoreSection.RampFiles[i].Comment.FringesPerFrame = ((CanVnPowfocScanRamp)canVnPowfocRamp).ScanRate.FringesPerFrame;
 				}
 
 				// If there are derived ramps attached to this ramp.
@@ -366,9 +367,12 @@ namespace Ellalin.Metrology.Hardware.Ramping
 						description.CameraRate = canVnPowfocRamp.CameraRate;
 						description.RampSlope = canVnPowfocRamp.RampSlope;
 						description.ScanCalibration = canVnPowfocRamp.ScanCalibration;
+						description.ObjectiveMagnification = canVnPowfocRamp.ObjectiveMagnification;
+						description.IsHidden = ramp.IsHidden;
 						if (canVnPowfocRamp is CanVnPowfocScanRamp)
 						{
 							description.ScanRampType = ((CanVnPowfocScanRamp)canVnPowfocRamp).ScanRampType;
+							description.FringesPerFrame = ((CanVnPowfocScanRamp)canVnPowfocRamp).ScanRate.FringesPerFrame;
 						}
 
 						derivedSections.Add(description);
