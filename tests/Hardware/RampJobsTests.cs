@@ -164,6 +164,8 @@ namespace Ellalin.Metrology.Tests.Hardware
             Assert.Equal(1.25, derived.ScanRate.FringesPerFrame, 6);
             Assert.True(derived.IsHidden);
             Assert.Equal(50, derived.ObjectiveMagnification, 6);
+            Assert.NotEqual(ScanRampType.Btw1, derived.ScanRampType);
+            Assert.Contains("ST=\"Btw2\"", saved.ToString());
         }
 
         [Fact]

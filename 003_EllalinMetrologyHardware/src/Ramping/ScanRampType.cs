@@ -5,6 +5,6 @@ namespace Ellalin.Metrology.Hardware.Ramping
         Swli = 1,
         SinPsi = 2,
         Btw1 = 3,
-        Btw2 = 3
+        Btw2 = 4
     }
 }
