@@ -125,6 +125,19 @@ namespace Ellalin.Metrology.Tests.Motion
         }
 
         [Fact]
+        public void DefaultVelocityTakesTheUnitOfItsUnitKey()
+        {
+            ConfigurationSettings settings = MotionTestConfig.Load("Simulated.xml");
+            settings.GetSection("Motion/Controller/Axes/Y").AddKey("DefaultVelocity", "250");
+            settings.GetSection("Motion/Controller/Axes/Y").AddKey("DefaultVelocityUnit", "MicroMetersPerSecond");
+
+            using (IController other = MotionTestConfig.Build(settings))
+            {
+                Assert.Equal(0.25, MotionTestConfig.Axis(other, "Y").GetVelocityInUnit(Unit.MilliMetersPerSecond), 6);
+            }
+        }
+
+        [Fact]
         public void HomesToZeroAndHaltAbortsAMove()
         {
             IAxis x = this.Axis("X");

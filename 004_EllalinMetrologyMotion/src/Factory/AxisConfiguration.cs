@@ -144,7 +144,7 @@ namespace Ellalin.Metrology.Motion.Factory
             maxAccelerationUnit                 = GetAxisUnit(section, AxisMaxAccelerationUnit, unitInfo.MotorAccelerationUnit);  // (we default this to motor units)
 
             defaultVelocity                     = GetAxisDouble(section, "DefaultVelocity");
-            defaultVelocityUnit                 = GetAxisUnit(section, "DefautVelocityUnit", unitInfo.PhysicalVelocityUnit); // (we default this to physical velocity units)
+            defaultVelocityUnit                 = GetAxisUnit(section, "DefaultVelocityUnit", unitInfo.PhysicalVelocityUnit); // (we default this to physical velocity units)
             defaultAcceleration                 = GetAxisDouble(section, "DefaultAcceleration");
             defaultAccelerationUnit             = GetAxisUnit(section, "DefaultAccelerationUnit", unitInfo.PhysicalAccelerationUnit);
             homeOffset                          = GetAxisDouble(section, "HomeOffset");
