@@ -1060,11 +1060,14 @@ namespace Ellalin.Metrology.Motion
                     if (abortMoveEvent.WaitOne(0, false))
                     {
                         Console.WriteLine("Move to home aborted for axis " + label);
-                        // On abort, moveDoneEvent is set so a new move may start. isHomed, the
-                        // position and asyncResult are left as they were, and this thread raises
-                        // no Moved; Halt raises its own.
+                        // On abort, moveDoneEvent is set so a new move may start. isHomed and the
+                        // position are left as they were, asyncResult is completed as aborted, and
+                        // this thread raises no Moved; Halt raises its own.
                         moveDoneEvent.Set();
                         moveThread = null;
+                        asyncResult.MoveResult = new MovedEventArgs(
+                            CommandedPosition, motorPositionUnit, true, false);
+                        asyncResult.SyncProcess(false);
                     }
                     else
                     {
@@ -1293,11 +1296,14 @@ namespace Ellalin.Metrology.Motion
                         {
                             Console.WriteLine("Move to " + destination +
                                               " " + PositionUnit + " aborted for axis " + label);
-                            // Aborted: the position is unchanged and asyncResult is not completed.
-                            // Halt has already raised Moved with the cancel flag.
+                            // Aborted: the position is unchanged and asyncResult is completed as
+                            // aborted. Halt has already raised Moved with the cancel flag.
                             moveDoneEvent.Set();
                             moveThread = null;
                             IsMoving = false;
+                            asyncResult.MoveResult = new MovedEventArgs(
+                                CommandedPosition, motorPositionUnit, true, false);
+                            asyncResult.SyncProcess(false);
                         }
                         else
                         {

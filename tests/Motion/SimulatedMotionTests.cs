@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using Ellalin.Metrology.Analysis.Interop;
 using Ellalin.Metrology.Common.Settings;
+using Ellalin.Metrology.Motion;
 using Ellalin.Metrology.Motion.Interfaces;
 using Xunit;
 
@@ -144,6 +145,14 @@ namespace Ellalin.Metrology.Tests.Motion
             this.controller.Initialize();
             Assert.False(x.IsHomed);
 
+            // A halted home or move completes its result as aborted and calls back.
+            ManualResetEvent calledBack = new ManualResetEvent(false);
+            IAsyncResult home = x.MoveToHomeAsync(r => calledBack.Set());
+            x.Halt();
+            Assert.True(calledBack.WaitOne(5000));
+            Assert.True(((AxisAsyncResult)home).MoveResult.MoveAborted);
+            Assert.False(x.IsHomed);
+
             x.MoveToHome();
             Assert.True(x.IsHomed);
             Assert.Equal(0.0, x.GetActualPositionInUnit(Unit.MilliMeters), 6);
@@ -153,10 +162,12 @@ namespace Ellalin.Metrology.Tests.Motion
             x.Moved += (sender, e) => moved.Add(e);
             x.NotMoving += (sender, e) => stopped.Set();
             x.MoveMode = AxisMoveMode.Absolute;
-            x.MoveAsync(10.0, Unit.MilliMeters);
+            IAsyncResult move = x.MoveAsync(10.0, Unit.MilliMeters);
             x.Halt();
 
             Assert.Contains(moved, e => e.MoveAborted);
+            Assert.True(move.AsyncWaitHandle.WaitOne(5000));
+            Assert.True(((AxisAsyncResult)move).MoveResult.MoveAborted);
             Assert.True(stopped.WaitOne(5000));
             Assert.Equal(0.0, x.GetActualPositionInUnit(Unit.MilliMeters), 6);
         }
