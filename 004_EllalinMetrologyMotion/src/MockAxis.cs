@@ -115,7 +115,8 @@ namespace Ellalin.Metrology.Motion
 
             // moveDoneEvent starts signalled, meaning no move is running. MoveAsync and
             // MoveToHomeAsync reset it when they start a worker, and the worker sets it again when
-            // it finishes or aborts. abortMoveEvent starts clear and is set only by Halt.
+            // it finishes or aborts. abortMoveEvent starts clear and is set only by Halt and
+            // Dispose.
             moveDoneEvent = new ManualResetEvent(true);
             abortMoveEvent = new ManualResetEvent(false);
 
@@ -1939,7 +1940,9 @@ namespace Ellalin.Metrology.Motion
                         log.Trace("Disposing of managed resources.");
                     }
 
-                    // Abort the move
+                    // Abort the move and wait for its worker to stop using the events
+                    abortMoveEvent.Set();
+                    moveDoneEvent.WaitOne();
                     abortMoveEvent.Close();
                     // Make the move have been done for the dispose
                     moveDoneEvent.Close();

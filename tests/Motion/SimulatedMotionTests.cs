@@ -171,5 +171,18 @@ namespace Ellalin.Metrology.Tests.Motion
             Assert.True(stopped.WaitOne(5000));
             Assert.Equal(0.0, x.GetActualPositionInUnit(Unit.MilliMeters), 6);
         }
+
+        [Fact]
+        public void DisposeDuringAMoveEndsItAsAborted()
+        {
+            IAxis x = this.HomedAxis("X");
+            x.MoveMode = AxisMoveMode.Absolute;
+            IAsyncResult move = x.MoveAsync(10.0, Unit.MilliMeters);
+
+            x.Dispose();
+
+            Assert.True(move.IsCompleted);
+            Assert.True(((AxisAsyncResult)move).MoveResult.MoveAborted);
+        }
     }
 }
