@@ -148,6 +148,30 @@ namespace Ellalin.Metrology.Tests.Motion
         }
 
         [Fact]
+        public void PinsReportedByTheirSwitchesStayAtTheMidpointWithinTheirWindow()
+        {
+            ConfigurationSettings settings = MotionTestConfig.Load("Acs.xml");
+            settings.GetSection("Motion/Controller/Axes/Pins").AddKey("PositionDefinesLiftPinState", "false");
+
+            using (AcsMotionController other = (AcsMotionController)MotionTestConfig.Build(settings))
+            {
+                other.Initialize();
+                AcsLiftPinAxis pins = (AcsLiftPinAxis)MotionTestConfig.Axis(other, "Pins");
+                pins.MoveToHome();
+                Assert.Equal(AcsLiftPinError.None, pins.PartialLiftPins());
+                Assert.Equal(AcsAxisPinState.Midpoint, pins.AxisPinState);
+
+                // The reported position settles half a count off the partial-up position.
+                pins.MoveMode = AxisMoveMode.Relative;
+                pins.Move(0.5);
+                Thread.Sleep(200);
+
+                Assert.Equal(-999.5, pins.ActualPosition, 6);
+                Assert.Equal(AcsAxisPinState.Midpoint, pins.AxisPinState);
+            }
+        }
+
+        [Fact]
         public void UpdateCalibrationLoadsHomeIndexPositionsAndClearsTheHome()
         {
             AcsAxis x = this.Axis("X");

@@ -561,7 +561,7 @@ public class AcsLiftPinAxis : AcsAxis
             switch (pinState)
             {
                 case 0:
-                    if (position == this.PartialUpPosition)
+                    if (Math.Abs(this.PartialUpPosition - position) < 1.0)
                     {
                         state = AcsAxisPinState.Midpoint;
                     }
