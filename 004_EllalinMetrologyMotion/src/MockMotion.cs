@@ -1048,9 +1048,9 @@ namespace Ellalin.Metrology.Motion
 
 		object ICloneable.Clone()
 		{
-			// Shallow copy: the clone shares this stage's axes collection, AxisTypes and pending
-			// results, unlike the IMotion Clone, which builds a new stage.
-			return this.MemberwiseClone();
+			// Same copy as the IMotion Clone, which builds a new stage, so disposing it leaves this
+			// stage's axes in place.
+			return this.Clone();
 		}
 
 		#endregion //ICloneable Members

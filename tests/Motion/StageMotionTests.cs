@@ -118,6 +118,24 @@ namespace Ellalin.Metrology.Tests.Motion
         }
 
         [Fact]
+        public void DisposingAnICloneableCopyLeavesTheOriginalsAxes()
+        {
+            using (IController controller = MotionTestConfig.Build("Simulated.xml"))
+            {
+                AxisBaseCollection axes = HomedAxes(controller, "X", "Y");
+                CanMotion can = new CanMotion(axes, new[] { AxisType.X, AxisType.Y });
+                MockMotion mock = new MockMotion(axes, new[] { AxisType.X, AxisType.Y });
+
+                ((IDisposable)((ICloneable)can).Clone()).Dispose();
+                ((IDisposable)((ICloneable)mock).Clone()).Dispose();
+
+                Assert.Equal(2, can.Axes.Count);
+                Assert.Equal(2, mock.Axes.Count);
+                Assert.True(can.Move(Position(1.0, 2.0, double.NaN)).AsyncWaitHandle.WaitOne(5000));
+            }
+        }
+
+        [Fact]
         public void MockMotionMoveCancelledBeforeItStartsStaysAbortedAfterTheNextMove()
         {
             using (IController controller = MotionTestConfig.Build("Simulated.xml"))

@@ -1184,10 +1184,9 @@ namespace Ellalin.Metrology.Motion.Can
         /// <returns>A copy of this object</returns>
         object ICloneable.Clone()
         {
-            // MemberwiseClone copies every reference field as the same reference, so this copy
-            // shares this instance's axis collection, AxisTypes, locks, pending results and event
-            // delegates. Unlike Clone(), it attaches no new handler to the axes.
-            return this.MemberwiseClone();
+            // Same copy as Clone(): its own axis collection, move state and event subscribers, so
+            // disposing it leaves this instance's axes in place.
+            return this.Clone();
         }
 
         /// <summary>
