@@ -181,7 +181,7 @@ namespace Ellalin.Metrology.Tests.Motion
 
             x.Dispose();
 
-            Assert.True(move.IsCompleted);
+            Assert.True(move.AsyncWaitHandle.WaitOne(5000));
             Assert.True(((AxisAsyncResult)move).MoveResult.MoveAborted);
         }
     }
