@@ -90,8 +90,9 @@ namespace Ellalin.Metrology.Can.DS301
             // InnerTransmitPdoDataProcessors. OnReceiveTransmitPdo, ClearAllDataProcessorSignals
             // and WaitAllPdoDataProcessed iterate it with foreach casts to PdoDataProcessor, so
             // any other element type throws InvalidCastException there. An empty list makes the
-            // wait return true at once.
-            this.txObjectHandlerList = new ArrayList();
+            // wait return true at once. The list is synchronized, since the PDO receive thread
+            // copies it while a derived class clears and refills it during configuration.
+            this.txObjectHandlerList = ArrayList.Synchronized(new ArrayList());
 
             // Both bookkeeping lists are created before any registration can run, because the
             // registration methods append to them and Dispose walks them.
