@@ -272,9 +272,11 @@ namespace Ellalin.Metrology.Can.Network.Virtual {
 						CanIndex canIndex = new CanIndex(
 							varObject.MappedObject.Index, varObject.MappedObject.SubIndex, true, string.Empty);
 						if (canIndex == CanIndexMotor2LlcTargetPercent){
-							byte[] data = PdoDataProcessor.ExtractDataFromPdo(varObject, pdo.Data);
-							StartMove((ushort)DictionaryEntryConverter.ConvertToObject(
-								DictionaryEntryDataType.Unsigned16, data));
+							ushort targetPosition = (ushort)DictionaryEntryConverter.ConvertToObject(
+								DictionaryEntryDataType.Unsigned16, PdoDataProcessor.ExtractDataFromPdo(varObject, pdo.Data));
+							// Off the PDO receive thread: StartMove reads the status word through the
+							// interface, which the PDO's sender holds until this handler returns.
+							ThreadPool.QueueUserWorkItem(state => StartMove(targetPosition));
 						}
 					}
 				}
