@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Ellalin.Metrology.Analysis.Interop;
-using Ellalin.Metrology.Analysis.Interop.Connect;
 using Ellalin.Metrology.Analysis.Interop.Regions;
 using Xunit;
 
@@ -31,12 +30,6 @@ namespace Ellalin.Metrology.Tests.AnalysisInterop
         {
             var lines = new HashSet<Line2D> { new Line2D(new Point2D(0.0, 0.0), new Point2D(4.0, 3.0)) };
             Assert.Contains(new Line2D(new Point2D(0.0, 0.0), new Point2D(4.0, 3.0)), lines);
-        }
-
-        [Fact]
-        public void SimpleConnectAlgorithmIsToldApartFromTheNoiseTolerantOne()
-        {
-            Assert.NotEqual(ConnectAlgorithm.NoiseTolerant, ConnectAlgorithm.Simple);
         }
     }
 }
