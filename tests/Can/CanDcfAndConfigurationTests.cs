@@ -142,7 +142,7 @@ namespace Ellalin.Metrology.Tests.Can
         }
 
         [Fact]
-        public void DictionaryEntryConverter_NegativeSignedEntries_ConvertBackToTheirValue()
+        public void DictionaryEntryConverter_SignedAndOddWidthEntries_ConvertBackToTheirValueAndText()
         {
             Assert.Equal(-2, (int)DictionaryEntryConverter.ConvertToObject(DictionaryEntryDataType.Integer24,
                 DictionaryEntryConverter.GetBytes(DictionaryEntryDataType.Integer24, "-2")));
@@ -150,6 +150,12 @@ namespace Ellalin.Metrology.Tests.Can
                 DictionaryEntryConverter.GetBytes(DictionaryEntryDataType.Integer40, "-3")));
             Assert.Equal(-4L, (long)DictionaryEntryConverter.ConvertToObject(DictionaryEntryDataType.Integer56,
                 DictionaryEntryConverter.GetBytes(DictionaryEntryDataType.Integer56, "-4")));
+            Assert.Equal("-2", DictionaryEntryConverter.ToString(DictionaryEntryDataType.Integer24,
+                DictionaryEntryConverter.GetBytes(DictionaryEntryDataType.Integer24, "-2"), null));
+            Assert.Equal("0x123456789A", DictionaryEntryConverter.ToString(DictionaryEntryDataType.Unsigned40,
+                DictionaryEntryConverter.GetBytes(DictionaryEntryDataType.Unsigned40, "0x123456789A"), "x"));
+            Assert.Equal(0.25.ToString(), DictionaryEntryConverter.ToString(DictionaryEntryDataType.Real64,
+                DictionaryEntryConverter.GetBytes(DictionaryEntryDataType.Real64, 0.25.ToString()), null));
         }
 
         [Fact]

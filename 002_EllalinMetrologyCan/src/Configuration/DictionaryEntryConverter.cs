@@ -1004,6 +1004,23 @@ namespace Ellalin.Metrology.Can.Configuration {
         case DictionaryEntryDataType.Real32:
           return BitConverter.ToSingle(value, 0).ToString();
 
+        case DictionaryEntryDataType.Real64:
+          return BitConverter.ToDouble(value, 0).ToString();
+
+        case DictionaryEntryDataType.Integer24:
+        case DictionaryEntryDataType.Integer40:
+        case DictionaryEntryDataType.Integer56:
+        case DictionaryEntryDataType.Unsigned24:
+        case DictionaryEntryDataType.Unsigned40:
+        case DictionaryEntryDataType.Unsigned56:
+          object convertedObject = ConvertToObject(type, value);
+          if (0 == string.Compare(formatString, "x", true)) {
+            return string.Format("0x{0:X}", convertedObject);
+          }
+          else {
+            return convertedObject.ToString();
+          }
+
         case DictionaryEntryDataType.Unsigned48:
           byte[] tempResult = new byte[8];   //unsigned48
           value.CopyTo(tempResult, 0);
